@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public class LevelRect : MonoBehaviour
+{
+	virtual public void Main()
+	{
+	}
+	
+}

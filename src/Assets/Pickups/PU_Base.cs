@@ -1,0 +1,106 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class PU_Base : MonoBehaviour {
+    public GameObject mEffectRoot;
+    public GameObject mRootObject;
+    public Transform mRootObjectTr;
+    protected UIButton gr;
+    protected bool mVisible;
+    protected bool mHeigthOK;
+    protected bool mActive;
+    private float mYOffset;
+    public float mRespawnTime;
+
+    public PU_Base()
+    {
+        mActive = true;
+        mYOffset = 80;
+    }
+
+    public virtual void Start()
+    {
+        if (mEffectRoot)
+            mEffectRoot.SetActiveRecursively(false);
+        mYOffset = UI.getH(mYOffset);
+    }
+
+    public virtual void Setup(string aPicture)
+    {
+        gr = GuiHandler.The.GetPickUpBanner(aPicture);
+        gr.onTouchUpInside += sender => onBannerButton();
+        mRootObjectTr = mRootObject.transform;
+        this.OnBecameInvisible();
+    }
+
+    public virtual bool onBannerButton()
+    {
+        if (!Smashball.The || (Smashball.mHealth < 0))
+            return false;
+        return true;
+    }
+
+    public virtual void PickUp()
+    {
+        if (mRespawnTime > 0) 
+            StartCoroutine(Game.The.RespawnPowerupAfter(this, mRespawnTime));
+        else
+            UnityEngine.Object.Destroy(mRootObject);
+    }
+
+    public virtual void Update()
+    {
+        if (!Smashball.The || (Smashball.mHealth < 0))
+        {
+            if (!gr.hidden)
+                gr.hidden = true;
+            return;
+        }
+        if (mVisible)
+        {
+            var plrHeight = Smashball.mRingPos.y;
+            var powerUpHeight = mRootObjectTr.position.y;
+            if (Mathf.Abs(plrHeight - powerUpHeight) <= 10f)
+                mHeigthOK = true;
+            else
+                mHeigthOK = false;
+        }
+        if (mVisible && mHeigthOK && mActive)
+        {
+            Vector3 pos = CameraMove.WorldToScreenPoint(mRootObjectTr.position);
+            pos.y = pos.y - Screen.height + mYOffset;
+            pos.z = gr.position.z;
+            gr.position = pos;
+            if (gr.hidden)
+                gr.hidden = false;
+        }
+        else if (!gr.hidden)
+            gr.hidden = true;
+    }
+
+    public virtual void OnTriggerEnter(Collider aObject)
+    {
+        if (aObject.gameObject.layer == 17)
+            onBannerButton();
+    }
+
+    public virtual void OnBecameVisible()
+    {
+        enabled = true;
+        collider.enabled = true;
+        mVisible = true;
+        if (mEffectRoot)
+            mEffectRoot.SetActiveRecursively(true);
+    }
+
+    public virtual void OnBecameInvisible()
+    {
+        enabled = false;
+        collider.enabled = false;
+        gr.hidden = true;
+        mVisible = false;
+        if (mEffectRoot)
+            mEffectRoot.SetActiveRecursively(false);
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+using System;
+
+[Serializable]
+public class Menu_Outro : MonoBehaviour {
+}

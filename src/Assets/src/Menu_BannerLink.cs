@@ -1,0 +1,18 @@
+using UnityEngine;
+using Mathf = UnityEngine.Mathf;
+using Screen = UnityEngine.Screen;
+using KeyCode = UnityEngine.KeyCode;
+using Input = UnityEngine.Input;
+using Time = UnityEngine.Time;
+using System;
+using Boo.Lang;
+
+[System.Serializable]
+public class Menu_BannerLink : MonoBehaviour
+{
+	public string mLink;
+
+	public virtual void Main()
+	{
+	}
+}

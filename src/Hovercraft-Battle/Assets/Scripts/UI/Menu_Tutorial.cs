@@ -1,0 +1,7 @@
+using System;
+using UnityEngine;
+
+[System.Serializable]
+public class Menu_Tutorial : MonoBehaviour
+{
+}

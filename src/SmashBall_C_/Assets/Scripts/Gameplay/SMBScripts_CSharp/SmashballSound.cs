@@ -1,0 +1,22 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class SmashballSound : MonoBehaviour
+{
+	public virtual void OnTriggerEnter(Collider aObject)
+	{
+		if (aObject.gameObject.layer == 10)
+		{
+			Smashball smashball = Smashball.The;
+			if ((bool)(UnityEngine.Object)smashball)
+			{
+				smashball.PlayRotSound();
+			}
+		}
+	}
+
+	public virtual void Main()
+	{
+	}
+}

@@ -1,0 +1,71 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+[Serializable]
+public class Teleport : MonoBehaviour
+{
+	public bool mActive;
+
+	public GameObject mInsidePoint;
+
+	public GameObject mPair;
+
+	public virtual void Start()
+	{
+		enabled = false;
+		collider.enabled = false;
+	}
+
+	public virtual IEnumerator OnTriggerStay(Collider aObject)
+	{
+		if (!mActive && (bool)(UnityEngine.Object)Smashball.The && aObject.gameObject.layer == 17 && Smashball.The.mThrow)
+		{
+			CameraMove.The.mController = (CamContoller)gameObject.GetComponent(typeof(CamContoller));
+			Smashball.The.FingerMagnetPhy();
+			Smashball.The.mController = gameObject;
+			Smashball.The.mBallRb.detectCollisions = false;
+			Smashball.The.mRingHelper.layer = 26;
+			mActive = true;
+			Audio.Play("teleport");
+			yield return new WaitForSeconds(0.6f);
+			GuiHandler.The.FadeOut(0.6f);
+		}
+	}
+
+	public virtual void Update()
+	{
+		if (mActive)
+		{
+			Vector3 position = mInsidePoint.transform.position;
+			Vector3 vector2 = Smashball.mRingPos;
+			Vector3 vector3 = position - vector2;
+			Smashball.The.mFingerTr.position = Smashball.The.mFingerTr.position + vector3.normalized * 0.25f;
+			if (!CameraMove.The.mController)
+			{
+				mActive = false;
+				Smashball.The.mController = null;
+				Smashball.The.Teleport(gameObject, mPair);
+				GuiHandler.The.FadeIn(0.5f);
+				Smashball.The.mBallRb.detectCollisions = true;
+				Smashball.The.mRingHelper.layer = 17;
+			}
+		}
+	}
+
+	public virtual void OnBecameVisible()
+	{
+		enabled = true;
+		collider.enabled = true;
+	}
+
+	public virtual void OnBecameInvisible()
+	{
+		enabled = false;
+		collider.enabled = false;
+	}
+
+	public virtual void Main()
+	{
+	}
+}

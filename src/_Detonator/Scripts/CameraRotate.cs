@@ -1,0 +1,22 @@
+using UnityEngine;
+
+[System.Serializable]
+public class CameraRotate : MonoBehaviour
+{
+    public int mRotMode;
+
+    public virtual void  OnTriggerStay (Collider aObject)
+    {
+        if (Game.gOptimizer % 9 != 0)
+            return;
+
+        if (aObject.gameObject.layer == 17 && CameraMove.The)
+            CameraMove.The.RotCam(mRotMode);
+    }
+    
+    public virtual void  OnTriggerExit (Collider aObject)
+    {
+    }
+
+    public virtual void Main() {}
+}

@@ -1,0 +1,167 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+[Serializable]
+public class Rune : UnityEngine.MonoBehaviour
+    {
+        public UnityEngine.GameObject mRuneModel;
+        
+        public UnityEngine.GameObject mEffectRoot;
+        
+        public UnityEngine.Renderer mRuneMeshRenderer;
+        
+        private UIButton mBanner;
+        
+        private bool mReady = false;
+        
+        public RuneArea mMyArea;
+        
+        public float mTimeSinceDrop;
+        
+        public UnityEngine.AudioSource mAudio;
+        
+        private float mYOffset;
+        
+        public Rune()
+        {
+            this.mYOffset = 100;
+        }
+        
+        public virtual void Start()
+        {
+        }
+        
+        public virtual IEnumerator Setup(RuneArea aArea)
+        {
+            this.mMyArea = aArea;
+            this.mBanner = GuiHandler.The.GetPickUpBanner("pickup_rune.png");
+            this.mBanner.onTouchUpInside += sender => this.onBannerButton();
+            this.mReady = true;
+            this.mTimeSinceDrop = -1;
+            this.mYOffset = UI.getH(this.mYOffset);
+            if (((bool)(Game.The)))
+            {
+                var v = Game.The.GetActualCheckPoint();
+                if (((bool)(v)))
+                {
+                    var s = v.gameObject.transform.position;
+                    s.y = (s.y - 8);
+                    this.gameObject.transform.position = s;
+                }
+            }
+            yield return new UnityEngine.WaitForSeconds(0.2f);
+            this.gameObject.SetActiveRecursively(false);
+        }
+        
+        public virtual void Lost()
+        {
+            if ((this.mReady))
+            {
+                this.mMyArea.Refresh();
+            }
+            else
+            {
+                UnityEngine.Debug.Log("rune is not ready...something is very bad!");
+            }
+        }
+        
+        public virtual void Drop(UnityEngine.GameObject aGO)
+        {
+            if ((((bool)(this.mMyArea)) && this.mMyArea.mRuneBuy))
+            {
+                return;
+            }
+            if (((bool)((MovingObject)aGO.transform.root.gameObject.GetComponent(typeof(MovingObject)))))
+            {
+                this.transform.parent = aGO.transform.root.gameObject.transform;
+            }
+            this.transform.position = aGO.transform.position;
+            UnityEngine.RaycastHit y = default(UnityEngine.RaycastHit);
+            UnityEngine.Vector3 l = this.transform.position;
+            l.y = (l.y + 6);
+            if ((UnityEngine.Physics.Raycast(l, UnityEngine.Vector3.down, out y, 20, 256)))
+            {
+                var t = (y.point.y + 3);
+                UnityEngine.Vector3 i = this.transform.position;
+                i.y = t;
+                this.transform.position = i;
+            }
+            else
+            {
+                var g = (aGO.transform.position.y + 2);
+                UnityEngine.Vector3 c = this.transform.position;
+                c.y = g;
+                this.transform.position = c;
+            }
+            this.mBanner.hidden = false;
+            this.gameObject.SetActiveRecursively(true);
+            this.mTimeSinceDrop = 0;
+            Audio.Play(Audio.gRuneShow);
+            this.mMyArea.RuneDrop();
+        }
+        
+        public virtual bool IsPickable()
+        {
+            return (this.mTimeSinceDrop > 0.8f);
+        }
+        
+        public virtual void Update()
+        {
+            if (this.mTimeSinceDrop >= 0)
+            {
+                this.mTimeSinceDrop = (this.mTimeSinceDrop + UnityEngine.Time.deltaTime);
+            }
+            if ((this.mReady && (this.mBanner.hidden == false)))
+            {
+                UnityEngine.Vector3 y = CameraMove.WorldToScreenPoint(this.transform.position);
+                y.y = (y.y - UnityEngine.Screen.height);
+                y.y = (y.y + this.mYOffset);
+                y.z = this.mBanner.position.z;
+                this.mBanner.position = y;
+            }
+        }
+        
+        public virtual bool IsActive()
+        {
+            return (this.mBanner.hidden == false);
+        }
+        
+        public virtual void onBannerButton()
+        {
+            if ((this.gameObject.active))
+            {
+                var z = ((UnityEngine.GameObject)(UnityEngine.Resources.Load("RuneEffectPickup")));
+                var e = ((UnityEngine.GameObject)(UnityEngine.Object.Instantiate(z)));
+                e.AddComponent(typeof(SelfPurge));
+                Common.ObjectAttach(this.gameObject, e);
+            }
+            this.gameObject.SetActiveRecursively(true);
+            Audio.Play(Audio.gRuneGot);
+            this.mBanner.hidden = true;
+            this.mMyArea.WorkComplete();
+            UnityEngine.Object.Destroy(this.mRuneModel);
+            ((TimerSelfPurge)(this.mEffectRoot.GetComponent(typeof(TimerSelfPurge)))).enabled = true;
+            ((SelfPurge)(this.GetComponent(typeof(SelfPurge)))).enabled = true;
+            var r = Prefs.GetInt("masterofrunes", 0);
+            r++;
+            Prefs.SetInt("masterofrunes", r);
+            if ((r <= 1000))
+            {
+                GameCenterBinding.reportAchievement("masterofrunes", (r / 10));
+            }
+        }
+        
+        public virtual void OnTriggerStay(UnityEngine.Collider aObject)
+        {
+            if (((this.mBanner.hidden == false) 
+                        && ((aObject.gameObject.layer == 17) 
+                        && (this.IsPickable() && ((bool)(this.mRuneModel))))))
+            {
+                this.onBannerButton();
+            }
+        }
+        
+        public virtual void Main()
+        {
+        }
+    }

@@ -1,0 +1,37 @@
+using System;
+[Serializable]
+public class RuneKeeper : UnityEngine.MonoBehaviour
+    {
+        protected Rune mRune;
+        
+        public bool mPreventFromAreaAutoselect = false;
+        
+        public virtual bool IsRealRuneKeeper()
+        {
+            return ((((this.mRune == null) == false) && (this.mRune.mTimeSinceDrop < 0)));
+        }
+        
+        public virtual void SetRune(Rune aRune)
+        {
+            this.mRune = aRune;
+        }
+        
+        public virtual void DropRune()
+        {
+            if ((this.mRune == null))
+            {
+                return;
+            }
+            this.mRune.Drop(this.gameObject);
+        }
+        
+        public virtual void LostRune()
+        {
+            if ((this.mRune == null))
+            {
+                return;
+            }
+            this.mRune.Lost();
+            this.mRune = null;
+        }
+    }
