@@ -65,14 +65,14 @@ public override void  Reset ( EnemySpawn aSpawn  ){
 	mHealth = EnemyBase.LevelEnhance(mHealth);
 
 }
-public override void StealCoin(){
+public virtual void StealCoin(){
 		Audio.PlayPitch(mAudioSource,"suckersuck",1+(Random.value*0.3f));
 	 	Coin.Steal (gameObject);
 	 	Smashball.AddCoin (-1);
 	 	mTime = 0.5f;
 	 }
  
-override public bool RefreshY(){
+virtual public bool RefreshY(){
 	RaycastHit hit = new RaycastHit();
 	if (Physics.Raycast (transform.position, Vector3.down, out hit,100,Layer.LandMask  ))
 		mFlyY =  hit.point.y + 1.6f;
@@ -219,7 +219,7 @@ if(mState != EnemyState.DIE && mState != EnemyState.IDLE)
 	}
 
 
-public override void HandleY (){
+public virtual void HandleY (){
 	if(Game.gOptimizer%29 == 0)
 	RefreshY();
 	float my_y = gameObject.transform.position.y;

@@ -181,7 +181,7 @@ public override void  Update (){
 				
 						if(Mathf.Abs(mRingVec.y)  < EnemyBase.mAttackYLimit)
 							{
-							int the_range = mRange ;
+							float the_range = mRange ;
 
 							if(mRingVec.magnitude < the_range)
 							
@@ -465,7 +465,7 @@ public override void  HurtAvatarRange (){
 
 	 StartCoroutine ( TimedCamShake(0) );
 }
-public override  IEnumerator  TimedCamShake ( float aTime  ){
+public virtual  IEnumerator  TimedCamShake ( float aTime  ){
 		if(aTime != 0 )
 	  	yield return new WaitForSeconds(aTime);
      
@@ -532,7 +532,7 @@ public override int  Hurt ( int aDamage  ,  HurtType aType   ){
 	return hurt_type;
 }
 
-public override void  HandleMovie (){
+public virtual void  HandleMovie (){
 		
 		if(mMovieTime < 5.5f)
 			{

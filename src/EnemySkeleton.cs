@@ -1086,7 +1086,7 @@ public class EnemySkeleton : EnemyBase
 		return adam;
 	}
 
-	public override void ThrowAxe()
+	public virtual void ThrowAxe()
 	{
 		GameObject aInst=(GameObject)GameObject.Instantiate(mAxePrefab);
 		aInst.transform.position=mSwordDummy.transform.position;

@@ -76,7 +76,7 @@ public class EnemySpider : EnemyBase
 	}
 
 
-	public override IEnumerator SetFight()
+	public new IEnumerator SetFight()
 	{	
 		Vector3 ring_pos = Smashball.mRingPos;
 		Vector3 to_ring = ring_pos - gameObject.transform.position;

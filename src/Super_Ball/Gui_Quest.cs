@@ -253,7 +253,7 @@ public class Gui_Quest : Gui_Frame {
 
     
 
-    public override int GetReward() {
+    public virtual int GetReward() {
 
         return gBountyReward[gQuestIndex];
 
@@ -279,7 +279,7 @@ public class Gui_Quest : Gui_Frame {
 
 
 
-    public override void onAcceptButton() {
+    public virtual void onAcceptButton() {
 
         mAcceptButton.hidden = true;
 
@@ -311,7 +311,7 @@ public class Gui_Quest : Gui_Frame {
 
 
 
-    public override void QuestComplete() {
+    public virtual void QuestComplete() {
 
         mQuestDesc.clear();
 

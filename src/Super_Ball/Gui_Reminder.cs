@@ -198,7 +198,7 @@ public class Gui_Reminder : Gui_Frame {
 
 
 
-    public override void onSkillGui() {
+    public virtual void onSkillGui() {
 
 
 

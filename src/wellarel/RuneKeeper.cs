@@ -34,4 +34,14 @@ public class RuneKeeper : UnityEngine.MonoBehaviour
             this.mRune.Lost();
             this.mRune = null;
         }
+        
+        public virtual void Start() {}
+        public virtual void Update() {}
+        public virtual void Main() {}
+        public virtual void OnTriggerEnter(UnityEngine.Collider aOther) {}
+        public virtual void OnTriggerStay(UnityEngine.Collider aOther) {}
+        public virtual void OnCollisionEnter(UnityEngine.Collision aCollision) {}
+        public virtual void OnCollisionExit(UnityEngine.Collision aCollision) {}
+        public virtual void OnBecameVisible() {}
+        public virtual void OnBecameInvisible() {}
     }

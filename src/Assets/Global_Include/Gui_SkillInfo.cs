@@ -107,7 +107,7 @@ public class Gui_SkillInfo : Gui_Frame
 	{
 	}
 
-	public override void Set(SkillType aType, int aLevel, bool aMax)
+	public virtual void Set(SkillType aType, int aLevel, bool aMax)
 	{
 		mInfo.scale = 1f;
 		mResource.hidden = false;

@@ -132,7 +132,7 @@ public class Gui_Skills : Gui_Frame
 		return;
 	}
 
-	public override void SetupBallSkin()
+	public virtual void SetupBallSkin()
 	{
 		if (mSkinSetup == Smashball.GetSkinName())
 		{
@@ -231,13 +231,13 @@ public class Gui_Skills : Gui_Frame
 		return;
 	}
 
-	public override void onBuy10SkillPointButton()
+	public virtual void onBuy10SkillPointButton()
 	{
 		this.BuySkillPoints(10);
 		return;
 	}
 
-	public override void onBuySkillPointButton()
+	public virtual void onBuySkillPointButton()
 	{
 		this.BuySkillPoints(1);
 		return;
@@ -297,7 +297,7 @@ public class Gui_Skills : Gui_Frame
 		return;
 	}
 
-	public override void onBallsButton()
+	public virtual void onBallsButton()
 	{
 		if (IsSkillMetersWorking())
 		{
@@ -313,12 +313,12 @@ public class Gui_Skills : Gui_Frame
 		return;
 	}
 
-	public override bool IsSkillMetersWorking()
+	public virtual bool IsSkillMetersWorking()
 	{
 		return mHealthMeter.IsWorking() || mDamageMeter.IsWorking() || mSpinMeter.IsWorking();
 	}
 
-	public override void RefreshSkillPoints()
+	public virtual void RefreshSkillPoints()
 	{
 		mSkillPoints = Smashball.GetUnusedSkillPoints();
 		if ((object) mSkillPointsText != null)

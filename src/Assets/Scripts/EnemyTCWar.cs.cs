@@ -87,7 +87,7 @@ public class EnemyTCWar : EnemyBase
 		mHealth = LevelEnhance(mHealth);
 	}
 	
-	public override void Wake()
+	public virtual void Wake()
 	{
 		if(mHandJavelin==null)
 		{		
@@ -131,7 +131,7 @@ public class EnemyTCWar : EnemyBase
 	}
 	
 	
-	public override void ThrowJavelen(int aDummy)
+	public virtual void ThrowJavelen(int aDummy)
 	{
 		GameObject jav = (GameObject)Instantiate(mThrowJavelinPrefab);
 		jav.transform.position = mJavelinDummy.transform.position;

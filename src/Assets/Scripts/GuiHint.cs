@@ -296,7 +296,7 @@ public class GuiHint : MonoBehaviour
 		}
 		else if(mType == HintType.PRESS_AGAIN)
 		{
-			if(Smashball.The.mGear >= 1 && Smashball.The.mRollType == 1 && Smashball.The.GetSpinState() == GiantSpin.SpinState.NONE)
+			if(Smashball.The.mGear >= 1 && Smashball.The.mRollType == 1 && Smashball.The.GetSpinState() == (int)GiantSpin.SpinState.NONE)
 			{
 				if(mPic.hidden == true)
 					mPic.hidden = false;
@@ -316,7 +316,7 @@ public class GuiHint : MonoBehaviour
 			if(Smashball.The.mGear == 1 && Smashball.The.mRollType == 1)
 				Destroy(this);
 			
-			if(Smashball.The.mGear != 0 || Smashball.The.GetSpinState() != GiantSpin.SpinState.NONE)
+			if(Smashball.The.mGear != 0 || Smashball.The.GetSpinState() != (int)GiantSpin.SpinState.NONE)
 				mPic.hidden = true;
 			else
 			{

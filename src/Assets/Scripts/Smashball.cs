@@ -81,6 +81,8 @@
 		public int mToGroundOptimizer;
 		public Slider mSlider;
 		public int mPhyType;
+		// the values of mPhyType, set by the *Phy methods (Catcher compares (int)PhyType.Replication, the BallMagnetPhy value)
+		public enum PhyType { None = 0, Pickedup = 2, Rest = 3, Throw = 4, Replication = 5, Catched = 6, FingerMagnet = 7, Swamp = 8, Break = 9, AbyssFall = 10, Blow = 12, FloatUp = 13 }
 		public float mTrailTimeTarget;
 		public float mTrailTime;
 		public UnityEngine.AudioSource mRingAudio;

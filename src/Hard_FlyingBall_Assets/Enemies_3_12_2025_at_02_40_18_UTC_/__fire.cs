@@ -143,7 +143,7 @@ public class EnemyHellHound : EnemyBase
 		base.StopFreeze();
 	}
 
-	public override void HandleRun()
+	public virtual void HandleRun()
 	{
 		if ( mState != EnemyState.MOVE )
 		{
@@ -171,7 +171,7 @@ public class EnemyHellHound : EnemyBase
 			mChargeAnim.speed = 1.5f;					// gyors rohamszerű
 	}
 
-	public override void HandleTurn()
+	public virtual void HandleTurn()
 	{
 		Vector3	cLocalPos	= new Vector3();
 
@@ -530,7 +530,7 @@ public class EnemyHellHound : EnemyBase
 	//	Hurt
 	// *********************************************************
 
-	public override void HurtPoint( int aDamage, Vector3 aPos, int aBallLayer )			// Enemy.cs
+	public virtual void HurtPoint( int aDamage, Vector3 aPos, int aBallLayer )			// Enemy.cs
 	{
 		int	cDamage					= aDamage;
 

@@ -13,7 +13,7 @@ public class Gui_Loading : Gui_Frame
 		The = this;
 	}
 
-	public override void Setup(string aSceneName, string aHeadLine, int aIndex)
+	public virtual void Setup(string aSceneName, string aHeadLine, int aIndex)
 	{
 		List<string> _texts = new List<string>();
 		List<int> _weights = new List<int>();
@@ -234,7 +234,7 @@ public class Gui_Loading : Gui_Frame
 		mLoading.position = _scratch;
 	}
 
-	public override void SetupFrameForText(string aText, string aInFrameText, float aFontScale)
+	public virtual void SetupFrameForText(string aText, string aInFrameText, float aFontScale)
 	{
 		//	Font.
 		SetFonts();
@@ -262,12 +262,12 @@ public class Gui_Loading : Gui_Frame
 		}
 	}
 
-	public override void Activate(string aSceneName, string aHeadLine)
+	public virtual void Activate(string aSceneName, string aHeadLine = "")
 	{
 		Activate(aSceneName, aHeadLine, (-1));
 	}
 
-	public override void Activate(string aSceneName, string aHeadLine, int aIndex)
+	public virtual void Activate(string aSceneName, string aHeadLine, int aIndex)
 	{
 		Setup(aSceneName, aHeadLine, aIndex);
 		base.Activate();

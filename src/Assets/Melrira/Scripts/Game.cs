@@ -481,7 +481,7 @@ public class Game : MonoBehaviour {
         mBonesHelper %= mBones.Count;
     }
 
-    public virtual void GetRuin(Vector3 aVec, int aForce, bool aBounce, float aAddScale)
+    public virtual void GetRuin(Vector3 aVec, int aForce, bool aBounce, float aAddScale = 0)
     {
         if (mRuins[mRuinHelper].mState == 0)
         {
@@ -494,7 +494,7 @@ public class Game : MonoBehaviour {
         mRuinHelper %= mRuins.Count;
     }
 
-    public virtual void GetRuin(Vector3 aVec, Vector3 aDir, int aForce, bool aBounce, float aAddScale)
+    public virtual void GetRuin(Vector3 aVec, Vector3 aDir, int aForce, bool aBounce, float aAddScale = 0)
     {
         if (mRuins[mRuinHelper].mState == 0)
         {

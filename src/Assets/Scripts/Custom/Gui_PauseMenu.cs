@@ -67,7 +67,7 @@ public class Gui_PauseMenu : Gui_Frame
 			mTest1Button.position = new Vector3(mTest1Button.position.x, lRealY, mTest1Button.position.z);
 			int lZ = mMainZ-1;
 			mTest1Button.position = new Vector3(mTest1Button.position.x, mTest1Button.position.y, lZ);	
-			mTest1Button.onTouchUpInside += onTest1Button;
+			mTest1Button.onTouchUpInside += sender => onTest1Button();
 
 			mTest2Button = UITextButton.create(mButtonFont, mToolkit, Txt.Get(TextID.BUTTON_DEBUG_COINS), 0, 0);
 			mTest2Button.centerize();
@@ -77,7 +77,7 @@ public class Gui_PauseMenu : Gui_Frame
 			mTest2Button.position = new Vector3(mTest2Button.position.x, lRealY2, mTest2Button.position.z);
 			int lZ2 = mMainZ-1;
 			mTest2Button.position = new Vector3(mTest2Button.position.x, mTest2Button.position.y, lZ2);	
-			mTest2Button.onTouchUpInside += onTest2Button;
+			mTest2Button.onTouchUpInside += sender => onTest2Button();
 		}	
 		
 		mExitButton = UITextButton.create(mButtonFont, mToolkit, Txt.Get(TextID.BUTTON_MENU), 0, 0);
@@ -88,7 +88,7 @@ public class Gui_PauseMenu : Gui_Frame
 		mExitButton.position = new Vector3(mExitButton.position.x, lExitButtonRealY, mExitButton.position.z);
 		int lExitButtonZ = mMainZ-1;
 		mExitButton.position = new Vector3(mExitButton.position.x, mExitButton.position.y, lExitButtonZ);	
-		mExitButton.onTouchUpInside += onExitButton;
+		mExitButton.onTouchUpInside += sender => onExitButton();
 	
 		mContinueButton = UITextButton.create(mButtonFont, mToolkit, Txt.Get(TextID.BUTTON_RESUME), 0, 0);
 		mContinueButton.centerize();
@@ -98,7 +98,7 @@ public class Gui_PauseMenu : Gui_Frame
 		mContinueButton.position = new Vector3(mContinueButton.position.x, lContinueButtonRealY, mContinueButton.position.z);
 		int lContinueButtonZ = mMainZ-1;
 		mContinueButton.position = new Vector3(mContinueButton.position.x, mContinueButton.position.y, lContinueButtonZ);	
-		mContinueButton.onTouchUpInside += onContinueButton;
+		mContinueButton.onTouchUpInside += sender => onContinueButton();
 
 		mShopButton = UITextButton.create(mButtonFont, mToolkit, Txt.Get(TextID.BUTTON_SHOP), 0, 0);
 		mShopButton.centerize();
@@ -108,7 +108,7 @@ public class Gui_PauseMenu : Gui_Frame
 		mShopButton.position = new Vector3(mShopButton.position.x, lShopButtonRealY, mShopButton.position.z);
 		int lShopButtonZ = mMainZ-1;
 		mShopButton.position = new Vector3(mShopButton.position.x, mShopButton.position.y, lShopButtonZ);	
-		mShopButton.onTouchUpInside += onShopButton;
+		mShopButton.onTouchUpInside += sender => onShopButton();
 
 		mPlayButton = UITextButton.create(mButtonFont, mToolkit, Txt.Get(TextID.BUTTON_PLAY), 0, 0);
 		mPlayButton.centerize();
@@ -128,7 +128,7 @@ public class Gui_PauseMenu : Gui_Frame
 		}
 		int lPlayButtonZ = mMainZ-1;
 		mPlayButton.position = new Vector3(mPlayButton.position.x, mPlayButton.position.y, lPlayButtonZ);	
-		mPlayButton.onTouchUpInside += onContinueButton;
+		mPlayButton.onTouchUpInside += sender => onContinueButton();
 
 		mPlayButton.hidden = true;
 
@@ -142,7 +142,7 @@ public class Gui_PauseMenu : Gui_Frame
 			mQuestButton.position = new Vector3(mQuestButton.position.x, lQuestButtonRealY, mQuestButton.position.z);
 			int lQuestButtonZ = mMainZ-1;
 			mQuestButton.position = new Vector3(mQuestButton.position.x, mQuestButton.position.y, lQuestButtonZ);	
-			mQuestButton.onTouchUpInside += onQuestButton;
+			mQuestButton.onTouchUpInside += sender => onQuestButton();
 		}
 
 		mMap = mMapToolkit.addSprite(Game.gLevel + ".png", 0, 0);
@@ -332,7 +332,7 @@ public class Gui_PauseMenu : Gui_Frame
 			Activate();	
 	}
 	
-	public override void onQuestButton()
+	public virtual void onQuestButton()
 	{
 		if(Gui_Quest.The)
 		{
@@ -364,7 +364,7 @@ public class Gui_PauseMenu : Gui_Frame
 		return lTarget;
 	}
 
-	public override void RefreshPositions()
+	public virtual void RefreshPositions()
 	{
 		Vector3 lPos = CameraMove.gMain.transform.position;
 		Vector2 lCamPos = new Vector2();
@@ -544,7 +544,7 @@ public class Gui_PauseMenu : Gui_Frame
 		base.Deactivate();
 	}
 
-	public override void onTest1Button()
+	public virtual void onTest1Button()
 	{
 		onContinueButton();
 
@@ -553,7 +553,7 @@ public class Gui_PauseMenu : Gui_Frame
 		StartCoroutine(Game.The.Finish());
 	}
 
-	public override void onTest2Button()
+	public virtual void onTest2Button()
 	{
 		onContinueButton();
 

@@ -186,7 +186,7 @@ public class EnemyMine : EnemyBase {
 	}
 	
 	//--------------
-	public override void BlowUp ( bool aNear) {
+	public virtual void BlowUp ( bool aNear) {
 		if ( mState == EnemyState.DIE)
 			return;
 		mState = EnemyState.DIE;

@@ -202,7 +202,7 @@ public class EnemyShaman : EnemyBase
 				Watch ( false);
 	}
 	//-------------------
-	public override void Shoot () {
+	public virtual void Shoot () {
 		//-- ball
 		Audio.Play ( mAudioSource, "drumhit");
 		string projectileResName = "CannonBallPrefab";

@@ -57,7 +57,7 @@ public class Gui_Congrat : Gui_Frame
         pos.z = z;
         mRestartButton.position = pos;
         mRestartButton.client.transform.parent = this.gameObject.transform;
-        mRestartButton.onTouchUpInside += onRestartButton;
+        mRestartButton.onTouchUpInside += sender => onRestartButton();
       
         mNextButton = UITextButton.create(mButtonFont, mToolkit, Txt.Get(TextID.BUTTON_NEXT));
         mNextButton.centerize();
@@ -74,7 +74,7 @@ public class Gui_Congrat : Gui_Frame
         pos.z = z;
         mNextButton.position = pos;
         mNextButton.client.transform.parent = this.gameObject.transform;
-        mNextButton.onTouchUpInside += onNextButton;
+        mNextButton.onTouchUpInside += sender => onNextButton();
         
         mExitButton = UITextButton.create(mButtonFont, mToolkit, Txt.Get(TextID.BUTTON_EXIT));
         mExitButton.centerize();
@@ -91,7 +91,7 @@ public class Gui_Congrat : Gui_Frame
         pos.z = z;
         mExitButton.position = pos;
         mExitButton.client.transform.parent = this.gameObject.transform;
-        mExitButton.onTouchUpInside += onExitButton;
+        mExitButton.onTouchUpInside += sender => onExitButton();
        
         int xOffset = (int)(40 * mHDw);
         int offset = (int)(150 * mHDh);
@@ -166,12 +166,12 @@ public class Gui_Congrat : Gui_Frame
         Deactivate();
     }
 
-    override public void onAchievementsButton()
+    virtual public void onAchievementsButton()
     {
         GameCenterBinding.showAchievements();
     }
 
-    override public void Refresh()
+    virtual public void Refresh()
     {
         mTime.clear();
         if (LevelStatistics.gGameTime > 0)
@@ -235,7 +235,7 @@ public class Gui_Congrat : Gui_Frame
         }
     }
     
-    override public void SetDestructionText(int aNum)
+    virtual public void SetDestructionText(int aNum)
     {
         mDestruction.clear();
         string destinationString = aNum.ToString();
@@ -244,7 +244,7 @@ public class Gui_Congrat : Gui_Frame
         mDestruction.text = destinationString;
     }
 
-    override public void SetKillsText(int aNum)
+    virtual public void SetKillsText(int aNum)
     {
         mKills.clear();
         string enemyString = aNum.ToString();
@@ -363,7 +363,7 @@ public class Gui_Congrat : Gui_Frame
         Deactivate();
     }
 
-    override public void onNextButton()
+    virtual public void onNextButton()
     {
         StartCoroutine(Game.The.NextLevelButton());
         Deactivate();

@@ -30,7 +30,7 @@ public class Gui_Daily : Gui_Frame
     [System.NonSerialized]
     public static System.Collections.Generic.List<int> gDailyRewards = new System.Collections.Generic.List<int>(new int[] { 300, 400, 500, 600, 1200 });
     
-    override public bool IsDailyReward()
+    virtual public bool IsDailyReward()
     {
         for (int i = 0; i < 5; i++)
             if (GetDayState(i) == DayState.CAN_OPEN)
@@ -39,7 +39,7 @@ public class Gui_Daily : Gui_Frame
         return false;
     }
 
-    override public DayState GetDayState(int aIndex)
+    virtual public DayState GetDayState(int aIndex)
     {
         if (mDayIndex < aIndex)
             return DayState.CLOSED;
@@ -63,7 +63,7 @@ public class Gui_Daily : Gui_Frame
         pos.z = z;
         mClaimButton.position = pos;
         mClaimButton.client.transform.parent = this.gameObject.transform;
-        mClaimButton.onTouchUpInside += onDayOpen;
+        mClaimButton.onTouchUpInside += sender => onDayOpen();
 
         mBonusText = new TextBase[5];
         mDaysText = new TextBase[5];
@@ -113,7 +113,7 @@ public class Gui_Daily : Gui_Frame
             pos2 = mCanOpenDays[i].position;
             pos2.z = z2;
             mCanOpenDays[i].position = pos2;
-            mCanOpenDays[i].onTouchUpInside += onDayOpen;
+            mCanOpenDays[i].onTouchUpInside += sender => onDayOpen();
 
             int bonusYOffset = 90;
             
@@ -215,7 +215,7 @@ public class Gui_Daily : Gui_Frame
         } 
     }
 
-    override public bool Activate(int aDayOfYear, bool aAppoDayBonus)
+    virtual public bool Activate(int aDayOfYear, bool aAppoDayBonus)
     {
         int day = aDayOfYear;
        
@@ -267,7 +267,7 @@ public class Gui_Daily : Gui_Frame
         base.Deactivate();
     }
 
-    override public void onDayOpen()
+    virtual public void onDayOpen()
     {
         if (IsDailyReward() == false)
             return;

@@ -74,7 +74,7 @@ public class Gui_Unlocker : Gui_Frame
 		base.Deactivate();
 	}
 	
-	public override void Setup( bool aSuccess )
+	public virtual void Setup( bool aSuccess )
 	{
 		if(aSuccess)
 		{

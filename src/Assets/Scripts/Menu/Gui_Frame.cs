@@ -50,6 +50,23 @@ public class Gui_Frame : MonoBehaviour
     }
 
 
+    public virtual void Awake() {}
+    public virtual void Start() {}
+    public virtual void Update() {}
+    public virtual void OnDestroy() {}
+    public virtual void ShowItems(bool aShow) {}
+    public virtual void onOKButton() {}
+    public virtual void onContinueButton() {}
+    public virtual void onBuyButton() {}
+    public virtual void onYesButton() {}
+    public virtual void onNoButton() {}
+    public virtual void onExitButton() {}
+    public virtual void onShopButton() {}
+    public virtual void onRestartButton() {}
+    public virtual void NotEnough() {}
+    public virtual void SkillFull() {}
+    public virtual void Setup(int aPrice, Gui_Buy.ProductType aProduct) {}
+
     public virtual void SetupFrame(int aX, int aY, string aText, int aHDX, int aHDY)
     {
         if(UI.isHD())
@@ -349,7 +366,7 @@ public class Gui_Frame : MonoBehaviour
     }
 
 
-    protected virtual void Activate()
+    public virtual void Activate()
     {
         if(GuiHandler.The && mChangeGuiToMenuMode)
         {

@@ -63,7 +63,7 @@ public class Gui_Info : Gui_Frame
     }
 
 
-    protected override void Activate()
+    public override void Activate()
     {
         if(Menu_StartScreen.The)
         {

@@ -330,7 +330,7 @@ public class Destruct : RuneKeeper
         }
     }
 
-    public override void Hurt(float aDamage, HurtType aType)
+    public virtual void Hurt(float aDamage, HurtType aType)
     {
         if (mDestructed)
             return;
@@ -711,7 +711,7 @@ public class Destruct : RuneKeeper
                         }
                 }
     }
-    public override void PlayHurtSound(int aDamage)
+    public virtual void PlayHurtSound(int aDamage)
     {
         if (!mPlayHurtSound)
             return;
@@ -810,7 +810,7 @@ public class Destruct : RuneKeeper
         }
     }
 
-    public override float GetExplodeAnimLength()
+    public virtual float GetExplodeAnimLength()
     {
         float lAnimLen;
         if ( mAnimation ) {
@@ -833,11 +833,11 @@ public class Destruct : RuneKeeper
         return lAnimLen;
     }
 
-    public override void ColliderOn()
+    public virtual void ColliderOn()
     {
         collider.enabled = true;
     }
-    public override void ColliderOff()
+    public virtual void ColliderOff()
     {
         collider.enabled = false;
         if (rigidbody)

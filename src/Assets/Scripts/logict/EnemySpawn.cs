@@ -139,7 +139,7 @@ public class EnemySpawn : RuneKeeper
 		mStarted++;
 	}
 
-	public override bool Spawn()
+	public virtual bool Spawn()
 	{
 		GameObject enemy = EnemyBase.GetEnemy(this);
 		if (IsRealRuneKeeper() && mIssues == mRuneIssue)
@@ -150,17 +150,17 @@ public class EnemySpawn : RuneKeeper
 		return mIssues < mIssueLimit;
 	}
 
-	public override void SetWanted()
+	public virtual void SetWanted()
 	{
 		mWantedEnemy = true;
 	}
 
-	public override bool IsWanted()
+	public virtual bool IsWanted()
 	{
 		return mWantedEnemy;
 	}
 
-	public override void Sleep()
+	public virtual void Sleep()
 	{
 		mState = SpawnState.SLEEPING;
 		if (mTrigger.enabled)
@@ -285,7 +285,7 @@ public class EnemySpawn : RuneKeeper
 		}
 	}
 
-	public override System.Collections.IEnumerator OfficerDown(EnemyBase aEnemy)
+	public virtual System.Collections.IEnumerator OfficerDown(EnemyBase aEnemy)
 	{
 		if (mWantedEnemy)
 		{
@@ -334,7 +334,7 @@ public class EnemySpawn : RuneKeeper
 		}
 	}
 
-	public override void AWComplete()
+	public virtual void AWComplete()
 	{
 		Start();
 	}
@@ -376,12 +376,12 @@ public class EnemySpawn : RuneKeeper
 	{
 	}
 
-	public override bool IsMoving()
+	public virtual bool IsMoving()
 	{
 		return mIsland;
 	}
 
-	public override void AddAttackWave(AttackWaveBond aAW)
+	public virtual void AddAttackWave(AttackWaveBond aAW)
 	{
 		mAttackwaves.Add(aAW);
 	}

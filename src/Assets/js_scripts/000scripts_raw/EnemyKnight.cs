@@ -145,7 +145,7 @@ public class EnemyKnight : EnemyBase
 		mHealth = LevelEnhance(mHealth);
 	}
 
-	public override void SetFightRange()
+	public virtual void SetFightRange()
 	{
 		if (mState != EnemyState.FIGHTRANGE)
 		{
@@ -605,18 +605,18 @@ public class EnemyKnight : EnemyBase
 		}
 	}
 
-	public override void DieFirstEffect()
+	public virtual void DieFirstEffect()
 	{
 		mMovieEffect0.SetActiveRecursively(true);
 		mMovieEffect2.SetActiveRecursively(true);
 	}
 
-	public override void RiseEffect()
+	public virtual void RiseEffect()
 	{
 		mMovieEffect1.SetActiveRecursively(true);
 	}
 
-	public override void Creation()
+	public virtual void Creation()
 	{
 		if (mHealth < 0 || mDieNum > 1)
 		{

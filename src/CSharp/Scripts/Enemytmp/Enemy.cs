@@ -1183,6 +1183,14 @@ public class EnemyBase : MonoBehaviour {
 		return false;
 	}
 
+	public virtual void Start() {}
+	public virtual void SetFight() {}
+	public virtual void Stun() {}
+	public virtual void HandleJump() {}
+	public virtual void HurtAnimation(string aAnim) {}
+	public virtual void HurtAvatarRange() {}
+	public virtual void HitAvatarSuccess() {}
+
 	public virtual void Main() {
 	}
 }

@@ -42,7 +42,7 @@ public class Gui_Restart : Gui_Frame
 		rButtonPos.z = zbutton;
 		mRestartButton.position = rButtonPos;
 		mRestartButton.client.transform.parent = gameObject.transform;
-		mRestartButton.onTouchUpInside += onRestartButton;
+		mRestartButton.onTouchUpInside += sender => onRestartButton();
 		
 		//exit button
 		mExitButton = UITextButton.create(mButtonFont, mToolkit, Txt.Get(TextID.BUTTON_MENU), 0, 0);
@@ -59,7 +59,7 @@ public class Gui_Restart : Gui_Frame
 		eButtonPos = mExitButton.position;
 		eButtonPos.z = zbutton;
 		mExitButton.position = eButtonPos;
-		mExitButton.onTouchUpInside += onExitButton;
+		mExitButton.onTouchUpInside += sender => onExitButton();
 		
 		//shop button
 		mShopButton = UITextButton.create(mButtonFont, mToolkit, Txt.Get(TextID.BUTTON_SHOP), 0, 0);
@@ -76,7 +76,7 @@ public class Gui_Restart : Gui_Frame
 		sButtonPos = mShopButton.position;
 		sButtonPos.z = zbutton;
 		mShopButton.position = sButtonPos;
-		mShopButton.onTouchUpInside += onShopButton;
+		mShopButton.onTouchUpInside += sender => onShopButton();
 		
 		mText = UI.CreateText(mFont, UI.gFontColor, string.Empty, 0, 0, (0.80f), mMainZ - 1);
 		mText.setAlignMode ( UITextAlignMode.Center, UITextVerticalAlignMode.Middle );
@@ -157,7 +157,7 @@ public class Gui_Restart : Gui_Frame
 		Gui_AreYouSure.The.Activate();
 	}
 	
-	public override int GetFreeLivesNum()
+	public virtual int GetFreeLivesNum()
 	{
 		return Game.gNumOfFreeLives + 2 - LevelStatistics.gLives;
 	}

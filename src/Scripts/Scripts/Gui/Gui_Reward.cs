@@ -36,7 +36,7 @@ public class Gui_Reward : Gui_Frame
 		titlePosition.z = titleZ;
 		mOKButton.position = titlePosition;
 		mOKButton.client.transform.parent = gameObject.transform;
-		mOKButton.onTouchUpInside += onOKButton;
+		mOKButton.onTouchUpInside += sender => onOKButton();
 		
 		mInfo = mFont.addTextInstance(string.Empty, Screen.width / 2, mBgRect.y + 155, 0.9f, mMainZ - 1);
 		mInfo.alignMode = UITextAlignMode.Center;

@@ -49,7 +49,7 @@ public class Gui_SeriousBuy : Gui_Frame
 		bButtonPos = mBuyButton.position;
 		bButtonPos.z = zbutton;
 		mBuyButton.position = bButtonPos;
-		mBuyButton.onTouchUpInside += onBuyButton;
+		mBuyButton.onTouchUpInside += sender => onBuyButton();
 		
 		mContinueButton = UITextButton.create(mButtonFont, mToolkit, Txt.Get(TextID.BUTTON_CANCEL), 0, 0);
 		mContinueButton.centerize();
@@ -65,7 +65,7 @@ public class Gui_SeriousBuy : Gui_Frame
 		cButtonPos = mContinueButton.position;
 		cButtonPos.z = zbutton;
 		mContinueButton.position = cButtonPos;
-		mContinueButton.onTouchUpInside += onContinueButton;
+		mContinueButton.onTouchUpInside += sender => onContinueButton();
 		
 		mOKButton = UITextButton.create(mButtonFont, mToolkit, Txt.Get(TextID.BUTTON_OK), 0, 0);
 		mOKButton.centerize();
@@ -81,7 +81,7 @@ public class Gui_SeriousBuy : Gui_Frame
 		oButtonPos = mOKButton.position;
 		oButtonPos.z = zbutton;
 		mOKButton.position = oButtonPos;
-		mOKButton.onTouchUpInside += onContinueButton;
+		mOKButton.onTouchUpInside += sender => onContinueButton();
 		zbutton = mMainZ - 1;
 		oButtonPos = mOKButton.position;
 		oButtonPos.z = zbutton;
@@ -127,7 +127,7 @@ public class Gui_SeriousBuy : Gui_Frame
 		}
 	}
 	
-	public override void SeriousBuyFailed()
+	public virtual void SeriousBuyFailed()
 	{
 		if(Gui_SpecialOffer.The && Gui_SpecialOffer.The.IsActive())
 			Gui_SpecialOffer.The.Deactivate();
@@ -146,7 +146,7 @@ public class Gui_SeriousBuy : Gui_Frame
 		GameAnalytics.ReportE("purchase", string.Empty, "fail", mNumOfCoins);
 	}
 	
-	public override void SeriousBuyCancelled()
+	public virtual void SeriousBuyCancelled()
 	{
 		if(Gui_SpecialOffer.The && Gui_SpecialOffer.The.IsActive())
 			Gui_SpecialOffer.The.Deactivate();
@@ -165,7 +165,7 @@ public class Gui_SeriousBuy : Gui_Frame
 		GameAnalytics.ReportE("purchase", string.Empty, "cancel", mNumOfCoins);
 	}
 	
-	public override void SeriousBuyValidationFailed()
+	public virtual void SeriousBuyValidationFailed()
 	{
 		if(Gui_SpecialOffer.The && Gui_SpecialOffer.The.IsActive())
 			Gui_SpecialOffer.The.Deactivate();
@@ -184,7 +184,7 @@ public class Gui_SeriousBuy : Gui_Frame
 		GameAnalytics.ReportE("purchase", string.Empty, "valid_fail", mNumOfCoins);
 	}
 	
-	public override void SeriousBuySuccess( string aID )
+	public virtual void SeriousBuySuccess( string aID )
 	{
 		int numofcoins = BuyListenerBase.GetProductCoinNum(aID);
 		
@@ -339,7 +339,7 @@ public class Gui_SeriousBuy : Gui_Frame
 		}
 	}
 	
-	public override bool Setup(int aStoreKitIndex, BuyContext aBuyContext)
+	public virtual bool Setup(int aStoreKitIndex, BuyContext aBuyContext)
 	{
 		if(!BuyListenerBase.The)
 		{

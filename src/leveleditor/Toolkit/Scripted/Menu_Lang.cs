@@ -89,7 +89,7 @@ public class Menu_Lang : MonoBehaviour {
 		RefreshHeadLine();
 		
 		
-		mOKButton = UITextButton.create( true, true, mButtonFont, mToolkit, Txt.Get( Txt.ACCEPT ), 0, 0, -3 );
+		mOKButton = UITextButton.create( true, true, mButtonFont, mToolkit, Txt.Get( TextID.BUTTON_ACCEPT ), 0, 0, -3 );
 		mOKButton.centerize();
 		mOKButton.position = mOKButton.position.Change( mCenter.x );
 		mOKButton.position = mOKButton.position.Change( null, -Screen.height + UI.getH(80) );
@@ -97,7 +97,7 @@ public class Menu_Lang : MonoBehaviour {
 		
 		
 		
-		int num = Txt.gLanguageName.Length;
+		int num = Txt.gLanguageName.Count;
 		mLangButtons = new UITextButton[ num ];
 		int rowSize = 3;
 		for ( int l = 0; l < num; ++l ) {
@@ -141,7 +141,7 @@ public class Menu_Lang : MonoBehaviour {
 		mSeparator.hidden = !aShow;
 		mOKButton.hidden = !aShow;
 		
-		int num = Txt.gLanguageName.Length;
+		int num = Txt.gLanguageName.Count;
 		for ( int l = 0; l < num; ++l )
 			mLangButtons[ l ].hidden = !aShow;
 	}
@@ -174,7 +174,7 @@ public class Menu_Lang : MonoBehaviour {
 
 	
 	public virtual void onLangButton( UITextButton aSender ) {
-		int num = Txt.gLanguageName.Length;
+		int num = Txt.gLanguageName.Count;
 		for ( int l = 0; l < num; ++l ) {
 			if ( aSender == mLangButtons[ l ] ) {
 				Debug.Log( "language index : " + l );
@@ -209,7 +209,7 @@ public class Menu_Lang : MonoBehaviour {
 		int currentLang = Txt.GetLanguage();
 		
 		// mod the same as set
-		int langsNum = Txt.gLanguageName.Length;
+		int langsNum = Txt.gLanguageName.Count;
 		currentLang %= langsNum;
 		
 		if ( mLangIndex != currentLang ) {
@@ -217,7 +217,7 @@ public class Menu_Lang : MonoBehaviour {
 			// in order to restart thread !
 			LostFocus();
 			
-			UI.gLanguage = mLangIndex;
+			UI.gLanguage = (Language)mLangIndex;
 			
 			Prefs.SetInt( "language", mLangIndex );
 

@@ -67,7 +67,7 @@ public class Gui_AppODay : Gui_Frame
     }
 
     // ----------------------------------------------------------------
-    public override void onClaimButton()
+    public virtual void onClaimButton()
     {       
  		Prefs.SetInt("app_o_day_bonus", gAppODayBonus);
 		Smashball.AddCoin(gAppODayBonus, true);

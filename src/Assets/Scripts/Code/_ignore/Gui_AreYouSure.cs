@@ -62,7 +62,7 @@ public class Gui_AreYouSure : Gui_Frame
     }
 
     // ----------------------------------------------------------------
-    public override void Setup()
+    public virtual void Setup()
     {           
         mQuestion.clear();
             if (mType == AreYouSureType.EXIT_MENU)

@@ -69,7 +69,7 @@ public class Gui_ArenaMulti : Gui_Frame
     }
 
     // ----------------------------------------------------------------
-    public override void onFbIcon()
+    public virtual void onFbIcon()
     {
         Application.OpenURL("http://www.studio.example/smashspinrage/");
     }

@@ -121,7 +121,7 @@ public class Gui_SpecialOffer : Gui_Frame
 		base.Deactivate();
 	}
 	
-	public  override bool Setup(string aStoreID)
+	public  virtual bool Setup(string aStoreID)
 	{
 		if( (aStoreID == null) || (aStoreID == string.Empty) )
 		{

@@ -211,7 +211,7 @@ public class Menu_Store : MonoBehaviour
 		mExitButton.centerize();
 		mExitButton.position = new Vector3(mCenter.x, -Screen.height + UI.getH(80), -2);
 
-		mExitButton.onTouchUpInside += onExitButton;
+		mExitButton.onTouchUpInside += sender => onExitButton();
 		
 		mGainFocusTime = 0;
 

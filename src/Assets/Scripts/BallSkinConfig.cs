@@ -1,0 +1,65 @@
+// The game's own per-skin table (missing from src): gear count, skill maxima and the points each skill level needs.
+using UnityEngine;
+
+[System.Serializable]
+public class BallSkinConfig {
+	public string mName;
+	public int mMaxGear;
+	public int mSkillHealthMax;
+	public int mSkillDamageMax;
+	public int mSkillSpinMax;
+	public int[] mSkillHealthLimits;
+	public int[] mSkillDamageLimits;
+	public int[] mSkillSpinLimits;
+
+	// "original gear=3 health=2,4,6 damage=2,4,6 spin=3,6": the maximum of a skill is the number of its limits
+	public static BallSkinConfig Parse(string aLine) {
+		string[] parts = aLine.Split(new char[] {' ', '\t'}, System.StringSplitOptions.RemoveEmptyEntries);
+		if (parts.Length == 0) return null;
+		BallSkinConfig config = new BallSkinConfig();
+		config.mName = parts[0];
+		config.mSkillHealthLimits = new int[0];
+		config.mSkillDamageLimits = new int[0];
+		config.mSkillSpinLimits = new int[0];
+		for (int i = 1; i < parts.Length; i++) {
+			int eq = parts[i].IndexOf('=');
+			if (eq <= 0) {
+				Debug.Log("gameConfig : bad skin field " + parts[i]);
+				continue;
+			}
+			string key = parts[i].Substring(0, eq);
+			string value = parts[i].Substring(eq + 1);
+			switch (key) {
+				case "gear": config.mMaxGear = GameConfig.ParseInt(value); break;
+				case "health": config.mSkillHealthLimits = ParseLimits(value); break;
+				case "damage": config.mSkillDamageLimits = ParseLimits(value); break;
+				case "spin": config.mSkillSpinLimits = ParseLimits(value); break;
+				default: Debug.Log("gameConfig : unknown skin field " + key); break;
+			}
+		}
+		config.mSkillHealthMax = config.mSkillHealthLimits.Length;
+		config.mSkillDamageMax = config.mSkillDamageLimits.Length;
+		config.mSkillSpinMax = config.mSkillSpinLimits.Length;
+		config.mSkillHealthLimits = Pad(config.mSkillHealthLimits);
+		config.mSkillDamageLimits = Pad(config.mSkillDamageLimits);
+		config.mSkillSpinLimits = Pad(config.mSkillSpinLimits);
+		return config;
+	}
+
+	static int[] ParseLimits(string aValue) {
+		string[] items = aValue.Split(',');
+		int[] limits = new int[items.Length];
+		for (int i = 0; i < items.Length; i++)
+			limits[i] = GameConfig.ParseInt(items[i]);
+		return limits;
+	}
+
+	// the skill meter also asks the limit of the level above the maximum (Gui_Skills.Refresh): repeat the last one
+	static int[] Pad(int[] aLimits) {
+		int[] padded = new int[aLimits.Length + 1];
+		for (int i = 0; i < aLimits.Length; i++)
+			padded[i] = aLimits[i];
+		padded[aLimits.Length] = aLimits.Length > 0 ? aLimits[aLimits.Length - 1] : 1;
+		return padded;
+	}
+}

@@ -1,0 +1,7 @@
+// Special destroyable objects.
+[System.Serializable]
+public enum SpecialType {
+	NONE,
+	SNOWMAN,
+	SWORDHOLDER,
+}

@@ -1,0 +1,8 @@
+// State of the swiped carousels (level select, shop).
+[System.Serializable]
+public enum ScrollMode {
+	IDLE,
+	FORCEBACK,
+	LEFT,
+	RIGHT,
+}

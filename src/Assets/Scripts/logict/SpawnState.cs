@@ -1,0 +1,12 @@
+// State of an EnemySpawn.
+[System.Serializable]
+public enum SpawnState {
+	ACTIVE,
+	CONTINIOUS_WAIFORNEXT,
+	INIT_WAIT,
+	LIMIT_REACHED,
+	ONEBYONE_COOLDOWN_SPAWN,
+	RUNELOST_SPAWN,
+	SLEEPING,
+	WAIT_FOR_TRIGGERSTART,
+}

@@ -1,0 +1,27 @@
+// The game's own system-font text (missing from src): used instead of the bitmap font when Txt.SysFontUse(); drawn with a toolkit's material.
+using UnityEngine;
+
+public class SysFontTextInstance : TextBase {
+	public bool mHeadline;
+	public bool mFlag;
+	public Material mMaterial;
+
+	//-----------------------------------------------------------------
+	public SysFontTextInstance(bool aHeadline, Material aMaterial, string aText, float aX, float aY, float aScale, int aDepth, Color aColor, UITextAlignMode aAlign, UITextVerticalAlignMode aVAlign, bool aFlag)
+		: base(FindToolkit(aMaterial), aText, aX, aY, aScale, aDepth, aColor, aAlign, aVAlign) {
+		mHeadline = aHeadline;
+		mFlag = aFlag;
+		mMaterial = aMaterial;
+	}
+
+	//-----------------------------------------------------------------
+	static UISpriteManager FindToolkit(Material aMaterial) {
+		if (aMaterial != null) {
+			foreach (Object o in Object.FindObjectsOfType(typeof(UIToolkit))) {
+				UIToolkit kit = (UIToolkit)o;
+				if (kit.material == aMaterial) return kit;
+			}
+		}
+		return UI.firstToolkit;
+	}
+}

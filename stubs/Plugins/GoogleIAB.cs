@@ -1,0 +1,134 @@
+// Stand-in for prime31's GoogleIAB (Google Play in-app billing): takes no payment; products come back as asked, purchases fail unless a test arms one.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class GoogleSkuInfo
+{
+	public string productId;
+	public string title;
+	public string description;
+	public string price;
+	public string priceCurrencyCode;
+
+	public GoogleSkuInfo(string aProductId, string aPrice, string aPriceCurrencyCode = "USD", string aTitle = null, string aDescription = null)
+	{
+		productId = aProductId;
+		price = aPrice;
+		priceCurrencyCode = aPriceCurrencyCode;
+		title = aTitle ?? aProductId;
+		description = aDescription ?? "";
+	}
+}
+
+public static class GoogleIAB
+{
+	public const string BillingUnavailable = "billing unavailable: this build takes no payment";
+
+	public static event Action billingSupportedEvent;
+	public static event Action<List<GoogleSkuInfo>> queryInventorySucceededEvent;
+	public static event Action<string> queryInventoryFailedEvent;
+	public static event Action<string> purchaseSucceededEvent;
+	public static event Action<string> purchaseFailedEvent;
+	public static event Action<string> purchaseCancelledEvent;
+
+	public static readonly List<string> Calls = new List<string>();
+	static readonly List<Action> sPending = new List<Action>();
+	static readonly Dictionary<string, GoogleSkuInfo> sInventory = new Dictionary<string, GoogleSkuInfo>();
+	static GameObject sPump;
+	static bool sInitialized;
+	static int sNextPurchase;
+
+	public static void init(string aPublicKey)
+	{
+		Keep("init(" + aPublicKey + ")");
+		sInitialized = true;
+		Later(() => { if (billingSupportedEvent != null) billingSupportedEvent(); });
+	}
+
+	public static void queryInventory(GoogleSkuInfo[] aProducts)
+	{
+		Keep("queryInventory(" + (aProducts == null ? 0 : aProducts.Length) + " products)");
+		if (!sInitialized)
+		{
+			Later(() => { if (queryInventoryFailedEvent != null) queryInventoryFailedEvent("billing not initialised: call init first"); });
+			return;
+		}
+		List<GoogleSkuInfo> found = new List<GoogleSkuInfo>();
+		foreach (GoogleSkuInfo asked in aProducts ?? new GoogleSkuInfo[0])
+		{
+			if (asked == null || string.IsNullOrEmpty(asked.productId)) continue;
+			GoogleSkuInfo copy = new GoogleSkuInfo(asked.productId, asked.price, asked.priceCurrencyCode, asked.title, asked.description);
+			sInventory[copy.productId] = copy;
+			found.Add(copy);
+		}
+		Later(() => { if (queryInventorySucceededEvent != null) queryInventorySucceededEvent(found); });
+	}
+
+	public static void purchaseProduct(string aProductId)
+	{
+		int outcome = sNextPurchase;
+		sNextPurchase = 0;
+		string error = null;
+		if (!sInitialized) error = "billing not initialised: call init first";
+		else if (string.IsNullOrEmpty(aProductId) || !sInventory.ContainsKey(aProductId)) error = "item unavailable: " + aProductId;
+		else if (outcome == 0) error = BillingUnavailable;
+		if (error == null && outcome < 0)
+		{
+			Keep("purchaseProduct(" + aProductId + "): cancelled");
+			Later(() => { if (purchaseCancelledEvent != null) purchaseCancelledEvent(aProductId); });
+		}
+		else if (error == null)
+		{
+			Keep("purchaseProduct(" + aProductId + "): succeeded (armed by a test)");
+			Later(() => { if (purchaseSucceededEvent != null) purchaseSucceededEvent(aProductId); });
+		}
+		else
+		{
+			Keep("purchaseProduct(" + aProductId + "): failed, " + error);
+			Later(() => { if (purchaseFailedEvent != null) purchaseFailedEvent(error); });
+		}
+	}
+
+	public static void TestCompleteNextPurchase() { sNextPurchase = 1; }
+
+	public static void TestCancelNextPurchase() { sNextPurchase = -1; }
+
+	public static void TestReset()
+	{
+		billingSupportedEvent = null; queryInventorySucceededEvent = null; queryInventoryFailedEvent = null;
+		purchaseSucceededEvent = null; purchaseFailedEvent = null; purchaseCancelledEvent = null;
+		Calls.Clear(); sPending.Clear(); sInventory.Clear();
+		sPump = null; sInitialized = false; sNextPurchase = 0;
+	}
+
+	internal static void Pump()
+	{
+		if (sPending.Count == 0) return;
+		Action[] due = sPending.ToArray();
+		sPending.Clear();
+		foreach (Action raise in due) raise();
+	}
+
+	static void Later(Action aRaise)
+	{
+		sPending.Add(aRaise);
+		if (!sPump)
+		{
+			sPump = new GameObject("GoogleIABEvents");
+			sPump.AddComponent(typeof(GoogleIABEventPump));
+			UnityEngine.Object.DontDestroyOnLoad(sPump);
+		}
+	}
+
+	static void Keep(string aCall)
+	{
+		Calls.Add(aCall);
+		Debug.Log("GoogleIAB (stand-in): " + aCall);
+	}
+}
+
+public sealed class GoogleIABEventPump : MonoBehaviour
+{
+	public void Update() { GoogleIAB.Pump(); }
+}

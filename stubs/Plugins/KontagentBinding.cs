@@ -1,0 +1,48 @@
+// Stand-in for prime31's KontagentBinding (Kontagent analytics): nothing is sent; each call is logged and kept in Calls.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+public static class KontagentBinding
+{
+	public static readonly List<string> Calls = new List<string>();
+	public static bool SessionStarted { get; private set; }
+
+	public static void startSession(string aApiKey, bool aDebugBuild)
+	{
+		SessionStarted = true;
+		Keep("startSession(" + aApiKey + ", " + aDebugBuild + ")");
+	}
+
+	public static void stopSession()
+	{
+		SessionStarted = false;
+		Keep("stopSession()");
+	}
+
+	public static void disableDebug() { Keep("disableDebug()"); }
+
+	public static void sendDeviceInformation(Dictionary<string, string> aInfo) { Keep("sendDeviceInformation(" + Describe(aInfo) + ")"); }
+
+	public static void customEvent(string aName, Dictionary<string, string> aParams) { Keep("customEvent(" + aName + ", " + Describe(aParams) + ")"); }
+
+	public static void revenueTracking(int aValue, Dictionary<string, string> aParams) { Keep("revenueTracking(" + aValue + ", " + Describe(aParams) + ")"); }
+
+	public static void TestReset()
+	{
+		Calls.Clear();
+		SessionStarted = false;
+	}
+
+	static string Describe(Dictionary<string, string> aParams)
+	{
+		if (aParams == null) return "null";
+		return "{" + string.Join(", ", aParams.Select(p => p.Key + "=" + p.Value)) + "}";
+	}
+
+	static void Keep(string aCall)
+	{
+		Calls.Add(aCall);
+		Debug.Log("Kontagent (stand-in, not sent): " + aCall);
+	}
+}

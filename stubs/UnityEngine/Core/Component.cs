@@ -1,0 +1,131 @@
+// Stand-in for UnityEngine's Component, Behaviour, MonoBehaviour and RequireComponent: lifecycle state, `enabled`,
+// shortcuts, coroutines, plus the hooks the other engine parts override (HostFrame, HostCloned, HostDestroyed).
+using System;
+using System.Collections;
+
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        internal static GameObject sConstructingFor;
+        internal GameObject mGameObject;
+        internal bool mAwoken, mEnableNotified, mStarted;
+
+        public Component()
+        {
+            mGameObject = sConstructingFor;
+            sConstructingFor = null;
+        }
+
+        internal virtual void HostFrame() { }
+        internal virtual void HostCloned() { }
+        internal virtual void HostDestroyed() { }
+
+        internal void HostActivate()
+        {
+            if (mDestroyed) return;
+            if (!mAwoken)
+            {
+                mAwoken = true;
+                if (this is MonoBehaviour) HostLoop.Call(this, "Awake");
+            }
+            if (this is Behaviour b && b.mEnabled && !mEnableNotified && !mDestroyed && mGameObject.mNotifiedActive)
+            {
+                mEnableNotified = true;
+                if (this is MonoBehaviour) HostLoop.Call(this, "OnEnable");
+            }
+        }
+
+        internal void HostDeactivate()
+        {
+            if (mEnableNotified)
+            {
+                mEnableNotified = false;
+                if (this is MonoBehaviour) HostLoop.Call(this, "OnDisable");
+            }
+            HostLoop.StopCoroutines(this);
+        }
+
+        public GameObject gameObject => mGameObject;
+        public Transform transform => mGameObject?.mTransform;
+        public string tag { get => mGameObject.tag; set => mGameObject.tag = value; }
+        public bool active { get => mGameObject.active; set => mGameObject.active = value; }
+
+        public Component GetComponent(Type type) => mGameObject.GetComponent(type);
+        public T GetComponent<T>() => mGameObject.GetComponent<T>();
+        public Component GetComponent(string type) => mGameObject.GetComponent(type);
+        public Component GetComponentInChildren(Type type) => mGameObject.GetComponentInChildren(type);
+        public Component[] GetComponentsInChildren(Type type) => mGameObject.GetComponentsInChildren(type);
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive) => mGameObject.GetComponentsInChildren(type, includeInactive);
+        public Component[] GetComponents(Type type) => mGameObject.GetComponents(type);
+
+        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) =>
+            mGameObject.SendMessage(methodName, value, options);
+
+        public Rigidbody rigidbody => mGameObject.rigidbody;
+        public Animation animation => mGameObject.animation;
+        public Renderer renderer => mGameObject.renderer;
+        public Collider collider => mGameObject.collider;
+        public GUITexture guiTexture => mGameObject.guiTexture;
+        public ParticleEmitter particleEmitter => mGameObject.particleEmitter;
+    }
+
+    public class Behaviour : Component
+    {
+        internal bool mEnabled = true;
+
+        public bool enabled
+        {
+            get => mEnabled;
+            set
+            {
+                if (mEnabled == value) return;
+                mEnabled = value;
+                if (mDestroyed || mGameObject is null || !mGameObject.mNotifiedActive || !mAwoken) return;
+                if (value && !mEnableNotified)
+                {
+                    mEnableNotified = true;
+                    if (this is MonoBehaviour) HostLoop.Call(this, "OnEnable");
+                }
+                else if (!value && mEnableNotified)
+                {
+                    mEnableNotified = false;
+                    if (this is MonoBehaviour) HostLoop.Call(this, "OnDisable");
+                }
+            }
+        }
+
+        internal bool HostLive => !mDestroyed && mEnabled && mGameObject is not null && mGameObject.mNotifiedActive;
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+        public MonoBehaviour() { }
+
+        public Coroutine StartCoroutine(IEnumerator routine)
+        {
+            if (routine == null) return null;
+            if (mDestroyed || mGameObject is null || !mGameObject.activeInHierarchy)
+            {
+                Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+                return null;
+            }
+            var co = new Coroutine(this, routine);
+            HostLoop.sCoroutines.Add(co);
+            co.HostStep();
+            return co;
+        }
+    }
+
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public sealed class RequireComponent : Attribute
+    {
+        public Type m_Type0, m_Type1, m_Type2;
+        public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
+        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3)
+        {
+            m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3;
+        }
+    }
+}

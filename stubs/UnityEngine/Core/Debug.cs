@@ -1,0 +1,15 @@
+// Stand-in for UnityEngine.Debug: log lines go to Host.LogSink ("Warning: "/"Error: " prefixed); drawing is a no-op.
+namespace UnityEngine
+{
+    public sealed class Debug
+    {
+        public static bool isDebugBuild => false;
+
+        public static void Log(object message) => Host.Log(Text(message));
+        public static void LogWarning(object message) => Host.Log("Warning: " + Text(message));
+        public static void LogError(object message) => Host.Log("Error: " + Text(message));
+        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
+
+        static string Text(object message) => message == null ? "Null" : message.ToString();
+    }
+}

@@ -1,0 +1,62 @@
+// Test base: each test starts from a fresh engine, the game's statics as they were at start, and a temporary prefs file.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class Fresh : IDisposable {
+	static List<KeyValuePair<FieldInfo, object>> gStatics;
+	protected readonly List<string> mLog = new List<string>();
+	readonly string mPrefs = Path.GetTempFileName();
+
+	protected Fresh() {
+		Environment.SetEnvironmentVariable("SMASHBALL_PREFS", mPrefs);
+		File.WriteAllText(mPrefs, "");
+		Host.Reset();
+		Host.LogSink = s => mLog.Add(s);
+		if (gStatics == null) gStatics = Snapshot();
+		foreach (var kv in gStatics) kv.Key.SetValue(null, Copy(kv.Value));
+		Scenes.Register();
+	}
+
+	public void Dispose() {
+		Host.Reset();
+		File.Delete(mPrefs);
+	}
+
+	static List<KeyValuePair<FieldInfo, object>> Snapshot() {
+		var list = new List<KeyValuePair<FieldInfo, object>>();
+		foreach (Type t in typeof(Txt).Assembly.GetTypes()) {
+			if (t.IsGenericTypeDefinition) continue;
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+				if (f.IsLiteral || f.IsInitOnly) continue;
+				list.Add(new KeyValuePair<FieldInfo, object>(f, Copy(f.GetValue(null))));
+			}
+		}
+		return list;
+	}
+
+	// Arrays and collections are copied so that one test's changes don't reach the next.
+	static object Copy(object aValue) {
+		if (aValue is Array a) return a.Clone();
+		if (aValue is IEnumerable && !(aValue is string) && aValue.GetType().IsGenericType) {
+			Type t = aValue.GetType();
+			if (t.GetConstructors().Any(c => c.GetParameters().Length == 1 && c.GetParameters()[0].ParameterType.IsAssignableFrom(t)))
+				return Activator.CreateInstance(t, aValue);
+		}
+		return aValue;
+	}
+
+	protected static void Press(string aLabel) {
+		Xunit.Assert.True(UIScreen.Press(aLabel), "no visible button '" + aLabel + "': " + string.Join(" | ", UIScreen.Describe()));
+	}
+
+	protected static string Screen() {
+		return string.Join("\n", UIScreen.Describe());
+	}
+}
