@@ -1,10 +1,17 @@
 // The scenes and prefabs that Unity's scene files would hold: which GameObjects, which components, which field values.
+// Each group of scenes is built in its own file (Scenes.<Group>.cs).
 using UnityEngine;
 
 public static partial class Scenes {
 	public const string Boot = "StartMovie";
 
 	public static void Register() {
-		Host.RegisterScene(Boot, () => {});
+		RegisterStart();
+		RegisterIntro();
+		RegisterArena();
 	}
+
+	static partial void RegisterStart();
+	static partial void RegisterIntro();
+	static partial void RegisterArena();
 }

@@ -27,6 +27,7 @@ namespace UnityEngine
             Acceleration = new Vector3(0f, 0f, -1f);
             PlayerPrefs.HostLoad();
             Physics.HostReset();
+            MediaHost.HostReset();
         }
 
         public static void RegisterScene(string name, Action build) => HostLoop.sScenes[name] = build;

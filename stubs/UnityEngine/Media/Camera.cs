@@ -6,6 +6,15 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         float mAspect = -1f;
+        static Camera sFrameMain;
+        static int sFrameMainAt = -1;
+
+        internal static Camera HostMainThisFrame()
+        {
+            if (sFrameMainAt == Time.frameCount && sFrameMain != null) return sFrameMain;
+            sFrameMainAt = Time.frameCount;
+            return sFrameMain = main;
+        }
 
         public static Camera main
         {

@@ -7,7 +7,7 @@ namespace UnityEngine
     {
         internal const int Never = int.MinValue;
 
-        internal static int Frame => (int)Math.Round(Time.realtimeSinceStartup / Host.FrameTime);
+        internal static int Frame => Time.frameCount;
 
         // True when a component is live now but was not live on the previous frame (first seen, or back after being off).
         internal static bool Woke(ref int seen, bool live)

@@ -76,7 +76,7 @@ namespace UnityEngine
 
         bool InView()
         {
-            Camera cam = Camera.main;
+            Camera cam = Camera.HostMainThisFrame();
             if (cam == null || (cam.cullingMask & (1 << gameObject.layer)) == 0) return false;
             Vector3 v = cam.WorldToViewportPoint(transform.position);
             return v.z >= cam.nearClipPlane && v.z <= cam.farClipPlane && v.x >= 0f && v.x <= 1f && v.y >= 0f && v.y <= 1f;

@@ -63,15 +63,30 @@ namespace UnityEngine
 
         internal HostShape HostBox(Vector3 center, Vector3 size)
         {
-            Transform t = transform;
-            Vector3 s = Vector3.Scale(size, t.lossyScale) * 0.5f;
-            Quaternion q = t.rotation;
+            Vector3 c = HostWorld(center, out Quaternion q, out Vector3 scale);
+            Vector3 s = Vector3.Scale(size, scale) * 0.5f;
             Vector3 ax = q * new Vector3(s.x, 0f, 0f), ay = q * new Vector3(0f, s.y, 0f), az = q * new Vector3(0f, 0f, s.z);
             Vector3 e = new Vector3(Math.Abs(ax.x) + Math.Abs(ay.x) + Math.Abs(az.x),
                                     Math.Abs(ax.y) + Math.Abs(ay.y) + Math.Abs(az.y),
                                     Math.Abs(ax.z) + Math.Abs(ay.z) + Math.Abs(az.z));
-            Vector3 c = t.TransformPoint(center);
             return new HostShape { c = c, min = c - e, max = c + e };
+        }
+
+        // One walk up the hierarchy: the world point of a local point, the world rotation and the lossy scale.
+        internal Vector3 HostWorld(Vector3 local, out Quaternion rotation, out Vector3 scale)
+        {
+            Vector3 v = local;
+            rotation = Quaternion.identity;
+            scale = Vector3.one;
+            for (Transform t = transform; t != null; t = t.parent)
+            {
+                Quaternion lr = t.localRotation;
+                Vector3 ls = t.localScale;
+                v = t.localPosition + lr * Vector3.Scale(ls, v);
+                rotation = lr * rotation;
+                scale = Vector3.Scale(ls, scale);
+            }
+            return v;
         }
 
         internal static float HostMaxAbs(Vector3 v) => Math.Max(Math.Abs(v.x), Math.Max(Math.Abs(v.y), Math.Abs(v.z)));
@@ -92,8 +107,8 @@ namespace UnityEngine
 
         internal override HostShape HostGetShape()
         {
-            Vector3 c = transform.TransformPoint(center);
-            float r = Math.Abs(radius) * HostMaxAbs(transform.lossyScale);
+            Vector3 c = HostWorld(center, out Quaternion q, out Vector3 sc);
+            float r = Math.Abs(radius) * HostMaxAbs(sc);
             Vector3 e = new Vector3(r, r, r);
             return new HostShape { c = c, r = r, sphere = true, min = c - e, max = c + e };
         }
@@ -108,16 +123,14 @@ namespace UnityEngine
 
         internal override HostShape HostGetShape()
         {
-            Transform t = transform;
-            Vector3 sc = t.lossyScale;
+            Vector3 c = HostWorld(center, out Quaternion q, out Vector3 sc);
             int d = direction < 0 || direction > 2 ? 1 : direction;
             float axisScale = Math.Abs(sc[d]);
             float r = Math.Abs(radius) * Math.Max(Math.Abs(sc[(d + 1) % 3]), Math.Abs(sc[(d + 2) % 3]));
             float half = Math.Max(0f, Math.Abs(height) * axisScale * 0.5f - r);
             Vector3 axis = Vector3.zero;
             axis[d] = 1f;
-            axis = t.rotation * axis * half;
-            Vector3 c = t.TransformPoint(center);
+            axis = q * axis * half;
             Vector3 e = new Vector3(Math.Abs(axis.x) + r, Math.Abs(axis.y) + r, Math.Abs(axis.z) + r);
             return new HostShape { c = c, min = c - e, max = c + e };
         }

@@ -20,6 +20,7 @@ namespace UnityEngine
     {
         const float Skin = 0.01f;
         const int MaxSubsteps = 16;
+        const float BigSize = 24f;
 
         sealed class Entry
         {
@@ -69,7 +70,8 @@ namespace UnityEngine
             }
 
             List<Entry> entries = new List<Entry>();
-            List<Entry> movers = new List<Entry>();
+            List<Entry> movers = new List<Entry>(), statics = new List<Entry>(), bigStatics = new List<Entry>();
+            float maxWidth = 0f;
             Dictionary<Rigidbody, List<Entry>> byBody = new Dictionary<Rigidbody, List<Entry>>(ReferenceEqualityComparer.Instance);
             foreach (Collider c in Object.HostAll<Collider>())
             {
@@ -77,12 +79,21 @@ namespace UnityEngine
                 Entry e = new Entry { col = c, rb = c.attachedRigidbody, index = entries.Count };
                 e.s = c.HostGetShape();
                 entries.Add(e);
-                if (e.rb == null) continue;
+                if (e.rb == null)
+                {
+                    if (e.s.max.x - e.s.min.x > BigSize) bigStatics.Add(e);
+                    else { statics.Add(e); maxWidth = Math.Max(maxWidth, e.s.max.x - e.s.min.x); }
+                    continue;
+                }
                 e.mover = true;
                 if (!byBody.TryGetValue(e.rb, out List<Entry> list)) byBody[e.rb] = list = new List<Entry>();
                 list.Add(e);
                 if (e.rb.detectCollisions) movers.Add(e);
             }
+
+            statics.Sort((x, y) => x.s.min.x.CompareTo(y.s.min.x));
+            float[] staticMinX = new float[statics.Count];
+            for (int i = 0; i < statics.Count; i++) staticMinX[i] = statics[i].s.min.x;
 
             foreach (Rigidbody r in bodies) r.HostIntegrate(dt);
 
@@ -112,12 +123,19 @@ namespace UnityEngine
                     if (e.mover) e.s = e.col.HostGetShape();
 
                 foreach (Entry ea in movers)
-                    foreach (Entry eb in entries)
-                    {
-                        if (ReferenceEquals(ea.rb, eb.rb)) continue;
-                        if (eb.mover && (eb.index < ea.index || !eb.rb.detectCollisions)) continue;
+                {
+                    foreach (Entry eb in movers)
+                        if (eb.index > ea.index && !ReferenceEquals(ea.rb, eb.rb))
+                            HostCollide(ea, eb, h, jointed, byBody, touching, touchOrder, inside, insideOrder);
+                    foreach (Entry eb in bigStatics)
                         HostCollide(ea, eb, h, jointed, byBody, touching, touchOrder, inside, insideOrder);
-                    }
+                    float from = ea.s.min.x - maxWidth - Skin;
+                    int first = Array.BinarySearch(staticMinX, from);
+                    if (first < 0) first = ~first;
+                    while (first > 0 && staticMinX[first - 1] >= from) first--;
+                    for (int i = first; i < statics.Count && staticMinX[i] <= ea.s.max.x + Skin; i++)
+                        HostCollide(ea, statics[i], h, jointed, byBody, touching, touchOrder, inside, insideOrder);
+                }
             }
 
             foreach (Rigidbody r in bodies) r.HostEndStep();

@@ -28,7 +28,7 @@ public class GameConfig {
 	[System.NonSerialized]	public static int gBallSkinsNum;
 	[System.NonSerialized]	public static List<BallSkinConfig> gSkinSkills = new List<BallSkinConfig>();
 
-	// 0: loading, 1: file read, 2: values in use, 3: checked and done (Menu_StartScreen shows it as dots)
+	// 0: loading, 1: values read and in use, 2: checked, 3: done (Menu_StartScreen shows it as dots)
 	public int mState;
 
 	// the shipped file is the only source; both callers pass aFromServer = false
@@ -42,7 +42,6 @@ public class GameConfig {
 		List<KeyValuePair<string,string>> entries = ReadEntries(aName);
 		if (entries == null)
 			yield break;
-		mState = 1;
 		List<BallSkinConfig> skins = new List<BallSkinConfig>();
 		foreach (KeyValuePair<string,string> entry in entries) {
 			if (entry.Key == "skin") {
@@ -53,10 +52,12 @@ public class GameConfig {
 		}
 		gSkinSkills = skins;
 		gBallSkinsNum = skins.Count;
-		mState = 2;
+		mState = 1;
 		yield return null;
 		if (GetBallSkinConfig("original") == null)
 			Debug.Log("gameConfig error : no \"original\" ball skin");
+		mState = 2;
+		yield return null;
 		mState = 3;
 	}
 

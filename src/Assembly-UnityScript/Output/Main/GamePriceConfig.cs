@@ -70,7 +70,7 @@ public class GamePriceConfig {
 	[System.NonSerialized]	public static int gHealPrice;
 	[System.NonSerialized]	public static float gHealTime;
 
-	// 0: loading, 1: file read, 2: values in use, 3: checked and done (Menu_StartScreen shows it as dots)
+	// 0: loading, 1: values read and in use, 2: checked, 3: done (Menu_StartScreen shows it as dots)
 	public int mState;
 
 	// the shipped file is the only source; both callers pass aFromServer = false
@@ -84,7 +84,6 @@ public class GamePriceConfig {
 		List<KeyValuePair<string,string>> entries = GameConfig.ReadEntries(aName);
 		if (entries == null)
 			yield break;
-		mState = 1;
 		List<LevelPriceConfig> levels = new List<LevelPriceConfig>();
 		foreach (KeyValuePair<string,string> entry in entries) {
 			if (entry.Key == "level") {
@@ -96,11 +95,13 @@ public class GamePriceConfig {
 		gLevelPrice = levels;
 		gLevelNum = levels.Count;
 		RefreshActualLevel();
-		mState = 2;
+		mState = 1;
 		yield return null;
 		for (int i = 0; i < gSpinPrice.Length; i++)
 			if (gSpinPrice[i] <= 0)
 				Debug.Log("gamePriceConfig error : no price for spin gear " + (i + 1));
+		mState = 2;
+		yield return null;
 		mState = 3;
 	}
 

@@ -18,7 +18,7 @@ public class Menu_Intro : SlideShowBase {
 		
 		
 		// level which is started after the story
-		mExitLevel = "StartScreen";
+		mExitLevel = Prefs.GetInt( "intro_played", 0 ) == 0 ? "TileDungeonLearningStart" : "StartScreen";
 		
 		// allow to skip the story
 		mSkippable = true;

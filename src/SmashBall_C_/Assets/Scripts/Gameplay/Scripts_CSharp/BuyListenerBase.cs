@@ -1,5 +1,4 @@
-// The game's own store front (missing from src): real-money coin packs, their coins and special offers, the product list the
-// store sent, and the routing of purchase results to Gui_SeriousBuy. The platform listener (SSB_IABEventListener) talks to the store.
+// The game's own store front (missing from src): coin packs and offers, the product list the store sent, purchase results routed to Gui_SeriousBuy.
 using UnityEngine;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,5 +1,4 @@
-// The game's own Google Play billing listener (missing from src): starts billing, asks for the coin products and passes
-// the store's answers to BuyListenerBase. Menu_StartScreen puts it on a persistent GameObject "SSB_IABEventListener".
+// The game's own Google Play billing listener (missing from src): starts GoogleIAB, asks for the coin products, passes the answers to BuyListenerBase.
 using UnityEngine;
 using System.Collections.Generic;
 

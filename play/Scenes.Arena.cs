@@ -1,0 +1,221 @@
+// The level scenes: one arena builder for every level name of the level map, and the prefabs the level code loads by path.
+using System;
+using UnityEngine;
+
+public static partial class Scenes {
+	public static readonly string[] Levels = { "TileDungeonLearningStart", "TileDungeonLearning", "SwampArena", "TileDungeon0",
+		"TileDungeon_Arena_Octogon", "TileDungeon_Catapult", "SwampX", "SwampHighway", "SwampCircle", "Swamp", "SwampNoRetreat",
+		"TileDungeonPyramidInv", "TileDungeon_StairwayToHeaven", "TileDungeon_BridgeArena", "TileDungeon_MineMaze",
+		"TileDungeon_SegmentedLevel", "TileDungeonPyramid", "SwampFinger5", "NorthPoleTop", "NorthPole02", "NorthPole03",
+		"NorthPole01", "NorthPoleConstruction", "TileDungeon_Pillars", "TileDungeon_Arena", "TileDungeon_Credits" };
+	public static readonly string[] Skins = { "original", "cramp", "box_v2", "cube", "ign_cube" };
+
+	static partial void AddEnemies(GameObject aLevel);
+	static partial void AddWorld(GameObject aLevel);
+	static partial void AddHelp(GameObject aLevel);
+
+	static partial void RegisterArena() {
+		foreach (string n in Levels) Host.RegisterScene(n, Arena.Build);
+		foreach (string s in Skins) Host.RegisterPrefab("BallAll_" + s, () => Arena.Ball(s));
+		string[] coins = { "Coin/CopperCoinPrefab", "Coin/CoinPrefab", "Coin/GoldCoinPrefab", "Potion/MiniPotionPrefab" };
+		foreach (string c in coins) Host.RegisterPrefab(c, () => Arena.Coin(c));
+		string[] debris = { "Mine/shrapnelAPrefab", "Mine/shrapnelBPrefab", "Debris/DebrisPrefab", "DeszkaPrefab", "BurningDeszkaPrefab",
+			"Skeleton/BonePrefab0", "Skeleton/BonePrefab1", "Skeleton/BonePrefab2", "Skeleton/BonePrefab3", "Skeleton/BonePrefab4",
+			"Skeleton/BonePrefab5", "Skeleton/BonePrefab6", "Skeleton/BonePrefab7" };
+		foreach (string d in debris) Host.RegisterPrefab(d, () => Arena.Debris(d));
+		Host.RegisterPrefab("Shadow/fakeShadowPrefab", () => Arena.Go("fakeShadowPrefab", null, typeof(MeshRenderer)));
+		Host.RegisterPrefab("FlyingNumberPrefab", () => Arena.Go("FlyingNumberPrefab", null, typeof(FloatingNumber)));
+		foreach (string e in new[] { "collectStrikeEnergy", "HealingEffectContinuous", "RingHoldEffect", "CheckpointGrabEffect" })
+			Host.RegisterPrefab(e, () => Arena.Go(e, null, typeof(ParticleActivate)));
+	}
+
+	// The level's build, with the parts later issues add (enemies, world elements, help)
+	internal static void ArenaParts(GameObject aLevel) {
+		AddEnemies(aLevel);
+		AddWorld(aLevel);
+		AddHelp(aLevel);
+	}
+
+	internal static class Arena {
+		internal static GameObject Go(string aName, GameObject aParent, params Type[] aComps) {
+			GameObject go = new GameObject(aName);
+			if (aParent != null) { go.transform.parent = aParent.transform; go.transform.localPosition = Vector3.zero; }
+			foreach (Type t in aComps) go.AddComponent(t);
+			return go;
+		}
+
+		internal static T C<T>(GameObject aGo) where T : Component {
+			return (T)aGo.GetComponent(typeof(T)) ?? (T)aGo.AddComponent(typeof(T));
+		}
+
+		internal static GameObject At(GameObject aGo, float x, float y, float z) {
+			aGo.transform.localPosition = new Vector3(x, y, z);
+			return aGo;
+		}
+
+		internal static GameObject Box(string aName, GameObject aParent, Vector3 aPos, Vector3 aScale, int aLayer) {
+			GameObject go = Go(aName, aParent, typeof(MeshRenderer));
+			go.transform.position = aPos;
+			go.transform.localScale = aScale;
+			go.layer = aLayer;
+			return go;
+		}
+
+		static UIToolkit Kit(GameObject aUI, string aName) {
+			return C<UIToolkit>(Go("UIToolkit - " + aName, aUI));
+		}
+
+		internal static void Build() {
+			Physics.IgnoreLayerCollision(17, 10);
+			GameObject level = Go("Level", null);
+			// ground and walls: the level's !coll_ meshes, Game turns them into colliders
+			Box("!coll_!talaj_floor", level, new Vector3(0, -1, 0), new Vector3(240, 2, 240), 0);
+			for (int i = 0; i < 4; i++) {
+				float s = i < 2 ? 1 : -1;
+				bool x = i % 2 == 0;
+				Box("!coll_!wall_" + i, level, x ? new Vector3(s * 120, 5, 0) : new Vector3(0, 5, s * 120),
+					x ? new Vector3(2, 12, 240) : new Vector3(240, 12, 2), 0);
+			}
+			GameObject rect = Go("LevelRect", level);
+			string[] corners = { "LU", "RU", "LL", "RL" };
+			for (int i = 0; i < 4; i++) At(Go(corners[i], rect), i % 2 == 0 ? -120 : 120, 0, i < 2 ? 120 : -120);
+			// checkpoints: the start and one paid further on
+			CheckPoint(level, 0, new Vector3(0, 0, 0), 0);
+			CheckPoint(level, 1, new Vector3(0, 0, 60), 30);
+
+			// camera rig: CameraMove drives the main camera, which renders into FBO_Screen's quad
+			GameObject rig = Go("CameraRig", null);
+			GameObject cam = Go("Main Camera", rig, typeof(Camera), typeof(AudioListener));
+			cam.tag = "MainCamera";
+			CameraMove cm = C<CameraMove>(rig);
+			cm.mTmpMainCamera = C<Camera>(cam);
+			cm.mPrefab = cam;
+			cm.mCameraTr = cam.transform;
+			cm.mHandleSloping = true;
+			GameObject fboCam = Go("FBO Camera", null, typeof(Camera));
+			C<Camera>(fboCam).enabled = false;
+			GameObject fbo = Go("FBO_Screen", fboCam, typeof(MeshRenderer));
+			fbo.transform.localScale = new Vector3(1, 1, 10);
+			FBO_Screen f = C<FBO_Screen>(fbo);
+			f.mCamera = C<Camera>(fboCam);
+			f.BA = At(Go("BA", fbo), -0.5f, -0.5f, 0);
+			f.JF = At(Go("JF", fbo), 0.5f, 0.5f, 0);
+
+			// the UI: toolkits, HUD and the in-level frames
+			GameObject ui = Go("UI", null, typeof(UI));
+			GameObject gui = Go("GuiHandler", ui);
+			GuiHandler gh = C<GuiHandler>(gui);
+			gh.mToolkit = Kit(ui, "ingame");
+			gh.mFadeToolkit = Kit(ui, "fade");
+			gh.mAfterIngameToolkit = Kit(ui, "afteringame");
+			gh.mMenuToolkit = Kit(ui, "menu");
+			gh.mMenuTextToolkit = Kit(ui, "menutext");
+			gh.mPopToolkit = Kit(ui, "pop");
+			gh.mPopTextToolkit = Kit(ui, "poptext");
+			Kit(ui, "helper");
+			Gui_Pop[] pops = new Gui_Pop[3];
+			for (int i = 0; i < 3; i++) {
+				pops[i] = C<Gui_Pop>(Go("Pop" + i, ui));
+				pops[i].mToolkit = gh.mPopToolkit;
+				pops[i].mFont = null;
+				pops[i].mPopType = (Gui_Pop.PopType)i;
+			}
+			foreach (Type t in new[] { typeof(Gui_PauseMenu), typeof(Gui_Restart), typeof(Gui_SkillInfo), typeof(Gui_Skills),
+				typeof(Gui_Congrat), typeof(Gui_Reminder), typeof(Gui_Quest), typeof(Gui_Buy), typeof(Gui_SeriousBuy),
+				typeof(Gui_AreYouSure), typeof(Gui_Loading) }) {
+				Gui_Frame fr = (Gui_Frame)Go(t.Name, ui).AddComponent(t);
+				bool pop = t == typeof(Gui_SkillInfo) || t == typeof(Gui_Buy) || t == typeof(Gui_AreYouSure);
+				fr.mToolkit = pop ? gh.mPopToolkit : gh.mMenuToolkit;
+				fr.mFontToolkit = pop ? gh.mPopTextToolkit : gh.mMenuTextToolkit;
+				fr.mUsePopGui = pop;
+				if (fr is Gui_Skills sk) { sk.mHealthPop = pops[0]; sk.mDamagePop = pops[1]; sk.mThunderPop = pops[2]; }
+				if (fr is Gui_PauseMenu pm) { pm.mMapToolkit = Kit(ui, "map"); pm.mOnMapToolkit = Kit(ui, "onmap"); }
+			}
+
+			Go("Game", null, typeof(Game));
+			ArenaParts(level);
+		}
+
+		static void CheckPoint(GameObject aLevel, int aIndex, Vector3 aPos, int aPrice) {
+			GameObject go = Go("CheckPoint" + aIndex, aLevel, typeof(MeshRenderer));
+			go.transform.position = aPos;
+			SphereCollider sc = C<SphereCollider>(go);
+			sc.isTrigger = true;
+			sc.radius = 4;
+			CheckPoint cp = C<CheckPoint>(go);
+			cp.mIndex = aIndex;
+			cp.mEffectPosition = At(Go("EffectPosition", go), 0, 1, 0);
+			cp.mEffectRoot = Go("EffectRoot", go, typeof(ParticleSystem));
+			cp.mRenderer = C<MeshRenderer>(go);
+			cp.mPrice = C<PriceTag>(go);
+			cp.mPrice.mPrice = aPrice;
+		}
+
+		// the player's flail: the ring (Smashball) on a chain of 24 links ending in the ball (Capsule0)
+		internal static GameObject Ball(string aSkin) {
+			GameObject root = Go("BallAll_" + aSkin, null);
+			GameObject ring = Go("Ring", root, typeof(Rigidbody), typeof(SphereCollider), typeof(AvatarCollison));
+			ring.layer = 17;
+			Smashball sb = C<Smashball>(ring);
+			sb.mFingerRb = C<Rigidbody>(ring);
+			sb.mFingerTr = ring.transform;
+			sb.mRingCollider = C<SphereCollider>(ring);
+			sb.mRingCollider.radius = 0.8f;
+			Go("finger_ring", ring, typeof(MeshRenderer));
+			sb.mRingHelper = Go("RingHelper", ring, typeof(AudioSource));
+			GameObject snd = Go("SoundTrigger", ring, typeof(SphereCollider), typeof(SmashballSound));
+			snd.GetComponent<SphereCollider>().isTrigger = true;
+			snd.GetComponent<SphereCollider>().radius = 4;
+			Go("FingerTrail", root, typeof(TrailRenderer));
+			GameObject helper = Go("ObjectHelper", root, typeof(SphereCollider));
+			helper.layer = 10;
+			sb.mObjectHelperColl = helper.GetComponent<SphereCollider>();
+			sb.mObjectHelperColl.isTrigger = true;
+			sb.mObjectHelperTr = helper.transform;
+			sb.mDevastator = Go("Devastator", root);
+			sb.mSmokeField = Go("SmokeField", sb.mDevastator, typeof(ParticleEmitter));
+			sb.mCircles = Go("Circles", sb.mDevastator, typeof(ParticleEmitter));
+			Rigidbody prev = sb.mFingerRb;
+			for (int i = 24; i >= 0; i--) {
+				GameObject link = At(Go("Capsule" + i, root, typeof(Rigidbody), typeof(ConfigurableJoint)), 0, 0, 0.3f * (i - 25));
+				if (i > 0) Go("mesh" + i, link, typeof(MeshRenderer));
+				ConfigurableJoint j = link.GetComponent<ConfigurableJoint>();
+				j.connectedBody = prev;
+				j.xMotion = j.yMotion = j.zMotion = ConfigurableJointMotion.Limited;
+				j.linearLimit = new SoftJointLimit { limit = 0.3f };
+				prev = link.GetComponent<Rigidbody>();
+			}
+			GameObject ball = prev.gameObject;
+			ball.layer = 10;
+			C<SphereCollider>(ball).radius = 1.2f;
+			ball.AddComponent(typeof(ConstantForce));
+			ball.AddComponent(typeof(BallCollison));
+			ball.AddComponent(typeof(AudioSource));
+			sb.mBallRb = prev;
+			sb.mBallTr = ball.transform;
+			sb.mBallCenterTr = Go("BallCenter", ball).transform;
+			Go("SphereMesh", ball, typeof(MeshRenderer));
+			sb.mSkin = (BallSkinType)Array.IndexOf(Skins, aSkin);
+			return root;
+		}
+
+		internal static GameObject Coin(string aPath) {
+			GameObject go = Go(aPath.Substring(aPath.IndexOf('/') + 1), null, typeof(MeshRenderer), typeof(SphereCollider), typeof(Animation));
+			go.layer = 16;
+			Coin c = C<Coin>(go);
+			c.mPrefab = go;
+			c.mRenderer = go.GetComponent<MeshRenderer>();
+			c.mType = aPath.Contains("Copper") ? CoinType.BRONZE : aPath.Contains("Gold") ? CoinType.GOLD : aPath.Contains("Potion") ? CoinType.BLOOD : CoinType.SILVER;
+			Animation a = go.GetComponent<Animation>();
+			a.AddClip(new AnimationClip { length = 0.6f }, "appear");
+			a.AddClip(new AnimationClip { length = 1f, wrapMode = WrapMode.Loop }, "idle");
+			return go;
+		}
+
+		internal static GameObject Debris(string aPath) {
+			GameObject go = Go(aPath.Substring(aPath.IndexOf('/') + 1), null, typeof(MeshRenderer));
+			C<ExplodeFly>(go).mShrapnel = aPath.Contains("shrapnel");
+			return go;
+		}
+	}
+}
