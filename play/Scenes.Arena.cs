@@ -151,7 +151,10 @@ public static partial class Scenes {
 			cp.mPrice.mPrice = aPrice;
 		}
 
-		// the player's flail: the ring (Smashball) on a chain of 24 links ending in the ball (Capsule0)
+		const int Links = 7;
+		const float LinkGap = 0.8f;
+
+		// the player's flail: the ring (Smashball) on a chain of links (Capsule7..0) ending in the ball
 		internal static GameObject Ball(string aSkin) {
 			GameObject root = Go("BallAll_" + aSkin, null);
 			GameObject ring = Go("Ring", root, typeof(Rigidbody), typeof(SphereCollider), typeof(AvatarCollison));
@@ -176,22 +179,26 @@ public static partial class Scenes {
 			sb.mSmokeField = Go("SmokeField", sb.mDevastator, typeof(ParticleEmitter));
 			sb.mCircles = Go("Circles", sb.mDevastator, typeof(ParticleEmitter));
 			Rigidbody prev = sb.mFingerRb;
-			for (int i = 24; i >= 0; i--) {
-				GameObject link = At(Go("Capsule" + i, root, typeof(Rigidbody), typeof(ConfigurableJoint)), 0, 0, 0.3f * (i - 25));
+			for (int i = Links; i >= 0; i--) {
+				GameObject link = Go("Capsule" + i, root, typeof(Rigidbody), typeof(ConfigurableJoint));
+				link.transform.localPosition = new Vector3(0, 0, -LinkGap * (Links + 1 - i));
 				if (i > 0) Go("mesh" + i, link, typeof(MeshRenderer));
+				if (i == 0) link.AddComponent(typeof(AudioSource));
 				ConfigurableJoint j = link.GetComponent<ConfigurableJoint>();
 				j.connectedBody = prev;
 				j.xMotion = j.yMotion = j.zMotion = ConfigurableJointMotion.Limited;
-				j.linearLimit = new SoftJointLimit { limit = 0.3f };
+				j.linearLimit = new SoftJointLimit { limit = LinkGap };
 				prev = link.GetComponent<Rigidbody>();
 			}
-			GameObject ball = prev.gameObject;
+			GameObject ball = Go("Ball", root, typeof(Rigidbody), typeof(ConfigurableJoint), typeof(SphereCollider), typeof(ConstantForce), typeof(BallCollison));
+			ball.transform.localPosition = new Vector3(0, 0, -LinkGap * (Links + 2));
+			ConfigurableJoint bj = ball.GetComponent<ConfigurableJoint>();
+			bj.connectedBody = prev;
+			bj.xMotion = bj.yMotion = bj.zMotion = ConfigurableJointMotion.Limited;
+			bj.linearLimit = new SoftJointLimit { limit = LinkGap };
 			ball.layer = 10;
 			C<SphereCollider>(ball).radius = 1.2f;
-			ball.AddComponent(typeof(ConstantForce));
-			ball.AddComponent(typeof(BallCollison));
-			ball.AddComponent(typeof(AudioSource));
-			sb.mBallRb = prev;
+			sb.mBallRb = ball.GetComponent<Rigidbody>();
 			sb.mBallTr = ball.transform;
 			sb.mBallCenterTr = Go("BallCenter", ball).transform;
 			Go("SphereMesh", ball, typeof(MeshRenderer));

@@ -107,22 +107,25 @@ public static partial class Scenes {
 			credits.mGradientToolkit = Kit("credits gradient", root);
 			Add<Menu_Lang>(Go("Languages", root)).mToolkit = Kit("languages", root);
 
+			// info pops start before the store cards that place them
+			var pops = new[] { "cramp", "box_v2", "cube" };
+			var infoPops = new GameObject[3];
+			for (int i = 0; i < pops.Length; i++) {
+				var pop = Add<Gui_Pop>(Go("GUI - pop_" + pops[i], root));
+				pop.mToolkit = s.mPopToolkit;
+				pop.mMainZ = -14; pop.mRowZ = pop.mColumnZ = -15;
+				pop.mPopType = Gui_Pop.PopType.POP_BALL_CRAMP + i;
+				infoPops[i] = pop.gameObject;
+			}
+
 			var store = Add<Menu_Store>(Go("Store", root));
+			store.mInfoPops.AddRange(infoPops);
 			var storeRoot = Go("StoreToolkits", root);
 			store.mToolKitRoot = storeRoot;
 			store.mStoreBgToolkit = Kit("store bg", storeRoot.transform, "store.png");
 			store.mStoreToolkit = Kit("store", storeRoot.transform, "store_items.png");
 			store.mToolkit = Kit("store buttons", storeRoot.transform);
 			store.mGradientToolkit = Kit("store gradient", storeRoot.transform);
-			var pops = new[] { "cramp", "box_v2", "cube" };
-			for (int i = 0; i < pops.Length; i++) {
-				var pop = Add<Gui_Pop>(Go("GUI - pop_" + pops[i], root));
-				pop.mToolkit = s.mPopToolkit;
-				pop.mMainZ = -14; pop.mRowZ = pop.mColumnZ = -15;
-				pop.mPopType = Gui_Pop.PopType.POP_BALL_CRAMP + i;
-				store.mInfoPops.Add(pop.gameObject);
-			}
-
 			Add<MenuMusicPlayer>(Go("MenuMusicPlayer"));
 			Add<Audio>(Go("Audio"));
 			return ui;

@@ -17,6 +17,7 @@ public class ArenaTests : Fresh {
 	[Fact]
 	public void Scratch() {
 		Level("TileDungeon0");
+		mLog.Add("pre ring " + Smashball.mRingPos + " ball " + Smashball.The.GetBallPosition());
 		Press("Play");
 		Host.Run(2);
 		Vector3 p = CameraMove.WorldToScreenPoint(Smashball.mRingPos);
@@ -25,6 +26,6 @@ public class ArenaTests : Fresh {
 		mLog.Add("ring " + Smashball.mRingPos + " ball " + Smashball.The.GetBallPosition() + " picked " + Smashball.The.mPickedUp + " dock " + CheckPoint.gDockIndex + " throw " + Smashball.The.mThrow);
 		Host.Run(2);
 		mLog.Add("ring " + Smashball.mRingPos + " ball " + Smashball.The.GetBallPosition() + " picked " + Smashball.The.mPickedUp + " dock " + CheckPoint.gDockIndex + " throw " + Smashball.The.mThrow);
-		System.IO.File.WriteAllText("/tmp/arena/log.txt", string.Join("\n", mLog) + "\n---\n" + Screen() + "\n---\n" + Host.DescribeObjects(""));
+		if (System.Environment.GetEnvironmentVariable("ARENA_LOG") != null) System.IO.File.WriteAllText(System.Environment.GetEnvironmentVariable("ARENA_LOG"), string.Join("\n", mLog) + "\n---\n" + Screen() + "\n---\n" + Host.DescribeObjects(""));
 	}
 }

@@ -252,7 +252,7 @@ public class CannonBall : MonoBehaviour {
                     //do homing
                     mHomingTime += Time.deltaTime;
                     float	scale = mHomingTime / mHomingTimeMax;
-                    scale = Mathf.Clamp(0.3f, mHomingMagnitudeMax, scale);
+                    scale = Mathf.Clamp(scale, 0.3f, mHomingMagnitudeMax);
                                                         
                     if (mHomingTime < mHomingTimeMax)
                     {

@@ -15,7 +15,7 @@ namespace UnityEngine
         // Asset types of the game's art that untyped Load calls are cast to (what Unity's asset database would know).
         static readonly (string prefix, Type type)[] sUntypedArt =
         {
-            ("Shadow/Meterials/", typeof(Material)), ("Ball_alpha", typeof(Material)),
+            ("Shadow/Meterials/", typeof(Material)), ("Ball_alpha", typeof(Material)), ("barrel_explode", typeof(Material)), ("crate_explode", typeof(Material)),
             ("Shadow/", typeof(Texture)), ("Mine/MineFlash", typeof(Texture)),
             ("Metal", typeof(PhysicMaterial)), ("Bouncy", typeof(PhysicMaterial)),
         };

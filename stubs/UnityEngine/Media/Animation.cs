@@ -187,7 +187,7 @@ namespace UnityEngine
 
         public AnimationState this[string name]
         {
-            get { Sync(); return State(name); }
+            get { Sync(); return Find(name); }
         }
 
         public void AddClip(AnimationClip clip, string newName)

@@ -20,7 +20,7 @@ namespace UnityEngine
     {
         const float Skin = 0.01f;
         const int MaxSubsteps = 16;
-        const float BigSize = 24f;
+        const float BigSize = 24f; public static double[] T = new double[6];
 
         sealed class Entry
         {
@@ -56,6 +56,7 @@ namespace UnityEngine
         internal static void HostStep(float dt)
         {
             if (dt <= 0f) return;
+            var sw = System.Diagnostics.Stopwatch.StartNew();
             List<Rigidbody> bodies = new List<Rigidbody>();
             foreach (Rigidbody r in Object.HostAll<Rigidbody>())
                 if (r != null && r.gameObject != null && r.gameObject.activeInHierarchy) bodies.Add(r);
@@ -95,6 +96,7 @@ namespace UnityEngine
             float[] staticMinX = new float[statics.Count];
             for (int i = 0; i < statics.Count; i++) staticMinX[i] = statics[i].s.min.x;
 
+            T[0] += sw.Elapsed.TotalMilliseconds; sw.Restart();
             foreach (Rigidbody r in bodies) r.HostIntegrate(dt);
 
             int steps = 1;
@@ -122,6 +124,7 @@ namespace UnityEngine
                 foreach (Entry e in entries)
                     if (e.mover) e.s = e.col.HostGetShape();
 
+                T[1] += sw.Elapsed.TotalMilliseconds; sw.Restart(); T[5] += 1;
                 foreach (Entry ea in movers)
                 {
                     foreach (Entry eb in movers)
@@ -138,6 +141,7 @@ namespace UnityEngine
                 }
             }
 
+            T[2] += sw.Elapsed.TotalMilliseconds; sw.Restart();
             foreach (Rigidbody r in bodies) r.HostEndStep();
 
             List<Action> sends = new List<Action>();
@@ -162,6 +166,7 @@ namespace UnityEngine
             sCollisions = touching;
             sTriggers = inside;
             foreach (Action send in sends) send();
+            T[3] += sw.Elapsed.TotalMilliseconds;
         }
 
         static void HostCollide(Entry ea, Entry eb, float h, HashSet<HostPair> jointed, Dictionary<Rigidbody, List<Entry>> byBody,

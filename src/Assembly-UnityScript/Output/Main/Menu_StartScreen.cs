@@ -404,7 +404,7 @@ public class Menu_StartScreen : MonoBehaviour
 	public UIText mFrameButtonFont;
 	public UIText mPopFont;
 	
-	public string mSceneToGo;
+	public string mSceneToGo = "";
 	public List<UISprite> mDots;
 	
 	public UITextButton mStartButton;

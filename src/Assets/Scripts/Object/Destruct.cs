@@ -374,7 +374,7 @@ public class Destruct : RuneKeeper
                     else
                         if ((bool)mWhole && (bool)mWhole.renderer)
                             mWhole.renderer.enabled = false;
-                    mParts.SetActiveRecursively(true);
+                    if (mParts) mParts.SetActiveRecursively(true);
 
                     if ((bool)mParts && mRotateParts)
                         mParts.transform.Rotate(0, lAngle, 0);
@@ -483,7 +483,7 @@ public class Destruct : RuneKeeper
                                 if (UnityEngine.Random.Range(0, 2) == 0)
                                     Audio.Play(Audio.gExplosion0);
                                 else
-                                    Audio.Play(Audio.gExplosion0);
+                                    Audio.Play(Audio.gExplosion1);
                             else if (mAudioType == AudioType.IRONGATE)
                             {
                                 Audio.PlayVolumePitch(Audio.gGolemBlow, 1f, 1f + Random.value / 4.0f);
@@ -760,7 +760,7 @@ public class Destruct : RuneKeeper
                                     Audio.PlayVolumePitch("treehit" + Random.Range(0, 2), volume, 1f);
                                 }
                             }
-                            else if (mAudioType == AudioType.MUSHROOM)
+                            else if (mHurtAudioType == AudioType.MUSHROOM)
                             {
                                 Audio.PlayPitch("gombahit", 1.0f + UnityEngine.Random.value / 4);
                             }

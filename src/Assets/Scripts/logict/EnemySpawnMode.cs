@@ -4,4 +4,5 @@ public enum EnemySpawnMode {
 	GUARD,
 	SMOKESPAWN_THEN_HUNT,
 	STAND_THEN_HUNT,
+	AIRBORN,
 }

@@ -505,6 +505,7 @@ public class EnemyBase : MonoBehaviour {
 	}
 	
 	public virtual void Die(int aDamage) {
+		if (mState == EnemyState.DIE) return;
 		if (mBoss) {
 			CameraMove.gBossCamDistance = 0;	
 			gBossCntr--;
@@ -523,7 +524,7 @@ public class EnemyBase : MonoBehaviour {
 		bool bn = aDamage > 30;
 		
 		if ((bn == false) && (Smashball.The != null) && (Smashball.The.mGear != 0)) bn = true;
-		if (mFreezeTime >= 0) bn = true;
+		if (mFreezeTime > 0) bn = true;
 		
 		if ((bn || !mIsDieAnim) && (!mBoss) && (mType != EnemyType.DARKSKELETON) && (mType != EnemyType.HELLHOUND)) {	
 			FadeOutShadows(0.2f);	
@@ -924,7 +925,7 @@ public class EnemyBase : MonoBehaviour {
 			mCreator = null;
 		}
 		
-		if (mSpawn) StartCoroutine(mSpawn.OfficerDown(this));
+		if (mSpawn) mSpawn.StartCoroutine(mSpawn.OfficerDown(this));
 		
 		bool killed = false;
 		if ((mSpawn) && (mSpawn.IsWanted())) killed = true;
@@ -1040,10 +1041,10 @@ public class EnemyBase : MonoBehaviour {
 	}
 	
 	public virtual void FadeOutShadows(float aTime) {
-		if (mShadow0) mShadow0.FadeOut(0.2f);
-		if (mShadow1) mShadow1.FadeOut(0.2f);
-		if (mShadow2) mShadow2.FadeOut(0.2f);
-		if (mShadow3) mShadow3.FadeOut(0.2f);
+		if (mShadow0) mShadow0.FadeOut(aTime);
+		if (mShadow1) mShadow1.FadeOut(aTime);
+		if (mShadow2) mShadow2.FadeOut(aTime);
+		if (mShadow3) mShadow3.FadeOut(aTime);
 	}
 	
 	public virtual void AbyssFall() {

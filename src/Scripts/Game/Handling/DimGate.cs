@@ -148,7 +148,7 @@ public class DimGate : MonoBehaviour
 
 				Audio.Play("victory");
 				if (Smashball.The.mRingHoldEffect)
-					((TimerSelfPurge)Smashball.The.mRingHoldEffect.AddComponent(typeof(TimerSelfPurge))).mTime = 0;
+					((TimerSelfPurge)Smashball.The.mRingHoldEffect.AddComponent(typeof(TimerSelfPurge))).mLifeTime = 0;
 		
 				mState = 2;
 			}

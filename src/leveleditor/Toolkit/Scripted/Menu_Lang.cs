@@ -23,7 +23,7 @@ public class Menu_Lang : MonoBehaviour {
 	
 	
 	public bool mEnsureLoadingScreen;
-	public string mSceneToGo;
+	public string mSceneToGo = "";
 	
 	
 	[System.NonSerialized]
