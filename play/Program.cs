@@ -5,6 +5,8 @@ using UnityEngine;
 
 public static class Program {
 	public static int Main(string[] aArgs) {
+		if (Environment.GetEnvironmentVariable("SMASHBALL_HOSTS") == null)
+			Environment.SetEnvironmentVariable("SMASHBALL_HOSTS", "timeservice.example=127.0.0.1:8080");
 		Host.Reset();
 		Scenes.Register();
 		Host.LoadScene(Scenes.Boot);

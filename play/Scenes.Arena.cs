@@ -76,6 +76,7 @@ public static partial class Scenes {
 				Box("!coll_!wall_" + i, level, x ? new Vector3(s * 120, 5, 0) : new Vector3(0, 5, s * 120),
 					x ? new Vector3(2, 12, 240) : new Vector3(240, 12, 2), 0);
 			}
+			Box("!coll_!wall_pillar", level, new Vector3(0, 4, 10), new Vector3(4, 8, 4), 0);
 			GameObject rect = Go("LevelRect", level);
 			string[] corners = { "LU", "RU", "LL", "RL" };
 			for (int i = 0; i < 4; i++) At(Go(corners[i], rect), i % 2 == 0 ? -120 : 120, 0, i < 2 ? 120 : -120);
@@ -123,11 +124,14 @@ public static partial class Scenes {
 			foreach (Type t in new[] { typeof(Gui_PauseMenu), typeof(Gui_Restart), typeof(Gui_SkillInfo), typeof(Gui_Skills),
 				typeof(Gui_Congrat), typeof(Gui_Reminder), typeof(Gui_Quest), typeof(Gui_Buy), typeof(Gui_SeriousBuy),
 				typeof(Gui_AreYouSure), typeof(Gui_Loading) }) {
-				Gui_Frame fr = (Gui_Frame)Go(t.Name, ui).AddComponent(t);
+				Gui_Frame fr = (Gui_Frame)Go("GUI - " + t.Name.Substring(4).ToLower(), ui).AddComponent(t);
 				bool pop = t == typeof(Gui_SkillInfo) || t == typeof(Gui_Buy) || t == typeof(Gui_AreYouSure);
 				fr.mToolkit = pop ? gh.mPopToolkit : gh.mMenuToolkit;
 				fr.mFontToolkit = pop ? gh.mPopTextToolkit : gh.mMenuTextToolkit;
 				fr.mUsePopGui = pop;
+				fr.mMainZ = pop ? -12 : -4;
+				fr.mRowZ = fr.mColumnZ = fr.mMainZ - 1;
+				if (fr is Gui_AreYouSure ays) ays.mType = Gui_AreYouSure.AreYouSureType.EXIT_MENU;
 				if (fr is Gui_Skills sk) { sk.mHealthPop = pops[0]; sk.mDamagePop = pops[1]; sk.mThunderPop = pops[2]; }
 				if (fr is Gui_PauseMenu pm) { pm.mMapToolkit = Kit(ui, "map"); pm.mOnMapToolkit = Kit(ui, "onmap"); }
 			}

@@ -1,5 +1,4 @@
 // The boot scene (Menu_StartMovie) and "StartScreen" (title, level map, options, credits, language, store, frames): their objects and field values.
-using System;
 using UnityEngine;
 
 public static partial class Scenes {
@@ -17,7 +16,7 @@ public static partial class Scenes {
 		});
 		Host.RegisterScene("StartScreen", () => {
 			var ui = StartParts.StartScreen();
-			AddBanners(ui);
+			AddBanners(ui); // a partial call: its argument must be built before, or the call drops it
 		});
 	}
 
@@ -86,21 +85,6 @@ public static partial class Scenes {
 			Frame<Gui_Daily>("daily", frames, -10, root).mPicToolkit = pics;
 			Frame<Gui_AppODay>("appoday", frames, -10, root).mPicToolkit = pics;
 
-			var map = Add<Menu_LevelSelect>(Go("LevelSelect", root));
-			map.mToolkit = Kit("map", root);
-			map.mAfterToolkit = Kit("map after", root);
-			map.mGradientToolkit = Kit("map gradient", root);
-			map.mMapSelectToolkit = Kit("mapselect", root, "mapselect_frame.png");
-			string[] locked = { "dungeon", "swamp", "winter", "golem", "spider", "knight", "geisha", "mastodon" };
-			var kits = new UIToolkit[locked.Length];
-			for (int i = 0; i < locked.Length; i++) kits[i] = Kit("locked " + locked[i], root, "locked_" + locked[i] + ".png");
-			map.mLockedDungeonToolkit = kits[0]; map.mLockedSwampToolkit = kits[1]; map.mLockedWinterToolkit = kits[2];
-			map.mLockedGolemToolkit = kits[3]; map.mLockedSpiderToolkit = kits[4]; map.mLockedKnightToolkit = kits[5];
-			map.mLockedGeishaToolkit = kits[6]; map.mLockedMastodonToolkit = kits[7];
-			var rect = Go("LevelRect", root);
-			Add<LevelRect>(rect);
-			foreach (string level in Levels) Add<UIToolkit>(Go(level, rect.transform));
-
 			Add<Menu_Options>(Go("Options", root)).mToolkit = Kit("options", root);
 			var credits = Add<Menu_Credits>(Go("Credits", root));
 			credits.mToolkit = Kit("credits", root);
@@ -126,6 +110,23 @@ public static partial class Scenes {
 			store.mStoreToolkit = Kit("store", storeRoot.transform, "store_items.png");
 			store.mToolkit = Kit("store buttons", storeRoot.transform);
 			store.mGradientToolkit = Kit("store gradient", storeRoot.transform);
+			Add<TapJoyHandler>(Go("TapJoyHandler"));
+			// the level map starts last: the other pages hide the menu background and coins in their Start
+			var map = Add<Menu_LevelSelect>(Go("LevelSelect", root));
+			map.mToolkit = Kit("map", root);
+			map.mAfterToolkit = Kit("map after", root);
+			map.mGradientToolkit = Kit("map gradient", root);
+			map.mMapSelectToolkit = Kit("mapselect", root, "mapselect_frame.png");
+			string[] locked = { "dungeon", "swamp", "winter", "golem", "spider", "knight", "geisha", "mastodon" };
+			var kits = new UIToolkit[locked.Length];
+			for (int i = 0; i < locked.Length; i++) kits[i] = Kit("locked " + locked[i], root, "locked_" + locked[i] + ".png");
+			map.mLockedDungeonToolkit = kits[0]; map.mLockedSwampToolkit = kits[1]; map.mLockedWinterToolkit = kits[2];
+			map.mLockedGolemToolkit = kits[3]; map.mLockedSpiderToolkit = kits[4]; map.mLockedKnightToolkit = kits[5];
+			map.mLockedGeishaToolkit = kits[6]; map.mLockedMastodonToolkit = kits[7];
+			var rect = Go("LevelRect", root);
+			Add<LevelRect>(rect);
+			foreach (string level in Levels) Add<UIToolkit>(Go(level, rect.transform));
+
 			Add<MenuMusicPlayer>(Go("MenuMusicPlayer"));
 			Add<Audio>(Go("Audio"));
 			return ui;

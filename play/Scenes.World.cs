@@ -44,9 +44,9 @@ public static partial class Scenes {
 		internal static void Build(GameObject aLevel) {
 			GameObject w = Go("World", aLevel);
 			// free props near the start: a crate, a barrel that explodes, staged pottery
-			Prop("crate", w, new Vector3(8, 1, 8), "crate", DebrisType.WOOD, AudioType.WOOD, 20);
-			Prop("barrel", w, new Vector3(-8, 1, 8), "barrel", DebrisType.WOOD, AudioType.WOOD, 20).mRandomExplode = true;
-			Destruct pot = Prop("pottery", w, new Vector3(0, 1, 14), "pottery", DebrisType.ROCK, AudioType.POTTERY, 20);
+			Prop("crate", w, new Vector3(12, 1, -10), "crate", DebrisType.WOOD, AudioType.WOOD, 20);
+			Prop("barrel", w, new Vector3(16, 1, -10), "barrel", DebrisType.WOOD, AudioType.WOOD, 20).mRandomExplode = true;
+			Destruct pot = Prop("pottery", w, new Vector3(-12, 1, -10), "pottery", DebrisType.ROCK, AudioType.POTTERY, 20);
 			Animation an = C<Animation>(pot.gameObject);
 			an.AddClip(new AnimationClip { length = 0.5f }, "explode0");
 			an.AddClip(new AnimationClip { length = 0.5f }, "explode");
@@ -69,8 +69,8 @@ public static partial class Scenes {
 					ra.mObjects.Add(Prop("keeper" + i + k, a, areas[i] + new Vector3(k * 5 - 2.5f, 1, 3), "crate", DebrisType.WOOD, AudioType.WOOD, 20).gameObject);
 			}
 			// the exit gate and its rune check
-			GameObject g = Go("RunedDimDoorPrefab", w, typeof(BoxCollider), typeof(Indicator));
-			g.transform.position = new Vector3(0, 0, 90);
+			GameObject g = Go("RunedDimDoorPrefab", w, typeof(MeshRenderer), typeof(BoxCollider), typeof(Indicator));
+			g.transform.position = new Vector3(16, 0, 16);
 			C<BoxCollider>(g).isTrigger = true;
 			C<BoxCollider>(g).size = new Vector3(8, 8, 2);
 			C<Indicator>(g).mGate = true;
@@ -84,7 +84,7 @@ public static partial class Scenes {
 			GameObject chk = Go("GateRuneCheck", w, typeof(SphereCollider));
 			chk.transform.position = g.transform.position;
 			C<SphereCollider>(chk).isTrigger = true;
-			C<SphereCollider>(chk).radius = 20;
+			C<SphereCollider>(chk).radius = 8;
 			C<DimGateRuneCheck>(chk).mGate = g;
 		}
 

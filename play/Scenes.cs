@@ -9,9 +9,11 @@ public static partial class Scenes {
 		RegisterStart();
 		RegisterIntro();
 		RegisterArena();
+		RegisterStore();
 	}
 
 	static partial void RegisterStart();
 	static partial void RegisterIntro();
 	static partial void RegisterArena();
+	static partial void RegisterStore();
 }

@@ -252,7 +252,7 @@ public class LevelDesc {
 
 	public virtual void OnPush() {
 		// works only on push, not drag, for now :)
-		if ( Gui_Frame.gActiveFrame == Menu_LevelSelect.The ) OnPush( true );
+		if ( Gui_Frame.gActiveFrame == null ) OnPush( true );
 	}
 
 	

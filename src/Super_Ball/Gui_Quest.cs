@@ -87,6 +87,8 @@ public class Gui_Quest : Gui_Frame {
 
 
 
+    public override void Awake() { The = this; }
+
     public override void Start() {
 
             The = this;
@@ -312,6 +314,7 @@ public class Gui_Quest : Gui_Frame {
 
 
     public virtual void QuestComplete() {
+        if(Game.The.mQuestState == QuestState.ACTIVE) Smashball.AddCoin(GetReward(), true);
 
         mQuestDesc.clear();
 

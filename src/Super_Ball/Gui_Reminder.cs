@@ -199,9 +199,7 @@ public class Gui_Reminder : Gui_Frame {
 
 
     public virtual void onSkillGui() {
-
-
-
+        onOKButton(); mShowIt = true;
     }
 
 

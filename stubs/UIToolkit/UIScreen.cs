@@ -48,6 +48,12 @@ public static class UIScreen
 				spriteCounts[item.label]++;
 			}
 		}
+		foreach( GUITexture g in Object.FindObjectsOfType( typeof( GUITexture ) ) )
+		{
+			var p = g.pixelInset;
+			if( g.enabled && g.color.a > 0f && p.xMax > 0 && p.x < Screen.width && p.yMax > 0 && p.y < Screen.height )
+				lines.Add( "image '" + g.name + "' at " + fmt( p.x + p.width / 2 ) + "," + fmt( p.y + p.height / 2 ) + " alpha " + g.color.a.ToString( "0.##", CultureInfo.InvariantCulture ) );
+		}
 		if( sprites.Count > 0 )
 		{
 			var parts = new List<string>();

@@ -1,29 +1,114 @@
 using System;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
-public class DailyTests : Fresh {
-	readonly ITestOutputHelper mOut;
-	public DailyTests(ITestOutputHelper o) { mOut = o; }
+public class DailyTests : Fresh, IDisposable {
+	TimeServer mServer;
+	int mDay = 100;
+
+	void Serve(bool aPromotion) {
+		mServer = TimeServer.Start(0, aPromotion, () => new DateTime(2023, 1, 1).AddDays(mDay - 1));
+		Environment.SetEnvironmentVariable("SMASHBALL_HOSTS", "timeservice.example=127.0.0.1:" + mServer.Port);
+	}
+
+	// A new run of the game up to the title's Enter button.
+	void Enter() {
+		Host.Reset();
+		Menu_StartScreen.gStarted = false;
+		Scenes.Register();
+		Host.LoadScene("StartScreen");
+		Host.Run(1);
+		Press("Enter");
+		Host.Run(0.5f);
+	}
+
+	void Claim(int aCoins) {
+		int coins = Prefs.GetInt("num_of_coins", 0);
+		Press("Claim");
+		Host.Run(0.5f);
+		Assert.Equal(coins + aCoins, Prefs.GetInt("num_of_coins", 0));
+	}
+
+	public new void Dispose() {
+		mServer?.Dispose();
+		Environment.SetEnvironmentVariable("SMASHBALL_HOSTS", null);
+		base.Dispose();
+	}
 
 	[Fact]
-	public void Probe() {
-		using var s = TimeServer.Start(0, false);
-		Environment.SetEnvironmentVariable("SMASHBALL_HOSTS", "timeservice.example=127.0.0.1:" + s.Port);
+	public void Daily_reward_grows_on_consecutive_days_pays_once_a_day_and_starts_over_after_a_missed_day() {
+		Serve(false);
+		Enter();
+		Assert.Contains("Daily Reward", Screen());
+		Claim(300);
+		Assert.DoesNotContain("Claim", Screen());
+		Enter();
+		Assert.DoesNotContain("Daily Reward", Screen());
+		mDay++;
+		Enter();
+		Claim(400);
+		Assert.Equal(1, Prefs.GetInt("day_counter", -1));
+		mDay += 2;
+		Enter();
+		Claim(300);
+		Assert.Equal(0, Prefs.GetInt("day_counter", -1));
+		Assert.Equal(mDay, Prefs.GetInt("game_enter_day", -1));
+	}
+
+	[Fact]
+	public void App_of_the_day_bonus_follows_the_daily_reward_and_is_paid_only_once() {
+		Serve(true);
+		Enter();
+		Claim(300);
+		Assert.Contains("App of the Day", Screen());
+		Claim(600);
+		Assert.Equal(600, Prefs.GetInt("app_o_day_bonus", -1));
+		mDay++;
+		Enter();
+		Claim(400);
+		Assert.DoesNotContain("Claim", Screen());
+		Enter();
+		Assert.DoesNotContain("Claim", Screen());
+	}
+
+	[Fact]
+	public void Without_the_time_service_no_reward_frame_opens_and_the_map_goes_on() {
+		Serve(true);
+		mServer.Dispose();
+		Enter();
+		Assert.DoesNotContain("Claim", Screen());
+		Assert.Contains("www load error time checker url", mLog);
+		Assert.Contains("button 'Play'", Screen());
+		Assert.DoesNotContain("input off", Screen());
+		Assert.Equal(-1, Prefs.GetInt("game_enter_day", -1));
+	}
+
+	[Fact]
+	public void Reward_frame_shows_its_text_and_OK_closes_it() {
 		Host.LoadScene("StartScreen");
-		var c = UnityEngine.Object.FindObjectOfType(typeof(Menu_BannerCtrl)) as Menu_BannerCtrl;
-		for (int i = 0; i < 14; i++) {
-			Host.Run(0.25f);
-			mOut.WriteLine(Time.realtimeSinceStartup + " st=" + c.mState + " idx=" + c.mCenterIndex + " b=" + c.mBanner.name + " x=" + c.mBanner.pixelInset + " a=" + c.mBanner.color.a);
-		}
-		Host.Drag(100, 250, 900, 250, 0.5f);
-		mOut.WriteLine("drag st=" + c.mState + " idx=" + c.mCenterIndex + " b=" + c.mBanner.name + " x=" + c.mBanner.pixelInset);
-		Host.TouchDown(100, 250); Host.Frame();
-		for (int i = 1; i <= 10; i++) { Host.TouchMove(100 + i * 60, 250); Host.Frame(); mOut.WriteLine("move st=" + c.mState + " x=" + c.mBanner.pixelInset); }
-		Host.TouchUp(); Host.Frame();
-		for (int i = 0; i < 10; i++) { Host.Frame(); mOut.WriteLine("after st=" + c.mState + " x=" + c.mBanner.pixelInset); }
-		Host.Run(1); Host.Tap(512, 250); mOut.WriteLine("tap st=" + c.mState + " x=" + c.mBanner.pixelInset);
-		mOut.WriteLine(string.Join("\n", mLog.FindAll(l => l.Contains("URL") || l.Contains("url"))));
+		Host.Run(1);
+		Gui_Reward.The.Activate();
+		Assert.Contains("awarded placeholder text!", Screen());
+		Press("OK");
+		Assert.DoesNotContain("awarded placeholder text!", Screen());
+		Assert.Null(Gui_Frame.gActiveFrame);
+	}
+
+	[Fact]
+	public void Banners_fade_in_advance_every_five_seconds_follow_a_drag_and_open_their_link_on_tap() {
+		Host.LoadScene("StartScreen");
+		var c = (Menu_BannerCtrl)UnityEngine.Object.FindObjectOfType(typeof(Menu_BannerCtrl));
+		Host.Run(2.5f);
+		Assert.InRange(c.mBanners[0].color.a, 0.1f, 0.9f);
+		Host.Run(1);
+		Assert.Equal(1f, c.mBanners[2].color.a);
+		Host.Drag(100, 250, 600, 250, 0.5f);
+		Assert.InRange(c.mBanner.pixelInset.x, c.mCenterX + 50, c.mCenterX + 150);
+		Host.Run(1);
+		Host.Tap(512, 250);
+		Assert.Contains("Application.OpenURL: http://www.studio.example/smashspinrage/", mLog);
+		Host.Run(7);
+		Assert.Equal("Banner1", c.mBanner.name);
+		Assert.Equal(c.mCenterX, c.mBanner.pixelInset.x);
 	}
 }

@@ -16,6 +16,7 @@ public abstract class Fresh : IDisposable {
 
 	protected Fresh() {
 		Environment.SetEnvironmentVariable("SMASHBALL_PREFS", mPrefs);
+		Environment.SetEnvironmentVariable("SMASHBALL_HOSTS", "timeservice.example=127.0.0.1:9");
 		File.WriteAllText(mPrefs, "");
 		Host.Reset();
 		Host.LogSink = s => mLog.Add(s);

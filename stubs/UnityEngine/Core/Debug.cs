@@ -3,7 +3,7 @@ namespace UnityEngine
 {
     public sealed class Debug
     {
-        public static bool isDebugBuild => false;
+        public static bool isDebugBuild => System.Environment.GetEnvironmentVariable("SMASHBALL_DEBUG_BUILD") == "1";
 
         public static void Log(object message) => Host.Log(Text(message));
         public static void LogWarning(object message) => Host.Log("Warning: " + Text(message));

@@ -20,7 +20,7 @@ namespace UnityEngine
     {
         const float Skin = 0.01f;
         const int MaxSubsteps = 16;
-        const float BigSize = 24f; public static double[] T = new double[6];
+        const float BigSize = 24f;
 
         sealed class Entry
         {
@@ -56,7 +56,6 @@ namespace UnityEngine
         internal static void HostStep(float dt)
         {
             if (dt <= 0f) return;
-            var sw = System.Diagnostics.Stopwatch.StartNew();
             List<Rigidbody> bodies = new List<Rigidbody>();
             foreach (Rigidbody r in Object.HostAll<Rigidbody>())
                 if (r != null && r.gameObject != null && r.gameObject.activeInHierarchy) bodies.Add(r);
@@ -89,14 +88,13 @@ namespace UnityEngine
                 e.mover = true;
                 if (!byBody.TryGetValue(e.rb, out List<Entry> list)) byBody[e.rb] = list = new List<Entry>();
                 list.Add(e);
-                if (e.rb.detectCollisions) movers.Add(e);
+                movers.Add(e);
             }
 
             statics.Sort((x, y) => x.s.min.x.CompareTo(y.s.min.x));
             float[] staticMinX = new float[statics.Count];
             for (int i = 0; i < statics.Count; i++) staticMinX[i] = statics[i].s.min.x;
 
-            T[0] += sw.Elapsed.TotalMilliseconds; sw.Restart();
             foreach (Rigidbody r in bodies) r.HostIntegrate(dt);
 
             int steps = 1;
@@ -104,11 +102,16 @@ namespace UnityEngine
             {
                 if (!r.HostDynamic || r.HostSleeping || !byBody.TryGetValue(r, out List<Entry> list)) continue;
                 float ext = float.PositiveInfinity;
+                Vector3 move = r.velocity * dt, lo = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue), hi = -lo;
                 foreach (Entry e in list)
+                {
                     for (int i = 0; i < 3; i++) ext = Math.Min(ext, (e.s.max[i] - e.s.min[i]) * 0.5f);
+                    lo = Vector3.Min(lo, Vector3.Min(e.s.min, e.s.min + move));
+                    hi = Vector3.Max(hi, Vector3.Max(e.s.max, e.s.max + move));
+                }
                 ext = Math.Max(ext, 0.05f);
-                float travel = r.velocity.magnitude * dt;
-                steps = Math.Max(steps, Math.Min(MaxSubsteps, (int)Math.Ceiling(travel / (0.5f * ext))));
+                int need = Math.Min(MaxSubsteps, (int)Math.Ceiling(move.magnitude / (0.5f * ext)));
+                if (need > steps && AnyNear(lo, hi, r, entries, bigStatics, statics, staticMinX, maxWidth)) steps = need;
             }
             float h = dt / steps;
 
@@ -124,7 +127,6 @@ namespace UnityEngine
                 foreach (Entry e in entries)
                     if (e.mover) e.s = e.col.HostGetShape();
 
-                T[1] += sw.Elapsed.TotalMilliseconds; sw.Restart(); T[5] += 1;
                 foreach (Entry ea in movers)
                 {
                     foreach (Entry eb in movers)
@@ -141,7 +143,6 @@ namespace UnityEngine
                 }
             }
 
-            T[2] += sw.Elapsed.TotalMilliseconds; sw.Restart();
             foreach (Rigidbody r in bodies) r.HostEndStep();
 
             List<Action> sends = new List<Action>();
@@ -166,7 +167,6 @@ namespace UnityEngine
             sCollisions = touching;
             sTriggers = inside;
             foreach (Action send in sends) send();
-            T[3] += sw.Elapsed.TotalMilliseconds;
         }
 
         static void HostCollide(Entry ea, Entry eb, float h, HashSet<HostPair> jointed, Dictionary<Rigidbody, List<Entry>> byBody,
@@ -193,6 +193,7 @@ namespace UnityEngine
                 }
                 return;
             }
+            if ((ra != null && !ra.detectCollisions) || (rb != null && !rb.detectCollisions)) return; // triggers still see it (Unity 3)
             bool dynA = ra != null && ra.HostDynamic, dynB = rb != null && rb.HostDynamic;
             if ((!dynA && !dynB) || depth < -Skin) return;
             if (ra != null && rb != null && jointed.Count > 0 && jointed.Contains(new HostPair(ra, rb))) return;
@@ -237,6 +238,24 @@ namespace UnityEngine
             if (wa > 0f) ra.HostAddVelocity(dv * wa);
             if (wb > 0f) rb.HostAddVelocity(dv * -wb);
         }
+
+        static bool AnyNear(Vector3 lo, Vector3 hi, Rigidbody self, List<Entry> entries, List<Entry> big, List<Entry> statics, float[] minX, float maxWidth)
+        {
+            foreach (Entry e in entries)
+                if (e.mover && !ReferenceEquals(e.rb, self) && Overlaps(e.s, lo, hi)) return true;
+            foreach (Entry e in big)
+                if (Overlaps(e.s, lo, hi)) return true;
+            int first = Array.BinarySearch(minX, lo.x - maxWidth - Skin);
+            if (first < 0) first = ~first;
+            while (first > 0 && minX[first - 1] >= lo.x - maxWidth - Skin) first--;
+            for (int i = first; i < statics.Count && minX[i] <= hi.x + Skin; i++)
+                if (Overlaps(statics[i].s, lo, hi)) return true;
+            return false;
+        }
+
+        static bool Overlaps(HostShape s, Vector3 lo, Vector3 hi) =>
+            s.min.x <= hi.x + Skin && s.max.x >= lo.x - Skin && s.min.y <= hi.y + Skin && s.max.y >= lo.y - Skin &&
+            s.min.z <= hi.z + Skin && s.max.z >= lo.z - Skin;
 
         static void Reshape(Rigidbody r, Dictionary<Rigidbody, List<Entry>> byBody)
         {

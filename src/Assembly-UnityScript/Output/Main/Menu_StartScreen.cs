@@ -165,7 +165,7 @@ public class Menu_StartScreen : MonoBehaviour
 			if (Gui_Frame.gActiveFrame == Gui_SeriousBuy.The)
 				Gui_SeriousBuy.The.onContinueButton();
 			if (Gui_Frame.gActiveFrame == Gui_Buy.The)
-				Gui_SeriousBuy.The.onContinueButton();
+				Gui_Buy.The.onContinueButton();
 		}
 		else
 		if (Gui_SeriousBuy.The.Setup(0, BuyContext.MENU_BUTTON))

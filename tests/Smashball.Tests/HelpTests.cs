@@ -1,0 +1,92 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class HelpTests : Fresh {
+	// as typed `load <level>` after the start screen, then the level-start frame
+	static void Level(string aName, bool aPlay = true) {
+		Host.LoadScene("StartScreen");
+		Host.Run(1);
+		Host.LoadScene(aName);
+		Host.Run(0.5f);
+		if (aPlay) { Press("Play"); Host.Run(1); }
+	}
+
+	[Fact]
+	public void PictureHintsShowOverHudAndGoAwayWhenLearnt() {
+		Level("TileDungeonLearning");
+		Assert.Contains("helper_map.png", Screen());
+		Assert.Contains("helper_leveling.png", Screen());
+		Assert.DoesNotContain("helper_collect.png", Screen());
+		Press("pause.png");
+		Host.Run(0.5f);
+		Press("Resume");
+		Host.Run(0.5f);
+		Assert.DoesNotContain("helper_map.png", Screen());
+		Level("TileDungeon_Credits", false);
+		Assert.Contains("helper_credits_kim.png", Screen());
+	}
+
+	[Fact]
+	public void TextHintsLeadTheTutorialAndFollowTheHandedness() {
+		Level("TileDungeonLearningStart");
+		Assert.Contains("Touch the ring and drag it", Screen());
+		Assert.Contains("Tap pause to see the map.", Screen());
+		Vector3 p = CameraMove.WorldToScreenPoint(Smashball.mRingPos);
+		Host.Drag(p.x, p.y, p.x + 100, p.y + 60, 1);
+		Host.Run(0.5f);
+		Assert.True(Smashball.The.mPickedUp);
+		Assert.DoesNotContain("Touch the ring and drag it", Screen());
+		float right = Hint(HintType.GUISKILLS).mBgMain.position.x - GuiHandler.The.mSkillGui.position.x;
+		Prefs.SetInt("left_handed", 1);
+		Level("TileDungeonLearningStart");
+		Assert.True(Menu_Options.gLeftHanded);
+		float left = Hint(HintType.GUISKILLS).mBgMain.position.x - GuiHandler.The.mSkillGui.position.x;
+		Assert.True(right > 0 && left < 0, right + " " + left);
+	}
+
+	static Gui_HintText Hint(HintType aType) => HintManager.The.mHints.First(h => h.mType == aType);
+
+	[Fact]
+	public void SkillInfoTooltipOpensAndClosesOnItsOwn() {
+		Level("TileDungeonLearning");
+		Press("progress.png");
+		Host.Run(0.5f);
+		Press("progress_info.png");
+		Host.Run(0.2f);
+		string desc = Gui_Skills.The.mHealthPop.mInfo.text;
+		Assert.False(string.IsNullOrEmpty(desc));
+		Assert.Contains(desc.Split('\n')[0], Screen().Replace(" / ", "\n"));
+		Host.Run(6);
+		Assert.DoesNotContain(desc.Split('\n')[0], Screen().Replace(" / ", "\n"));
+	}
+
+	[Fact]
+	public void BountyQuestIssuesTheWantedSkeletonAndPaysOnce() {
+		Level("TileDungeon0", false);
+		int coins = Smashball.GetCoins();
+		Press("Quest");
+		Press("Accept");
+		Assert.Equal(QuestState.ACTIVE, Game.The.mQuestState);
+		Press("Play");
+		Host.Run(4);
+		EnemyBase wanted = ((EnemyBase[])Object.FindObjectsOfType(typeof(EnemyBase))).Single(e => e.mType == EnemyType.DARKSKELETON && e.GetComponent<NameBanner>().enabled);
+		string name = Gui_Quest.gBountyNames[Gui_Quest.The.gQuestIndex];
+		Assert.Equal(name, wanted.GetComponent<NameBanner>().mUIText.text);
+		wanted.Impact(100000);
+		Host.Run(3);
+		Assert.Equal(QuestState.COMPLETED, Game.The.mQuestState);
+		Assert.Equal(coins + Gui_Quest.The.GetReward(), Smashball.GetCoins());
+		Game.The.QuestComplete();
+		Assert.Equal(coins + Gui_Quest.The.GetReward(), Smashball.GetCoins());
+	}
+}
+public class HelpScratch : Fresh {
+	[Fact]
+	public void Scratch() {
+		Host.LoadScene("StartScreen"); Host.Run(1); Host.LoadScene("TileDungeonLearning"); Host.Run(0.5f); Press("Play"); Host.Run(1);
+		Press("progress.png"); Host.Run(0.5f); Press("progress_info.png"); Host.Run(0.2f);
+		var p = Gui_Skills.The.mHealthPop;
+		System.IO.File.WriteAllText("/tmp/pop.txt", p.mInfo.text + "|" + p.mInfo.hidden + "|" + p.mInfo.position + "|" + p.mBgMainFrame.hidden + p.mBgMainFrame.position + " kit " + p.mToolkit.name + " act " + p.mToolkit.gameObject.activeInHierarchy + " font " + (p.mFont==null) + "\n" + Screen());
+	}
+}
