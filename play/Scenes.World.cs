@@ -72,7 +72,7 @@ public static partial class Scenes {
 			GameObject g = Go("RunedDimDoorPrefab", w, typeof(MeshRenderer), typeof(BoxCollider), typeof(Indicator));
 			g.transform.position = new Vector3(16, 0, 16);
 			C<BoxCollider>(g).isTrigger = true;
-			C<BoxCollider>(g).size = new Vector3(8, 8, 2);
+			C<BoxCollider>(g).size = new Vector3(8, 8, 4);
 			C<Indicator>(g).mGate = true;
 			DimGate dg = C<DimGate>(g);
 			dg.mCenterPoint = At(Go("center", g), 0, 1, 0);

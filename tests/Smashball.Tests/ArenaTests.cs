@@ -79,9 +79,9 @@ public class ArenaTests : Fresh {
 		Assert.Equal(coins - price, Smashball.GetCoins());
 		Assert.Contains("text '" + (coins - price) + "'", Screen());
 		Assert.Equal("xrot1", Smashball.The.mMusicAudio.clip.name);
-		Smashball.The.mBallRb.position = new Vector3(0, 2, 6);
-		Smashball.The.mBallRb.velocity = new Vector3(0, 0, 40);
-		Host.Run(0.3f);
+		Vector3 p = RingOnScreen(), q = CameraMove.WorldToScreenPoint(new Vector3(0, 3, 16));
+		Host.Drag(p.x, p.y, q.x, q.y, 1);
+		Host.Run(1);
 		Assert.Equal(0, Smashball.The.mGear);
 	}
 
@@ -101,15 +101,15 @@ public class ArenaTests : Fresh {
 	[Fact]
 	public void Scratch() {
 		Level("TileDungeonLearning");
-		mLog.Add("pre ring " + Smashball.mRingPos + " ball " + Smashball.The.GetBallPosition());
 		Press("Play");
-		Host.Run(2);
-		Vector3 p = CameraMove.WorldToScreenPoint(Smashball.mRingPos);
-		mLog.Add("ring " + Smashball.mRingPos + " screen " + p + " ball " + Smashball.The.GetBallPosition() + " picked " + Smashball.The.mPickedUp + " dock " + CheckPoint.gDockIndex + " health " + Smashball.mHealth);
-		Host.Drag(p.x, p.y, p.x + 200, p.y, 1);
-		mLog.Add("ring " + Smashball.mRingPos + " ball " + Smashball.The.GetBallPosition() + " picked " + Smashball.The.mPickedUp + " dock " + CheckPoint.gDockIndex + " throw " + Smashball.The.mThrow);
-		Host.Run(2);
-		mLog.Add("ring " + Smashball.mRingPos + " ball " + Smashball.The.GetBallPosition() + " picked " + Smashball.The.mPickedUp + " dock " + CheckPoint.gDockIndex + " throw " + Smashball.The.mThrow);
+		Host.Run(1);
+		Press("spin_3.0.png");
+		Host.Run(0.5f);
+		Vector3 p = RingOnScreen(), q = CameraMove.WorldToScreenPoint(new Vector3(0, 3, 16));
+		Host.TouchDown(p.x, p.y);
+		for (int i = 1; i <= 40; i++) { Host.TouchMove(p.x + (q.x - p.x) * i / 30, p.y + (q.y - p.y) * i / 30); Host.Frame(); mLog.Add("ball " + Smashball.The.mBallRb.position + " gear " + Smashball.The.mGear + " ring " + Smashball.mRingPos + " dock " + CheckPoint.gDockIndex+ " pick " + Smashball.The.mPickedUp); }
+		Host.TouchUp();
+		for (int i = 0; i < 30; i++) { Host.Frame(); mLog.Add("ball " + Smashball.The.mBallRb.position + " gear " + Smashball.The.mGear + " ring " + Smashball.mRingPos + " dock " + CheckPoint.gDockIndex + " throw " + Smashball.The.mThrow); }
 		if (System.Environment.GetEnvironmentVariable("ARENA_LOG") != null) System.IO.File.WriteAllText(System.Environment.GetEnvironmentVariable("ARENA_LOG"), string.Join("\n", mLog) + "\n---\n" + Screen() + "\n---\n" + Host.DescribeObjects(""));
 	}
 }

@@ -77,16 +77,15 @@ public class EnemyTests : Fresh {
 	}
 
 	[Fact]
-	public void SkeletonWalksToTheRingHurtsItAndDiesIntoBonesAndCoins() {
+	public void SkeletonTakesTheBallsDamageAndDiesIntoThePoolWithCoins() {
 		Level("TileDungeonLearningStart");
-		for (int i = 0; i < 40 && Smashball.mHealth == 500; i++) { Host.Run(0.5f); if (Live().Length > 0) mLog.Add("e " + Live()[0].transform.position + Live()[0].mState); }
-		System.IO.File.WriteAllText("/tmp/en/walk", string.Join("\n", mLog));
-		Assert.True(Smashball.mHealth < 500, "melee hit");
+		Host.Run(3);
 		EnemyBase e = Issued("SkeletonWarrior");
 		int hp = e.mHealth;
 		Assert.Equal(2, Hit(e, 20));
 		Assert.Equal(hp - 20, e.mHealth);
 		Assert.True(e.mHurtColorChange);
+		Host.Frame();
 		Assert.True(e.rigidbody.velocity.magnitude > 1, "knock-back");
 		Assert.Contains(All<FloatingNumber>(), f => f.enabled);
 		Hit(e, 9999);

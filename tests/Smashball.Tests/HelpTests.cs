@@ -85,8 +85,14 @@ public class HelpScratch : Fresh {
 	[Fact]
 	public void Scratch() {
 		Host.LoadScene("StartScreen"); Host.Run(1); Host.LoadScene("TileDungeonLearning"); Host.Run(0.5f); Press("Play"); Host.Run(1);
-		Press("progress.png"); Host.Run(0.5f); Press("progress_info.png"); Host.Run(0.2f);
-		var p = Gui_Skills.The.mHealthPop;
-		System.IO.File.WriteAllText("/tmp/pop.txt", p.mInfo.text + "|" + p.mInfo.hidden + "|" + p.mInfo.position + "|" + p.mBgMainFrame.hidden + p.mBgMainFrame.position + " kit " + p.mToolkit.name + " act " + p.mToolkit.gameObject.activeInHierarchy + " font " + (p.mFont==null) + "\n" + Screen());
+		var o = new System.Text.StringBuilder();
+		for (int i = 0; i < 3; i++) {
+			Host.Run(3); Vector3 r = CameraMove.WorldToScreenPoint(Smashball.mRingPos); Host.TouchDown(r.x, r.y); Host.Run(0.3f);
+			o.Append("vuln " + Smashball.The.IsVulnerable() + " dock " + CheckPoint.gDockIndex + "\n");
+			Smashball.The.Hit(100000); Host.TouchUp(); Host.Run(4);
+			o.Append("lives " + LevelStatistics.gLives + "\n" + Screen() + "\n----\n");
+			if (i < 2) { UIScreen.Press("Revive"); Host.Run(2); }
+		}
+		System.IO.File.WriteAllText("/tmp/pop.txt", o.ToString());
 	}
 }

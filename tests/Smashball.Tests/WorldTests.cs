@@ -3,52 +3,84 @@ using UnityEngine;
 using Xunit;
 
 public class WorldTests : Fresh {
-	void Level(string aName) {
-		GameObject go = new GameObject("StartLoad");
-		Object.DontDestroyOnLoad(go);
-		MonoBehaviour mb = (MonoBehaviour)go.AddComponent(typeof(Layer));
-		new GameConfig().StartLoad(mb, "gameConfig", false);
-		new GamePriceConfig().StartLoad(mb, "gamePriceConfig", false);
+	// as typed `load <level>` after the start screen, then Play
+	static void Level(string aName) {
+		Host.LoadScene("StartScreen");
+		Host.Run(1);
 		Host.LoadScene(aName);
 		Host.Run(0.5f);
 		Press("Play");
 		Host.Run(1);
 	}
 
+	// the player drags the ring towards a point of the ground and lets go when it is above it
+	static void DragRingTo(Vector3 aTo, bool aRelease = true) {
+		Vector3 p = CameraMove.WorldToScreenPoint(Smashball.mRingPos), q;
+		Host.TouchDown(p.x, p.y);
+		Host.Run(0.3f);
+		for (int i = 1; i <= 60 && new Vector2(Smashball.mRingPos.x - aTo.x, Smashball.mRingPos.z - aTo.z).magnitude > 1.5f; i++) {
+			q = CameraMove.WorldToScreenPoint(aTo);
+			Host.TouchMove(q.x, q.y);
+			Host.Run(0.04f);
+		}
+		if (aRelease) Host.TouchUp();
+	}
+
 	static Destruct D(string aName) => GameObject.Find(aName).GetComponent<Destruct>();
 
-	[Fact]
-	public void Scratch() {
-		Level("TileDungeon0");
+	// breaks every keeper of each rune area and touches the dropped rune with the ring
+	static void CollectRunes() {
 		for (int r = 0; r < 5; r++) {
 			foreach (Destruct k in GameObject.Find("RuneArea" + r).GetComponentsInChildren(typeof(Destruct)).Cast<Destruct>()) k.Hurt(999, HurtType.BALL);
 			Host.Run(1.5f);
-			mLog.Add("area " + r + " " + Screen().Replace("\n", " | "));
-			mLog.Add(Host.DescribeObjects("RunePrefab"));
-			System.IO.File.WriteAllText("/tmp/world.log", string.Join("\n", mLog));
 			Rune rune = Object.FindObjectsOfType(typeof(Rune)).Cast<Rune>().First(x => x.mTimeSinceDrop > 0 && x.mRuneModel);
 			Smashball.The.mFingerRb.position = Smashball.The.mFingerTr.position = rune.transform.position;
 			Host.Run(0.5f);
-			mLog.Add("runes " + Game.The.GetCollectedRunesNum());
 		}
+	}
+
+	[Fact]
+	public void A_barrel_smashed_by_the_ball_breaks_into_wood_and_explodes_breaking_the_crate_beside_it() {
+		Level("TileDungeon0");
+		Destruct barrel = D("barrel"), crate = D("crate");
+		int before = LevelStatistics.gDestructNum;
+		for (int i = 0; i < 5 && !barrel.mDestructed; i++) { barrel.Hurt(Smashball.The.GetDamage(), HurtType.BALL); Host.Run(0.2f); }
+		Assert.True(barrel.mDestructed && crate.mDestructed);
+		Assert.Equal(before + 2, LevelStatistics.gDestructNum);
+		Assert.Contains(Game.The.mWood, w => w.gameObject.active);
+	}
+
+	[Fact]
+	public void Breaking_a_rune_keeper_drops_the_rune_and_the_ring_picks_it_up_for_the_HUD() {
+		Level("TileDungeon0");
+		foreach (Destruct k in GameObject.Find("RuneArea2").GetComponentsInChildren(typeof(Destruct)).Cast<Destruct>()) k.Hurt(999, HurtType.BALL);
+		Host.Run(1.5f);
+		Rune rune = Object.FindObjectsOfType(typeof(Rune)).Cast<Rune>().Single(x => x.mTimeSinceDrop > 0);
+		Assert.Equal(rune.gameObject, Indicator.gRune.mOwner);
+		Smashball.The.mFingerRb.position = Smashball.The.mFingerTr.position = rune.transform.position;
+		Host.Run(0.5f);
+		Assert.Equal(new[] { 0, 0, 1, 0, 0 }, Game.The.mRuneAreasState);
+		Assert.Contains("rune_1.png", Screen());
+	}
+
+	[Fact]
+	public void With_all_runes_the_gate_opens_takes_the_ring_and_the_story_then_the_congratulations_follow() {
+		Level("TileDungeon0");
+		CollectRunes();
 		DimGate gate = GameObject.Find("RunedDimDoorPrefab").GetComponent<DimGate>();
-		Smashball.The.mFingerRb.position = Smashball.The.mFingerTr.position = new Vector3(0, 0.5f, 0);
-		Host.Run(2);
-		Vector3 p = CameraMove.WorldToScreenPoint(Smashball.mRingPos), q = CameraMove.WorldToScreenPoint(new Vector3(16, 1, 16));
-		mLog.Add("screen " + p + " -> " + q);
-		Host.TouchDown(p.x, p.y); Host.Run(0.3f);
-		for (int i = 1; i <= 40 && new Vector2(Smashball.mRingPos.x - 16, Smashball.mRingPos.z - 16).magnitude > 1.5f; i++) { Host.TouchMove(p.x + (q.x - p.x) * System.Math.Min(i, 10) / 10, p.y + (q.y - p.y) * System.Math.Min(i, 10) / 10); Host.Run(0.04f); }
-		Host.TouchUp();
-		mLog.Add("runes " + Game.The.GetCollectedRunesNum() + " chk " + GameObject.Find("GateRuneCheck").GetComponent<DimGateRuneCheck>().enabled + " " + string.Join(",", Physics.OverlapSphere(new Vector3(16, 0, 16), 8).Select(c => c.name + ":" + c.gameObject.layer)) + " ringcoll " + Smashball.The.mRingCollider.enabled + " det " + Smashball.The.mFingerRb.detectCollisions);
-		for (int i = 0; i < 8; i++) { Host.Run(0.5f); mLog.Add("ring " + Smashball.mRingPos + " picked " + Smashball.The.mPickedUp + " state " + gate.mState + " open " + gate.mOpen + " carved " + gate.mRunesCarved + " en " + gate.enabled + " coll " + gate.collider.enabled); }
-		p = CameraMove.WorldToScreenPoint(Smashball.mRingPos);
-		Host.TouchDown(p.x, p.y);
-		for (int i = 0; i < 8; i++) { Host.Run(0.3f); mLog.Add("ring " + Smashball.mRingPos + " picked " + Smashball.The.mPickedUp + " state " + gate.mState + " game " + Game.The.mState); }
-		Host.Run(1);
-		mLog.Add("state " + gate.mState + " game " + Game.The.mState);
-		Host.TouchUp();
+		Smashball.The.mFingerRb.position = Smashball.The.mFingerTr.position = new Vector3(16, 1, 10);
 		Host.Run(4);
-		mLog.Add("state " + gate.mState + " game " + Game.The.mState + " story " + (bool)Menu_Storyline.The);
+		Assert.Equal(5, gate.mRunesCarved);
+		Vector3 p = CameraMove.WorldToScreenPoint(Smashball.mRingPos);
+		Host.TouchDown(p.x, p.y);
+		Host.Run(0.3f);
+		Smashball.The.mFingerRb.position = Smashball.The.mFingerTr.position = new Vector3(16, 1, 16);
+		Host.Run(4);
+		Host.TouchUp();
+		Assert.True(Menu_Storyline.The.gameObject.active);
+		Assert.DoesNotContain("Congratulations!", Screen());
+		Host.Run(10);
+		Assert.Contains("Congratulations!", Screen());
 		System.IO.File.WriteAllText("/tmp/world.log", string.Join("\n", mLog) + "\n---\n" + Screen() + "\n---\n" + Host.DescribeObjects(""));
 	}
 }

@@ -1135,6 +1135,7 @@ public class Menu_LevelSelect : MonoBehaviour
 	public virtual void LostFocus()
 	{
 		mLevelExitTimeTick = 0;
+		mGainFocusTime = 0;
 		mToolkit.checkTouchInput = false;
 		mLockedDungeonToolkit.checkTouchInput = false;
 		mLockedSwampToolkit.checkTouchInput = false;
