@@ -76,7 +76,7 @@ public static partial class Scenes {
 				Box("!coll_!wall_" + i, level, x ? new Vector3(s * 120, 5, 0) : new Vector3(0, 5, s * 120),
 					x ? new Vector3(2, 12, 240) : new Vector3(240, 12, 2), 0);
 			}
-			Box("!coll_!wall_pillar", level, new Vector3(0, 4, 24), new Vector3(4, 8, 4), 0);
+			Box("!coll_!wall_south", level, new Vector3(0, 4, -19), new Vector3(30, 8, 2), 0);
 			GameObject rect = Go("LevelRect", level);
 			string[] corners = { "LU", "RU", "LL", "RL" };
 			for (int i = 0; i < 4; i++) At(Go(corners[i], rect), i % 2 == 0 ? -120 : 120, 0, i < 2 ? 120 : -120);

@@ -19,12 +19,24 @@ public static partial class Scenes {
 		foreach (string p in Props) Host.RegisterPrefab(p, () => Arena.Go(p.Substring(p.LastIndexOf('/') + 1), null, typeof(MeshRenderer)));
 		Host.RegisterPrefab("Skeleton/AxePrefab", Foes.Axe);
 		foreach (var (p, t) in Skeletons) Host.RegisterPrefab(p, () => Foes.Skeleton(p, t));
+		Host.RegisterPrefab("spiderBoss/SpiderPrefab", Foes.Spider);
+		Host.RegisterPrefab("spiderBoss/SpiderEggPrefab", Foes.Egg);
+		Host.RegisterPrefab("spiderBoss/MiniSpiderPrefab", () => Foes.Foe("spiderBoss/MiniSpiderPrefab", typeof(EnemyMiniSpider), EnemyType.MINISPIDER, "walk~0.5", null, "!sphere:1"));
+		Host.RegisterPrefab("acidVomitBase", () => Foes.Vomit("acidVomitBase", 2));
+		Host.RegisterPrefab("vomitStay", () => Foes.Vomit("vomitStay", 5));
+		Host.RegisterPrefab("Mastodon/MastodonPrefab", Foes.Mastodon);
+		Host.RegisterPrefab("HellHound/HellHoundPrefab", Foes.HellHound);
+		Host.RegisterPrefab("Knight/KnightPrefab", Foes.Knight);
 		string lv = Application.loadedLevelName ?? "";
 		// the first spawn at the start: skeletons one by one
 		Foes.Spawn(aLevel, "Skeleton/SkeletonWarriorPrefab", new Vector3(0, 4, 22), 30, 3, SpawnStyle.ONE_BY_ONE);
 		if (lv.StartsWith("TileDungeon0") || lv.Contains("Learning") == false && lv.StartsWith("TileDungeon"))
 			for (int i = 1; i < Skeletons.Length; i++)
-				Foes.Spawn(aLevel, Skeletons[i].Item1, new Vector3(-90 + 30 * i, 4, -60), 14, 2, SpawnStyle.CONTINIOUS);
+				Foes.Spawn(aLevel, Skeletons[i].Item1, new Vector3(35 * Mathf.Cos(i), 4, -35 * Mathf.Sin(i)), 40, 2, SpawnStyle.ONE_BY_ONE);
+		// the bosses and the guard dog, each in its own levels, a little ahead of the start
+		string boss = lv.StartsWith("Swamp") ? "spiderBoss/SpiderPrefab" : lv.StartsWith("NorthPole") ? "Mastodon/MastodonPrefab"
+			: lv.Contains("Arena") ? "Knight/KnightPrefab" : lv.Contains("Pillars") || lv.Contains("Pyramid") ? "HellHound/HellHoundPrefab" : null;
+		if (boss != null) Foes.Spawn(aLevel, boss, new Vector3(0, 4, -40), 45, 1, SpawnStyle.ONE_BY_ONE, boss.Contains("Hound") ? EnemySpawnMode.GUARD : EnemySpawnMode.AIRBORN);
 	}
 
 	internal static class Foes {
@@ -49,9 +61,13 @@ public static partial class Scenes {
 			go.layer = 11;
 			Clips(go.GetComponent<Animation>(), aClips, aEvents);
 			Arena.Go("model", go, typeof(MeshRenderer));
-			foreach (string d in aDummies) Arena.At(Arena.Go(d, go), 0, 3, 1);
+			foreach (string d in aDummies) {
+				if (d.StartsWith("!")) { Arena.C<SphereCollider>(go).radius = float.Parse(d.Substring(8)); continue; }
+				Arena.At(Arena.Go(d, go), 0, 3, 1);
+			}
 			EnemyBase e = (EnemyBase)go.AddComponent(aScript);
 			e.mType = aType;
+			e.mCoinDrop = 2;
 			return go;
 		}
 
@@ -63,6 +79,101 @@ public static partial class Scenes {
 			s.mLeftHandDummy = go.transform.Find("lefthand").gameObject;
 			if (aType == EnemyType.AXER) s.mAxePrefab = (GameObject)Resources.Load("Skeleton/AxePrefab");
 			if (aType == EnemyType.DARKSKELETON) go.AddComponent(typeof(NameBanner));
+			return go;
+		}
+
+		static GameObject D(GameObject aGo, string aName) => aGo.transform.Find(aName).gameObject;
+		static T Part<T>(GameObject aGo, string aName) where T : Component => Arena.C<T>(Arena.Go(aName, aGo));
+		static Camera Cam(GameObject aGo, string aName) { Camera c = Part<Camera>(aGo, aName); c.enabled = false; return c; }
+
+		static EnemyBase Boss(GameObject aGo, int aHealth) {
+			EnemyBase e = aGo.GetComponent<EnemyBase>();
+			e.mHealth = aHealth;
+			e.mBar = true;
+			e.mCoinDrop = 0;
+			return e;
+		}
+
+		internal static GameObject Spider() {
+			GameObject go = Foe("spiderBoss/SpiderPrefab", typeof(EnemySpider), EnemyType.SPIDER, "idle~1 walk~1 charge~1 spawn=2 turnLeft=1 turnRight=1 spit=2 die0=3 stunned=2 wakeup=1",
+				null, "spiderBone24", "spiderBone15", "spiderBone07", "vomitPoint", "DieStuff");
+			EnemySpider s = (EnemySpider)Boss(go, 1500);
+			s.mDieStuff = D(go, "DieStuff");
+			s.mDieCutCamera = Cam(go, "DieCam");
+			return go;
+		}
+
+		internal static GameObject Egg() {
+			GameObject go = Arena.Go("SpiderEggPrefab", null, typeof(SphereCollider));
+			go.GetComponent<SphereCollider>().isTrigger = true;
+			go.GetComponent<SphereCollider>().radius = 2;
+			SpiderEgg e = Arena.C<SpiderEgg>(go);
+			e.mModel = Arena.Go("model", go, typeof(MeshRenderer), typeof(Animation));
+			Clips(e.mModel.GetComponent<Animation>(), "explode=0.5", null);
+			e.mRenderer = e.mModel.GetComponent<MeshRenderer>();
+			e.mSmoke = Arena.Go("smoke", go, typeof(ParticleSystem));
+			e.mExplode = Arena.Go("explode", go, typeof(ParticleSystem));
+			e.mHatchTime = 0.5f;
+			return go;
+		}
+
+		internal static GameObject Vomit(string aName, float aLife) {
+			GameObject go = Arena.Go(aName, null, typeof(ParticleActivate));
+			SpiderVomit v = Arena.C<SpiderVomit>(go);
+			if (aName == "acidVomitBase") v.mParticle = Arena.C<ParticleSystem>(go);
+			v.mCollider = Part<SphereCollider>(go, "acid");
+			v.mCollider.isTrigger = true;
+			v.mCollider.radius = 2;
+			v.mLifeTimeLimit = aLife;
+			return go;
+		}
+
+		internal static GameObject Mastodon() {
+			GameObject go = Foe("Mastodon/MastodonPrefab", typeof(EnemyMastodon), EnemyType.MASTODON,
+				"idle~1 walk~1 charge~0.8 spawn=2 stomp_copy=1.5 stunned=3 wakeup=1 turnLeft=1 turnRight=1 die0=3", "stomp_copy@0.8:HurtAvatarRange",
+				"IK Chain01", "IK Chain02", "IK Chain03", "IK Chain04", "Box12");
+			EnemyMastodon m = (EnemyMastodon)Boss(go, 2500);
+			m.mSmoke = Part<ParticleSystem>(go, "smoke");
+			m.mImpactEffect = Arena.Go("impact", go, typeof(ParticleActivate));
+			m.mCamera = Cam(go, "cam").gameObject;
+			m.mDieSmoke = Part<ParticleActivate>(go, "dieSmoke");
+			return go;
+		}
+
+		internal static GameObject HellHound() {
+			GameObject go = Foe("HellHound/HellHoundPrefab", typeof(EnemyHellHound), EnemyType.HELLHOUND,
+				"idle~1 charge~0.6 spawn=1 turnLeft=0.5 turnRight=0.5 hurt0=0.5 fallback_v2=1 falltoface=1 wakeup=1 die0=2", null, "fejcsont");
+			EnemyHellHound h = go.GetComponent<EnemyHellHound>();
+			h.mHealth = 400;
+			h.mRunSmoke = Part<ParticleSystem>(go, "runSmoke");
+			h.mBreathSmoke = Part<ParticleActivate>(go, "breath");
+			return go;
+		}
+
+		internal static GameObject Knight() {
+			GameObject go = Foe("Knight/KnightPrefab", typeof(EnemyKnight), EnemyType.THE_KNIGHT,
+				"idle~1 walk~1 attackWalk~1 attack0=1.5 attack1=1.5 attackStart=1 attackStuck~1 attackEnd=1 die_first=3 rise=3 die0=3 dkdie=3 summon=2 spawn=2",
+				"attackEnd@0.3:HurtAvatarRange die_first@1:DieFirstEffect rise@1:RiseEffect", "shadow");
+			CapsuleCollider c = Arena.C<CapsuleCollider>(go);
+			c.height = 8; c.radius = 2; c.center = new Vector3(0, 4, 0);
+			EnemyKnight k = (EnemyKnight)Boss(go, 1500);
+			k.mShadowObject = D(go, "shadow");
+			k.mTrail = Part<TrailRenderer>(go, "trail");
+			k.mDieHoverEffect = Arena.Go("dieHover", go, typeof(ParticleSystem));
+			k.mDieEffect = Arena.Go("dieEffect", go, typeof(ParticleSystem));
+			k.mMovieEffect0 = Arena.Go("movie0", go, typeof(ParticleSystem));
+			k.mMovieEffect1 = Arena.Go("movie1", go, typeof(ParticleSystem));
+			k.mMovieEffect2 = Arena.Go("movie2", go, typeof(ParticleSystem));
+			k.mRebornCutCamera = Cam(go, "rebornCam");
+			k.mFinalDieCutCamera = Cam(go, "dieCam");
+			k.mBloodyMaterial = new Material(Shader.Find("Diffuse"));
+			k.mSummonEffect = Part<ParticleActivate>(go, "summon");
+			GameObject sw = Arena.At(Arena.Go("sword", go, typeof(SphereCollider)), 0, 4, 4);
+			sw.GetComponent<SphereCollider>().isTrigger = true;
+			sw.GetComponent<SphereCollider>().radius = 3;
+			EnemyKnightSword ks = Arena.C<EnemyKnightSword>(sw);
+			ks.mOwner = k;
+			ks.mDamage = 25;
 			return go;
 		}
 

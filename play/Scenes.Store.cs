@@ -1,4 +1,4 @@
-// The in-level shop: the "IngameStoreStore" prefab Game loads in every level (the ball info pops, which start first, then Menu_Store in game mode and its toolkits).
+// The in-level shop: the "IngameStoreStore" prefab Game loads in every level (ball info pops, which start first, Menu_Store in game mode, its toolkits and skin-buy frame).
 using UnityEngine;
 
 public static partial class Scenes {
@@ -33,15 +33,12 @@ public static partial class Scenes {
 			store.mStoreToolkit = Kit("store", "store_items.png", kits.transform);
 			store.mToolkit = Kit("store buttons", null, kits.transform);
 			store.mGradientToolkit = Kit("store gradient", null, kits.transform);
-			// the shop's own buy frames: they leave the menu mode to the shop when they close
-			var frames = Kit("store frames", "menu.png", root.transform);
-			foreach (var t in new[] { typeof(Gui_StoreBuy), typeof(Gui_SeriousBuy) }) {
-				var f = (Gui_Frame)new GameObject(t == typeof(Gui_StoreBuy) ? "GUI - storebuy" : "GUI - seriousbuy").AddComponent(t);
-				f.transform.parent = root.transform;
-				f.mToolkit = frames;
-				f.mMainZ = -12; f.mRowZ = f.mColumnZ = -13;
-				f.mChangeGuiToMenuMode = false;
-			}
+			// the shop's own coin-buy frame (no game pause): it leaves the menu mode to the shop when it closes
+			var f = (Gui_StoreBuy)new GameObject("GUI - storebuy").AddComponent(typeof(Gui_StoreBuy));
+			f.transform.parent = root.transform;
+			f.mToolkit = Kit("store frames", "menu.png", root.transform);
+			f.mMainZ = -12; f.mRowZ = f.mColumnZ = -13;
+			f.mChangeGuiToMenuMode = false;
 			return root;
 		});
 	}

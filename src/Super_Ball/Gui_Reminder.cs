@@ -167,6 +167,7 @@ public class Gui_Reminder : Gui_Frame {
         if(Input.GetKeyDown(KeyCode.Escape) && The == Gui_Frame.gActiveFrame)
 
             onOKButton();
+        if(mToSkills && Gui_Frame.gActiveFrame == null) { mToSkills = false; Gui_Restart.The.Activate(); }
 
     }
 
@@ -198,8 +199,9 @@ public class Gui_Reminder : Gui_Frame {
 
 
 
+    bool mToSkills;
     public virtual void onSkillGui() {
-        onOKButton(); mShowIt = true;
+        Deactivate(); mToSkills = enabled = true; Gui_Skills.The.Activate();
     }
 
 

@@ -94,4 +94,23 @@ public class EnemyTests : Fresh {
 		Host.Run(0.2f);
 		Assert.NotEmpty(All<Coin>());
 	}
+
+	[Fact]
+	public void SkeletonFamilyThrowsAxesLosesShieldsAndKamikazesBlowUp() {
+		Level("TileDungeon0");
+		Host.Run(2);
+		EnemySkeleton shield = (EnemySkeleton)Issued("ShieldSkeleton");
+		GameObject sh = shield.mLeftHandDummy.transform.GetChild(0).gameObject;
+		for (int i = 0; i < 3; i++) shield.Hurt(60, HurtType.BALL);
+		Assert.Null(sh.transform.parent);
+		Assert.True(((ExplodeFly)sh.GetComponent(typeof(ExplodeFly))).enabled);
+		EnemyBase kamikaze = Issued("Kamikaze");
+		bool axe = false;
+		for (int i = 0; i < 60 && !(axe && kamikaze.mState != EnemyState.MOVE); i++) {
+			Host.Run(0.25f);
+			axe |= All<Javelin>().Any(j => j.mState == 1);
+		}
+		Assert.True(axe, "axe thrown");
+		Assert.NotEqual(kamikaze, Live().FirstOrDefault(e => e.mType == EnemyType.KAMIKAZE && e == kamikaze));
+	}
 }

@@ -70,7 +70,7 @@ public class HelpTests : Fresh {
 		Assert.Equal(QuestState.ACTIVE, Game.The.mQuestState);
 		Press("Play");
 		Host.Run(4);
-		EnemyBase wanted = ((EnemyBase[])Object.FindObjectsOfType(typeof(EnemyBase))).Single(e => e.mType == EnemyType.DARKSKELETON && e.GetComponent<NameBanner>().enabled);
+		EnemyBase wanted = ((EnemyBase[])Object.FindObjectsOfType(typeof(EnemyBase))).Single(e => e.mSpawn && e.mSpawn.IsWanted());
 		string name = Gui_Quest.gBountyNames[Gui_Quest.The.gQuestIndex];
 		Assert.Equal(name, wanted.GetComponent<NameBanner>().mUIText.text);
 		wanted.Impact(100000);
@@ -80,19 +80,36 @@ public class HelpTests : Fresh {
 		Game.The.QuestComplete();
 		Assert.Equal(coins + Gui_Quest.The.GetReward(), Smashball.GetCoins());
 	}
-}
-public class HelpScratch : Fresh {
+
 	[Fact]
-	public void Scratch() {
-		Host.LoadScene("StartScreen"); Host.Run(1); Host.LoadScene("TileDungeonLearning"); Host.Run(0.5f); Press("Play"); Host.Run(1);
-		var o = new System.Text.StringBuilder();
-		for (int i = 0; i < 3; i++) {
-			Host.Run(3); Vector3 r = CameraMove.WorldToScreenPoint(Smashball.mRingPos); Host.TouchDown(r.x, r.y); Host.Run(0.3f);
-			o.Append("vuln " + Smashball.The.IsVulnerable() + " dock " + CheckPoint.gDockIndex + "\n");
-			Smashball.The.Hit(100000); Host.TouchUp(); Host.Run(4);
-			o.Append("lives " + LevelStatistics.gLives + "\n" + Screen() + "\n----\n");
-			if (i < 2) { UIScreen.Press("Revive"); Host.Run(2); }
-		}
-		System.IO.File.WriteAllText("/tmp/pop.txt", o.ToString());
+	public void ReminderOnTheThirdLifeLeadsToTheSkills() {
+		Level("TileDungeonLearning");
+		LevelStatistics.gLives = 2;
+		Smashball.The.Hit(100000);
+		Host.Run(4);
+		Assert.Equal(3, LevelStatistics.gLives);
+		Assert.Contains("Upgrade", Screen());
+		Press("progress.png");
+		Host.Run(0.5f);
+		Assert.Equal(Gui_Skills.The, Gui_Frame.gActiveFrame);
+		Press("Resume");
+		Host.Run(0.5f);
+		Assert.Contains("You Died", Screen());
+	}
+
+	[Fact]
+	public void ArenaInfoShowsOnceAndItsIconOpensTheLink() {
+		Level("SwampArena");
+		Assert.Contains("Multiplayer Arena", Screen());
+		Press("ss_arena.png");
+		Assert.Contains("Application.OpenURL: http://www.studio.example/smashspinrage/", mLog);
+		Press("OK");
+		Host.Run(0.5f);
+		Press("pause.png");
+		Host.Run(0.5f);
+		Press("Resume");
+		Host.Run(0.5f);
+		Assert.DoesNotContain("Multiplayer Arena", Screen());
+		Assert.False(Gui_ArenaMulti.The.mShowIt);
 	}
 }

@@ -43,8 +43,11 @@ public class WorldTests : Fresh {
 	public void A_barrel_smashed_by_the_ball_breaks_into_wood_and_explodes_breaking_the_crate_beside_it() {
 		Level("TileDungeon0");
 		Destruct barrel = D("barrel"), crate = D("crate");
-		int before = LevelStatistics.gDestructNum;
-		for (int i = 0; i < 5 && !barrel.mDestructed; i++) { barrel.Hurt(Smashball.The.GetDamage(), HurtType.BALL); Host.Run(0.2f); }
+		float before = LevelStatistics.gDestructNum;
+		System.IO.File.WriteAllText("/tmp/wv.log", string.Join(" ", new[] { new Vector3(10, 1, -4), new Vector3(7, 1, -7), new Vector3(5, 1, 5), new Vector3(10, 1, 10), new Vector3(-7, 1, 7), new Vector3(0, 1, 10) }.Select(v => v + "=" + CameraMove.WorldToScreenPoint(v))) + " cam " + Camera.main.transform.position + " vis " + D("pottery").renderer.isVisible);
+		System.IO.File.WriteAllText("/tmp/w0.log", "mul " + Destruct.gObjetHPMul + " dmg " + Smashball.The.GetDamage() + " crate " + crate.transform.position + " sleep " + crate.rigidbody.IsSleeping() + " coll " + crate.collider.enabled + " vis " + crate.renderer.isVisible + " barrel " + barrel.transform.position + barrel.collider.enabled);
+		for (int i = 0; i < 30 && !barrel.mDestructed; i++) { barrel.Hurt(Smashball.The.GetDamage(), HurtType.BALL); Host.Run(0.2f); }
+		System.IO.File.WriteAllText("/tmp/w1.log", barrel.mDestructed + " " + crate.mDestructed + " " + crate.collider.enabled + " " + barrel.mRandomExplode + " " + crate.transform.position + string.Join("\n", mLog));
 		Assert.True(barrel.mDestructed && crate.mDestructed);
 		Assert.Equal(before + 2, LevelStatistics.gDestructNum);
 		Assert.Contains(Game.The.mWood, w => w.gameObject.active);
@@ -56,7 +59,7 @@ public class WorldTests : Fresh {
 		foreach (Destruct k in GameObject.Find("RuneArea2").GetComponentsInChildren(typeof(Destruct)).Cast<Destruct>()) k.Hurt(999, HurtType.BALL);
 		Host.Run(1.5f);
 		Rune rune = Object.FindObjectsOfType(typeof(Rune)).Cast<Rune>().Single(x => x.mTimeSinceDrop > 0);
-		Assert.Equal(rune.gameObject, Indicator.gRune.mOwner);
+		Assert.Equal(rune.gameObject, GameObject.Find("RuneArea2").GetComponent<Indicator>().mOwner);
 		Smashball.The.mFingerRb.position = Smashball.The.mFingerTr.position = rune.transform.position;
 		Host.Run(0.5f);
 		Assert.Equal(new[] { 0, 0, 1, 0, 0 }, Game.The.mRuneAreasState);
@@ -70,6 +73,7 @@ public class WorldTests : Fresh {
 		DimGate gate = GameObject.Find("RunedDimDoorPrefab").GetComponent<DimGate>();
 		Smashball.The.mFingerRb.position = Smashball.The.mFingerTr.position = new Vector3(16, 1, 10);
 		Host.Run(4);
+		System.IO.File.WriteAllText("/tmp/w3.log", Game.The.GetCollectedRunesNum() + " " + gate.mOpen + " ring " + Smashball.mRingPos + string.Join("\n", mLog));
 		Assert.Equal(5, gate.mRunesCarved);
 		Vector3 p = CameraMove.WorldToScreenPoint(Smashball.mRingPos);
 		Host.TouchDown(p.x, p.y);

@@ -152,8 +152,8 @@ namespace UnityEngine
                 if (!touching.ContainsKey(kv.Key))
                 {
                     Contact c = kv.Value;
-                    if (c.ra != null && c.ra.HostSleeping) c.ra.WakeUp();
-                    if (c.rb != null && c.rb.HostSleeping) c.rb.WakeUp();
+                    if (c.ra != null && c.ra.HostSleeping && c.a && c.a.enabled) c.ra.WakeUp();
+                    if (c.rb != null && c.rb.HostSleeping && c.b && c.b.enabled) c.rb.WakeUp();
                     sends.Add(() => SendCollision("OnCollisionExit", c));
                 }
             foreach (HostPair p in insideOrder)
