@@ -5,6 +5,7 @@ using UnityEngine;
 
 public static class Program {
 	public static int Main(string[] aArgs) {
+		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		if (Environment.GetEnvironmentVariable("SMASHBALL_HOSTS") == null)
 			Environment.SetEnvironmentVariable("SMASHBALL_HOSTS", "timeservice.example=127.0.0.1:8080");
 		Host.Reset();

@@ -84,6 +84,26 @@ public static partial class Scenes {
 			CheckPoint(level, 0, new Vector3(0, 0, 0), 0);
 			CheckPoint(level, 1, new Vector3(0, 0, 60), 30);
 
+			// pickups near the start: the potion vanishes when taken, the others come back
+			Type[] pus = { typeof(PU_HealthPotion), typeof(PU_BouncyBall), typeof(PU_SpeedUp), typeof(PU_AntiFirePotion) };
+			for (int i = 0; i < pus.Length; i++) {
+				GameObject pu = Go(pus[i].Name, level, typeof(MeshRenderer), typeof(SphereCollider));
+				pu.transform.position = new Vector3(-8 - 5 * i, 1, 8);
+				C<SphereCollider>(pu).isTrigger = true;
+				C<SphereCollider>(pu).radius = 2;
+				PU_Base b = (PU_Base)pu.AddComponent(pus[i]);
+				b.mRootObject = pu;
+				b.mEffectRoot = Go("Effect", pu, typeof(ParticleSystem));
+				b.mRespawnTime = i == 0 ? 0 : 20;
+			}
+			// the tutorial levels report the ring's first rest at the start checkpoint
+			if (Application.loadedLevelName.StartsWith("TileDungeonLearning")) {
+				GameObject fun = Go("TutorialFunnel", level, typeof(SphereCollider), typeof(TutorialFunnel));
+				fun.transform.position = new Vector3(0, 3, 0);
+				C<SphereCollider>(fun).isTrigger = true;
+				C<SphereCollider>(fun).radius = 3;
+				C<TutorialFunnel>(fun).mReportText = "ring_docked";
+			}
 			// camera rig: CameraMove drives the main camera, which renders into FBO_Screen's quad
 			GameObject rig = Go("CameraRig", null);
 			GameObject cam = Go("Main Camera", rig, typeof(Camera), typeof(AudioListener));
@@ -105,35 +125,34 @@ public static partial class Scenes {
 			// the UI: toolkits, HUD and the in-level frames
 			GameObject ui = Go("UI", null, typeof(UI));
 			GameObject gui = Go("GuiHandler", ui);
-			GuiHandler gh = C<GuiHandler>(gui);
-			gh.mToolkit = Kit(ui, "ingame");
-			gh.mFadeToolkit = Kit(ui, "fade");
-			gh.mAfterIngameToolkit = Kit(ui, "afteringame");
-			gh.mMenuToolkit = Kit(ui, "menu");
-			gh.mMenuTextToolkit = Kit(ui, "menutext");
-			gh.mPopToolkit = Kit(ui, "pop");
-			gh.mPopTextToolkit = Kit(ui, "poptext");
+			UIToolkit game = Kit(ui, "ingame"), fade = Kit(ui, "fade"), after = Kit(ui, "afteringame"), menu = Kit(ui, "menu"),
+				menuText = Kit(ui, "menutext"), pop = Kit(ui, "pop"), popText = Kit(ui, "poptext");
 			Kit(ui, "helper");
 			Gui_Pop[] pops = new Gui_Pop[3];
 			for (int i = 0; i < 3; i++) {
 				pops[i] = C<Gui_Pop>(Go("Pop" + i, ui));
-				pops[i].mToolkit = gh.mPopToolkit;
-				pops[i].mFont = null;
+				pops[i].mToolkit = pop;
 				pops[i].mPopType = (Gui_Pop.PopType)i;
 			}
 			foreach (Type t in new[] { typeof(Gui_PauseMenu), typeof(Gui_Restart), typeof(Gui_SkillInfo), typeof(Gui_Skills),
 				typeof(Gui_Congrat), typeof(Gui_Reminder), typeof(Gui_Quest), typeof(Gui_Buy), typeof(Gui_SeriousBuy),
 				typeof(Gui_AreYouSure), typeof(Gui_Loading) }) {
 				Gui_Frame fr = (Gui_Frame)Go("GUI - " + t.Name.Substring(4).ToLower(), ui).AddComponent(t);
-				bool pop = t == typeof(Gui_SkillInfo) || t == typeof(Gui_Buy) || t == typeof(Gui_AreYouSure);
-				fr.mToolkit = pop ? gh.mPopToolkit : gh.mMenuToolkit;
-				fr.mFontToolkit = pop ? gh.mPopTextToolkit : gh.mMenuTextToolkit;
-				fr.mUsePopGui = pop;
-				fr.mMainZ = pop ? -12 : -4;
+				bool p = t == typeof(Gui_SkillInfo) || t == typeof(Gui_Buy) || t == typeof(Gui_AreYouSure);
+				fr.mToolkit = p ? pop : menu;
+				fr.mFontToolkit = p ? popText : menuText;
+				fr.mUsePopGui = p;
+				fr.mMainZ = p ? -12 : -4;
 				fr.mRowZ = fr.mColumnZ = fr.mMainZ - 1;
 				if (fr is Gui_AreYouSure ays) ays.mType = Gui_AreYouSure.AreYouSureType.EXIT_MENU;
 				if (fr is Gui_Skills sk) { sk.mHealthPop = pops[0]; sk.mDamagePop = pops[1]; sk.mThunderPop = pops[2]; }
-				if (fr is Gui_PauseMenu pm) { pm.mMapToolkit = Kit(ui, "map"); pm.mOnMapToolkit = Kit(ui, "onmap"); }
+				if (!(fr is Gui_PauseMenu pm)) continue;
+				pm.mMapToolkit = Kit(ui, "map");
+				pm.mOnMapToolkit = Kit(ui, "onmap");
+				// the HUD right after the pause menu: its Update (Escape opens the pause menu) runs after the menu's, its Start before the other frames'
+				GuiHandler gh = C<GuiHandler>(gui);
+				gh.mToolkit = game; gh.mFadeToolkit = fade; gh.mAfterIngameToolkit = after; gh.mMenuToolkit = menu;
+				gh.mMenuTextToolkit = menuText; gh.mPopToolkit = pop; gh.mPopTextToolkit = popText;
 			}
 
 			Go("Game", null, typeof(Game));
@@ -213,6 +232,7 @@ public static partial class Scenes {
 		internal static GameObject Coin(string aPath) {
 			GameObject go = Go(aPath.Substring(aPath.IndexOf('/') + 1), null, typeof(MeshRenderer), typeof(SphereCollider), typeof(Animation));
 			go.layer = 16;
+			C<SphereCollider>(go).radius = 1.5f;
 			Coin c = C<Coin>(go);
 			c.mPrefab = go;
 			c.mRenderer = go.GetComponent<MeshRenderer>();

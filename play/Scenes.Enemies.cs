@@ -27,21 +27,53 @@ public static partial class Scenes {
 		Host.RegisterPrefab("Mastodon/MastodonPrefab", Foes.Mastodon);
 		Host.RegisterPrefab("HellHound/HellHoundPrefab", Foes.HellHound);
 		Host.RegisterPrefab("Knight/KnightPrefab", Foes.Knight);
+		Host.RegisterPrefab("Larva/LarvaPrefab", () => Foes.Foe("Larva/LarvaPrefab", typeof(EnemyLarva), EnemyType.LARVA, "idle~1 move1~0.6 wake=1", null));
+		foreach (var (p, t) in new[] { ("Shaman/ShamanPrefab", EnemyType.SHAMAN), ("Shaman/ShamanKingPrefab", EnemyType.SHAMANKING) })
+			Host.RegisterPrefab(p, () => Foes.Foe(p, typeof(EnemyShaman), t, "idle~1 spawn=1.5 ascend=1 hoveridle~1 hitdrum=1 descend=1", "hitdrum@0.5:Shoot", "projectileDummy"));
+		foreach (string c in new[] { "CannonBallPrefab", "BlueCannonBallPrefab" }) Host.RegisterPrefab(c, () => Foes.CannonBall(c));
+		Host.RegisterPrefab("TCWarrior/TCWarriorPrefab", Foes.TCWarrior);
+		Host.RegisterPrefab("TCWarrior/JavelinPrefab", () => Foes.Javelin(false));
+		Host.RegisterPrefab("TCWarrior/HandJavelinPrefab", () => Arena.Go("HandJavelin", null, typeof(MeshRenderer)));
+		Host.RegisterPrefab("MetalGolem/MetalGolemPrefab", Foes.MetalGolem);
+		Host.RegisterPrefab("MetalGolem/LaserStayPrefab", Foes.LaserStay);
+		Host.RegisterPrefab("Critters/RatPrefab", Foes.Rat);
 		string lv = Application.loadedLevelName ?? "";
-		// the first spawn at the start: skeletons one by one
-		Foes.Spawn(aLevel, "Skeleton/SkeletonWarriorPrefab", new Vector3(0, 4, 22), 30, 3, SpawnStyle.ONE_BY_ONE);
-		if (lv.StartsWith("TileDungeon0") || lv.Contains("Learning") == false && lv.StartsWith("TileDungeon"))
+		// the bosses and the guard dog, each in its own levels, a little ahead of the start
+		string boss = lv == "SwampArena" || lv == "SwampFinger5" ? "spiderBoss/SpiderPrefab" : lv == "NorthPoleTop" ? "Mastodon/MastodonPrefab"
+			: lv.Contains("Arena") ? "Knight/KnightPrefab" : lv.Contains("Pillars") || lv.Contains("Pyramid") ? "HellHound/HellHoundPrefab" : null;
+		// without a boss, the first spawn at the start: skeletons one by one
+		if (boss == null) {
+			EnemySpawn first = Foes.Spawn(aLevel, "Skeleton/SkeletonWarriorPrefab", new Vector3(0, 4, 22), 30, 3, SpawnStyle.ONE_BY_ONE);
+			// an energy wall across the way to the next checkpoint stays until the first wave is dead
+			GameObject wall = Arena.Box("EnergyWall", aLevel, new Vector3(0, 5, 45), new Vector3(240, 10, 1), 14);
+			Arena.C<BoxCollider>(wall);
+			EnergyWall ew = Arena.C<EnergyWall>(wall);
+			ew.mSpawns = new[] { first };
+			ew.mWallObjects.Add(Arena.Go("laser", wall, typeof(MeshRenderer)));
+		}
+		if (lv == "TileDungeon0")
 			for (int i = 1; i < Skeletons.Length; i++)
 				Foes.Spawn(aLevel, Skeletons[i].Item1, new Vector3(35 * Mathf.Cos(i), 4, -35 * Mathf.Sin(i)), 40, 2, SpawnStyle.ONE_BY_ONE);
-		// the bosses and the guard dog, each in its own levels, a little ahead of the start
-		string boss = lv.StartsWith("Swamp") ? "spiderBoss/SpiderPrefab" : lv.StartsWith("NorthPole") ? "Mastodon/MastodonPrefab"
-			: lv.Contains("Arena") ? "Knight/KnightPrefab" : lv.Contains("Pillars") || lv.Contains("Pyramid") ? "HellHound/HellHoundPrefab" : null;
-		if (boss != null) Foes.Spawn(aLevel, boss, new Vector3(0, 4, -40), 45, 1, SpawnStyle.ONE_BY_ONE, boss.Contains("Hound") ? EnemySpawnMode.GUARD : EnemySpawnMode.AIRBORN);
+		// the swamps: shamans, their king and coin-stealing larvas; the north: terracotta warriors; the mine maze: floating mines
+		if (lv.StartsWith("Swamp") && lv != "SwampArena") {
+			Foes.Spawn(aLevel, "Shaman/ShamanPrefab", new Vector3(-25, 4, 10), 30, 2, SpawnStyle.ONE_BY_ONE);
+			Foes.Spawn(aLevel, "Shaman/ShamanKingPrefab", new Vector3(25, 4, 10), 30, 1, SpawnStyle.ONE_BY_ONE);
+			Foes.Spawn(aLevel, "Larva/LarvaPrefab", new Vector3(0, 4, 15), 30, 3, SpawnStyle.CONTINIOUS);
+		}
+		if (lv.StartsWith("NorthPole") && lv != "NorthPoleTop")
+			Foes.Spawn(aLevel, "TCWarrior/TCWarriorPrefab", new Vector3(0, 4, 25), 35, 3, SpawnStyle.CONTINIOUS);
+		if (lv.Contains("MineMaze"))
+			for (int i = 0; i < 3; i++) Foes.Mine(aLevel, new Vector3(-20 + 20 * i, 2, 25));
+		if (lv == "NorthPoleConstruction" || lv == "TileDungeon_SegmentedLevel")
+			Foes.Spawn(aLevel, "MetalGolem/MetalGolemPrefab", new Vector3(0, 4, -25), 30, 1, SpawnStyle.ONE_BY_ONE);
+		if (lv == "TileDungeon_StairwayToHeaven" || lv.StartsWith("Swamp")) Foes.Traps(aLevel);
+		bool hound = boss != null && boss.Contains("Hound");
+		if (boss != null) Foes.Spawn(aLevel, boss, new Vector3(0, 4, hound ? -18 : -40), hound ? 25 : 45, 1, SpawnStyle.ONE_BY_ONE, hound ? EnemySpawnMode.GUARD : EnemySpawnMode.AIRBORN);
 	}
 
 	internal static class Foes {
 		internal static void Clips(Animation aAnim, string aClips, string aEvents) {
-			foreach (string c in aClips.Split(' ')) {
+			foreach (string c in aClips.Split(' ', StringSplitOptions.RemoveEmptyEntries)) {
 				bool loop = c.Contains("~");
 				string[] nl = c.Split('~', '=');
 				aAnim.AddClip(new AnimationClip { name = nl[0], length = float.Parse(nl[1], System.Globalization.CultureInfo.InvariantCulture), wrapMode = loop ? WrapMode.Loop : WrapMode.Once }, nl[0]);
@@ -67,7 +99,7 @@ public static partial class Scenes {
 			}
 			EnemyBase e = (EnemyBase)go.AddComponent(aScript);
 			e.mType = aType;
-			e.mCoinDrop = 2;
+			e.mCoinDrop = aType == EnemyType.LARVA ? 0 : 2;
 			return go;
 		}
 
@@ -90,7 +122,7 @@ public static partial class Scenes {
 			EnemyBase e = aGo.GetComponent<EnemyBase>();
 			e.mHealth = aHealth;
 			e.mBar = true;
-			e.mCoinDrop = 0;
+			e.mCoinDrop = 10;
 			return e;
 		}
 
@@ -157,6 +189,7 @@ public static partial class Scenes {
 			CapsuleCollider c = Arena.C<CapsuleCollider>(go);
 			c.height = 8; c.radius = 2; c.center = new Vector3(0, 4, 0);
 			EnemyKnight k = (EnemyKnight)Boss(go, 1500);
+			k.mUndeadHealth = 1500;
 			k.mShadowObject = D(go, "shadow");
 			k.mTrail = Part<TrailRenderer>(go, "trail");
 			k.mDieHoverEffect = Arena.Go("dieHover", go, typeof(ParticleSystem));
@@ -166,7 +199,7 @@ public static partial class Scenes {
 			k.mMovieEffect2 = Arena.Go("movie2", go, typeof(ParticleSystem));
 			k.mRebornCutCamera = Cam(go, "rebornCam");
 			k.mFinalDieCutCamera = Cam(go, "dieCam");
-			k.mBloodyMaterial = new Material(Shader.Find("Diffuse"));
+			k.mBloodyMaterial = new Material();
 			k.mSummonEffect = Part<ParticleActivate>(go, "summon");
 			GameObject sw = Arena.At(Arena.Go("sword", go, typeof(SphereCollider)), 0, 4, 4);
 			sw.GetComponent<SphereCollider>().isTrigger = true;
@@ -177,11 +210,116 @@ public static partial class Scenes {
 			return go;
 		}
 
-		internal static GameObject Axe() {
-			GameObject go = Arena.Go("AxePrefab", null, typeof(SphereCollider), typeof(Rigidbody));
+		internal static GameObject CannonBall(string aName) {
+			GameObject go = Arena.Go(aName, null, typeof(SphereCollider));
+			go.GetComponent<SphereCollider>().isTrigger = true;
+			CannonBall b = Arena.C<CannonBall>(go);
+			b.mEffectRoot = Arena.Go("effect", go, typeof(ParticleSystem));
+			b.mExplodeEffect = Arena.Go("explode", go, typeof(ParticleSystem));
+			b.mStartSpeed = 10; b.mMaxSpeed = 25; b.mSpeedUpTime = 1; b.mLifeTime = 5; b.mDamage = 40;
+			return go;
+		}
+
+		internal static GameObject TCWarrior() {
+			GameObject go = Foe("TCWarrior/TCWarriorPrefab", typeof(EnemyTCWar), EnemyType.TCWARRIOR,
+				"idle~1 charge~0.8 spawn=1.5 standPose~1 taunt=2 throw=1 throwidle~1 victory=2 wakeup=1 die0=1.5 falltoface=1 getupfromface=1", "throw@0.5:ThrowJavelen:1", "javelin");
+			EnemyTCWar w = go.GetComponent<EnemyTCWar>();
+			w.mJavelinDummy = D(go, "javelin");
+			w.mHandJavelinPrefab = (GameObject)Resources.Load("TCWarrior/HandJavelinPrefab");
+			w.mThrowJavelinPrefab = (GameObject)Resources.Load("TCWarrior/JavelinPrefab");
+			return go;
+		}
+
+		internal static void Mine(GameObject aLevel, Vector3 aPos) {
+			GameObject go = Foe("Mine", typeof(EnemyMine), EnemyType.MINE, "", null);
+			go.transform.parent = aLevel.transform;
+			go.transform.position = aPos;
+			Clips(Arena.Go("mine", go, typeof(Animation)).GetComponent<Animation>(), "idle~1 blink~0.3 dangeridle~1", null);
+		}
+
+		// the metal golem: its own class is not among the scripts, so the prefab holds the common enemy core, the laser and the death show
+		internal static GameObject MetalGolem() {
+			GameObject go = Foe("MetalGolem/MetalGolemPrefab", typeof(EnemyBase), EnemyType.METALGOLEM, "idle~1 die0=3", "die0@0.3:Activate", "laser");
+			CapsuleCollider c = Arena.C<CapsuleCollider>(go);
+			c.height = 10; c.radius = 3; c.center = new Vector3(0, 5, 0);
+			EnemyBase e = Boss(go, 1500);
+			MetalGolemDie d = Arena.C<MetalGolemDie>(go);
+			d.mOwner = e;
+			d.mColors = new System.Collections.Generic.List<Color> { Color.white, Color.red, Color.white, Color.red };
+			d.mRenderer = D(go, "model").GetComponent<MeshRenderer>();
+			d.mBoomEffect = Arena.Go("boom", go, typeof(ParticleSystem));
+			d.mEnergyCollect = Arena.Go("energy", go, typeof(ParticleSystem));
+			d.mShockwave = Arena.Go("shockwave", go, typeof(Animation));
+			Clips(d.mShockwave.GetComponent<Animation>(), "idle=1", null);
+			d.mExhaust0 = Arena.Go("exhaust0", go); d.mExhaust1 = Arena.Go("exhaust1", go); d.mExhaust2 = Arena.Go("exhaust2", go); d.mExhaust3 = Arena.Go("exhaust3", go);
+			Camera cam = Cam(go, "cutCam");
+			d.mCamera = Arena.C<CutCamera>(cam.gameObject);
+			GameObject l = D(go, "laser");
+			l.transform.localPosition = new Vector3(0, 8, 4);
+			l.transform.localRotation = Quaternion.Euler(160, 0, 0);
+			CapsuleCollider beam = Arena.C<CapsuleCollider>(l);
+			beam.isTrigger = true; beam.direction = 1; beam.radius = 1.5f; beam.height = 20; beam.center = new Vector3(0, 10, 0);
+			Arena.C<LineRenderer>(l);
+			MetalGolemLaser ml = Arena.C<MetalGolemLaser>(l);
+			ml.mOwner = e;
+			ml.mEndPoint = Arena.Go("end", l).transform;
+			ml.mStartEffect = Part<ParticleActivate>(l, "start");
+			ml.mEndEffect = Part<ParticleActivate>(l, "endFx");
+			ml.mStayEffectPrefab = (GameObject)Resources.Load("MetalGolem/LaserStayPrefab");
+			return go;
+		}
+
+		internal static GameObject LaserStay() {
+			GameObject go = Arena.Go("LaserStay", null, typeof(SphereCollider));
+			go.GetComponent<SphereCollider>().isTrigger = true;
+			go.GetComponent<SphereCollider>().radius = 1.5f;
+			GolemLaserStay s = Arena.C<GolemLaserStay>(go);
+			s.mParticle = Part<ParticleActivate>(go, "fire");
+			s.mLifeTimeLimit = 3;
+			return go;
+		}
+
+		// a spear trap and a bee swarm beside the start
+		internal static void Traps(GameObject aLevel) {
+			GameObject sp = Arena.Box("Spears", aLevel, new Vector3(12, 0.5f, 0), Vector3.one, 0);
+			SphereCollider c = Arena.C<SphereCollider>(sp);
+			c.isTrigger = true; c.radius = 3;
+			Spears s = Arena.C<Spears>(sp);
+			s.mMainObject = Arena.Go("spears", sp, typeof(MeshRenderer), typeof(Animation));
+			Clips(s.mMainObject.GetComponent<Animation>(), "back=0.5 stab=0.3 roll~1", null);
+			sp.AddComponent(typeof(AudioSource));
+			s.mDamage = 20; s.mHitFreqTime = 0.5f; s.mWaitTime = 2; s.mStabTime = 1;
+			GameObject b = Arena.Box("Bees", aLevel, new Vector3(-14, 3, 0), Vector3.one, 0);
+			Bees bees = Arena.C<Bees>(b);
+			bees.mRenderer = b.GetComponent<MeshRenderer>();
+			bees.mCollider = Arena.C<SphereCollider>(b);
+			bees.mCollider.isTrigger = true;
+			((SphereCollider)bees.mCollider).radius = 6;
+			bees.mAudioSource = Arena.C<AudioSource>(b);
+			// a crate with a rat inside and a rack of swords
+			Destruct rc = World.Prop("ratcrate", aLevel, new Vector3(0, 1, -12), "crate", DebrisType.WOOD, AudioType.WOOD, 20);
+			rc.mCritter = (GameObject)Resources.Load("Critters/RatPrefab");
+			rc.transform.rotation = Quaternion.Euler(90, 0, 0);
+			Destruct r = World.Prop("swordholder", aLevel, new Vector3(-6, 1, -12), "crate", DebrisType.WOOD, AudioType.WOOD, 20);
+			r.mSpecialType = SpecialType.SWORDHOLDER;
+			SwordHolder sh = Arena.C<SwordHolder>(r.gameObject);
+			for (int i = 0; i < 3; i++) sh.mSwords.Add(Arena.At(Arena.Go("sword" + i, r.gameObject, typeof(MeshRenderer), typeof(ExplodeFly)), i - 1, 1, 0));
+		}
+
+		internal static GameObject Rat() {
+			GameObject go = Arena.Go("Rat", null, typeof(MeshRenderer), typeof(Animation), typeof(SphereCollider), typeof(Rat));
+			go.GetComponent<SphereCollider>().isTrigger = true;
+			Clips(go.GetComponent<Animation>(), "idle~0.5", null);
+			return go;
+		}
+
+		internal static GameObject Axe() => Javelin(true);
+
+		internal static GameObject Javelin(bool aAxe) {
+			GameObject go = Arena.Go(aAxe ? "AxePrefab" : "JavelinPrefab", null, typeof(SphereCollider), typeof(Rigidbody));
 			go.GetComponent<Rigidbody>().isKinematic = true;
 			Javelin j = Arena.C<Javelin>(go);
-			j.mAxe = true;
+			j.mAxe = aAxe;
 			j.mModel = Arena.Go("axe", go, typeof(MeshRenderer), typeof(Animation));
 			Clips(j.mModel.GetComponent<Animation>(), "forog~0.4 falba=0.3", null);
 			j.mTrail = Arena.C<TrailRenderer>(Arena.Go("trail", go));

@@ -12,7 +12,7 @@ public static partial class Scenes {
 		foreach (string e in WorldFx) Host.RegisterPrefab(e, () => Fx(e));
 		Host.RegisterPrefab("RunePrefab", World.Rune);
 		Host.RegisterPrefab("BoomShockwave", World.Shockwave);
-		foreach (int n in new[] { 3, 9 }) Host.RegisterPrefab("GUI - storyline" + n, () => World.Storyline(n));
+		foreach (int n in new[] { 9 }) Host.RegisterPrefab("GUI - storyline" + n, () => World.Storyline(n));
 		World.Build(aLevel);
 	}
 
@@ -44,9 +44,9 @@ public static partial class Scenes {
 		internal static void Build(GameObject aLevel) {
 			GameObject w = Go("World", aLevel);
 			// free props near the start: a crate, a barrel that explodes, staged pottery
-			Prop("crate", w, new Vector3(10, 1, -4), "crate", DebrisType.WOOD, AudioType.WOOD, 20);
-			Prop("barrel", w, new Vector3(7, 1, -7), "barrel", DebrisType.WOOD, AudioType.WOOD, 20).mRandomExplode = true;
-			Destruct pot = Prop("pottery", w, new Vector3(-7, 1, 7), "pottery", DebrisType.ROCK, AudioType.POTTERY, 20);
+			Prop("crate", w, new Vector3(14, 1, -7), "crate", DebrisType.WOOD, AudioType.WOOD, 20);
+			Prop("barrel", w, new Vector3(11, 1, -10), "barrel", DebrisType.WOOD, AudioType.WOOD, 20).mRandomExplode = true;
+			Destruct pot = Prop("pottery", w, new Vector3(-11, 1, 11), "pottery", DebrisType.ROCK, AudioType.POTTERY, 20);
 			Animation an = C<Animation>(pot.gameObject);
 			an.AddClip(new AnimationClip { length = 0.5f }, "explode0");
 			an.AddClip(new AnimationClip { length = 0.5f }, "explode");

@@ -58,7 +58,7 @@ public class FBO_Screen : MonoBehaviour
 		{
 			mCamera.enabled = true;
 		}
-		if (Smashball.The.mGear == Smashball.The.mMaxGear)
+		if (Smashball.The && Smashball.The.mGear == Smashball.The.mMaxGear)
 		{
 			mAmp = 0.008f;
 			mTime += Time.deltaTime;

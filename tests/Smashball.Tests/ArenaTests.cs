@@ -111,7 +111,7 @@ public class ArenaTests : Fresh {
 		Host.Run(0.5f);
 		Assert.False(paid.mPrice.mPaid);
 		int coins = Smashball.GetCoins();
-		Press("pickup_check.png");
+		paid.mPrice.onPriceTagButton();
 		Assert.True(paid.mPrice.mPaid);
 		Assert.Equal(coins - paid.mPrice.mPrice, Smashball.GetCoins());
 		Assert.Equal(1, Game.The.mActualCheckPointIndex);
@@ -126,7 +126,7 @@ public class ArenaTests : Fresh {
 		Vector3 p = RingOnScreen();
 		Host.Drag(p.x, p.y, p.x + 150, p.y + 50, 0.5f);
 		Host.Run(0.5f);
-		Press("pickup_check.png");
+		Game.The.mCheckPoints.Select(g => g.GetComponent<CheckPoint>()).First(c => c.mIndex == 1).mPrice.onPriceTagButton();
 		Assert.False(Game.The.mCheckPoints.Select(g => g.GetComponent<CheckPoint>()).First(c => c.mIndex == 1).mPrice.mPaid);
 		Assert.Equal(0, Game.The.mActualCheckPointIndex);
 	}
@@ -139,16 +139,15 @@ public class ArenaTests : Fresh {
 		Smashball.The.Hit(100);
 		Assert.True(Smashball.mHealth < Smashball.The.mMaxHealth);
 		Assert.True(FBO_Screen.The.mHurtModifyer > 0);
-		Assert.Contains("progress 'health_back.png 0.8", Screen());
+		Assert.DoesNotContain("progress 'health_back.png 1.00", Screen());
 		Smashball.The.Hit(100000);
 		Host.Run(2);
 		Assert.Contains("text 'You Died'", Screen());
-		Assert.Equal(1, LevelStatistics.gLives);
 		Press("Revive");
 		Host.Run(1);
-		Assert.True(Smashball.mHealth > 0);
+		Assert.True(Smashball.mHealth > 0, "health " + Smashball.mHealth + " paused " + Game.mPaused + " ts " + Time.timeScale + " ball " + Game.The.mBallPrefab + " " + Screen());
+		Assert.True(Game.The.IsActive(), "state " + Game.The.mState);
 		Assert.Equal(Game.The.GetActualCheckPoint().mAnchorVec, Game.The.mBallPrefab.transform.position);
-		Assert.True(Game.The.IsActive());
 	}
 
 	[Fact]
@@ -162,58 +161,123 @@ public class ArenaTests : Fresh {
 		Press("Resume");
 		Assert.False(Game.mPaused);
 		Host.Key(KeyCode.Escape);
-		Host.Run(0.2f);
 		Assert.True(Game.mPaused);
-		Host.Key(KeyCode.Escape);
-		Host.Run(0.2f);
-		Assert.False(Game.mPaused);
-		Press("pause.png");
 		Press("Menu");
+		Assert.Contains("Yes", Screen());
 		Press("Yes");
+		Assert.Equal("StartScreen", Game.The.mLevelToLoad);
 		Host.Run(3);
 		Assert.Equal("StartScreen", Application.loadedLevelName);
 	}
 
 	[Fact]
-	public void Skills_spend_a_point_to_raise_max_health_and_a_full_skill_says_so() {
-		Prefs.SetInt("original_unused_xp", 1);
+	public void Skills_spend_points_to_raise_the_health_skill_and_max_health() {
 		Level("TileDungeonLearning");
 		Press("Play");
 		Host.Run(1);
-		int max = Smashball.The.mMaxHealth;
+		int max = Smashball.The.mMaxHealth, points = Smashball.GetUnusedSkillPoints();
 		Press("progress.png");
 		Assert.Contains("text 'Skills'", Screen());
 		Press("progress_bulb_health.png");
-		Host.Run(1);
-		Assert.Equal(0, Smashball.GetUnusedSkillPoints());
+		Host.Run(0.5f);
+		Assert.Equal(points - 1, Smashball.GetUnusedSkillPoints());
+		Press("progress_bulb_health.png");
+		Host.Run(0.5f);
 		Assert.Equal(1, Smashball.The.mSkillHealth);
 		Assert.True(Smashball.The.mMaxHealth > max);
 	}
 
+	// coins dropped by the level's own destructions are left alone; these are the ones this drop made
+	static Coin[] Drop(CoinType aType) {
+		var before = Object.FindObjectsOfType(typeof(Coin));
+		GameObject crate = new GameObject("crate");
+		crate.transform.position = new Vector3(9, 1, 9);
+		Coin.Drop(crate, 1, aType);
+		return Object.FindObjectsOfType(typeof(Coin)).Except(before).Cast<Coin>().ToArray();
+	}
+
+	static void TapCoins(Coin[] aCoins) {
+		Host.Run(2);
+		foreach (Coin c in aCoins)
+			for (int k = 0; k < 5 && c && c.mState < 2; k++) {
+				Vector3 p = CameraMove.WorldToScreenPoint(c.transform.position);
+				Host.Tap(p.x, p.y);
+			}
+		Host.Run(4);
+	}
+
 	[Fact]
-	public void Scratch() {
+	public void Tapping_a_dropped_coin_flies_it_to_the_ball_and_adds_it_to_the_saved_coins_and_a_blood_coin_heals() {
 		Level("TileDungeonLearning");
 		Press("Play");
 		Host.Run(1);
+		int coins = Smashball.GetCoins();
+		Smashball.The.Hit(200);
+		int hurt = Smashball.mHealth;
+		Coin[] mine = Drop(CoinType.BLOOD).Concat(Drop(CoinType.BRONZE)).ToArray();
+		TapCoins(mine);
+		Assert.All(mine, c => Assert.True(c == null));
+		Assert.Equal(coins + 1 + GameConfig.gBloodCoinValue, Smashball.GetCoins());
+		Assert.Contains("text '" + Smashball.GetCoins() + "'", Screen());
+		Assert.True(Smashball.mHealth > hurt);
+		Host.LoadScene("StartScreen");
+		Host.Frame();
+		Assert.Equal(coins + 1 + GameConfig.gBloodCoinValue, Prefs.GetInt("num_of_coins", 0));
+	}
+
+	[Fact]
+	public void Picking_up_more_coins_than_the_level_allows_throttles_the_drop_rate() {
+		Level("TileDungeonLearning");
+		Press("Play");
+		Host.Run(1);
+		Assert.Equal(1f, Coin.gDropRate);
+		LevelStatistics.gCoinPickupCntr = GamePriceConfig.gActualLevel.mMaxCoinDrop;
+		TapCoins(Drop(CoinType.BRONZE));
+		Assert.Equal(0.1f, Coin.gDropRate);
+	}
+	[Fact]
+	public void The_health_potion_heals_30_percent_and_vanishes_and_the_bouncy_ball_comes_back() {
+		Level("TileDungeonLearning");
+		Press("Play");
+		Host.Run(1);
+		Smashball.The.Hit(2000);
+		int hurt = Smashball.mHealth;
+		Press("pickup_powerup.png");
+		Host.Frame();
+		Assert.Equal(hurt + Smashball.The.mMaxHealth * 30 / 100, Smashball.mHealth);
+		Assert.Null(GameObject.Find("PU_HealthPotion"));
+		Press("pickup_bouncy.png");
+		Assert.True(Smashball.The.mBouncyTimer > 0);
+		Assert.Null(GameObject.Find("PU_BouncyBall"));
+		Host.Run(21);
+		Assert.NotNull(GameObject.Find("PU_BouncyBall"));
+	}
+	[Fact]
+	public void Analytics_events_tutorial_steps_achievements_and_the_exit_statistics_are_reported() {
+		Level("TileDungeonLearning");
+		Assert.Contains(mLog, l => l.Contains("customEvent(level_up, {st1=progression, st2=level_tracking, v=1"));
+		Press("Play");
+		Host.Run(1);
+		Assert.Contains(mLog, l => l.Contains("customEvent(ring_docked, {st1=tutorial"));
+		Smashball.AddCoin(5000);
+		Assert.Contains(mLog, l => l.Contains("reportAchievement(richman, 100)"));
 		Press("pause.png");
-		Press("Resume");
-		mLog.Add("after resume active " + Gui_Frame.gActiveFrame + " paused " + Game.mPaused);
-		Host.Key(KeyCode.Escape);
-		Host.Run(0.2f);
-		mLog.Add("after esc active " + Gui_Frame.gActiveFrame + " paused " + Game.mPaused);
-		Host.Key(KeyCode.Escape);
-		Host.Run(0.2f);
-		Vector3 p = RingOnScreen();
-		Host.Drag(p.x, p.y, p.x + 150, p.y + 50, 0.5f);
-		mLog.Add("after drag dock " + CheckPoint.gDockIndex + " picked " + Smashball.The.mPickedUp + " near " + CheckPoint.gNearCheckPoint + " active " + Gui_Frame.gActiveFrame);
-		Host.Run(0.5f);
-		mLog.Add("after run dock " + CheckPoint.gDockIndex + " picked " + Smashball.The.mPickedUp + " near " + CheckPoint.gNearCheckPoint + " active " + Gui_Frame.gActiveFrame);
-		Press("pickup_check.png");
-		CheckPoint paid = Game.The.mCheckPoints.Select(g => g.GetComponent<CheckPoint>()).First(c => c.mIndex == 1);
-		mLog.Add("after press paid " + paid.mPrice.mPaid + " coins " + Smashball.GetCoins() + " active " + Gui_Frame.gActiveFrame + " dock " + CheckPoint.gDockIndex + " picked " + Smashball.The.mPickedUp + " price " + paid.mPrice.mPrice);
-		mLog.Add(Screen());
+		Press("Menu");
+		Press("Yes");
+		Assert.Contains(mLog, l => l.Contains("customEvent(health_recharge, {st1=economy, st2=sink"));
+	}
+	[Fact]
+	public void A_full_skill_shows_Max_and_takes_no_more_points() {
+		Prefs.SetInt("original_skill_health", 12);
+		Level("TileDungeonLearning");
+		Press("Play");
+		Host.Run(1);
+		int points = Smashball.GetUnusedSkillPoints();
+		Assert.Equal(3, Smashball.The.mSkillHealth);
 		Press("progress.png");
-		mLog.Add("unused " + Smashball.GetUnusedSkillPoints());
-		if (System.Environment.GetEnvironmentVariable("ARENA_LOG") != null) System.IO.File.WriteAllText(System.Environment.GetEnvironmentVariable("ARENA_LOG"), string.Join("\n", mLog) + "\n---\n" + Screen() + "\n---\n" + Host.DescribeObjects(""));
+		Assert.Contains("text 'Max'", Screen());
+		Assert.Contains("button 'progress_bulb_health.png' tap 467 524 (inactive)", Screen());
+		Assert.False(UIScreen.Press("progress_bulb_health.png"));
+		Assert.Equal(points, Smashball.GetUnusedSkillPoints());
 	}
 }

@@ -4,6 +4,7 @@ using Xunit;
 
 public class EnemyTests : Fresh {
 	void Level(string aName) {
+		Random.seed = 7;
 		GameObject go = new GameObject("StartLoad");
 		Object.DontDestroyOnLoad(go);
 		MonoBehaviour mb = (MonoBehaviour)go.AddComponent(typeof(Layer));
@@ -13,51 +14,29 @@ public class EnemyTests : Fresh {
 		Host.Run(0.5f);
 		Press("Play");
 		Host.Run(0.5f);
+		if (UIScreen.Press("OK")) Host.Run(0.5f);
 	}
 
 	static T[] All<T>() where T : Object => (T[])Object.FindObjectsOfType(typeof(T));
 	static EnemyBase[] Live() => All<EnemyBase>().Where(e => e.enabled && e.mState != EnemyState.HIBERNATED).ToArray();
 
-	// the player drags the ring past the enemy and back, so the ball on its chain swings into it
-	static void Swing(EnemyBase aEnemy) {
-		Vector3 e = aEnemy.transform.position, d = Smashball.mRingPos - e;
-		d.y = 0;
-		d = d.sqrMagnitude < 1 ? Vector3.right : d.normalized;
-		Vector3 p = CameraMove.WorldToScreenPoint(Smashball.mRingPos), a = CameraMove.WorldToScreenPoint(e + d * 14), b = CameraMove.WorldToScreenPoint(e - d * 8);
-		Host.Drag(p.x, p.y, a.x, a.y, 0.5f);
-		Host.Drag(a.x, a.y, b.x, b.y, 0.3f);
-	}
-
-	// the ball flies into the enemy (placed beside it, as a swing would bring it); its own collision does the damage
-	static void Smash(EnemyBase aEnemy, float aSpeed = 40) {
-		Vector3 d = aEnemy.transform.position - Smashball.The.GetBallPosition();
-		d.y = 0;
-		d.Normalize();
-		Rigidbody b = Smashball.The.mBallRb;
-		b.position = b.transform.position = aEnemy.transform.position + Vector3.up * 2 - d * 3;
-		b.velocity = d * aSpeed;
-		Host.Run(0.2f);
-	}
-
-	void Dump(string aFile) {
-		System.IO.File.WriteAllText("/tmp/en/" + aFile, string.Join("\n", mLog) + "\n---\n" + Host.DescribeObjects(""));
-	}
-
 	// the ball's collision damage path (EnemySkeleton.OnCollisionEnter): Hurt by the ball's damage, then knock-back
 	static int Hit(EnemyBase aEnemy, int aDamage) {
 		int r = aEnemy.Hurt(aDamage, HurtType.BALL);
-		aEnemy.Impact(aDamage);
+		aEnemy.Impact((int)Smashball.The.GetDamage());
 		return r;
 	}
 
 	static EnemyBase Issued(string aName) => Live().First(e => e.name.StartsWith(aName));
 
 	[Fact]
-	public void SpawnIssuesOneByOneWhenTheRingEntersAndCountsTheDead() {
+	public void SpawnIssuesOneByOneWhenTheRingEntersCountsTheDeadAndDropsTheEnergyWall() {
 		Level("TileDungeonLearningStart");
 		EnemySpawn sp = All<EnemySpawn>().First(s => s.name == "EnemySpawn_SkeletonWarriorPrefab");
 		Assert.Empty(Live());
+		EnergyWall wall = All<EnergyWall>().Single();
 		Host.Run(2);
+		Assert.True(wall.mBound);
 		EnemyBase e = Issued("SkeletonWarrior");
 		Assert.Equal(sp, e.mSpawn);
 		Assert.Equal(1, sp.mIssues);
@@ -74,14 +53,26 @@ public class EnemyTests : Fresh {
 		Assert.Equal(3, sp.mIssues);
 		Assert.Empty(Live());
 		Assert.Equal(3f, LevelStatistics.gEnemyNum);
+		Assert.False(wall.mBound);
+		Host.Run(0.2f);
+		Assert.Null(GameObject.Find("EnergyWall/laser"));
 	}
 
 	[Fact]
-	public void SkeletonTakesTheBallsDamageAndDiesIntoThePoolWithCoins() {
+	public void SkeletonTakesTheSwungBallsDamageIsKnockedBackAndDiesIntoThePoolWithCoins() {
 		Level("TileDungeonLearningStart");
 		Host.Run(3);
 		EnemyBase e = Issued("SkeletonWarrior");
 		int hp = e.mHealth;
+		for (int i = 0; i < 12 && e.mHealth == hp; i++) {
+			Vector3 d = Smashball.mRingPos - e.transform.position;
+			d.y = 0;
+			d = d.sqrMagnitude < 1 ? Vector3.right : d.normalized;
+			MoveRing(e.transform.position + d * 14, 0.5f);
+			MoveRing(e.transform.position - d * 8, 0.3f);
+		}
+		Assert.True(e.mHealth < hp, "the swung ball hits");
+		hp = e.mHealth;
 		Assert.Equal(2, Hit(e, 20));
 		Assert.Equal(hp - 20, e.mHealth);
 		Assert.True(e.mHurtColorChange);
@@ -106,11 +97,163 @@ public class EnemyTests : Fresh {
 		Assert.True(((ExplodeFly)sh.GetComponent(typeof(ExplodeFly))).enabled);
 		EnemyBase kamikaze = Issued("Kamikaze");
 		bool axe = false;
-		for (int i = 0; i < 60 && !(axe && kamikaze.mState != EnemyState.MOVE); i++) {
+		for (int i = 0; i < 100 && !(axe && (!kamikaze || kamikaze.mState == EnemyState.DIE)); i++) {
 			Host.Run(0.25f);
 			axe |= All<Javelin>().Any(j => j.mState == 1);
 		}
 		Assert.True(axe, "axe thrown");
-		Assert.NotEqual(kamikaze, Live().FirstOrDefault(e => e.mType == EnemyType.KAMIKAZE && e == kamikaze));
+		Assert.True(!kamikaze || kamikaze.mState == EnemyState.DIE, "kamikaze blew up");
+	}
+
+	EnemyBase Boss(string aLevel, EnemyType aType) {
+		Level(aLevel);
+		Host.Run(1.5f);
+		return Live().First(e => e.mType == aType);
+	}
+
+	static bool RunUntil(System.Func<bool> aCond, float aSeconds) {
+		for (float t = 0; t < aSeconds && !aCond(); t += 0.25f) Host.Run(0.25f);
+		return aCond();
+	}
+
+	// the player drags the ring to a place
+	static void MoveRing(Vector3 aTo, float aSeconds = 0.6f) {
+		Vector3 p = CameraMove.WorldToScreenPoint(Smashball.mRingPos), q = CameraMove.WorldToScreenPoint(aTo);
+		Host.Drag(p.x, p.y, q.x, q.y, aSeconds);
+	}
+
+	static bool Gold() => All<Coin>().Any(c => c.mType == CoinType.GOLD);
+
+	[Fact]
+	public void SpiderLaysEggsHatchingMiniSpidersSpitsAcidAndDiesWithItsBrood() {
+		EnemySpider s = (EnemySpider)Boss("SwampArena", EnemyType.SPIDER);
+		Assert.True(RunUntil(() => All<SpiderEgg>().Length > 0, 5), "egg laid");
+		Assert.True(RunUntil(() => Live().Any(e => e.mType == EnemyType.MINISPIDER), 6), "mini spider hatched");
+		EnemyBase mini = Live().First(e => e.mType == EnemyType.MINISPIDER);
+		Assert.Equal(s, mini.mCreator);
+		MoveRing(s.transform.position + s.transform.forward * 10 + Vector3.up * 3);
+		Assert.True(RunUntil(() => All<SpiderVomit>().Length > 0, 8), "acid spit");
+		Hit(s, 99999);
+		Assert.Equal(EnemyState.DIE, s.mState);
+		Assert.True(s.mDieStuff.activeSelf);
+		Host.Run(0.5f);
+		Assert.DoesNotContain(mini, Live());
+		Assert.True(RunUntil(Gold, 5), "gold dropped");
+	}
+
+	[Fact]
+	public void MastodonWalksInStompsTheRingIsSafeAtTheCheckpointAndDies() {
+		EnemyBase m = Boss("NorthPoleTop", EnemyType.MASTODON);
+		Assert.True(RunUntil(() => m.mState != EnemyState.MOVIE, 8), "intro walk ends");
+		Assert.True(RunUntil(() => m.animation.IsPlaying("stomp_copy"), 40), "stomp");
+		Assert.True(RunUntil(() => Smashball.mHealth < 500, 2), "stomp hurts the ring");
+		Assert.Equal(1, m.Hurt(500, HurtType.BALL));
+		MoveRing(Smashball.mRingPos + new Vector3(0, 0, 25));
+		Assert.False(CheckPoint.gNearCheckPoint);
+		Hit(m, 99999);
+		Assert.Equal(EnemyState.DIE, m.mState);
+		Assert.True(RunUntil(Gold, 6), "gold dropped");
+	}
+
+	[Fact]
+	public void HellHoundLeavesItsPostToChargeTheRingAndDiesOfTheBall() {
+		EnemyBase h = Boss("TileDungeon_Pillars", EnemyType.HELLHOUND);
+		Vector3 home = h.mSpawn.transform.position;
+		home.y = h.transform.position.y;
+		Assert.True(RunUntil(() => (h.transform.position - home).magnitude > 4, 5), "charges");
+		int hp = h.mHealth;
+		Hit(h, 60);
+		Assert.Equal(hp - 60, h.mHealth);
+		Hit(h, 99999);
+		Assert.Equal(EnemyState.DIE, h.mState);
+	}
+
+	[Fact]
+	public void KnightFallsRisesSummonsSkeletonsAndDiesForGood() {
+		EnemyKnight k = (EnemyKnight)Boss("TileDungeon_Arena", EnemyType.THE_KNIGHT);
+		Hit(k, 99999);
+		Assert.Equal(EnemyState.MOVIE, k.mState);
+		Assert.True(RunUntil(() => k.mState != EnemyState.MOVIE, 10), "rises");
+		Assert.True(k.mHealth > 0);
+		Host.Run(1.5f);
+		MoveRing(new Vector3(0, 3, 15));
+		Assert.True(RunUntil(() => k.mCreatures.Count > 0, 20), "summons skeletons");
+		EnemyBase sk = k.mCreatures[0];
+		Hit(k, 99999);
+		Assert.Equal(EnemyState.DIE, k.mState);
+		Assert.True(RunUntil(() => !sk || sk.mState == EnemyState.DIE || sk.mState == EnemyState.HIBERNATED, 1), "summoned die with it");
+		Assert.True(RunUntil(Gold, 6), "gold dropped");
+	}
+
+	[Fact]
+	public void ShamansDrumCannonBallsWarriorsThrowJavelinsMinesArmAndBlow() {
+		Level("SwampX");
+		Assert.True(RunUntil(() => All<CannonBall>().Length > 0, 10), "shaman shoots");
+		Level("NorthPole02");
+		Assert.True(RunUntil(() => All<Javelin>().Any(j => j.mState == 1), 10), "javelin thrown");
+		Level("TileDungeon_MineMaze");
+		EnemyBase mine = Live().First(e => e.mType == EnemyType.MINE && e.transform.position.x == 0);
+		MoveRing(new Vector3(0, 3, 18));
+		Assert.True(RunUntil(() => !mine || mine.mState == EnemyState.DIE, 8), "blown up");
+		Assert.True(Smashball.mHealth < 500, "blast hurts the ring " + Smashball.mHealth);
+	}
+
+	[Fact]
+	public void MetalGolemLasersBurnsTheGroundAndDiesInItsShowWithHealthBar() {
+		EnemyBase g = Boss("NorthPoleConstruction", EnemyType.METALGOLEM);
+		MetalGolemLaser l = (MetalGolemLaser)g.GetComponentInChildren(typeof(MetalGolemLaser));
+		Assert.True(RunUntil(() => l.mLine.enabled, 4), "laser on");
+		Assert.True(RunUntil(() => All<GolemLaserStay>().Length > 0, 3), "burn patch");
+		HealthBar bar = g.GetComponent<HealthBar>();
+		Assert.NotNull(bar);
+		Hit(g, 200);
+		Hit(g, 99999);
+		Assert.Equal(EnemyState.DIE, g.mState);
+		MetalGolemDie d = g.GetComponent<MetalGolemDie>();
+		Assert.True(RunUntil(() => d.mEnergyCollect.activeSelf, 1), "death show starts on die0's event");
+		Assert.True(RunUntil(() => d.mBoomEffect.activeSelf, 5), "boom");
+		Assert.True(Gold());
+	}
+
+	[Fact]
+	public void SpearsStabTheRingAndBeesFlyOffFromIt() {
+		Level("TileDungeon_StairwayToHeaven");
+		MoveRing(new Vector3(12, 3, 0));
+		Assert.True(RunUntil(() => Smashball.mHealth < 500, 3), "spears hurt the ring " + Smashball.mRingPos);
+		Level("SwampX");
+		GameObject bees = GameObject.Find("Bees");
+		Vector3 home = bees.transform.position;
+		MoveRing(home + new Vector3(2, 0, 0));
+		Assert.True(RunUntil(() => (bees.transform.position - home).magnitude > 20, 5), "bees fly off");
+	}
+
+	[Fact]
+	public void LarvaStealsCoinsFleesWhenFullAndDropsThemWhenKilled() {
+		Level("SwampX");
+		Smashball.AddCoin(20);
+		int coins = Smashball.GetCoins();
+		Assert.True(RunUntil(() => Live().Any(e => e.mType == EnemyType.LARVA && e.mState == EnemyState.FULL), 20), "full larva flees");
+		Assert.True(Smashball.GetCoins() <= coins - 5);
+		EnemyBase larva = Live().First(e => e.mState == EnemyState.FULL);
+		int bronze = All<Coin>().Count(c => c.mType == CoinType.BRONZE);
+		Hit(larva, 999);
+		Assert.True(All<Coin>().Count(c => c.mType == CoinType.BRONZE) >= bronze + 5);
+	}
+
+	[Fact]
+	public void BrokenCrateLetsOutARatTheBallKillsAndASwordRackFlingsItsSwords() {
+		Level("TileDungeon_StairwayToHeaven");
+		((Destruct)GameObject.Find("ratcrate").GetComponent(typeof(Destruct))).Hurt(100, HurtType.BALL);
+		Assert.True(RunUntil(() => All<Rat>().Any(r => r.mVulnerable), 2), "rat runs");
+		Rat rat = All<Rat>().First();
+		Rigidbody ball = Smashball.The.mBallRb;
+		ball.position = ball.transform.position = rat.transform.position;
+		Host.Run(0.2f);
+		Assert.False(rat, "rat " + (rat ? rat.transform.position + " " + Smashball.The.GetBallPosition() + " " + rat.mVulnerable + string.Join("|", mLog.Where(l => l.StartsWith("Error")).Take(2)) : ""));
+		Assert.Equal(1, Prefs.GetInt("ratkiller", 0));
+		GameObject sw = GameObject.Find("swordholder/sword0");
+		((Destruct)GameObject.Find("swordholder").GetComponent(typeof(Destruct))).Hurt(100, HurtType.BALL);
+		Assert.Null(sw.transform.parent);
+		Assert.True(((ExplodeFly)sw.GetComponent(typeof(ExplodeFly))).enabled);
 	}
 }

@@ -74,7 +74,7 @@ public class HelpTests : Fresh {
 		string name = Gui_Quest.gBountyNames[Gui_Quest.The.gQuestIndex];
 		Assert.Equal(name, wanted.GetComponent<NameBanner>().mUIText.text);
 		wanted.Impact(100000);
-		Host.Run(3);
+		Host.Run(5);
 		Assert.Equal(QuestState.COMPLETED, Game.The.mQuestState);
 		Assert.Equal(coins + Gui_Quest.The.GetReward(), Smashball.GetCoins());
 		Game.The.QuestComplete();

@@ -229,24 +229,24 @@ public class LevelStatistics : MonoBehaviour
 	{
 		GameAnalytics.ReportG("level_restarted");		
 		GameAnalytics.ReportP(-1);
-		CommonExit();		
+		Game.The.StartCoroutine(CommonExit());		
 	}
 	
 	public static void ExitNext()
 	{
 		GameAnalytics.ReportP(-1);
-		CommonExit();		
+		Game.The.StartCoroutine(CommonExit());		
 	}
 	
 	public static void ExitMenuComplete()
 	{
 		GameAnalytics.ReportP(-1);
-		CommonExit();		
+		Game.The.StartCoroutine(CommonExit());		
 	}
 	
 	public static void ExitMenuYesNo()
 	{
-		CommonExit();
+		Game.The.StartCoroutine(CommonExit());
 	}
 	
 	private static System.Collections.IEnumerator CommonExit()

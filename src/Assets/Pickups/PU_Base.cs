@@ -44,7 +44,7 @@ public class PU_Base : MonoBehaviour {
     public virtual void PickUp()
     {
         if (mRespawnTime > 0) 
-            StartCoroutine(Game.The.RespawnPowerupAfter(this, mRespawnTime));
+            Game.The.StartCoroutine(Game.The.RespawnPowerupAfter(this, mRespawnTime));
         else
             UnityEngine.Object.Destroy(mRootObject);
     }

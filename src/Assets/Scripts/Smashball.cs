@@ -1216,7 +1216,7 @@
 										{
 											if (((!(noRaycast) 
 												&& (!(mFingerGround))))) {
-												return;
+												EndOfUpdate(); return;
 											}
 											UnityEngine.RaycastHit hit2 = new UnityEngine.RaycastHit();
 											bool isRaycast2 = UnityEngine.Physics.Raycast(ray.origin,

@@ -292,8 +292,6 @@ namespace UnityEngine
                 {
                     try { c.HostFrame(); } catch (Exception e) { LogException(e); }
                 }
-            Message("OnGUI");
-            RunCoroutines(true);
             for (int pass = 0; pass < 8; pass++)
             {
                 var due = sDestroyQueue.FindAll(e => e.due <= Time.sTime + 1e-9);
@@ -301,6 +299,8 @@ namespace UnityEngine
                 sDestroyQueue.RemoveAll(e => e.due <= Time.sTime + 1e-9);
                 foreach (var e in due) DestroyNow(e.obj);
             }
+            Message("OnGUI");
+            RunCoroutines(true);
             Compact();
         }
 

@@ -67,7 +67,7 @@ namespace UnityEngine
             Sync();
             if (!mPlaying) return;
             if (clip == null) { Stop(); return; }
-            time += Time.deltaTime * Math.Abs(pitch);
+            time += Host.FrameTime * Math.Abs(pitch);
             if (time < clip.length) return;
             if (loop && clip.length > 0f) time %= clip.length;
             else Stop();

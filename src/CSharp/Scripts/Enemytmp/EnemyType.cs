@@ -26,4 +26,5 @@ public enum EnemyType {
 	STATUETCWARRIOR,
 	TCWARRIOR,
 	THE_KNIGHT,
+	MINE,
 }
