@@ -39,7 +39,7 @@ public static class Program {
 			case "key": Host.Key((KeyCode)Enum.Parse(typeof(KeyCode), rest, true)); break;
 			case "type": Host.Type(rest); break;
 			case "screen": foreach (string s in UIScreen.Describe()) Console.WriteLine(s); break;
-			case "objects": Console.Write(Host.DescribeObjects(rest)); break;
+			case "objects": Console.WriteLine(Host.DescribeObjects(rest)); break;
 			case "load": Host.LoadScene(rest); Host.Frame(); break;
 			default: Console.WriteLine("unknown command: " + p[0]); break;
 			}

@@ -67,6 +67,7 @@ public static partial class Scenes {
 
 		internal static void Build() {
 			Physics.IgnoreLayerCollision(17, 10);
+			for (int l = 0; l < 32; l++) if (l != 8 && l != 14 && l != 20 && l != 29) Physics.IgnoreLayerCollision(9, l); // the chain lies on ground and walls only
 			GameObject level = Go("Level", null);
 			// ground and walls: the level's !coll_ meshes, Game turns them into colliders
 			Box("!coll_!talaj_floor", level, new Vector3(0, -1, 0), new Vector3(240, 2, 240), 0);
@@ -88,7 +89,7 @@ public static partial class Scenes {
 			Type[] pus = { typeof(PU_HealthPotion), typeof(PU_BouncyBall), typeof(PU_SpeedUp), typeof(PU_AntiFirePotion) };
 			for (int i = 0; i < pus.Length; i++) {
 				GameObject pu = Go(pus[i].Name, level, typeof(MeshRenderer), typeof(SphereCollider));
-				pu.transform.position = new Vector3(-8 - 5 * i, 1, 8);
+				pu.transform.position = new Vector3(-8 - 5 * i, 3, 8);
 				C<SphereCollider>(pu).isTrigger = true;
 				C<SphereCollider>(pu).radius = 2;
 				PU_Base b = (PU_Base)pu.AddComponent(pus[i]);
@@ -145,6 +146,8 @@ public static partial class Scenes {
 				fr.mMainZ = p ? -12 : -4;
 				fr.mRowZ = fr.mColumnZ = fr.mMainZ - 1;
 				if (fr is Gui_AreYouSure ays) ays.mType = Gui_AreYouSure.AreYouSureType.EXIT_MENU;
+				// the coin-buy frame opens only over the in-level shop, which keeps the menu mode
+				fr.mChangeGuiToMenuMode = !(fr is Gui_SeriousBuy);
 				if (fr is Gui_Skills sk) { sk.mHealthPop = pops[0]; sk.mDamagePop = pops[1]; sk.mThunderPop = pops[2]; }
 				if (!(fr is Gui_PauseMenu pm)) continue;
 				pm.mMapToolkit = Kit(ui, "map");
@@ -165,19 +168,28 @@ public static partial class Scenes {
 			SphereCollider sc = C<SphereCollider>(go);
 			sc.isTrigger = true;
 			sc.radius = 4;
+			C<PriceTag>(go).mPrice = aPrice; // the tag starts first: the start checkpoint's Start pays it
 			CheckPoint cp = C<CheckPoint>(go);
 			cp.mIndex = aIndex;
 			cp.mEffectPosition = At(Go("EffectPosition", go), 0, 1, 0);
 			cp.mEffectRoot = Go("EffectRoot", go, typeof(ParticleSystem));
 			cp.mRenderer = C<MeshRenderer>(go);
 			cp.mPrice = C<PriceTag>(go);
-			cp.mPrice.mPrice = aPrice;
 		}
 
-		const int Links = 7;
-		const float LinkGap = 0.8f;
+		const int Links = 25;
+		const float LinkGap = 0.42f, BallGap = 1.1f;
 
-		// the player's flail: the ring (Smashball) on a chain of links (Capsule7..0) ending in the ball
+		static Rigidbody Link(GameObject aGo, Rigidbody aTo, float aGap) {
+			ConfigurableJoint j = aGo.GetComponent<ConfigurableJoint>();
+			j.connectedBody = aTo;
+			j.connectedAnchor = Vector3.zero;
+			j.xMotion = j.yMotion = j.zMotion = ConfigurableJointMotion.Limited;
+			j.linearLimit = new SoftJointLimit { limit = aGap };
+			return aGo.GetComponent<Rigidbody>();
+		}
+
+		// the player's flail: the ring (Smashball) on a chain of links (Capsule0 at the ring .. Capsule24, layer 9) ending in the ball
 		internal static GameObject Ball(string aSkin) {
 			GameObject root = Go("BallAll_" + aSkin, null);
 			GameObject ring = Go("Ring", root, typeof(Rigidbody), typeof(SphereCollider), typeof(AvatarCollison));
@@ -202,24 +214,21 @@ public static partial class Scenes {
 			sb.mSmokeField = Go("SmokeField", sb.mDevastator, typeof(ParticleEmitter));
 			sb.mCircles = Go("Circles", sb.mDevastator, typeof(ParticleEmitter));
 			Rigidbody prev = sb.mFingerRb;
-			for (int i = Links; i >= 0; i--) {
-				GameObject link = Go("Capsule" + i, root, typeof(Rigidbody), typeof(ConfigurableJoint));
-				link.transform.localPosition = new Vector3(0, 0, -LinkGap * (Links + 1 - i));
+			for (int i = 0; i < Links; i++) {
+				GameObject link = Go("Capsule" + i, root, typeof(Rigidbody), typeof(ConfigurableJoint), typeof(CapsuleCollider));
+				link.transform.localPosition = new Vector3(0, 0, -LinkGap * (i + 1));
+				link.layer = 9;
+				link.GetComponent<CapsuleCollider>().radius = LinkGap / 2;
+				link.GetComponent<CapsuleCollider>().height = LinkGap;
 				if (i > 0) Go("mesh" + i, link, typeof(MeshRenderer));
 				if (i == 0) link.AddComponent(typeof(AudioSource));
-				ConfigurableJoint j = link.GetComponent<ConfigurableJoint>();
-				j.connectedBody = prev;
-				j.xMotion = j.yMotion = j.zMotion = ConfigurableJointMotion.Limited;
-				j.linearLimit = new SoftJointLimit { limit = LinkGap };
-				prev = link.GetComponent<Rigidbody>();
+				prev = Link(link, prev, LinkGap);
 			}
 			GameObject ball = Go("Ball", root, typeof(Rigidbody), typeof(ConfigurableJoint), typeof(SphereCollider), typeof(ConstantForce), typeof(BallCollison));
-			ball.transform.localPosition = new Vector3(0, 0, -LinkGap * (Links + 2));
-			ConfigurableJoint bj = ball.GetComponent<ConfigurableJoint>();
-			bj.connectedBody = prev;
-			bj.xMotion = bj.yMotion = bj.zMotion = ConfigurableJointMotion.Limited;
-			bj.linearLimit = new SoftJointLimit { limit = LinkGap };
+			ball.transform.localPosition = new Vector3(0, 0, -LinkGap * Links - BallGap);
+			Link(ball, prev, BallGap);
 			ball.layer = 10;
+			ball.GetComponent<ConstantForce>().enabled = false; // only a slider turns it on
 			C<SphereCollider>(ball).radius = 1.2f;
 			sb.mBallRb = ball.GetComponent<Rigidbody>();
 			sb.mBallTr = ball.transform;

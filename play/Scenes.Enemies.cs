@@ -31,7 +31,8 @@ public static partial class Scenes {
 		foreach (var (p, t) in new[] { ("Shaman/ShamanPrefab", EnemyType.SHAMAN), ("Shaman/ShamanKingPrefab", EnemyType.SHAMANKING) })
 			Host.RegisterPrefab(p, () => Foes.Foe(p, typeof(EnemyShaman), t, "idle~1 spawn=1.5 ascend=1 hoveridle~1 hitdrum=1 descend=1", "hitdrum@0.5:Shoot", "projectileDummy"));
 		foreach (string c in new[] { "CannonBallPrefab", "BlueCannonBallPrefab" }) Host.RegisterPrefab(c, () => Foes.CannonBall(c));
-		Host.RegisterPrefab("TCWarrior/TCWarriorPrefab", Foes.TCWarrior);
+		Host.RegisterPrefab("TCWarrior/TCWarriorPrefab", () => Foes.TCWarrior(false));
+		Host.RegisterPrefab("TCWarrior/StatuePrefab", () => Foes.TCWarrior(true));
 		Host.RegisterPrefab("TCWarrior/JavelinPrefab", () => Foes.Javelin(false));
 		Host.RegisterPrefab("TCWarrior/HandJavelinPrefab", () => Arena.Go("HandJavelin", null, typeof(MeshRenderer)));
 		Host.RegisterPrefab("MetalGolem/MetalGolemPrefab", Foes.MetalGolem);
@@ -60,15 +61,17 @@ public static partial class Scenes {
 			Foes.Spawn(aLevel, "Shaman/ShamanKingPrefab", new Vector3(25, 4, 10), 30, 1, SpawnStyle.ONE_BY_ONE);
 			Foes.Spawn(aLevel, "Larva/LarvaPrefab", new Vector3(0, 4, 15), 30, 3, SpawnStyle.CONTINIOUS);
 		}
-		if (lv.StartsWith("NorthPole") && lv != "NorthPoleTop")
+		if (lv.StartsWith("NorthPole") && lv != "NorthPoleTop") {
 			Foes.Spawn(aLevel, "TCWarrior/TCWarriorPrefab", new Vector3(0, 4, 25), 35, 3, SpawnStyle.CONTINIOUS);
+			Foes.Spawn(aLevel, "TCWarrior/StatuePrefab", new Vector3(-15, 4, -10), 30, 1, SpawnStyle.ONE_BY_ONE);
+		}
 		if (lv.Contains("MineMaze"))
 			for (int i = 0; i < 3; i++) Foes.Mine(aLevel, new Vector3(-20 + 20 * i, 2, 25));
 		if (lv == "NorthPoleConstruction" || lv == "TileDungeon_SegmentedLevel")
 			Foes.Spawn(aLevel, "MetalGolem/MetalGolemPrefab", new Vector3(0, 4, -25), 30, 1, SpawnStyle.ONE_BY_ONE);
-		if (lv == "TileDungeon_StairwayToHeaven" || lv.StartsWith("Swamp")) Foes.Traps(aLevel);
+		if (lv == "TileDungeon_StairwayToHeaven" || lv == "SwampX") Foes.Traps(aLevel);
 		bool hound = boss != null && boss.Contains("Hound");
-		if (boss != null) Foes.Spawn(aLevel, boss, new Vector3(0, 4, hound ? -18 : -40), hound ? 25 : 45, 1, SpawnStyle.ONE_BY_ONE, hound ? EnemySpawnMode.GUARD : EnemySpawnMode.AIRBORN);
+		if (boss != null) Foes.Spawn(aLevel, boss, new Vector3(0, 4, hound ? -18 : -40), hound ? 25 : 45, 1, SpawnStyle.ONE_BY_ONE, hound ? EnemySpawnMode.GUARD : EnemySpawnMode.AIRBORN).mInitWaitTime = 12;
 	}
 
 	internal static class Foes {
@@ -220,10 +223,11 @@ public static partial class Scenes {
 			return go;
 		}
 
-		internal static GameObject TCWarrior() {
-			GameObject go = Foe("TCWarrior/TCWarriorPrefab", typeof(EnemyTCWar), EnemyType.TCWARRIOR,
+		internal static GameObject TCWarrior(bool aStatue) {
+			GameObject go = Foe(aStatue ? "TCWarrior/StatuePrefab" : "TCWarrior/TCWarriorPrefab", typeof(EnemyTCWar), aStatue ? EnemyType.STATUETCWARRIOR : EnemyType.TCWARRIOR,
 				"idle~1 charge~0.8 spawn=1.5 standPose~1 taunt=2 throw=1 throwidle~1 victory=2 wakeup=1 die0=1.5 falltoface=1 getupfromface=1", "throw@0.5:ThrowJavelen:1", "javelin");
 			EnemyTCWar w = go.GetComponent<EnemyTCWar>();
+			w.mFakeStatue = aStatue;
 			w.mJavelinDummy = D(go, "javelin");
 			w.mHandJavelinPrefab = (GameObject)Resources.Load("TCWarrior/HandJavelinPrefab");
 			w.mThrowJavelinPrefab = (GameObject)Resources.Load("TCWarrior/JavelinPrefab");
@@ -308,7 +312,8 @@ public static partial class Scenes {
 
 		internal static GameObject Rat() {
 			GameObject go = Arena.Go("Rat", null, typeof(MeshRenderer), typeof(Animation), typeof(SphereCollider), typeof(Rat));
-			go.GetComponent<SphereCollider>().isTrigger = true;
+			SphereCollider c = go.GetComponent<SphereCollider>();
+			c.isTrigger = true; c.radius = 1; c.center = new Vector3(0, 0.5f, 0);
 			Clips(go.GetComponent<Animation>(), "idle~0.5", null);
 			return go;
 		}

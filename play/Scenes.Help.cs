@@ -7,7 +7,7 @@ public static partial class Scenes {
 	static readonly HintType[] Credits = { HintType.CREDITS_ED, HintType.CREDITS_DALMEREX, HintType.CREDITS_OBVIVIO, HintType.CREDITS_MELNOTOR,
 		HintType.CREDITS_IXMELIX, HintType.CREDITS_ATA, HintType.CREDITS_LORRINIX };
 	// hint types placed on the world: on whatever object of that kind the level holds
-	static readonly (HintType, string)[] WorldHints = { (HintType.COLLECT, "RuneArea"), (HintType.ENTER, "gatemesh"), (HintType.CHECKPOINT, "CheckPoint0"),
+	static readonly (HintType, string)[] WorldHints = { (HintType.COLLECT, "RuneArea"), (HintType.ENTER, "RunedDimDoorPrefab"), (HintType.CHECKPOINT, "CheckPoint0"),
 		(HintType.TOUCH, "CheckPoint1"), (HintType.SMASH, "crate"), (HintType.GATE_RUNE_ALL, "GateRuneCheck") };
 	static readonly HintType[] HudHints = { HintType.GUIPAUSE, HintType.GUISKILLS, HintType.PRESS_SPIN, HintType.PRESS_AGAIN, HintType.FOLLOW };
 

@@ -7,18 +7,20 @@ using static Scenes.Arena;
 public static partial class Scenes {
 	static readonly string[] WorldFx = { "GolemDestroyedEffect", "GeneralDestroyEffect", "SnowyDestroyedEffect_X", "SnowyCollapseEffect",
 		"ObjectExplosion", "RuneEffect", "RuneEffectPickup", "CatapultReadyEffect", "RatBloodEffect", "SwampSinkEffect" };
+	// the levels (index in the level list) that end with a story, in story order (Txt's STORY0..10)
+	static readonly int[] Story = { 1, 2, 4, 5, 9, 10, 16, 21, 22, 24, 25 };
 
 	static partial void AddWorld(GameObject aLevel) {
 		foreach (string e in WorldFx) Host.RegisterPrefab(e, () => Fx(e));
 		Host.RegisterPrefab("RunePrefab", World.Rune);
 		Host.RegisterPrefab("BoomShockwave", World.Shockwave);
-		foreach (int n in new[] { 9 }) Host.RegisterPrefab("GUI - storyline" + n, () => World.Storyline(n));
+		for (int i = 0; i < Story.Length; i++) { int n = i; Host.RegisterPrefab("GUI - storyline" + Story[i], () => World.Storyline(Story[n], n)); }
 		World.Build(aLevel);
 	}
 
 	static GameObject Fx(string aName) {
 		GameObject go = Go(aName, null);
-		Go("ps", go, typeof(ParticleSystem));
+		Go("ps", go, typeof(ParticleSystem), typeof(ParticleEmitter));
 		return go;
 	}
 
@@ -63,6 +65,7 @@ public static partial class Scenes {
 				ra.mIndicator = C<Indicator>(a);
 				EnemySpawn es = C<EnemySpawn>(a);
 				es.mIssueLimit = 1;
+				es.mPrefab = (GameObject)Resources.Load("Skeleton/SkeletonWarriorPrefab");
 				es.enabled = false;
 				ra.mSecureEnemySpawn = es;
 				for (int k = 0; k < 2; k++)
@@ -86,6 +89,107 @@ public static partial class Scenes {
 			C<SphereCollider>(chk).isTrigger = true;
 			C<SphereCollider>(chk).radius = 8;
 			C<DimGateRuneCheck>(chk).mGate = g;
+			string lv = Application.loadedLevelName ?? "";
+			Traps(w, lv);
+			Launchers(w, lv);
+		}
+
+		static GameObject Trigger(string aName, GameObject aParent, Vector3 aPos, Vector3 aSize) {
+			GameObject go = Go(aName, aParent, typeof(MeshRenderer));
+			go.transform.position = aPos;
+			BoxCollider b = C<BoxCollider>(go);
+			b.isTrigger = true;
+			b.size = aSize;
+			return go;
+		}
+
+		static GameObject[] Emitters(GameObject aParent, int aNum) {
+			GameObject[] e = new GameObject[aNum];
+			for (int i = 0; i < aNum; i++) e[i] = Go("fx" + i, aParent, typeof(ParticleEmitter));
+			return e;
+		}
+
+		// swamp (in the swamps), teleport pair, wind and fire dragon heads, camera zones, torches that switch with visibility
+		static void Traps(GameObject w, string aLevel) {
+			if (aLevel.StartsWith("Swamp")) {
+				GameObject sw = Box("SwampPit", w, new Vector3(-30, -0.4f, 36), new Vector3(14, 1, 8), 20);
+				C<BoxCollider>(sw);
+				C<Swamp>(sw).mRoot = sw;
+			}
+			GameObject tp = Trigger("Teleport", w, new Vector3(-55, 1, -30), new Vector3(4, 8, 4));
+			Teleport t = C<Teleport>(tp);
+			t.mInsidePoint = At(Go("inside", tp), 0, 1, 0);
+			CamContoller cc = C<CamContoller>(tp);
+			cc.mType = 1;
+			cc.mLerpTime = 1;
+			cc.mCamera = At(Go("TeleportCam", tp), 0, 10, -10);
+			cc.mCamera.transform.rotation = Quaternion.Euler(45, 0, 0);
+			t.mPair = Go("TeleportExit", w);
+			t.mPair.transform.position = new Vector3(75, 0, 40);
+			TeleportExit te = C<TeleportExit>(t.mPair);
+			te.mSpawnPos = At(Go("spawn", t.mPair), 0, 2, 0);
+			te.mCamRotAtExit = 1;
+			for (int i = 0; i < 2; i++) {
+				GameObject d = Trigger(i == 0 ? "WindDragon" : "FireDragon", w, new Vector3(60, 1, i * 20 + 10), new Vector3(12, 6, 8));
+				d.AddComponent(typeof(AudioSource));
+				Slider sl = C<Slider>(d);
+				sl.mFire = i == 1;
+				sl.mStrength = 400;
+				sl.mDamage = 10;
+				sl.mHead = At(Go("head", d, typeof(MeshRenderer)), 6, 1, 0);
+				sl.mHeadRenderer = C<MeshRenderer>(sl.mHead);
+				foreach (string c in new[] { "opening", "opened", "closing", "closed" }) C<Animation>(sl.mHead).AddClip(new AnimationClip { length = 0.5f }, c);
+				GameObject[] fx = Emitters(d, 3);
+				sl.mEffect0 = fx[0]; sl.mEffect1 = fx[1]; sl.mEffect2 = fx[2];
+				if (sl.mFire) { sl.mEffectRoot = C<ParticleActivate>(fx[0]); sl.mPassiveEffectRoot = C<ParticleActivate>(fx[1]); }
+				d.transform.rotation = Quaternion.Euler(0, -90, 0);
+			}
+			C<CameraRotate>(Trigger("CameraRotate", w, new Vector3(0, 1, -38), new Vector3(30, 6, 6))).mRotMode = 2;
+			C<CameraStop>(Trigger("CameraStop", w, new Vector3(100, 1, -40), new Vector3(40, 10, 40)));
+			GameObject torch = Box("Torches", w, new Vector3(-6, 1, -8), Vector3.one, 0);
+			SwitcherGO4 sg = C<SwitcherGO4>(torch);
+			GameObject[] fl = Emitters(torch, 2);
+			sg.mEffect0 = fl[0]; sg.mEffect1 = fl[1];
+		}
+
+		// the paid launchers (catcher, catapult) and, past the training, a cannon
+		static void Launchers(GameObject w, string aLevel) {
+			GameObject ca = Box("Catcher", w, new Vector3(60, 0, -40), Vector3.one, 0);
+			Catcher k = C<Catcher>(ca);
+			k.mCollider = C<SphereCollider>(ca);
+			k.mCollider.isTrigger = true;
+			k.mCollider.radius = 8;
+			Animation an = C<Animation>(ca);
+			an.AddClip(new AnimationClip { length = 1, wrapMode = WrapMode.Loop }, "idle");
+			an.AddClip(new AnimationClip { length = 0.5f }, "catch");
+			k.mAffectPosition = At(Go("socket", ca), 0, 3, 0);
+			k.mArrowRoot = At(Go("arrowroot", ca), 0, 3, 0);
+			k.mArrow = Go("arrow", k.mArrowRoot, typeof(MeshRenderer));
+			k.mRing0 = At(Go("ring0", ca), 0, 3, 0);
+			k.mRing1 = At(Go("ring1", ca), 0, 3, 0);
+			k.mMagnetForceStart = 200; k.mMagnetForceStep = 20; k.mMagnetForceMax = 2000;
+			k.mMaxDeflexion = 2; k.mMinShootForce = 20; k.mMaxShootForce = 90; k.mYMod = 0.3f;
+			(k.mPrice = C<PriceTag>(ca)).mPrice = 30;
+			GameObject cp = Box("Catapult", w, new Vector3(-70, 2, -5), Vector3.one, 0);
+			cp.transform.rotation = Quaternion.Euler(0, 0, -45);
+			C<SphereCollider>(cp).isTrigger = true;
+			Catapult c = C<Catapult>(cp);
+			c.mAffectPosition = At(Go("cup", cp), 0, 2, 0);
+			c.mAnimGO = Go("arm", cp, typeof(Animation));
+			c.mAnimGO.animation.AddClip(new AnimationClip { length = 0.5f }, "prepare");
+			c.mAnimGO.animation.AddClip(new AnimationClip { length = 0.5f }, "shoot");
+			c.mShootForce = 60; c.mYMod = 0.3f;
+			(c.mPrice = C<PriceTag>(cp)).mPrice = 40;
+			if (aLevel.StartsWith("TileDungeonLearning")) return;
+			GameObject cn = Box("Cannon", w, new Vector3(-80, 0, -75), Vector3.one, 0);
+			Cannon n = C<Cannon>(cn);
+			C<Animation>(cn);
+			n.mHead = At(Go("head", cn, typeof(MeshRenderer)), 0, 2, 0);
+			n.mHead.transform.rotation = Quaternion.Euler(-90, 0, 0);
+			n.mAffector = At(Go("muzzle", n.mHead), 2, 0, 0);
+			Emitters(n.mCollectEffect = Go("charge", n.mAffector), 2);
+			n.mDefaultBetweenIssueTime = 3;
+			n.mRange = 30;
 		}
 
 		internal static GameObject Rune() {
@@ -113,17 +217,17 @@ public static partial class Scenes {
 			return go;
 		}
 
-		// the end-of-level story: three slides with a text each
-		internal static GameObject Storyline(int aLevel) {
+		// the end-of-level story: four slides with a line of the level's story each
+		internal static GameObject Storyline(int aLevel, int aStory) {
 			GameObject go = Go("GUI - storyline" + aLevel, null);
 			Menu_Storyline m = C<Menu_Storyline>(go);
+			m.mAutoPlay = m.mShowLoading = false;
 			m.mToolkit = C<UIToolkit>(Go("UIToolkit - story", go));
 			m.mTextToolkit = C<UIToolkit>(Go("UIToolkit - storytext", go));
 			StorySlideShowText t = C<StorySlideShowText>(go);
-			t.mStoryIndex = aLevel % 11;
-			for (int i = 0; i < 3; i++) {
-				StorySlide s = C<StorySlide>(Go("StorySlide" + i, go, typeof(UIToolkit)));
-				s.mTime = 2;
+			t.mStoryIndex = aStory;
+			for (int i = 0; i < 4; i++) {
+				C<StorySlide>(Go("StorySlide" + i, go, typeof(UIToolkit))).mTime = 2;
 				t.mTextTimes.Add(new Vector2(i * 4.8f + 1, i * 4.8f + 4));
 				t.mStoryTexts.Add("t" + i);
 			}

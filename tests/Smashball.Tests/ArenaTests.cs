@@ -52,19 +52,26 @@ public class ArenaTests : Fresh {
 		Assert.NotEqual(cam, CameraMove.gMain.transform.position);
 	}
 
+	static float CamDistance() => (CameraMove.gMain.transform.position - Smashball.mRingPos).magnitude;
+
 	[Fact]
-	public void Holding_the_ring_still_charges_and_releases_the_ground_pound_boom() {
+	public void Holding_the_ring_still_charges_and_releases_the_ground_pound_boom_and_the_camera_zooms_and_shakes() {
 		Level("TileDungeonLearning");
 		Press("Play");
 		Host.Run(1);
 		Vector3 p = RingOnScreen();
 		Host.Drag(p.x, p.y, p.x + 100, p.y, 0.5f);
 		p = RingOnScreen();
+		float dist = CamDistance();
 		Host.TouchDown(p.x, p.y);
-		bool boom = false;
+		bool boom = false, shook = false;
 		for (int i = 0; i < 60 && !boom; i++) { Host.Frame(); boom = Smashball.The.mBoom; }
-		Host.TouchUp();
 		Assert.True(boom);
+		Assert.True(CamDistance() < dist - 2);
+		for (int i = 0; i < 20; i++) { Host.Frame(); shook |= Quaternion.Angle(CameraMove.gMain.transform.rotation, Quaternion.Euler(55, 45, 0)) > 0.2f; }
+		Host.TouchUp();
+		Assert.True(shook);
+		Assert.True(CamDistance() > dist + 5);
 	}
 
 	[Fact]
@@ -279,5 +286,100 @@ public class ArenaTests : Fresh {
 		Assert.Contains("button 'progress_bulb_health.png' tap 467 524 (inactive)", Screen());
 		Assert.False(UIScreen.Press("progress_bulb_health.png"));
 		Assert.Equal(points, Smashball.GetUnusedSkillPoints());
+	}
+	[Fact]
+	public void Dragging_the_ring_through_the_speed_up_and_anti_fire_pickups_gears_up_for_free_and_guards_against_fire() {
+		Level("TileDungeonLearning");
+		Press("Play");
+		Host.Run(1);
+		int coins = Smashball.GetCoins();
+		Vector3 p = RingOnScreen();
+		Host.TouchDown(p.x, p.y);
+		foreach (float x in new[] { -18f, -23f })
+			for (int i = 0; i < 40; i++) {
+				p = CameraMove.WorldToScreenPoint(Vector3.Lerp(Smashball.mRingPos, new Vector3(x, 3, 8), 0.3f));
+				Host.TouchMove(p.x, p.y);
+				Host.Frame();
+			}
+		Assert.Equal(1, Smashball.The.mGear);
+		Assert.Equal(coins, Smashball.GetCoins());
+		Assert.True(Smashball.The.mAntifireEffect);
+		Assert.Null(GameObject.Find("PU_SpeedUp"));
+		Host.TouchUp();
+		Host.Run(16);
+		Assert.False(Smashball.The.mAntifireEffect);
+	}
+
+	[Fact]
+	public void Without_free_lives_a_revive_costs_coins_too_few_open_the_coin_shop_and_Menu_asks_before_leaving() {
+		Level("TileDungeonLearning");
+		Press("Play");
+		Host.Run(1);
+		LevelStatistics.gLives = 5;
+		int coins = Smashball.GetCoins();
+		Smashball.The.Hit(100000);
+		Host.Run(3);
+		Assert.Contains("Revive price : " + Game.gLifePrice, Screen());
+		Press("Revive");
+		Host.Run(2);
+		Assert.True(Smashball.mHealth > 0);
+		Assert.Equal(coins - Game.gLifePrice, Prefs.GetInt("num_of_coins", 0));
+		Smashball.AddCoin(-Smashball.GetCoins() + 10);
+		Smashball.The.Hit(100000);
+		Host.Run(3);
+		Press("Revive");
+		Host.Run(1);
+		Assert.Contains("15000 Coins", Screen());
+		Press("Back");
+		Host.Run(1);
+		Press("Menu");
+		Press("No");
+		Assert.Contains("You Died", Screen());
+		Press("Menu");
+		Press("Yes");
+		Assert.Equal("StartScreen", Game.The.mLevelToLoad);
+	}
+
+	[Fact]
+	public void The_pause_menu_Shop_opens_the_in_level_store_which_stays_on_screen_when_a_coin_buy_is_cancelled() {
+		Level("TileDungeonLearning");
+		Press("Play");
+		Host.Run(1);
+		Press("pause.png");
+		Press("Shop");
+		Host.Run(1);
+		Assert.True(Menu_Store.The.enabled && Game.mPaused);
+		Press("Buy");
+		Press("Cancel");
+		Host.Run(0.5f);
+		Assert.Contains("15000 Coins", Screen());
+		Press("Back");
+		Host.Run(1);
+		Assert.False(Game.mPaused);
+	}
+
+	[Fact]
+	public void Skill_points_are_bought_with_coins_and_the_ball_button_opens_the_balls_in_the_store() {
+		Level("TileDungeonLearning");
+		Press("Play");
+		Host.Run(1);
+		int points = Smashball.GetUnusedSkillPoints(), coins = Smashball.GetCoins();
+		Press("progress.png");
+		Host.Run(0.5f);
+		Press("Buy");
+		Host.Run(0.5f);
+		Press("Buy");
+		Host.Run(0.5f);
+		Assert.Equal(points + 1, Smashball.GetUnusedSkillPoints());
+		Assert.Equal(coins - GamePriceConfig.gSkillPointPrice, Prefs.GetInt("num_of_coins", 0));
+		Press("progress_ball_original.png");
+		Host.Run(1);
+		Assert.Contains("Classic Ball", Screen());
+		Press("Back");
+		Host.Run(1);
+		Assert.Equal(Gui_Skills.The, Gui_Frame.gActiveFrame);
+		Smashball.AddCoin(-Smashball.GetCoins());
+		Press("Buy");
+		Assert.True(Menu_Store.The.enabled);
 	}
 }

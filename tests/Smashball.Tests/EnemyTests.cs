@@ -64,13 +64,13 @@ public class EnemyTests : Fresh {
 		Host.Run(3);
 		EnemyBase e = Issued("SkeletonWarrior");
 		int hp = e.mHealth;
-		for (int i = 0; i < 12 && e.mHealth == hp; i++) {
-			Vector3 d = Smashball.mRingPos - e.transform.position;
-			d.y = 0;
-			d = d.sqrMagnitude < 1 ? Vector3.right : d.normalized;
-			MoveRing(e.transform.position + d * 14, 0.5f);
-			MoveRing(e.transform.position - d * 8, 0.3f);
+		HoldRing(Smashball.mRingPos); // the player holds the ring and swings it to and fro before the skeleton
+		for (int i = 0; i < 160 && e.mHealth == hp; i++) {
+			Vector3 q = CameraMove.WorldToScreenPoint(e.transform.position + new Vector3(14 * Mathf.Sin(i * 0.15f), 0, -9));
+			Host.TouchMove(q.x, q.y);
+			Host.Frame();
 		}
+		Host.TouchUp();
 		Assert.True(e.mHealth < hp, "the swung ball hits");
 		hp = e.mHealth;
 		Assert.Equal(2, Hit(e, 20));
@@ -105,9 +105,10 @@ public class EnemyTests : Fresh {
 		Assert.True(!kamikaze || kamikaze.mState == EnemyState.DIE, "kamikaze blew up");
 	}
 
+	// the boss comes some seconds into the level
 	EnemyBase Boss(string aLevel, EnemyType aType) {
 		Level(aLevel);
-		Host.Run(1.5f);
+		Host.Run(12.5f);
 		return Live().First(e => e.mType == aType);
 	}
 
@@ -120,6 +121,13 @@ public class EnemyTests : Fresh {
 	static void MoveRing(Vector3 aTo, float aSeconds = 0.6f) {
 		Vector3 p = CameraMove.WorldToScreenPoint(Smashball.mRingPos), q = CameraMove.WorldToScreenPoint(aTo);
 		Host.Drag(p.x, p.y, q.x, q.y, aSeconds);
+	}
+
+	// the player drags the ring to a place and keeps holding it
+	static void HoldRing(Vector3 aTo) {
+		Vector3 p = CameraMove.WorldToScreenPoint(Smashball.mRingPos), q = CameraMove.WorldToScreenPoint(aTo);
+		Host.TouchDown(p.x, p.y);
+		for (int i = 0; i <= 30; i++, Host.Frame()) Host.TouchMove(p.x + (q.x - p.x) * i / 30, p.y + (q.y - p.y) * i / 30);
 	}
 
 	static bool Gold() => All<Coin>().Any(c => c.mType == CoinType.GOLD);
@@ -145,8 +153,12 @@ public class EnemyTests : Fresh {
 	public void MastodonWalksInStompsTheRingIsSafeAtTheCheckpointAndDies() {
 		EnemyBase m = Boss("NorthPoleTop", EnemyType.MASTODON);
 		Assert.True(RunUntil(() => m.mState != EnemyState.MOVIE, 8), "intro walk ends");
-		Assert.True(RunUntil(() => m.animation.IsPlaying("stomp_copy"), 40), "stomp");
-		Assert.True(RunUntil(() => Smashball.mHealth < 500, 2), "stomp hurts the ring");
+		bool hurt = false; // the swinging ball may knock it out of reach before a stomp lands
+		for (int i = 0; i < 4 && !hurt; i++) {
+			Assert.True(RunUntil(() => m.animation.IsPlaying("stomp_copy"), 40), "stomp");
+			hurt = RunUntil(() => Smashball.mHealth < 500, 2);
+		}
+		Assert.True(hurt, "stomp hurts the ring");
 		Assert.Equal(1, m.Hurt(500, HurtType.BALL));
 		MoveRing(Smashball.mRingPos + new Vector3(0, 0, 25));
 		Assert.False(CheckPoint.gNearCheckPoint);
@@ -186,11 +198,18 @@ public class EnemyTests : Fresh {
 	}
 
 	[Fact]
-	public void ShamansDrumCannonBallsWarriorsThrowJavelinsMinesArmAndBlow() {
+	public void ShamansDrumCannonBallsWarriorsWakeFromStatuesAndThrowJavelinsMinesBlow() {
 		Level("SwampX");
 		Assert.True(RunUntil(() => All<CannonBall>().Length > 0, 10), "shaman shoots");
 		Level("NorthPole02");
 		Assert.True(RunUntil(() => All<Javelin>().Any(j => j.mState == 1), 10), "javelin thrown");
+		EnemyBase statue = All<EnemyBase>().Single(e => e.mType == EnemyType.STATUETCWARRIOR);
+		Vector3 at = statue.transform.position;
+		Host.Run(2);
+		Assert.False(statue.enabled);
+		Assert.Equal(at, statue.transform.position);
+		Hit(statue, 30);
+		Assert.True(statue.enabled, "statue wakes when hit");
 		Level("TileDungeon_MineMaze");
 		EnemyBase mine = Live().First(e => e.mType == EnemyType.MINE && e.transform.position.x == 0);
 		MoveRing(new Vector3(0, 3, 18));
@@ -223,7 +242,7 @@ public class EnemyTests : Fresh {
 		Level("SwampX");
 		GameObject bees = GameObject.Find("Bees");
 		Vector3 home = bees.transform.position;
-		MoveRing(home + new Vector3(2, 0, 0));
+		HoldRing(home + new Vector3(2, 0, 0)); // held: a thrown ring takes the camera and the bees out of sight
 		Assert.True(RunUntil(() => (bees.transform.position - home).magnitude > 20, 5), "bees fly off");
 	}
 
@@ -246,13 +265,12 @@ public class EnemyTests : Fresh {
 		((Destruct)GameObject.Find("ratcrate").GetComponent(typeof(Destruct))).Hurt(100, HurtType.BALL);
 		Assert.True(RunUntil(() => All<Rat>().Any(r => r.mVulnerable), 2), "rat runs");
 		Rat rat = All<Rat>().First();
-		Rigidbody ball = Smashball.The.mBallRb;
-		ball.position = ball.transform.position = rat.transform.position;
+		rat.transform.position = Smashball.The.GetBallPosition() - rat.mDir;
 		Host.Run(0.2f);
-		Assert.False(rat, "rat " + (rat ? rat.transform.position + " " + Smashball.The.GetBallPosition() + " " + rat.mVulnerable + string.Join("|", mLog.Where(l => l.StartsWith("Error")).Take(2)) : ""));
+		Assert.False(rat);
 		Assert.Equal(1, Prefs.GetInt("ratkiller", 0));
-		GameObject sw = GameObject.Find("swordholder/sword0");
-		((Destruct)GameObject.Find("swordholder").GetComponent(typeof(Destruct))).Hurt(100, HurtType.BALL);
+		GameObject holder = GameObject.Find("swordholder"), sw = ((SwordHolder)holder.GetComponent(typeof(SwordHolder))).mSwords[0];
+		((Destruct)holder.GetComponent(typeof(Destruct))).Hurt(100, HurtType.BALL);
 		Assert.Null(sw.transform.parent);
 		Assert.True(((ExplodeFly)sw.GetComponent(typeof(ExplodeFly))).enabled);
 	}

@@ -18,6 +18,11 @@ public class HelpTests : Fresh {
 		Assert.Contains("helper_map.png", Screen());
 		Assert.Contains("helper_leveling.png", Screen());
 		Assert.DoesNotContain("helper_collect.png", Screen());
+		Assert.Contains("helper_pressspin.png", Screen());
+		Press("spin_3.0.png");
+		Host.Run(0.3f);
+		Assert.Contains("helper_pressagain.png", Screen());
+		Assert.DoesNotContain("helper_pressspin.png", Screen());
 		Press("pause.png");
 		Host.Run(0.5f);
 		Press("Resume");
@@ -25,6 +30,7 @@ public class HelpTests : Fresh {
 		Assert.DoesNotContain("helper_map.png", Screen());
 		Level("TileDungeon_Credits", false);
 		Assert.Contains("helper_credits_kim.png", Screen());
+		Assert.DoesNotContain(mLog, l => l.StartsWith("Error"));
 	}
 
 	[Fact]
@@ -32,10 +38,14 @@ public class HelpTests : Fresh {
 		Level("TileDungeonLearningStart");
 		Assert.Contains("Touch the ring and drag it", Screen());
 		Assert.Contains("Tap pause to see the map.", Screen());
+		Assert.DoesNotContain("Tap the spin button", Screen());
 		Vector3 p = CameraMove.WorldToScreenPoint(Smashball.mRingPos);
-		Host.Drag(p.x, p.y, p.x + 100, p.y + 60, 1);
-		Host.Run(0.5f);
+		Host.TouchDown(p.x, p.y);
+		for (int i = 1; i <= 20; i++) { Host.TouchMove(p.x + i * 5, p.y + i * 3); Host.Frame(); }
 		Assert.True(Smashball.The.mPickedUp);
+		Assert.Contains("Tap the spin button", Screen());
+		Host.TouchUp();
+		Host.Run(0.5f);
 		Assert.DoesNotContain("Touch the ring and drag it", Screen());
 		float right = Hint(HintType.GUISKILLS).mBgMain.position.x - GuiHandler.The.mSkillGui.position.x;
 		Prefs.SetInt("left_handed", 1);

@@ -13,17 +13,24 @@ public class WorldTests : Fresh {
 		Host.Run(1);
 	}
 
-	// the player drags the ring towards a point of the ground and lets go when it is above it
-	static void DragRingTo(Vector3 aTo, bool aRelease = true) {
-		Vector3 p = CameraMove.WorldToScreenPoint(Smashball.mRingPos), q;
-		Host.TouchDown(p.x, p.y);
-		Host.Run(0.3f);
-		for (int i = 1; i <= 60 && new Vector2(Smashball.mRingPos.x - aTo.x, Smashball.mRingPos.z - aTo.z).magnitude > 1.5f; i++) {
-			q = CameraMove.WorldToScreenPoint(aTo);
-			Host.TouchMove(q.x, q.y);
+	// the player drags the ring towards a point of the ground, a screen step at a time, and keeps holding it there
+	static void DragRingTo(Vector3 aTo) {
+		Vector3 p = CameraMove.WorldToScreenPoint(Smashball.mRingPos);
+		if (Input.touchCount == 0) { Host.TouchDown(p.x, p.y); Host.Run(0.3f); }
+		for (int i = 1; i <= 200 && new Vector2(Smashball.mRingPos.x - aTo.x, Smashball.mRingPos.z - aTo.z).magnitude > 1.5f; i++) {
+			p = CameraMove.WorldToScreenPoint(Smashball.mRingPos);
+			p += Vector3.ClampMagnitude(CameraMove.WorldToScreenPoint(aTo) - p, 60);
+			Host.TouchMove(p.x, p.y);
 			Host.Run(0.04f);
 		}
-		if (aRelease) Host.TouchUp();
+	}
+
+	static void HoldAt(Vector3 aAt, float aSeconds) {
+		for (float t = 0; t < aSeconds; t += Host.FrameTime) {
+			Vector3 q = CameraMove.WorldToScreenPoint(aAt);
+			Host.TouchMove(q.x, q.y);
+			Host.Frame();
+		}
 	}
 
 	static Destruct D(string aName) => GameObject.Find(aName).GetComponent<Destruct>();
@@ -63,8 +70,9 @@ public class WorldTests : Fresh {
 	}
 
 	[Fact]
-	public void With_all_runes_the_gate_opens_carves_them_takes_the_ring_and_the_congratulations_count_the_level() {
-		Level("TileDungeon0");
+	public void With_all_runes_the_gate_opens_takes_the_ring_the_story_plays_and_Next_loads_the_next_level() {
+		Prefs.SetInt("TileDungeonLearningStart_original_gatecntr", 1);
+		Level("TileDungeonLearning");
 		CollectRunes();
 		DimGate gate = GameObject.Find("RunedDimDoorPrefab").GetComponent<DimGate>();
 		Smashball.The.mFingerRb.position = Smashball.The.mFingerTr.position = new Vector3(16, 1, 10);
@@ -74,10 +82,146 @@ public class WorldTests : Fresh {
 		Host.TouchDown(p.x, p.y);
 		Host.Run(0.3f);
 		Smashball.The.mFingerRb.position = Smashball.The.mFingerTr.position = new Vector3(16, 1, 16);
-		Host.Run(4);
+		Host.Run(1);
 		Host.TouchUp();
-		Host.Run(2);
-		Assert.Contains("Congratulations!", Screen());
+		string seen = "";
+		for (int i = 0; i < 80 && !seen.Contains("Congratulations!"); i++) { Host.Run(0.25f); seen += Screen(); }
+		Assert.Contains("The training is over.", seen);
+		Assert.Contains("Smash your way through!", seen);
+		Assert.Contains("Congratulations!", seen);
 		Assert.Contains("Objects destroyed", Screen());
+		Press("Next");
+		Host.Run(3);
+		Assert.Equal("SwampArena", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void The_swamp_swallows_a_rune_keeper_and_the_area_hides_its_rune_again() {
+		Level("SwampX");
+		RuneArea area = GameObject.Find("RuneArea0").GetComponent<RuneArea>();
+		Destruct keeper = area.GetComponentsInChildren(typeof(Destruct)).Cast<Destruct>().Single(x => x.IsRealRuneKeeper());
+		DragRingTo(new Vector3(-30, 1, 2));
+		Host.Run(1);
+		float destroyed = LevelStatistics.gDestructNum;
+		keeper.rigidbody.position = keeper.transform.position = new Vector3(-30, 3, 36);
+		Host.Run(2);
+		Assert.True(keeper.mDestructed && !keeper.collider.enabled && keeper.transform.position.y < 1);
+		Assert.Equal(destroyed + 1, LevelStatistics.gDestructNum);
+		Assert.False(keeper.IsRealRuneKeeper());
+		Assert.NotNull(area.mIndicator.mOwner);
+		Assert.NotEqual(keeper.gameObject, area.mIndicator.mOwner);
+	}
+
+	[Fact]
+	public void A_ring_thrown_into_the_teleport_comes_out_at_its_exit_with_the_camera() {
+		Level("TileDungeonLearningStart");
+		DragRingTo(new Vector3(-45, 1, -10));
+		DragRingTo(new Vector3(-62, 1, -37));
+		HoldAt(new Vector3(-62, 1, -37), 1.5f);
+		Vector3 r = CameraMove.WorldToScreenPoint(Smashball.mRingPos), q = CameraMove.WorldToScreenPoint(new Vector3(-55, 1, -30));
+		for (int i = 1; i <= 4; i++) { Host.TouchMove(r.x + (q.x - r.x) * i / 4, r.y + (q.y - r.y) * i / 4); Host.Frame(); }
+		Host.TouchUp();
+		for (int i = 0; i < 30 && !CameraMove.The.mController; i++) Host.Frame();
+		Assert.Equal(GameObject.Find("Teleport").GetComponent<CamContoller>(), CameraMove.The.mController);
+		Host.Run(2);
+		Assert.Null(CameraMove.The.mController);
+		Assert.True((Smashball.mRingPos - new Vector3(75, 2, 40)).magnitude < 10);
+		Assert.Equal(1, CameraMove.The.mCamRotMode);
+	}
+
+	[Fact]
+	public void The_dragon_heads_blow_the_ball_and_burn_the_ring_while_open() {
+		Level("TileDungeonLearningStart");
+		DragRingTo(new Vector3(40, 1, 5));
+		DragRingTo(new Vector3(60, 1, 10));
+		bool blown = false;
+		for (float t = 0; t < 6; t += Host.FrameTime) { HoldAt(new Vector3(60, 1, 10), Host.FrameTime); blown |= Smashball.The.mSlider; }
+		Assert.True(blown);
+		int hp = Smashball.mHealth;
+		string seen = "";
+		DragRingTo(new Vector3(60, 1, 30));
+		for (int i = 0; i < 30; i++) { HoldAt(new Vector3(60, 1, 30), 0.25f); seen += Screen(); }
+		Assert.True(Smashball.mHealth < hp - 30);
+		Assert.Contains("text '10' at 512,", seen);
+	}
+
+	[Fact]
+	public void The_camera_zones_turn_and_stop_the_view_and_torches_burn_only_in_sight() {
+		Level("TileDungeonLearningStart");
+		SwitcherGO4 torches = GameObject.Find("Torches").GetComponent<SwitcherGO4>();
+		Assert.True(torches.mEffect0.active);
+		DragRingTo(new Vector3(0, 1, -38));
+		Host.Run(0.5f);
+		Assert.Equal(2, CameraMove.The.mCamRotMode);
+		DragRingTo(new Vector3(40, 1, -40));
+		DragRingTo(new Vector3(90, 1, -40));
+		Assert.Equal(GameObject.Find("CameraStop").collider, CameraMove.The.mStopCollider);
+		Assert.False(torches.mEffect0.active);
+	}
+
+	[Fact]
+	public void The_catapult_takes_its_price_and_throws_the_resting_ring_but_not_with_too_few_coins() {
+		Level("TileDungeonLearningStart");
+		Catapult c = GameObject.Find("Catapult").GetComponent<Catapult>();
+		Smashball.AddCoin(c.mPrice.mPrice - 1 - Smashball.GetCoins());
+		DragRingTo(new Vector3(-70, 1, -5));
+		HoldAt(new Vector3(-70, 1, -5), 2);
+		Assert.True(c.mPrepared && !c.mPrice.mPaid && !Smashball.The.mShoot);
+		Assert.Contains("pickup_check.png", Screen());
+		Smashball.AddCoin(10);
+		HoldAt(new Vector3(-70, 1, -5), 1);
+		Assert.True(Smashball.The.mShoot);
+		Assert.Equal(9, Smashball.GetCoins());
+		Assert.True(Smashball.The.GetBallPosition().y > 10);
+	}
+
+	[Fact]
+	public void A_paid_catcher_holds_the_ball_and_shoots_it_away_from_where_the_player_pulls() {
+		Level("TileDungeonLearningStart");
+		Catcher c = GameObject.Find("Catcher").GetComponent<Catcher>();
+		DragRingTo(new Vector3(40, 1, 5));
+		DragRingTo(new Vector3(60, 1, -34));
+		Host.TouchUp();
+		Host.Run(1);
+		Vector3 tag = CameraMove.WorldToScreenPoint(c.transform.position + Vector3.up * 6);
+		Host.Tap(tag.x, tag.y);
+		Assert.True(c.mPrice.mPaid);
+		DragRingTo(new Vector3(60, 1, -36));
+		HoldAt(new Vector3(60, 1, -36), 2);
+		Assert.Equal(c.gameObject, Smashball.The.mController);
+		HoldAt(new Vector3(42, 1, -40), 0.5f);
+		Host.TouchUp();
+		Host.Run(1);
+		Assert.True(Smashball.The.mShoot && Smashball.The.GetBallPosition().x > 90);
+	}
+
+	[Fact]
+	public void The_cannon_turns_to_a_near_ring_and_its_homing_balls_hurt_it() {
+		Level("TileDungeon_Catapult");
+		DragRingTo(new Vector3(-45, 1, -10));
+		DragRingTo(new Vector3(-62, 1, -64));
+		int hp = Smashball.mHealth;
+		HoldAt(new Vector3(-62, 1, -64), 6);
+		Assert.True(Smashball.mHealth <= hp - 40);
+		Vector3 aim = GameObject.Find("Cannon/head").transform.right, to = Smashball.mRingPos - new Vector3(-80, 2, -75);
+		Assert.True(Vector3.Angle(aim, new Vector3(to.x, 0, to.z)) < 15);
+	}
+
+	[Fact]
+	public void Arrows_point_at_off_screen_enemies_and_the_next_rune_which_the_rune_button_sells_for_coins() {
+		Level("TileDungeon0");
+		Host.Run(3);
+		Assert.Contains("indicator_enemy.png", Screen());
+		Assert.Contains("indicator_check_", Screen());
+		Assert.Equal(GameObject.Find("RuneArea0").GetComponent<Indicator>(), Indicator.gRune);
+		int coins = Smashball.GetCoins(), price = GamePriceConfig.gActualLevel.mRunePrice;
+		Press("currency_rune.png");
+		Host.Run(0.3f);
+		Press("Buy");
+		Assert.Contains("text '-" + price + "'", Screen());
+		Host.Run(2);
+		Assert.Equal(coins - price, Smashball.GetCoins());
+		Assert.Equal(new[] { 1, 0, 0, 0, 0 }, Game.The.mRuneAreasState);
+		Assert.NotEqual(GameObject.Find("RuneArea0")?.GetComponent<Indicator>(), Indicator.gRune);
 	}
 }

@@ -28,6 +28,7 @@ namespace UnityEngine
             PlayerPrefs.HostLoad();
             Physics.HostReset();
             MediaHost.HostReset();
+            Random.seed = Random.DefaultSeed;
         }
 
         public static void RegisterScene(string name, Action build) => HostLoop.sScenes[name] = build;

@@ -5,7 +5,7 @@ namespace UnityEngine
 {
     public sealed class Random
     {
-        const int DefaultSeed = 12345;
+        internal const int DefaultSeed = 12345;
         static int s_seed = DefaultSeed;
         static System.Random s_rng = new System.Random(DefaultSeed);
 

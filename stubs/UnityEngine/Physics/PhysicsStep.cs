@@ -109,11 +109,12 @@ namespace UnityEngine
                     lo = Vector3.Min(lo, Vector3.Min(e.s.min, e.s.min + move));
                     hi = Vector3.Max(hi, Vector3.Max(e.s.max, e.s.max + move));
                 }
-                ext = Math.Max(ext, 0.05f);
+                ext = Math.Max(ext, 1f); // small bodies (chain links) sub-step by half a unit at most
                 int need = Math.Min(MaxSubsteps, (int)Math.Ceiling(move.magnitude / (0.5f * ext)));
                 if (need > steps && AnyNear(lo, hi, r, entries, bigStatics, statics, staticMinX, maxWidth)) steps = need;
             }
             float h = dt / steps;
+            Joint.HostSet jointSet = Joint.HostGather(joints);
 
             Dictionary<HostPair, Contact> touching = new Dictionary<HostPair, Contact>();
             Dictionary<HostPair, Contact> inside = new Dictionary<HostPair, Contact>();
@@ -121,9 +122,7 @@ namespace UnityEngine
             for (int step = 0; step < steps; step++)
             {
                 foreach (Rigidbody r in bodies) r.HostMove(h);
-                for (int it = 0; it < 4; it++)
-                    foreach (Joint j in joints)
-                        if (j != null) j.HostSolve();
+                Joint.HostSolve(jointSet);
                 foreach (Entry e in entries)
                     if (e.mover) e.s = e.col.HostGetShape();
 
