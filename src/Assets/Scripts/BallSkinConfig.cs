@@ -1,5 +1,6 @@
 // The game's own per-skin table (missing from src): gear count, skill maxima and the points each skill level needs.
 using UnityEngine;
+using System.Collections.Generic;
 
 [System.Serializable]
 public class BallSkinConfig {
@@ -14,26 +15,22 @@ public class BallSkinConfig {
 
 	// "original gear=3 health=2,4,6 damage=2,4,6 spin=3,6": the maximum of a skill is the number of its limits
 	public static BallSkinConfig Parse(string aLine) {
-		string[] parts = aLine.Split(new char[] {' ', '\t'}, System.StringSplitOptions.RemoveEmptyEntries);
-		if (parts.Length == 0) return null;
+		string name;
+		List<KeyValuePair<string,string>> fields = GameConfig.ReadFields(aLine, "gameConfig skin", out name);
+		if (fields == null) return null;
 		BallSkinConfig config = new BallSkinConfig();
-		config.mName = parts[0];
+		config.mName = name;
 		config.mSkillHealthLimits = new int[0];
 		config.mSkillDamageLimits = new int[0];
 		config.mSkillSpinLimits = new int[0];
-		for (int i = 1; i < parts.Length; i++) {
-			int eq = parts[i].IndexOf('=');
-			if (eq <= 0) {
-				Debug.Log("gameConfig : bad skin field " + parts[i]);
-				continue;
-			}
-			string key = parts[i].Substring(0, eq);
-			string value = parts[i].Substring(eq + 1);
+		foreach (KeyValuePair<string,string> field in fields) {
+			string key = field.Key;
+			string value = field.Value;
 			switch (key) {
 				case "gear": config.mMaxGear = GameConfig.ParseInt(value); break;
-				case "health": config.mSkillHealthLimits = ParseLimits(value); break;
-				case "damage": config.mSkillDamageLimits = ParseLimits(value); break;
-				case "spin": config.mSkillSpinLimits = ParseLimits(value); break;
+				case "health": config.mSkillHealthLimits = GameConfig.ParseInts(value); break;
+				case "damage": config.mSkillDamageLimits = GameConfig.ParseInts(value); break;
+				case "spin": config.mSkillSpinLimits = GameConfig.ParseInts(value); break;
 				default: Debug.Log("gameConfig : unknown skin field " + key); break;
 			}
 		}
@@ -44,14 +41,6 @@ public class BallSkinConfig {
 		config.mSkillDamageLimits = Pad(config.mSkillDamageLimits);
 		config.mSkillSpinLimits = Pad(config.mSkillSpinLimits);
 		return config;
-	}
-
-	static int[] ParseLimits(string aValue) {
-		string[] items = aValue.Split(',');
-		int[] limits = new int[items.Length];
-		for (int i = 0; i < items.Length; i++)
-			limits[i] = GameConfig.ParseInt(items[i]);
-		return limits;
 	}
 
 	// the skill meter also asks the limit of the level above the maximum (Gui_Skills.Refresh): repeat the last one

@@ -120,6 +120,31 @@ public class GameConfig {
 		return entries;
 	}
 
+	// "name key=value key=value ...": the fields after the name; null for an empty line
+	public static List<KeyValuePair<string,string>> ReadFields(string aLine, string aWhat, out string aName) {
+		string[] parts = aLine.Split(new char[] {' ', '\t'}, System.StringSplitOptions.RemoveEmptyEntries);
+		aName = parts.Length > 0 ? parts[0] : null;
+		if (parts.Length == 0) return null;
+		List<KeyValuePair<string,string>> fields = new List<KeyValuePair<string,string>>();
+		for (int i = 1; i < parts.Length; i++) {
+			int eq = parts[i].IndexOf('=');
+			if (eq <= 0)
+				Debug.Log(aWhat + " : bad field " + parts[i]);
+			else
+				fields.Add(new KeyValuePair<string,string>(parts[i].Substring(0, eq), parts[i].Substring(eq + 1)));
+		}
+		return fields;
+	}
+
+	// "1,2,3"
+	public static int[] ParseInts(string aValue) {
+		string[] items = aValue.Split(',');
+		int[] values = new int[items.Length];
+		for (int i = 0; i < items.Length; i++)
+			values[i] = ParseInt(items[i]);
+		return values;
+	}
+
 	public static int ParseInt(string aValue) {
 		int value;
 		if (!int.TryParse(aValue.Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture, out value))

@@ -21,18 +21,14 @@ public class LevelPriceConfig {
 
 	// "SwampX price=700 xp=3 xptime=420 damage=2 hp=3 drop=3 dropmin=2 dropmax=5 maxdrop=600 rune=100 heal=20 [price.<object>=N ...]"
 	public static LevelPriceConfig Parse(string aLine) {
-		string[] parts = aLine.Split(new char[] {' ', '\t'}, System.StringSplitOptions.RemoveEmptyEntries);
-		if (parts.Length == 0) return null;
+		string name;
+		List<KeyValuePair<string,string>> fields = GameConfig.ReadFields(aLine, "gamePriceConfig level", out name);
+		if (fields == null) return null;
 		LevelPriceConfig level = new LevelPriceConfig();
-		level.mName = parts[0];
-		for (int i = 1; i < parts.Length; i++) {
-			int eq = parts[i].IndexOf('=');
-			if (eq <= 0) {
-				Debug.Log("gamePriceConfig : bad level field " + parts[i]);
-				continue;
-			}
-			string key = parts[i].Substring(0, eq);
-			int value = GameConfig.ParseInt(parts[i].Substring(eq + 1));
+		level.mName = name;
+		foreach (KeyValuePair<string,string> field in fields) {
+			string key = field.Key;
+			int value = GameConfig.ParseInt(field.Value);
 			switch (key) {
 				case "price": level.mPrice = value; break;
 				case "xp": level.mXP = value; break;
@@ -108,10 +104,9 @@ public class GamePriceConfig {
 	static void Set(string aKey, string aValue) {
 		switch (aKey) {
 			case "spinPrice":
-				string[] prices = aValue.Split(',');
+				int[] prices = GameConfig.ParseInts(aValue);
 				gSpinPrice = new int[5];
-				for (int i = 0; i < prices.Length && i < gSpinPrice.Length; i++)
-					gSpinPrice[i] = GameConfig.ParseInt(prices[i]);
+				System.Array.Copy(prices, gSpinPrice, Mathf.Min(prices.Length, gSpinPrice.Length));
 				break;
 			case "skillPointPrice": gSkillPointPrice = GameConfig.ParseInt(aValue); break;
 			case "crampBallSkinPrice": gCrampBallSkinPrice = GameConfig.ParseInt(aValue); break;
