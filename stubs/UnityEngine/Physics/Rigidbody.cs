@@ -54,15 +54,7 @@ namespace UnityEngine
         public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
         public void AddForce(Vector3 force, ForceMode mode)
         {
-            if (mKinematic) return;
-            switch (mode)
-            {
-                case ForceMode.Force: mAccel += force / mMass; break;
-                case ForceMode.Acceleration: mAccel += force; break;
-                case ForceMode.Impulse: mDeltaV += force / mMass; break;
-                default: mDeltaV += force; break;
-            }
-            WakeUp();
+            Apply(force, mode, ref mAccel, ref mDeltaV);
         }
         public void AddForce(float x, float y, float z) => AddForce(new Vector3(x, y, z), ForceMode.Force);
         public void AddForce(float x, float y, float z, ForceMode mode) => AddForce(new Vector3(x, y, z), mode);
@@ -72,14 +64,15 @@ namespace UnityEngine
         public void AddTorque(Vector3 torque) => AddTorque(torque, ForceMode.Force);
         public void AddTorque(Vector3 torque, ForceMode mode)
         {
+            Apply(torque, mode, ref mAngAccel, ref mDeltaW);
+        }
+
+        // Force and Impulse are divided by the mass; Force and Acceleration act over the next step, the others at once
+        void Apply(Vector3 v, ForceMode mode, ref Vector3 accel, ref Vector3 delta)
+        {
             if (mKinematic) return;
-            switch (mode)
-            {
-                case ForceMode.Force: mAngAccel += torque / mMass; break;
-                case ForceMode.Acceleration: mAngAccel += torque; break;
-                case ForceMode.Impulse: mDeltaW += torque / mMass; break;
-                default: mDeltaW += torque; break;
-            }
+            if (mode == ForceMode.Force || mode == ForceMode.Impulse) v /= mMass;
+            if (mode == ForceMode.Force || mode == ForceMode.Acceleration) accel += v; else delta += v;
             WakeUp();
         }
         public void AddRelativeTorque(Vector3 torque) => AddTorque(transform.rotation * torque, ForceMode.Force);
