@@ -3,14 +3,6 @@ using UnityEngine;
 using Xunit;
 
 public class ArenaTests : Fresh {
-	// as typed `load <level>` after the start screen: the start screen loads the game's tables and the level list first
-	static void Level(string aName) {
-		Host.LoadScene("StartScreen");
-		Host.Run(1);
-		Host.LoadScene(aName);
-		Host.Run(0.5f);
-	}
-
 	static Vector3 RingOnScreen() {
 		return CameraMove.WorldToScreenPoint(Smashball.mRingPos);
 	}
@@ -18,7 +10,7 @@ public class ArenaTests : Fresh {
 	[Fact]
 	public void A_level_starts_paused_with_its_name_and_Play_starts_it_with_the_ball_at_the_first_checkpoint() {
 		Prefs.SetString("my_ballskin", "cramp");
-		Level("TileDungeonLearning");
+		Level("TileDungeonLearning", false);
 		Assert.Contains("text 'Training Grounds'", Screen());
 		Assert.True(Game.mPaused);
 		Assert.Equal(BallSkinType.CRAMP, Smashball.The.mSkin);
@@ -35,7 +27,7 @@ public class ArenaTests : Fresh {
 
 	[Fact]
 	public void Dragging_the_ring_moves_it_and_the_ball_follows_and_letting_go_throws() {
-		Level("TileDungeonLearning");
+		Level("TileDungeonLearning", false);
 		Press("Play");
 		Host.Run(1);
 		Vector3 p = RingOnScreen(), ring = Smashball.mRingPos;
@@ -56,7 +48,7 @@ public class ArenaTests : Fresh {
 
 	[Fact]
 	public void Holding_the_ring_still_charges_and_releases_the_ground_pound_boom_and_the_camera_zooms_and_shakes() {
-		Level("TileDungeonLearning");
+		Level("TileDungeonLearning", false);
 		Press("Play");
 		Host.Run(1);
 		Vector3 p = RingOnScreen();
@@ -76,7 +68,7 @@ public class ArenaTests : Fresh {
 
 	[Fact]
 	public void The_spin_banner_buys_the_next_gear_with_coins_and_a_wall_hit_takes_it_back() {
-		Level("TileDungeonLearning");
+		Level("TileDungeonLearning", false);
 		Press("Play");
 		Host.Run(1);
 		int coins = Smashball.GetCoins(), price = GamePriceConfig.gSpinPrice[0];
@@ -91,7 +83,7 @@ public class ArenaTests : Fresh {
 
 	[Fact]
 	public void With_too_few_coins_the_spin_banner_buys_nothing() {
-		Level("TileDungeonLearning");
+		Level("TileDungeonLearning", false);
 		Press("Play");
 		Host.Run(1);
 		Smashball.AddCoin(-Smashball.GetCoins() + 3);
@@ -104,7 +96,7 @@ public class ArenaTests : Fresh {
 
 	[Fact]
 	public void The_docked_ring_heals_and_a_paid_checkpoint_activates_only_when_its_price_is_paid() {
-		Level("TileDungeonLearning");
+		Level("TileDungeonLearning", false);
 		Press("Play");
 		Host.Run(1);
 		Assert.Equal(0, CheckPoint.gDockIndex);
@@ -126,7 +118,7 @@ public class ArenaTests : Fresh {
 
 	[Fact]
 	public void A_paid_checkpoint_with_too_few_coins_stays_locked_and_offers_coins() {
-		Level("TileDungeonLearning");
+		Level("TileDungeonLearning", false);
 		Press("Play");
 		Host.Run(1);
 		Smashball.AddCoin(-Smashball.GetCoins());
@@ -140,7 +132,7 @@ public class ArenaTests : Fresh {
 
 	[Fact]
 	public void Hits_lower_health_and_at_zero_Gui_Restart_revives_the_ball_at_the_last_checkpoint() {
-		Level("TileDungeonLearning");
+		Level("TileDungeonLearning", false);
 		Press("Play");
 		Host.Run(1);
 		Smashball.The.Hit(100);
@@ -159,7 +151,7 @@ public class ArenaTests : Fresh {
 
 	[Fact]
 	public void The_pause_button_opens_the_pause_menu_and_Menu_exits_to_the_start_screen() {
-		Level("TileDungeonLearning");
+		Level("TileDungeonLearning", false);
 		Press("Play");
 		Host.Run(1);
 		Press("pause.png");
@@ -179,7 +171,7 @@ public class ArenaTests : Fresh {
 
 	[Fact]
 	public void Skills_spend_points_to_raise_the_health_skill_and_max_health() {
-		Level("TileDungeonLearning");
+		Level("TileDungeonLearning", false);
 		Press("Play");
 		Host.Run(1);
 		int max = Smashball.The.mMaxHealth, points = Smashball.GetUnusedSkillPoints();
@@ -215,7 +207,7 @@ public class ArenaTests : Fresh {
 
 	[Fact]
 	public void Tapping_a_dropped_coin_flies_it_to_the_ball_and_adds_it_to_the_saved_coins_and_a_blood_coin_heals() {
-		Level("TileDungeonLearning");
+		Level("TileDungeonLearning", false);
 		Press("Play");
 		Host.Run(1);
 		int coins = Smashball.GetCoins();
@@ -234,7 +226,7 @@ public class ArenaTests : Fresh {
 
 	[Fact]
 	public void Picking_up_more_coins_than_the_level_allows_throttles_the_drop_rate() {
-		Level("TileDungeonLearning");
+		Level("TileDungeonLearning", false);
 		Press("Play");
 		Host.Run(1);
 		Assert.Equal(1f, Coin.gDropRate);
@@ -244,7 +236,7 @@ public class ArenaTests : Fresh {
 	}
 	[Fact]
 	public void The_health_potion_heals_30_percent_and_vanishes_and_the_bouncy_ball_comes_back() {
-		Level("TileDungeonLearning");
+		Level("TileDungeonLearning", false);
 		Press("Play");
 		Host.Run(1);
 		Smashball.The.Hit(2000);
@@ -261,7 +253,7 @@ public class ArenaTests : Fresh {
 	}
 	[Fact]
 	public void Analytics_events_tutorial_steps_achievements_and_the_exit_statistics_are_reported() {
-		Level("TileDungeonLearning");
+		Level("TileDungeonLearning", false);
 		Assert.Contains(mLog, l => l.Contains("customEvent(level_up, {st1=progression, st2=level_tracking, v=1"));
 		Press("Play");
 		Host.Run(1);
@@ -276,7 +268,7 @@ public class ArenaTests : Fresh {
 	[Fact]
 	public void A_full_skill_shows_Max_and_takes_no_more_points() {
 		Prefs.SetInt("original_skill_health", 12);
-		Level("TileDungeonLearning");
+		Level("TileDungeonLearning", false);
 		Press("Play");
 		Host.Run(1);
 		int points = Smashball.GetUnusedSkillPoints();
@@ -289,7 +281,7 @@ public class ArenaTests : Fresh {
 	}
 	[Fact]
 	public void Dragging_the_ring_through_the_speed_up_and_anti_fire_pickups_gears_up_for_free_and_guards_against_fire() {
-		Level("TileDungeonLearning");
+		Level("TileDungeonLearning", false);
 		Press("Play");
 		Host.Run(1);
 		int coins = Smashball.GetCoins();
@@ -312,7 +304,7 @@ public class ArenaTests : Fresh {
 
 	[Fact]
 	public void Without_free_lives_a_revive_costs_coins_too_few_open_the_coin_shop_and_Menu_asks_before_leaving() {
-		Level("TileDungeonLearning");
+		Level("TileDungeonLearning", false);
 		Press("Play");
 		Host.Run(1);
 		LevelStatistics.gLives = 5;
@@ -342,7 +334,7 @@ public class ArenaTests : Fresh {
 
 	[Fact]
 	public void The_pause_menu_Shop_opens_the_in_level_store_which_stays_on_screen_when_a_coin_buy_is_cancelled() {
-		Level("TileDungeonLearning");
+		Level("TileDungeonLearning", false);
 		Press("Play");
 		Host.Run(1);
 		Press("pause.png");
@@ -360,7 +352,7 @@ public class ArenaTests : Fresh {
 
 	[Fact]
 	public void Skill_points_are_bought_with_coins_and_the_ball_button_opens_the_balls_in_the_store() {
-		Level("TileDungeonLearning");
+		Level("TileDungeonLearning", false);
 		Press("Play");
 		Host.Run(1);
 		int points = Smashball.GetUnusedSkillPoints(), coins = Smashball.GetCoins();

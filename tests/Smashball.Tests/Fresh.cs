@@ -53,6 +53,15 @@ public abstract class Fresh : IDisposable {
 		return aValue;
 	}
 
+	// as typed `load <level>` after the start screen (it loads the game's tables and the level list), then the level-start frame's Play
+	protected static void Level(string aName, bool aPlay = true) {
+		Host.LoadScene("StartScreen");
+		Host.Run(1);
+		Host.LoadScene(aName);
+		Host.Run(0.5f);
+		if (aPlay) { Press("Play"); Host.Run(1); }
+	}
+
 	protected static void Press(string aLabel) {
 		Xunit.Assert.True(UIScreen.Press(aLabel), "no visible button '" + aLabel + "': " + string.Join(" | ", UIScreen.Describe()));
 	}

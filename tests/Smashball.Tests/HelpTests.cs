@@ -3,15 +3,6 @@ using UnityEngine;
 using Xunit;
 
 public class HelpTests : Fresh {
-	// as typed `load <level>` after the start screen, then the level-start frame
-	static void Level(string aName, bool aPlay = true) {
-		Host.LoadScene("StartScreen");
-		Host.Run(1);
-		Host.LoadScene(aName);
-		Host.Run(0.5f);
-		if (aPlay) { Press("Play"); Host.Run(1); }
-	}
-
 	[Fact]
 	public void PictureHintsShowOverHudAndGoAwayWhenLearnt() {
 		Level("TileDungeonLearning");

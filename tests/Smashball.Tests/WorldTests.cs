@@ -3,16 +3,6 @@ using UnityEngine;
 using Xunit;
 
 public class WorldTests : Fresh {
-	// as typed `load <level>` after the start screen, then Play
-	static void Level(string aName) {
-		Host.LoadScene("StartScreen");
-		Host.Run(1);
-		Host.LoadScene(aName);
-		Host.Run(0.5f);
-		Press("Play");
-		Host.Run(1);
-	}
-
 	// the player drags the ring towards a point of the ground, a screen step at a time, and keeps holding it there
 	static void DragRingTo(Vector3 aTo) {
 		Vector3 p = CameraMove.WorldToScreenPoint(Smashball.mRingPos);
