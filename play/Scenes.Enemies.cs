@@ -71,7 +71,7 @@ public static partial class Scenes {
 			Foes.Spawn(aLevel, "MetalGolem/MetalGolemPrefab", new Vector3(0, 4, -25), 30, 1, SpawnStyle.ONE_BY_ONE);
 		if (lv == "TileDungeon_StairwayToHeaven" || lv == "SwampX") Foes.Traps(aLevel);
 		bool hound = boss != null && boss.Contains("Hound");
-		if (boss != null) Foes.Spawn(aLevel, boss, new Vector3(0, 4, hound ? -18 : -40), hound ? 25 : 45, 1, SpawnStyle.ONE_BY_ONE, hound ? EnemySpawnMode.GUARD : EnemySpawnMode.AIRBORN).mInitWaitTime = 12;
+		if (boss != null) Foes.Spawn(aLevel, boss, new Vector3(hound ? 20 : -25, 4, hound ? -8 : -35), hound ? 25 : 45, 1, SpawnStyle.ONE_BY_ONE, hound ? EnemySpawnMode.GUARD : EnemySpawnMode.AIRBORN).mInitWaitTime = 12;
 	}
 
 	internal static class Foes {
@@ -168,6 +168,7 @@ public static partial class Scenes {
 				"idle~1 walk~1 charge~0.8 spawn=2 stomp_copy=1.5 stunned=3 wakeup=1 turnLeft=1 turnRight=1 die0=3", "stomp_copy@0.8:HurtAvatarRange",
 				"IK Chain01", "IK Chain02", "IK Chain03", "IK Chain04", "Box12");
 			EnemyMastodon m = (EnemyMastodon)Boss(go, 2500);
+			m.mSpeed = 5000; // the prefab's walk force: EnemyBase's default 1900 barely beats ground friction at the fixed step
 			m.mSmoke = Part<ParticleSystem>(go, "smoke");
 			m.mImpactEffect = Arena.Go("impact", go, typeof(ParticleActivate));
 			m.mCamera = Cam(go, "cam").gameObject;
@@ -180,6 +181,8 @@ public static partial class Scenes {
 				"idle~1 charge~0.6 spawn=1 turnLeft=0.5 turnRight=0.5 hurt0=0.5 fallback_v2=1 falltoface=1 wakeup=1 die0=2", null, "fejcsont");
 			EnemyHellHound h = go.GetComponent<EnemyHellHound>();
 			h.mHealth = 400;
+			Rigidbody rb = Arena.C<Rigidbody>(go); // a heavy hound: the ball's knock-back impulses throw it a few metres
+			rb.mass = 2000; rb.drag = 0.5f; rb.angularDrag = 5; rb.constraints = RigidbodyConstraints.FreezeRotation;
 			h.mRunSmoke = Part<ParticleSystem>(go, "runSmoke");
 			h.mBreathSmoke = Part<ParticleActivate>(go, "breath");
 			return go;

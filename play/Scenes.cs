@@ -6,6 +6,7 @@ public static partial class Scenes {
 	public const string Boot = "StartMovie";
 
 	public static void Register() {
+		Time.fixedDeltaTime = 0.005f; // ProjectSettings/TimeManager Fixed Timestep
 		RegisterStart();
 		RegisterIntro();
 		RegisterArena();

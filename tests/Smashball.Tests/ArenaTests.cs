@@ -288,7 +288,7 @@ public class ArenaTests : Fresh {
 		Vector3 p = RingOnScreen();
 		Host.TouchDown(p.x, p.y);
 		foreach (float x in new[] { -18f, -23f })
-			for (int i = 0; i < 40; i++) {
+			for (int i = 0; i < 25; i++) {
 				p = CameraMove.WorldToScreenPoint(Vector3.Lerp(Smashball.mRingPos, new Vector3(x, 3, 8), 0.3f));
 				Host.TouchMove(p.x, p.y);
 				Host.Frame();

@@ -61,7 +61,7 @@ public class EnemyTests : Fresh {
 	[Fact]
 	public void SkeletonTakesTheSwungBallsDamageIsKnockedBackAndDiesIntoThePoolWithCoins() {
 		Level("TileDungeonLearningStart");
-		Host.Run(3);
+		Host.Run(1.5f);
 		EnemyBase e = Issued("SkeletonWarrior");
 		int hp = e.mHealth;
 		HoldRing(Smashball.mRingPos); // the player holds the ring and swings it to and fro before the skeleton
@@ -172,6 +172,9 @@ public class EnemyTests : Fresh {
 		EnemyBase h = Boss("TileDungeon_Pillars", EnemyType.HELLHOUND);
 		Vector3 home = h.mSpawn.transform.position;
 		home.y = h.transform.position.y;
+		Host.Run(1);
+		Assert.Equal(EnemyState.IDLE, h.mState); // it guards its post while the ring rests out of its guard range
+		MoveRing(new Vector3(8, 3, -3));
 		Assert.True(RunUntil(() => (h.transform.position - home).magnitude > 4, 5), "charges");
 		int hp = h.mHealth;
 		Hit(h, 60);
