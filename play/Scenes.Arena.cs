@@ -178,7 +178,7 @@ public static partial class Scenes {
 		}
 
 		const int Links = 25;
-		const float LinkGap = 0.42f, BallGap = 1.1f;
+		const float LinkGap = 0.42f, BallGap = 1.42f, RingGap = 0.1f; // the ring hangs close on the first link: a landed ring (no collisions while thrown) stays above the ground
 
 		static Rigidbody Link(GameObject aGo, Rigidbody aTo, float aGap) {
 			ConfigurableJoint j = aGo.GetComponent<ConfigurableJoint>();
@@ -222,7 +222,7 @@ public static partial class Scenes {
 				link.GetComponent<CapsuleCollider>().height = LinkGap;
 				if (i > 0) Go("mesh" + i, link, typeof(MeshRenderer));
 				if (i == 0) link.AddComponent(typeof(AudioSource));
-				prev = Link(link, prev, LinkGap);
+				prev = Link(link, prev, i == 0 ? RingGap : LinkGap);
 			}
 			GameObject ball = Go("Ball", root, typeof(Rigidbody), typeof(ConfigurableJoint), typeof(SphereCollider), typeof(ConstantForce), typeof(BallCollison));
 			ball.transform.localPosition = new Vector3(0, 0, -LinkGap * Links - BallGap);

@@ -42,6 +42,13 @@ public class ArenaTests : Fresh {
 		Host.Run(0.2f);
 		Assert.True(Smashball.The.mThrow);
 		Assert.NotEqual(cam, CameraMove.gMain.transform.position);
+		Host.Run(4); // the thrown ring lands on its chain and the player takes it up again
+		p = RingOnScreen();
+		Host.TouchDown(p.x, p.y);
+		Host.Frame();
+		Assert.False(Smashball.The.mThrow);
+		Assert.True(Smashball.The.mUnderFingerControl);
+		Host.TouchUp();
 	}
 
 	static float CamDistance() => (CameraMove.gMain.transform.position - Smashball.mRingPos).magnitude;
