@@ -168,7 +168,7 @@ public class EnemyTests : Fresh {
 	}
 
 	[Fact]
-	public void HellHoundLeavesItsPostToChargeTheRingAndDiesOfTheBall() {
+	public void HellHoundLeavesItsPostToChargeTheRingGoesHomeAndDiesOfTheBall() {
 		EnemyBase h = Boss("TileDungeon_Pillars", EnemyType.HELLHOUND);
 		Vector3 home = h.mSpawn.transform.position;
 		home.y = h.transform.position.y;
@@ -176,6 +176,10 @@ public class EnemyTests : Fresh {
 		Assert.Equal(EnemyState.IDLE, h.mState); // it guards its post while the ring rests out of its guard range
 		MoveRing(new Vector3(8, 3, -3));
 		Assert.True(RunUntil(() => (h.transform.position - home).magnitude > 4, 5), "charges");
+		Host.Run(2);
+		for (int i = 0; i < 2; i++, Host.Run(1.5f)) MoveRing(Smashball.mRingPos + new Vector3(-15, 0, 20)); // the player takes the ring far off
+		Assert.True(RunUntil(() => ((EnemyHellHound)h).mGoHome, 3), "gives up");
+		Assert.True(RunUntil(() => (h.transform.position - home).magnitude < 5, 12), "goes home");
 		int hp = h.mHealth;
 		Hit(h, 60);
 		Assert.Equal(hp - 60, h.mHealth);
