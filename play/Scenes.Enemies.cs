@@ -168,6 +168,7 @@ public static partial class Scenes {
 				"idle~1 walk~1 charge~0.8 spawn=2 stomp_copy=1.5 stunned=3 wakeup=1 turnLeft=1 turnRight=1 die0=3", "stomp_copy@0.8:HurtAvatarRange",
 				"IK Chain01", "IK Chain02", "IK Chain03", "IK Chain04", "Box12");
 			EnemyMastodon m = (EnemyMastodon)Boss(go, 2500);
+			D(go, "Box12").transform.localPosition = new Vector3(0, 4, 7); // the head bone, at the front: its trigger meets walls first
 			m.mSpeed = 5000; // the prefab's walk force: EnemyBase's default 1900 barely beats ground friction at the fixed step
 			m.mSmoke = Part<ParticleSystem>(go, "smoke");
 			m.mImpactEffect = Arena.Go("impact", go, typeof(ParticleActivate));

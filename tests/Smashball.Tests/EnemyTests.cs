@@ -150,7 +150,7 @@ public class EnemyTests : Fresh {
 	}
 
 	[Fact]
-	public void MastodonWalksInStompsTheRingIsSafeAtTheCheckpointAndDies() {
+	public void MastodonWalksInStompsIsStunnedOnAWallTheRingIsSafeAtTheCheckpointAndDies() {
 		EnemyBase m = Boss("NorthPoleTop", EnemyType.MASTODON);
 		Assert.True(RunUntil(() => m.mState != EnemyState.MOVIE, 8), "intro walk ends");
 		bool hurt = false; // the swinging ball may knock it out of reach before a stomp lands
@@ -162,6 +162,8 @@ public class EnemyTests : Fresh {
 		Assert.Equal(1, m.Hurt(500, HurtType.BALL));
 		MoveRing(Smashball.mRingPos + new Vector3(0, 0, 25));
 		Assert.False(CheckPoint.gNearCheckPoint);
+		MoveRing(new Vector3(0, 3, -26)); // behind the south wall: it charges its head into the wall
+		Assert.True(RunUntil(() => m.animation["stunned"].enabled, 15), "stunned on the wall");
 		Hit(m, 99999);
 		Assert.Equal(EnemyState.DIE, m.mState);
 		Assert.True(RunUntil(Gold, 6), "gold dropped");
