@@ -196,6 +196,7 @@ public static partial class Scenes {
 			CapsuleCollider c = Arena.C<CapsuleCollider>(go);
 			c.height = 8; c.radius = 2; c.center = new Vector3(0, 4, 0);
 			EnemyKnight k = (EnemyKnight)Boss(go, 1500);
+			k.mSpeed = 6000; // the prefab's walk force against its drag of 3
 			k.mUndeadHealth = 1500;
 			k.mShadowObject = D(go, "shadow");
 			k.mTrail = Part<TrailRenderer>(go, "trail");
@@ -218,8 +219,9 @@ public static partial class Scenes {
 		}
 
 		internal static GameObject CannonBall(string aName) {
-			GameObject go = Arena.Go(aName, null, typeof(SphereCollider));
+			GameObject go = Arena.Go(aName, null, typeof(SphereCollider), typeof(Rigidbody));
 			go.GetComponent<SphereCollider>().isTrigger = true;
+			go.GetComponent<Rigidbody>().isKinematic = true; // a moved trigger: it meets the ground too
 			CannonBall b = Arena.C<CannonBall>(go);
 			b.mEffectRoot = Arena.Go("effect", go, typeof(ParticleSystem));
 			b.mExplodeEffect = Arena.Go("explode", go, typeof(ParticleSystem));

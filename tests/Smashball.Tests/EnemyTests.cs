@@ -190,8 +190,10 @@ public class EnemyTests : Fresh {
 	}
 
 	[Fact]
-	public void KnightFallsRisesSummonsSkeletonsAndDiesForGood() {
+	public void KnightAttacksFromRangeFallsRisesSummonsSkeletonsAndDiesForGood() {
 		EnemyKnight k = (EnemyKnight)Boss("TileDungeon_Arena", EnemyType.THE_KNIGHT);
+		Assert.True(RunUntil(() => k.mState == EnemyState.FIGHTRANGE, 15), "walks in to its range attack");
+		Assert.True(RunUntil(() => Smashball.mHealth < 500, 4), "the range attack hurts the ring");
 		Hit(k, 99999);
 		Assert.Equal(EnemyState.MOVIE, k.mState);
 		Assert.True(RunUntil(() => k.mState != EnemyState.MOVIE, 10), "rises");
@@ -210,6 +212,10 @@ public class EnemyTests : Fresh {
 	public void ShamansDrumCannonBallsWarriorsWakeFromStatuesAndThrowJavelinsMinesBlow() {
 		Level("SwampX");
 		Assert.True(RunUntil(() => All<CannonBall>().Length > 0, 10), "shaman shoots");
+		EnemyBase king = Live().Single(e => e.mType == EnemyType.SHAMANKING);
+		Assert.True(RunUntil(() => All<CannonBall>().Any(b => b.mCreator == king), 10), "the king shoots a blue ball");
+		MoveRing(new Vector3(-5, 3, -12)); // the ring dodges it: the ball lands and a skeleton rises there
+		Assert.True(RunUntil(() => king.mCreatures.Count > 0, 10), "skeleton from the blue ball");
 		Level("NorthPole02");
 		Assert.True(RunUntil(() => All<Javelin>().Any(j => j.mState == 1), 10), "javelin thrown");
 		EnemyBase statue = All<EnemyBase>().Single(e => e.mType == EnemyType.STATUETCWARRIOR);
