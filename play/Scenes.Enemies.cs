@@ -153,7 +153,8 @@ public static partial class Scenes {
 		}
 
 		internal static GameObject Vomit(string aName, float aLife) {
-			GameObject go = Arena.Go(aName, null, typeof(ParticleActivate));
+			GameObject go = Arena.Go(aName, null, typeof(ParticleActivate), typeof(Rigidbody));
+			go.GetComponent<Rigidbody>().isKinematic = true; // the acid's trigger child reports to the script here
 			SpiderVomit v = Arena.C<SpiderVomit>(go);
 			if (aName == "acidVomitBase") v.mParticle = Arena.C<ParticleSystem>(go);
 			v.mCollider = Part<SphereCollider>(go, "acid");

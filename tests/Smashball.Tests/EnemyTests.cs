@@ -133,7 +133,7 @@ public class EnemyTests : Fresh {
 	static bool Gold() => All<Coin>().Any(c => c.mType == CoinType.GOLD);
 
 	[Fact]
-	public void SpiderLaysEggsHatchingMiniSpidersSpitsAcidAndDiesWithItsBrood() {
+	public void SpiderLaysEggsHatchingMiniSpidersSpitsBurningAcidAndDiesWithItsBrood() {
 		EnemySpider s = (EnemySpider)Boss("SwampArena", EnemyType.SPIDER);
 		Assert.True(RunUntil(() => All<SpiderEgg>().Length > 0, 5), "egg laid");
 		Assert.True(RunUntil(() => Live().Any(e => e.mType == EnemyType.MINISPIDER), 6), "mini spider hatched");
@@ -141,6 +141,9 @@ public class EnemyTests : Fresh {
 		Assert.Equal(s, mini.mCreator);
 		MoveRing(s.transform.position + s.transform.forward * 10 + Vector3.up * 3);
 		Assert.True(RunUntil(() => All<SpiderVomit>().Length > 0, 8), "acid spit");
+		HoldRing(All<SpiderVomit>()[0].mCollider.transform.position + Vector3.up * 3); // the player holds the ring in the acid
+		Assert.True(RunUntil(() => Smashball.mHealth < 500, 2), "the acid burns the ring");
+		Host.TouchUp();
 		Hit(s, 99999);
 		Assert.Equal(EnemyState.DIE, s.mState);
 		Assert.True(s.mDieStuff.activeSelf);
