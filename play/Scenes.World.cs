@@ -68,7 +68,9 @@ public static partial class Scenes {
 				es.mPrefab = (GameObject)Resources.Load("Skeleton/SkeletonWarriorPrefab");
 				es.enabled = false;
 				ra.mSecureEnemySpawn = es;
-				for (int k = 0; k < 2; k++)
+				if (i == 4 && Application.loadedLevelName == "TileDungeon0") // in the skeletons' dungeon the last rune rides one of a spawn's skeletons
+					ra.mObjects.Add(Foes.Spawn(a, "Skeleton/SkeletonWarriorPrefab", areas[i] + new Vector3(0, 4, 8), 30, 3, SpawnStyle.ONE_BY_ONE).gameObject);
+				else for (int k = 0; k < 2; k++)
 					ra.mObjects.Add(Prop("keeper" + i + k, a, areas[i] + new Vector3(k * 5 - 2.5f, 1, 3), "crate", DebrisType.WOOD, AudioType.WOOD, 20).gameObject);
 			}
 			// the exit gate and its rune check

@@ -59,6 +59,25 @@ public class EnemyTests : Fresh {
 	}
 
 	[Fact]
+	public void ASpawnsSkeletonCarriesTheRuneOfItsAreaAndDropsItWhenKilled() {
+		Level("TileDungeon0");
+		GameObject area = GameObject.Find("RuneArea4");
+		EnemySpawn sp = area.transform.Find("EnemySpawn_SkeletonWarriorPrefab").GetComponent<EnemySpawn>();
+		Assert.True(sp.IsRealRuneKeeper());
+		MoveRing(new Vector3(0, 3, -15));
+		EnemyBase carrier = null;
+		for (int i = 0; i < 3 && !carrier; i++) { // the skeletons before the rune's issue die without it
+			Assert.True(RunUntil(() => Live().Any(e => e.mSpawn == sp), 8), "issued");
+			EnemyBase e = Live().First(x => x.mSpawn == sp);
+			if (e.mSpawnIndex == sp.mRuneIssue) carrier = e; else Hit(e, 9999);
+		}
+		Assert.Equal(carrier.gameObject, area.GetComponent<Indicator>().mOwner);
+		Hit(carrier, 9999);
+		Host.Run(0.5f);
+		Assert.Contains(All<Rune>(), r => r.mTimeSinceDrop > 0 && r.gameObject == area.GetComponent<Indicator>().mOwner);
+	}
+
+	[Fact]
 	public void SkeletonTakesTheSwungBallsDamageIsKnockedBackAndDiesIntoThePoolWithCoins() {
 		Level("TileDungeonLearningStart");
 		Host.Run(1.5f);
