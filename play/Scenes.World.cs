@@ -68,8 +68,15 @@ public static partial class Scenes {
 				es.mPrefab = (GameObject)Resources.Load("Skeleton/SkeletonWarriorPrefab");
 				es.enabled = false;
 				ra.mSecureEnemySpawn = es;
-				if (i == 4 && Application.loadedLevelName == "TileDungeon0") // in the skeletons' dungeon the last rune rides one of a spawn's skeletons
-					ra.mObjects.Add(Foes.Spawn(a, "Skeleton/SkeletonWarriorPrefab", areas[i] + new Vector3(0, 4, 8), 30, 3, SpawnStyle.ONE_BY_ONE).gameObject);
+				if (i == 4 && Application.loadedLevelName == "TileDungeon0") { // in the skeletons' dungeon the last rune rides one of a spawn's skeletons
+					EnemySpawn sk = Foes.Spawn(a, "Skeleton/SkeletonWarriorPrefab", areas[i] + new Vector3(0, 4, 8), 30, 3, SpawnStyle.ONE_BY_ONE);
+					sk.mRestartTime = 3; sk.mRestartLimit = 1; // they come back once, called by a trigger on the way there
+					GameObject t = Go("SpawnTrigger", a, typeof(SphereCollider));
+					t.transform.position = new Vector3(0, 3, -10);
+					t.GetComponent<SphereCollider>().radius = 5;
+					sk.mOutsideTrigger = C<EnemySpawnTrigger>(t);
+					ra.mObjects.Add(sk.gameObject);
+				}
 				else for (int k = 0; k < 2; k++)
 					ra.mObjects.Add(Prop("keeper" + i + k, a, areas[i] + new Vector3(k * 5 - 2.5f, 1, 3), "crate", DebrisType.WOOD, AudioType.WOOD, 20).gameObject);
 			}

@@ -59,12 +59,14 @@ public class EnemyTests : Fresh {
 	}
 
 	[Fact]
-	public void ASpawnsSkeletonCarriesTheRuneOfItsAreaAndDropsItWhenKilled() {
+	public void ATriggeredSpawnsSkeletonCarriesTheRuneOfItsAreaDropsItWhenKilledAndTheSpawnRestarts() {
 		Level("TileDungeon0");
 		GameObject area = GameObject.Find("RuneArea4");
 		EnemySpawn sp = area.transform.Find("EnemySpawn_SkeletonWarriorPrefab").GetComponent<EnemySpawn>();
 		Assert.True(sp.IsRealRuneKeeper());
-		MoveRing(new Vector3(0, 3, -15));
+		Host.Run(2);
+		Assert.Equal(0, sp.mIssues);
+		MoveRing(new Vector3(0, 3, -10)); // into its trigger on the way
 		EnemyBase carrier = null;
 		for (int i = 0; i < 3 && !carrier; i++) { // the skeletons before the rune's issue die without it
 			Assert.True(RunUntil(() => Live().Any(e => e.mSpawn == sp), 8), "issued");
@@ -75,6 +77,14 @@ public class EnemyTests : Fresh {
 		Hit(carrier, 9999);
 		Host.Run(0.5f);
 		Assert.Contains(All<Rune>(), r => r.mTimeSinceDrop > 0 && r.gameObject == area.GetComponent<Indicator>().mOwner);
+		for (int i = 0; i < 6 && (sp.mIssues < 3 || Live().Any(e => e.mSpawn == sp)); i++) { // the rest of the wave
+			RunUntil(() => Live().Any(e => e.mSpawn == sp), 3);
+			foreach (EnemyBase e in Live().Where(x => x.mSpawn == sp)) Hit(e, 9999);
+		}
+		Assert.False(sp.enabled);
+		Host.Run(3);
+		MoveRing(new Vector3(0, 3, -10));
+		Assert.True(RunUntil(() => Live().Any(e => e.mSpawn == sp), 4), "the spawn restarts once");
 	}
 
 	[Fact]
