@@ -6,7 +6,7 @@ public static partial class Scenes {
 	public const string Boot = "StartMovie";
 
 	public static void Register() {
-		Time.fixedDeltaTime = 0.005f; // ProjectSettings/TimeManager Fixed Timestep
+		Time.fixedDeltaTime = 0.005f; // the project's Fixed Timestep (TimeManager, not in the scripts): the step the enemies' walk forces fit
 		RegisterStart();
 		RegisterIntro();
 		RegisterArena();
