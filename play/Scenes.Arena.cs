@@ -48,6 +48,14 @@ public static partial class Scenes {
 			return (T)aGo.GetComponent(typeof(T)) ?? (T)aGo.AddComponent(typeof(T));
 		}
 
+		// the object's sphere collider as a trigger of that radius
+		internal static SphereCollider SphereTrigger(GameObject aGo, float aRadius) {
+			SphereCollider c = C<SphereCollider>(aGo);
+			c.isTrigger = true;
+			c.radius = aRadius;
+			return c;
+		}
+
 		internal static GameObject At(GameObject aGo, float x, float y, float z) {
 			aGo.transform.localPosition = new Vector3(x, y, z);
 			return aGo;
@@ -90,8 +98,7 @@ public static partial class Scenes {
 			for (int i = 0; i < pus.Length; i++) {
 				GameObject pu = Go(pus[i].Name, level, typeof(MeshRenderer), typeof(SphereCollider));
 				pu.transform.position = new Vector3(-8 - 5 * i, 3, 8);
-				C<SphereCollider>(pu).isTrigger = true;
-				C<SphereCollider>(pu).radius = 2;
+				SphereTrigger(pu, 2);
 				PU_Base b = (PU_Base)pu.AddComponent(pus[i]);
 				b.mRootObject = pu;
 				b.mEffectRoot = Go("Effect", pu, typeof(ParticleSystem));
@@ -101,8 +108,7 @@ public static partial class Scenes {
 			if (Application.loadedLevelName.StartsWith("TileDungeonLearning")) {
 				GameObject fun = Go("TutorialFunnel", level, typeof(SphereCollider), typeof(TutorialFunnel));
 				fun.transform.position = new Vector3(0, 3, 0);
-				C<SphereCollider>(fun).isTrigger = true;
-				C<SphereCollider>(fun).radius = 3;
+				SphereTrigger(fun, 3);
 				C<TutorialFunnel>(fun).mReportText = "ring_docked";
 			}
 			// camera rig: CameraMove drives the main camera, which renders into FBO_Screen's quad
@@ -165,9 +171,7 @@ public static partial class Scenes {
 		static void CheckPoint(GameObject aLevel, int aIndex, Vector3 aPos, int aPrice) {
 			GameObject go = Go("CheckPoint" + aIndex, aLevel, typeof(MeshRenderer));
 			go.transform.position = aPos;
-			SphereCollider sc = C<SphereCollider>(go);
-			sc.isTrigger = true;
-			sc.radius = 4;
+			SphereTrigger(go, 4);
 			C<PriceTag>(go).mPrice = aPrice; // the tag starts first: the start checkpoint's Start pays it
 			CheckPoint cp = C<CheckPoint>(go);
 			cp.mIndex = aIndex;
@@ -202,8 +206,7 @@ public static partial class Scenes {
 			Go("finger_ring", ring, typeof(MeshRenderer));
 			sb.mRingHelper = Go("RingHelper", ring, typeof(AudioSource));
 			GameObject snd = Go("SoundTrigger", ring, typeof(SphereCollider), typeof(SmashballSound));
-			snd.GetComponent<SphereCollider>().isTrigger = true;
-			snd.GetComponent<SphereCollider>().radius = 4;
+			SphereTrigger(snd, 4);
 			Go("FingerTrail", root, typeof(TrailRenderer));
 			GameObject helper = Go("ObjectHelper", root, typeof(SphereCollider));
 			helper.layer = 10;

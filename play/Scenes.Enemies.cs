@@ -140,8 +140,7 @@ public static partial class Scenes {
 
 		internal static GameObject Egg() {
 			GameObject go = Arena.Go("SpiderEggPrefab", null, typeof(SphereCollider));
-			go.GetComponent<SphereCollider>().isTrigger = true;
-			go.GetComponent<SphereCollider>().radius = 2;
+			Arena.SphereTrigger(go, 2);
 			SpiderEgg e = Arena.C<SpiderEgg>(go);
 			e.mModel = Arena.Go("model", go, typeof(MeshRenderer), typeof(Animation));
 			Clips(e.mModel.GetComponent<Animation>(), "explode=0.5", null);
@@ -157,9 +156,7 @@ public static partial class Scenes {
 			go.GetComponent<Rigidbody>().isKinematic = true; // the acid's trigger child reports to the script here
 			SpiderVomit v = Arena.C<SpiderVomit>(go);
 			if (aName == "acidVomitBase") v.mParticle = Arena.C<ParticleSystem>(go);
-			v.mCollider = Part<SphereCollider>(go, "acid");
-			v.mCollider.isTrigger = true;
-			v.mCollider.radius = 2;
+			v.mCollider = Arena.SphereTrigger(Arena.Go("acid", go), 2);
 			v.mLifeTimeLimit = aLife;
 			return go;
 		}
@@ -211,8 +208,7 @@ public static partial class Scenes {
 			k.mBloodyMaterial = new Material();
 			k.mSummonEffect = Part<ParticleActivate>(go, "summon");
 			GameObject sw = Arena.At(Arena.Go("sword", go, typeof(SphereCollider)), 0, 4, 4);
-			sw.GetComponent<SphereCollider>().isTrigger = true;
-			sw.GetComponent<SphereCollider>().radius = 3;
+			Arena.SphereTrigger(sw, 3);
 			EnemyKnightSword ks = Arena.C<EnemyKnightSword>(sw);
 			ks.mOwner = k;
 			ks.mDamage = 25;
@@ -282,8 +278,7 @@ public static partial class Scenes {
 
 		internal static GameObject LaserStay() {
 			GameObject go = Arena.Go("LaserStay", null, typeof(SphereCollider));
-			go.GetComponent<SphereCollider>().isTrigger = true;
-			go.GetComponent<SphereCollider>().radius = 1.5f;
+			Arena.SphereTrigger(go, 1.5f);
 			GolemLaserStay s = Arena.C<GolemLaserStay>(go);
 			s.mParticle = Part<ParticleActivate>(go, "fire");
 			s.mLifeTimeLimit = 3;
@@ -293,8 +288,7 @@ public static partial class Scenes {
 		// a spear trap and a bee swarm beside the start
 		internal static void Traps(GameObject aLevel) {
 			GameObject sp = Arena.Box("Spears", aLevel, new Vector3(12, 0.5f, 0), Vector3.one, 0);
-			SphereCollider c = Arena.C<SphereCollider>(sp);
-			c.isTrigger = true; c.radius = 3;
+			Arena.SphereTrigger(sp, 3);
 			Spears s = Arena.C<Spears>(sp);
 			s.mMainObject = Arena.Go("spears", sp, typeof(MeshRenderer), typeof(Animation));
 			Clips(s.mMainObject.GetComponent<Animation>(), "back=0.5 stab=0.3 roll~1", null);
@@ -303,9 +297,7 @@ public static partial class Scenes {
 			GameObject b = Arena.Box("Bees", aLevel, new Vector3(-14, 3, 0), Vector3.one, 0);
 			Bees bees = Arena.C<Bees>(b);
 			bees.mRenderer = b.GetComponent<MeshRenderer>();
-			bees.mCollider = Arena.C<SphereCollider>(b);
-			bees.mCollider.isTrigger = true;
-			((SphereCollider)bees.mCollider).radius = 6;
+			bees.mCollider = Arena.SphereTrigger(b, 6);
 			bees.mAudioSource = Arena.C<AudioSource>(b);
 			// a crate with a rat inside and a rack of swords
 			Destruct rc = World.Prop("ratcrate", aLevel, new Vector3(0, 1, -12), "crate", DebrisType.WOOD, AudioType.WOOD, 20);
@@ -319,8 +311,7 @@ public static partial class Scenes {
 
 		internal static GameObject Rat() {
 			GameObject go = Arena.Go("Rat", null, typeof(MeshRenderer), typeof(Animation), typeof(SphereCollider), typeof(Rat));
-			SphereCollider c = go.GetComponent<SphereCollider>();
-			c.isTrigger = true; c.radius = 1; c.center = new Vector3(0, 0.5f, 0);
+			Arena.SphereTrigger(go, 1).center = new Vector3(0, 0.5f, 0);
 			Clips(go.GetComponent<Animation>(), "idle~0.5", null);
 			return go;
 		}
@@ -343,10 +334,7 @@ public static partial class Scenes {
 			EnemySpawnMode aMode = EnemySpawnMode.AIRBORN) {
 			GameObject go = Arena.Go("EnemySpawn_" + aPrefab.Substring(aPrefab.LastIndexOf('/') + 1), aLevel);
 			go.transform.position = aPos;
-			SphereCollider c = Arena.C<SphereCollider>(go);
-			c.isTrigger = true;
-			c.radius = aRadius;
-			c.enabled = false;
+			Arena.SphereTrigger(go, aRadius).enabled = false;
 			EnemySpawn s = Arena.C<EnemySpawn>(go);
 			s.mPrefab = (GameObject)Resources.Load(aPrefab);
 			s.mIssueLimit = aLimit;

@@ -41,10 +41,7 @@ public static partial class Scenes {
 		foreach (HintType t in HudHints) Hint(Go("Hint_" + t, aLevel), t, text);
 		if (!text) {
 			GuiHint th = Hint(At(Go("Hint_THROW", aLevel, typeof(SphereCollider)), 0, 0, -12), HintType.THROW, false) as GuiHint;
-			SphereCollider sc = C<SphereCollider>(th.gameObject);
-			sc.isTrigger = true;
-			sc.radius = 3;
-			th.mCollider = sc;
+			th.mCollider = SphereTrigger(th.gameObject, 3);
 			return;
 		}
 		foreach (HintType t in new[] { HintType.GAMESTART, HintType.SPEEDHEAL, HintType.SPINFAIL }) Hint(Go("Hint_" + t, aLevel), t, true);

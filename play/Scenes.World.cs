@@ -59,9 +59,7 @@ public static partial class Scenes {
 				a.transform.position = areas[i];
 				RuneArea ra = C<RuneArea>(a);
 				ra.mRuneIndex = i;
-				ra.mCollider = C<SphereCollider>(a);
-				ra.mCollider.isTrigger = true;
-				ra.mCollider.radius = 10;
+				ra.mCollider = SphereTrigger(a, 10);
 				ra.mIndicator = C<Indicator>(a);
 				EnemySpawn es = C<EnemySpawn>(a);
 				es.mIssueLimit = 1;
@@ -71,9 +69,9 @@ public static partial class Scenes {
 				if (i == 4 && Application.loadedLevelName == "TileDungeon0") { // in the skeletons' dungeon the last rune rides one of a spawn's skeletons
 					EnemySpawn sk = Foes.Spawn(a, "Skeleton/SkeletonWarriorPrefab", areas[i] + new Vector3(0, 4, 8), 30, 3, SpawnStyle.ONE_BY_ONE);
 					sk.mRestartTime = 3; sk.mRestartLimit = 1; // they come back once, called by a trigger on the way there
-					GameObject t = Go("SpawnTrigger", a, typeof(SphereCollider));
+					GameObject t = Go("SpawnTrigger", a);
 					t.transform.position = new Vector3(0, 3, -10);
-					t.GetComponent<SphereCollider>().radius = 5;
+					SphereTrigger(t, 5);
 					sk.mOutsideTrigger = C<EnemySpawnTrigger>(t);
 					ra.mObjects.Add(sk.gameObject);
 				}
@@ -95,8 +93,7 @@ public static partial class Scenes {
 			dg.mFinalCameraController.mLerpTime = 1;
 			GameObject chk = Go("GateRuneCheck", w, typeof(SphereCollider));
 			chk.transform.position = g.transform.position;
-			C<SphereCollider>(chk).isTrigger = true;
-			C<SphereCollider>(chk).radius = 8;
+			SphereTrigger(chk, 8);
 			C<DimGateRuneCheck>(chk).mGate = g;
 			string lv = Application.loadedLevelName ?? "";
 			Traps(w, lv);
@@ -165,9 +162,7 @@ public static partial class Scenes {
 		static void Launchers(GameObject w, string aLevel) {
 			GameObject ca = Box("Catcher", w, new Vector3(60, 0, -40), Vector3.one, 0);
 			Catcher k = C<Catcher>(ca);
-			k.mCollider = C<SphereCollider>(ca);
-			k.mCollider.isTrigger = true;
-			k.mCollider.radius = 8;
+			k.mCollider = SphereTrigger(ca, 8);
 			Animation an = C<Animation>(ca);
 			an.AddClip(new AnimationClip { length = 1, wrapMode = WrapMode.Loop }, "idle");
 			an.AddClip(new AnimationClip { length = 0.5f }, "catch");
@@ -203,8 +198,7 @@ public static partial class Scenes {
 
 		internal static GameObject Rune() {
 			GameObject go = Go("RunePrefab", null, typeof(SphereCollider), typeof(SelfPurge));
-			C<SphereCollider>(go).isTrigger = true;
-			C<SphereCollider>(go).radius = 2;
+			SphereTrigger(go, 2);
 			C<SelfPurge>(go).enabled = false;
 			Rune r = C<Rune>(go);
 			r.mRuneModel = Go("runemodel", go, typeof(MeshRenderer));
