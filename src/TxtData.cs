@@ -1,5 +1,5 @@
-// The other half of the partial class Txt: loads the texts of a language (the English ones of Resources/texts_en.txt
-// for all eleven languages until translated), the story lines and the language names, and gives the font's glyphs.
+// The other half of the partial class Txt: loads the texts of a language (Resources/texts_<suffix>.txt, one file a
+// language in the order of enum Language), the story lines and the language names, and gives the font's glyphs.
 using UnityEngine;
 using System.Collections.Generic;
 
@@ -7,9 +7,10 @@ public partial class Txt {
 	public static void SetLanguage (int aLanguage) {
 		ClearAll();
 		List<string>[] stories = GetStories();
-		TextAsset asset = (TextAsset)Resources.Load("texts_en", typeof(TextAsset));
+		string file = "texts_" + new string[] { "en", "fr", "it", "de", "es", "pt", "ru", "ja", "ko", "zh-Hans", "zh-Hant" }[aLanguage];
+		TextAsset asset = (TextAsset)Resources.Load(file, typeof(TextAsset));
 		if (asset == null) {
-			Debug.Log("error : texts_en is missing");
+			Debug.Log("error : " + file + " is missing");
 		} else {
 			foreach (string row in asset.text.Split('\n')) {
 				string line = row.TrimEnd('\r');

@@ -185,7 +185,8 @@ public class StartScreenTests : Fresh {
 		Assert.True(Gui_Loading.The.IsActive());
 		Host.Run(2f);
 		Assert.Equal(2, mLog.Count(l => l == "startscreen start"));
-		Assert.Contains("button 'Play'", Screen());
+		Assert.Contains("button 'Spielen'", Screen());
+		Assert.DoesNotContain("button 'Play'", Screen());
 	}
 
 	[Fact]
