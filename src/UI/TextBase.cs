@@ -14,7 +14,7 @@ public abstract class TextBase : UIObject {
 		mAlignMode = aAlign;
 		mVerticalAlignMode = aVAlign;
 		color = aColor;
-		position = new Vector3(aX, -aY, aDepth);
+		_clientTransform.position = new Vector3(aX, -aY, aDepth);
 	}
 
 	public virtual string text {
@@ -70,7 +70,7 @@ public abstract class TextBase : UIObject {
 			Vector3 s = localScale;
 			float w = size.x * mScale * Mathf.Abs(s.x);
 			float h = size.y * mScale * Mathf.Abs(s.y);
-			Vector3 p = position;
+			Vector3 p = _clientTransform.position;
 			float x = p.x;
 			float y = -p.y;
 			if (mAlignMode == UITextAlignMode.Center) x -= w / 2;

@@ -1,4 +1,5 @@
-// Stand-in for prime31's GoogleIAB (Google Play in-app billing): takes no payment; products come back as asked, purchases fail unless a test arms one.
+// Stand-in for prime31's GoogleIAB (Google Play in-app billing): takes no payment; the inventory comes from its own catalogue
+// of the products registered for the game, purchases fail unless a test arms one.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -6,18 +7,14 @@ using UnityEngine;
 public class GoogleSkuInfo
 {
 	public string productId;
-	public string title;
-	public string description;
 	public string price;
 	public string priceCurrencyCode;
 
-	public GoogleSkuInfo(string aProductId, string aPrice, string aPriceCurrencyCode = "USD", string aTitle = null, string aDescription = null)
+	public GoogleSkuInfo(string aProductId, string aPrice)
 	{
 		productId = aProductId;
 		price = aPrice;
-		priceCurrencyCode = aPriceCurrencyCode;
-		title = aTitle ?? aProductId;
-		description = aDescription ?? "";
+		priceCurrencyCode = "USD";
 	}
 }
 
@@ -46,21 +43,34 @@ public static class GoogleIAB
 		Later(() => { if (billingSupportedEvent != null) billingSupportedEvent(); });
 	}
 
-	public static void queryInventory(GoogleSkuInfo[] aProducts)
+	// the store's catalogue: the products registered for the game on Google Play and their prices
+	static readonly Dictionary<string, string> sCatalogue = new Dictionary<string, string>
 	{
-		Keep("queryInventory(" + (aProducts == null ? 0 : aProducts.Length) + " products)");
+		{ "com.talnoria.smashspinrage.coinpack1", "$0.99" },
+		{ "com.talnoria.smashspinrage.coinpack2", "$1.99" },
+		{ "com.talnoria.smashspinrage.coinpack3", "$3.99" },
+		{ "com.talnoria.smashspinrage.coinpack4", "$7.99" },
+		{ "com.talnoria.smashspinrage.coinpack5", "$14.99" },
+		{ "com.talnoria.smashspinrage.specialoffer1", "$1.99" },
+		{ "com.talnoria.smashspinrage.specialoffer2", "$7.99" }
+	};
+
+	public static void queryInventory(string[] aSkus)
+	{
+		Keep("queryInventory(" + (aSkus == null ? 0 : aSkus.Length) + " products)");
 		if (!sInitialized)
 		{
 			Later(() => { if (queryInventoryFailedEvent != null) queryInventoryFailedEvent("billing not initialised: call init first"); });
 			return;
 		}
 		List<GoogleSkuInfo> found = new List<GoogleSkuInfo>();
-		foreach (GoogleSkuInfo asked in aProducts ?? new GoogleSkuInfo[0])
+		foreach (string sku in aSkus ?? new string[0])
 		{
-			if (asked == null || string.IsNullOrEmpty(asked.productId)) continue;
-			GoogleSkuInfo copy = new GoogleSkuInfo(asked.productId, asked.price, asked.priceCurrencyCode, asked.title, asked.description);
-			sInventory[copy.productId] = copy;
-			found.Add(copy);
+			string price;
+			if (sku == null || !sCatalogue.TryGetValue(sku, out price)) continue;
+			GoogleSkuInfo info = new GoogleSkuInfo(sku, price);
+			sInventory[sku] = info;
+			found.Add(info);
 		}
 		Later(() => { if (queryInventorySucceededEvent != null) queryInventorySucceededEvent(found); });
 	}

@@ -1,7 +1,6 @@
 // Replacement of the time server at http://timeservice.example/ that Menu_StartScreen asks: plain HTTP on 127.0.0.1,
 // `/mill?as=doy` answers the day of the year of its clock, `/idio?t=<±H.0>` the app-of-the-day flag (true only when
-// started with the promotion on). Settings: SMASHBALL_TIMESERVICE_PORT (8080), SMASHBALL_TIMESERVICE_PROMOTION (1/true),
-// SMASHBALL_TIMESERVICE_DATE (yyyy-MM-dd: runs its clock from that day instead of today).
+// started with the promotion on). Settings: SMASHBALL_TIMESERVICE_PORT (8080), SMASHBALL_TIMESERVICE_PROMOTION (1/true).
 using System;
 using System.Globalization;
 using System.IO;
@@ -75,13 +74,7 @@ public sealed class TimeServer : IDisposable {
 	public static int Main(string[] aArgs) {
 		string port = Environment.GetEnvironmentVariable("SMASHBALL_TIMESERVICE_PORT");
 		string promo = Environment.GetEnvironmentVariable("SMASHBALL_TIMESERVICE_PROMOTION") ?? "";
-		string date = Environment.GetEnvironmentVariable("SMASHBALL_TIMESERVICE_DATE");
-		Func<DateTime> clock = null;
-		if (!string.IsNullOrEmpty(date)) {
-			TimeSpan shift = DateTime.ParseExact(date, "yyyy-MM-dd", CultureInfo.InvariantCulture) - DateTime.Today;
-			clock = () => DateTime.Now + shift;
-		}
-		using (TimeServer s = Start(string.IsNullOrEmpty(port) ? 8080 : int.Parse(port), promo == "1" || promo.ToLowerInvariant() == "true", clock)) {
+		using (TimeServer s = Start(string.IsNullOrEmpty(port) ? 8080 : int.Parse(port), promo == "1" || promo.ToLowerInvariant() == "true")) {
 			Console.WriteLine("time service on http://127.0.0.1:" + s.Port + "/ (promotion " + (s.mPromotion ? "on" : "off") + ")");
 			Thread.Sleep(Timeout.Infinite);
 		}

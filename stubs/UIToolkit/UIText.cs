@@ -67,6 +67,14 @@ public class UITextInstance : TextBase
 		colors = new Color[] { color };
 	}
 
+	// a top-aligned text keeps its position in addTextInstance's space, y down from the screen's top (the credits
+	// page scrolls its texts so); the other modes in sprite space, y up, as the sprites they are placed beside
+	public override Vector3 position
+	{
+		get { var p = base.position; if( verticalAlignMode == UITextVerticalAlignMode.Top ) p.y = -p.y; return p; }
+		set { if( verticalAlignMode == UITextVerticalAlignMode.Top ) value.y = -value.y; base.position = value; }
+	}
+
 	public override Color color
 	{
 		get { return base.color; }

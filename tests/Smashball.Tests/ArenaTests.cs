@@ -64,10 +64,10 @@ public class ArenaTests : Fresh {
 		float dist = CamDistance();
 		Host.TouchDown(p.x, p.y);
 		bool boom = false, shook = false;
-		for (int i = 0; i < 60 && !boom; i++) { Host.Frame(); boom = Smashball.The.mBoom; }
+		for (float t = 0; t < 2 && !boom; t += Host.FrameTime) { Host.Frame(); boom = Smashball.The.mBoom; }
 		Assert.True(boom);
 		Assert.True(CamDistance() < dist - 2);
-		for (int i = 0; i < 20; i++) { Host.Frame(); shook |= Quaternion.Angle(CameraMove.gMain.transform.rotation, Quaternion.Euler(55, 45, 0)) > 0.2f; }
+		for (float t = 0; t < 0.67f; t += Host.FrameTime) { Host.Frame(); shook |= Quaternion.Angle(CameraMove.gMain.transform.rotation, Quaternion.Euler(55, 45, 0)) > 0.2f; }
 		Host.TouchUp();
 		Assert.True(shook);
 		Assert.True(CamDistance() > dist + 5);
@@ -164,6 +164,7 @@ public class ArenaTests : Fresh {
 		Press("pause.png");
 		Assert.True(Game.mPaused);
 		Assert.Contains("button 'Resume'", Screen());
+		Assert.DoesNotContain("button 'Test Coins'", Screen());
 		Press("Resume");
 		Assert.False(Game.mPaused);
 		Host.Key(KeyCode.Escape);
@@ -252,6 +253,7 @@ public class ArenaTests : Fresh {
 		Host.Frame();
 		Assert.Equal(hurt + Smashball.The.mMaxHealth * 30 / 100, Smashball.mHealth);
 		Assert.Null(GameObject.Find("PU_HealthPotion"));
+		Assert.DoesNotContain("pickup_powerup.png", Screen());
 		Press("pickup_bouncy.png");
 		Assert.True(Smashball.The.mBouncyTimer > 0);
 		Assert.Null(GameObject.Find("PU_BouncyBall"));

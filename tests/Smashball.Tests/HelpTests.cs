@@ -74,7 +74,7 @@ public class HelpTests : Fresh {
 		EnemyBase wanted = ((EnemyBase[])Object.FindObjectsOfType(typeof(EnemyBase))).Single(e => e.mSpawn && e.mSpawn.IsWanted());
 		string name = Gui_Quest.gBountyNames[Gui_Quest.The.gQuestIndex];
 		Assert.Equal(name, wanted.GetComponent<NameBanner>().mUIText.text);
-		wanted.Impact(100000);
+		wanted.Hurt(100000, HurtType.BALL);
 		Host.Run(5);
 		Assert.Equal(QuestState.COMPLETED, Game.The.mQuestState);
 		Assert.Equal(coins + Gui_Quest.The.GetReward(), Smashball.GetCoins());

@@ -159,10 +159,10 @@ public class StartScreenTests : Fresh {
 		Host.Drag(512, 300, 512, 600, 0.5f);
 		Assert.True(c.mMessage.position.y > top);
 		Host.Run(2f);
-		Assert.InRange(c.mMessage.position.y, c.mMinScrollY, c.mMaxScrollY);
+		Assert.Equal(c.mMaxScrollY, c.mMessage.position.y, 2);
 		Host.Drag(512, 600, 512, 200, 0.5f);
 		Host.Run(2f);
-		Assert.InRange(c.mMessage.position.y, c.mMinScrollY, c.mMaxScrollY);
+		Assert.Equal(c.mMinScrollY, c.mMessage.position.y, 2);
 		Press("Contact");
 		Assert.Contains(mLog, l => l.StartsWith("Application.OpenURL: mailto:"));
 		Press("Back");
@@ -192,7 +192,7 @@ public class StartScreenTests : Fresh {
 	[Fact]
 	public void Debug_build_reset_asks_then_wipes_the_progress_and_reloads() {
 		Prefs.SetInt("num_of_coins", 999);
-		Environment.SetEnvironmentVariable("SMASHBALL_DEBUG_BUILD", "1");
+		Debug.TestSetDebugBuild(true);
 		try {
 			Enter();
 			Press("Options");
@@ -200,7 +200,7 @@ public class StartScreenTests : Fresh {
 			Assert.True(Gui_AreYouSure.The.IsActive());
 			Press("Yes");
 		}
-		finally { Environment.SetEnvironmentVariable("SMASHBALL_DEBUG_BUILD", null); }
+		finally { Debug.TestSetDebugBuild(false); }
 		Host.Run(2f);
 		Assert.Equal(2, mLog.Count(l => l == "startscreen start"));
 		Assert.Equal(GameConfig.gStartCoinsNum, Smashball.GetCoins());

@@ -177,7 +177,7 @@ public class WorldTests : Fresh {
 		Host.Tap(tag.x, tag.y);
 		Assert.True(c.mPrice.mPaid);
 		DragRingTo(new Vector3(60, 1, -36));
-		HoldAt(new Vector3(60, 1, -36), 2);
+		HoldAt(new Vector3(60, 1, -36), 3);
 		Assert.Equal(c.gameObject, Smashball.The.mController);
 		HoldAt(new Vector3(42, 1, -40), 0.5f);
 		Host.TouchUp();

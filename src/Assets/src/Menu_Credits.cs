@@ -158,7 +158,7 @@ public class Menu_Credits : MonoBehaviour
 		mMailButton.position = pos;
 		mMailButton.onTouchUpInside += sender => onMailButton();
 		Show(false);
-		if (true || Txt.SysFontUse())
+		if (Txt.SysFontUse())
 		{
 		    mMaxScrollY = -mMessageY + mMessageSize.y + mSignSize.y + mNamesSize.y;
 		    mMinScrollY = -mMessageY;
@@ -177,7 +177,7 @@ public class Menu_Credits : MonoBehaviour
 		if(aShow == true)
 		{
 			this.enabled = true;
-		    if (true || Txt.SysFontUse())
+		    if (Txt.SysFontUse())
 		    {
 			Vector3 pos = mMessage.position;
 			pos.y = -mMessageY;
@@ -219,7 +219,7 @@ public class Menu_Credits : MonoBehaviour
 		pos.y += aY * Time.deltaTime * 60;
 		mMessage.position = pos;
 		float f = 1;
-		if (true || Txt.SysFontUse())
+		if (Txt.SysFontUse())
 			f = -1;
 		pos = mSign.position;
 		pos.y = mMessage.position.y + f * (mMessageSize.y + UI.getH(60));

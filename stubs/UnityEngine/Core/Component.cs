@@ -38,6 +38,7 @@ namespace UnityEngine
 
         internal void HostDeactivate()
         {
+            (this as Renderer)?.HostHidden();
             if (mEnableNotified)
             {
                 mEnableNotified = false;

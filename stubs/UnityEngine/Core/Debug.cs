@@ -3,7 +3,11 @@ namespace UnityEngine
 {
     public sealed class Debug
     {
-        public static bool isDebugBuild => System.Environment.GetEnvironmentVariable("SMASHBALL_DEBUG_BUILD") == "1";
+        static bool sDebugBuild;
+
+        // fixed when the game is built: a player's build is not a debug build; only a test's own call changes it
+        public static bool isDebugBuild => sDebugBuild;
+        public static void TestSetDebugBuild(bool aOn) => sDebugBuild = aOn;
 
         public static void Log(object message) => Host.Log(Text(message));
         public static void LogWarning(object message) => Host.Log("Warning: " + Text(message));

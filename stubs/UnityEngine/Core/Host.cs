@@ -9,7 +9,8 @@ namespace UnityEngine
 {
     public static class Host
     {
-        public const float FrameTime = 1f / 30f;
+        // a frame lasts 1/Application.targetFrameRate once the game has set it, as on a device; 30 fps before
+        public static float FrameTime => Application.targetFrameRate > 0 ? 1f / Application.targetFrameRate : 1f / 30f;
         public static Action<string> LogSink = Console.WriteLine;
         public static Vector3 Acceleration = new Vector3(0f, 0f, -1f);
 

@@ -74,6 +74,15 @@ namespace UnityEngine
             gameObject.SendMessage(now ? "OnBecameVisible" : "OnBecameInvisible", null, SendMessageOptions.DontRequireReceiver);
         }
 
+        // a visible renderer whose object is deactivated or destroyed becomes invisible, as in Unity
+        internal void HostHidden()
+        {
+            if (!mVisible) return;
+            mVisible = false;
+            foreach (Component c in gameObject.mComponents.ToArray())
+                if (c is MonoBehaviour && !c.mDestroyed) HostLoop.Call(c, "OnBecameInvisible");
+        }
+
         bool InView()
         {
             Camera cam = Camera.HostMainThisFrame();

@@ -4,10 +4,6 @@ using System.Collections.Generic;
 
 [System.Serializable]
 public class SSB_IABEventListener : BuyListenerBase {
-	// the products as registered with Google Play, in the order of gProductIDs
-	[System.NonSerialized]
-	static string[] gStorePrices = { "$0.99", "$1.99", "$3.99", "$7.99", "$14.99", "$1.99", "$7.99" };
-
 	public virtual void OnEnable() {
 		GoogleIAB.billingSupportedEvent += billingSupportedEvent;
 		GoogleIAB.queryInventorySucceededEvent += queryInventorySucceededEvent;
@@ -32,10 +28,7 @@ public class SSB_IABEventListener : BuyListenerBase {
 
 	// the answer comes later through queryInventorySucceededEvent / queryInventoryFailedEvent
 	public override void RequestData() {
-		GoogleSkuInfo[] products = new GoogleSkuInfo[gProductIDs.Length];
-		for (int i = 0; i < gProductIDs.Length; i++)
-			products[i] = new GoogleSkuInfo(gProductIDs[i], gStorePrices[i], "USD");
-		GoogleIAB.queryInventory(products);
+		GoogleIAB.queryInventory(gProductIDs);
 	}
 
 	void billingSupportedEvent() {
