@@ -39,9 +39,9 @@ public static partial class Scenes {
 		Host.RegisterPrefab("MetalGolem/LaserStayPrefab", Foes.LaserStay);
 		Host.RegisterPrefab("Critters/RatPrefab", Foes.Rat);
 		string lv = Application.loadedLevelName ?? "";
-		// the bosses and the guard dog, each in its own levels, a little ahead of the start
-		string boss = lv == "SwampArena" || lv == "SwampFinger5" ? "spiderBoss/SpiderPrefab" : lv == "NorthPoleTop" ? "Mastodon/MastodonPrefab"
-			: lv.Contains("Arena") ? "Knight/KnightPrefab" : lv.Contains("Pillars") || lv.Contains("Pyramid") ? "HellHound/HellHoundPrefab" : null;
+		// the bosses in the levels the map names (LevelDesc.LoadLockedTexture) and the guard dog, a little ahead of the start
+		string boss = lv == "Swamp" ? "spiderBoss/SpiderPrefab" : lv == "TileDungeon_Arena_Octogon" ? "Mastodon/MastodonPrefab"
+			: lv == "TileDungeon_Arena" ? "Knight/KnightPrefab" : lv.Contains("Pillars") || lv.Contains("Pyramid") ? "HellHound/HellHoundPrefab" : null;
 		// without a boss, the first spawn at the start: skeletons one by one
 		if (boss == null) {
 			EnemySpawn first = Foes.Spawn(aLevel, "Skeleton/SkeletonWarriorPrefab", new Vector3(0, 4, 22), 30, 3, SpawnStyle.ONE_BY_ONE);
@@ -52,8 +52,8 @@ public static partial class Scenes {
 			ew.mSpawns = new[] { first };
 			ew.mWallObjects.Add(Arena.Go("laser", wall, typeof(MeshRenderer)));
 		}
-		if (lv == "TileDungeon0")
-			for (int i = 1; i < Skeletons.Length; i++)
+		if (lv == "TileDungeon0") // every kind of skeleton but the wanted one, which only a bounty's hide-out issues
+			for (int i = 1; i < Skeletons.Length - 1; i++)
 				Foes.Spawn(aLevel, Skeletons[i].Item1, new Vector3(35 * Mathf.Cos(i), 4, -35 * Mathf.Sin(i)), 40, 2, SpawnStyle.ONE_BY_ONE);
 		// the swamps: shamans, their king and coin-stealing larvas; the north: terracotta warriors; the mine maze: floating mines
 		if (lv.StartsWith("Swamp") && lv != "SwampArena") {

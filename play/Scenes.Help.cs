@@ -8,7 +8,7 @@ public static partial class Scenes {
 		HintType.CREDITS_IXMELIX, HintType.CREDITS_ATA, HintType.CREDITS_LORRINIX };
 	// hint types placed on the world: on whatever object of that kind the level holds
 	static readonly (HintType, string)[] WorldHints = { (HintType.COLLECT, "RuneArea"), (HintType.ENTER, "RunedDimDoorPrefab"), (HintType.CHECKPOINT, "CheckPoint0"),
-		(HintType.TOUCH, "CheckPoint1"), (HintType.SMASH, "crate"), (HintType.GATE_RUNE_ALL, "GateRuneCheck") };
+		(HintType.TOUCH, "CheckPoint1"), (HintType.SMASH, "crate"), (HintType.GATE_RUNE_ALL, "GateRuneCheck"), (HintType.SPIN, "CheckPoint0") };
 	static readonly HintType[] HudHints = { HintType.GUIPAUSE, HintType.GUISKILLS, HintType.PRESS_SPIN, HintType.PRESS_AGAIN, HintType.FOLLOW };
 
 	static partial void AddHelp(GameObject aLevel) {
@@ -16,7 +16,7 @@ public static partial class Scenes {
 		GameObject ui = GameObject.Find("UI");
 		// the bounty: hide-outs that issue the wanted enemy once Gui_Quest's Accept picks one
 		WantedEnemyHideOut wh = C<WantedEnemyHideOut>(Go("WantedEnemyHideOut", aLevel));
-		Vector3[] outs = { new(-15, 4, 15), new(15, 4, 15), new(0, 4, -20) };
+		Vector3[] outs = { new(-15, 4, 15), new(15, 4, 15), new(-20, 4, -10) };
 		wh.mHideOuts = new EnemySpawn[outs.Length];
 		for (int i = 0; i < outs.Length; i++) {
 			wh.mHideOuts[i] = Foes.Spawn(aLevel, "Wanted/DarkSkeletonPrefab", outs[i], 22, 1, SpawnStyle.ONE_BY_ONE);
@@ -41,10 +41,11 @@ public static partial class Scenes {
 		foreach (HintType t in HudHints) Hint(Go("Hint_" + t, aLevel), t, text);
 		if (!text) {
 			GuiHint th = Hint(At(Go("Hint_THROW", aLevel, typeof(SphereCollider)), 0, 0, -12), HintType.THROW, false) as GuiHint;
-			th.mCollider = SphereTrigger(th.gameObject, 3);
+			SphereTrigger(th.gameObject, 3); // the ring learns it there; it shows once the crate of the SMASH hint is smashed
+			th.mCollider = GameObject.Find("crate").GetComponent<Collider>();
 			return;
 		}
-		foreach (HintType t in new[] { HintType.GAMESTART, HintType.SPEEDHEAL, HintType.SPINFAIL }) Hint(Go("Hint_" + t, aLevel), t, true);
+		foreach (HintType t in new[] { HintType.GAMESTART, HintType.SPEEDHEAL, HintType.SPINFAIL, HintType.TAPTOBUY }) Hint(Go("Hint_" + t, aLevel), t, true);
 		HintManager hm = C<HintManager>(Go("HintManager", ui));
 		hm.mToolkit = C<UIToolkit>(Go("UIToolkit - hint", ui));
 		hm.mHints = new System.Collections.Generic.List<Gui_HintText>();

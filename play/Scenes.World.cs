@@ -20,7 +20,7 @@ public static partial class Scenes {
 
 	static GameObject Fx(string aName) {
 		GameObject go = Go(aName, null);
-		Go("ps", go, typeof(ParticleSystem), typeof(ParticleEmitter));
+		Go("ps", go, typeof(ParticleSystem), typeof(ParticleEmitter), typeof(ParticleAnimator));
 		return go;
 	}
 

@@ -40,8 +40,10 @@ public class DailyTests : Fresh, IDisposable {
 		Serve(false);
 		Enter();
 		Assert.Contains("Daily Reward", Screen());
+		Host.Run(6); // the link banner behind the frame has come in under the Claim button
 		Claim(300);
 		Assert.DoesNotContain("Claim", Screen());
+		Assert.DoesNotContain(mLog, l => l.StartsWith("Application.OpenURL"));
 		Enter();
 		Assert.DoesNotContain("Daily Reward", Screen());
 		mDay++;

@@ -163,15 +163,17 @@ public class EnemyTests : Fresh {
 
 	[Fact]
 	public void SpiderLaysEggsHatchingMiniSpidersSpitsBurningAcidAndDiesWithItsBrood() {
-		EnemySpider s = (EnemySpider)Boss("SwampArena", EnemyType.SPIDER);
+		EnemySpider s = (EnemySpider)Boss("Swamp", EnemyType.SPIDER);
 		Assert.True(RunUntil(() => All<SpiderEgg>().Length > 0, 5), "egg laid");
 		Assert.True(RunUntil(() => Live().Any(e => e.mType == EnemyType.MINISPIDER), 6), "mini spider hatched");
 		EnemyBase mini = Live().First(e => e.mType == EnemyType.MINISPIDER);
 		Assert.Equal(s, mini.mCreator);
 		MoveRing(s.transform.position + s.transform.forward * 10 + Vector3.up * 3);
 		Assert.True(RunUntil(() => All<SpiderVomit>().Length > 0, 8), "acid spit");
+		Smashball.The.HealPercent(100); // a potion: the swamp's shamans and larvas have hurt the ring on the way
+		int hp = Smashball.mHealth;
 		HoldRing(All<SpiderVomit>()[0].mCollider.transform.position + Vector3.up * 3); // the player holds the ring in the acid
-		Assert.True(RunUntil(() => Smashball.mHealth < 500, 2), "the acid burns the ring");
+		Assert.True(Smashball.mHealth < hp && All<AudioSource>().Any(a => a.clip && a.clip.name == "spider acid no loop"), "the acid burns the ring");
 		Host.TouchUp();
 		Hit(s, 99999);
 		Assert.Equal(EnemyState.DIE, s.mState);
@@ -183,7 +185,7 @@ public class EnemyTests : Fresh {
 
 	[Fact]
 	public void MastodonWalksInStompsIsStunnedOnAWallTheRingIsSafeAtTheCheckpointAndDies() {
-		EnemyBase m = Boss("NorthPoleTop", EnemyType.MASTODON);
+		EnemyBase m = Boss("TileDungeon_Arena_Octogon", EnemyType.MASTODON);
 		Assert.True(RunUntil(() => m.mState != EnemyState.MOVIE, 8), "intro walk ends");
 		bool hurt = false; // the swinging ball may knock it out of reach before a stomp lands
 		for (int i = 0; i < 4 && !hurt; i++) {

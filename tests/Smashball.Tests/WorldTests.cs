@@ -100,6 +100,12 @@ public class WorldTests : Fresh {
 		Assert.False(keeper.IsRealRuneKeeper());
 		Assert.NotNull(area.mIndicator.mOwner);
 		Assert.NotEqual(keeper.gameObject, area.mIndicator.mOwner);
+		DragRingTo(new Vector3(-30, 1, 36));
+		Host.Run(1);
+		Assert.Contains("SwampFall", mLog);
+		Host.Run(2);
+		Assert.Null(GameObject.Find("SwampSinkEffect(Clone)"));
+		Assert.DoesNotContain(mLog, l => l.Contains("Exception"));
 	}
 
 	[Fact]

@@ -187,7 +187,7 @@ public class Menu_BannerCtrl : MonoBehaviour
 			    return;
 			    }
 			}
-			if (GUI.Button(rect, string.Empty, HiddenButtonGuiStyle) && (delta.x == 0 && mState == 0))
+			if (Gui_Frame.gActiveFrame == null && GUI.Button(rect, string.Empty, HiddenButtonGuiStyle) && (delta.x == 0 && mState == 0))
 			{
 			    if (mBanner.guiTexture.pixelInset.x == mCenterX  && !Application.isLoadingLevel && !Common.IsEditor())
 			    {

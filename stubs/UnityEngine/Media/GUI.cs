@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine's immediate-mode GUI (GUI, GUIUtility, GUISkin, GUIStyle) and GUIElement/GUITexture: state holders; nothing is drawn, GUI.Button answers a finger lifted inside its rect.
+// Stand-in for UnityEngine's immediate-mode GUI (GUI, GUIUtility, GUISkin, GUIStyle) and GUIElement/GUITexture: state holders; nothing is drawn, GUI.Button answers a finger lifted inside its rect
+// when the press began on that button (its control, the n-th Button call of the frame, was hot), as Unity's IMGUI does.
 namespace UnityEngine
 {
     public class GUI
@@ -19,17 +20,25 @@ namespace UnityEngine
 
         public static void DrawTexture(Rect position, Texture image) { }
 
+        static int sFrame = -1, sCall, sHot = -1;
+
         public static bool Button(Rect position, string text, GUIStyle style)
         {
-            if (!enabled || !Input.GetMouseButtonUp(0)) return false;
+            if (Time.frameCount != sFrame) { sFrame = Time.frameCount; sCall = 0; }
+            int id = sCall++;
+            if (!enabled) return false;
             Vector3 m = Input.mousePosition;
             Vector3 p = matrix.inverse.MultiplyPoint(new Vector3(m.x, Screen.height - m.y, 0f));
+            if (Input.GetMouseButtonDown(0) && position.Contains(p)) sHot = id;
+            if (!Input.GetMouseButtonUp(0) || sHot != id) return false;
+            sHot = -1;
             return position.Contains(p);
         }
 
         internal static void HostReset()
         {
             sSkin = null;
+            sFrame = sHot = -1;
             color = Color.white;
             enabled = true;
             matrix = Matrix4x4.identity;
