@@ -2,16 +2,9 @@
 using UnityEngine;
 
 public class SysFontTextInstance : TextBase {
-	public bool mHeadline;
-	public bool mFlag;
-	public Material mMaterial;
-
 	//-----------------------------------------------------------------
 	public SysFontTextInstance(bool aHeadline, Material aMaterial, string aText, float aX, float aY, float aScale, int aDepth, Color aColor, UITextAlignMode aAlign, UITextVerticalAlignMode aVAlign, bool aFlag)
 		: base(FindToolkit(aMaterial), aText, aX, aY, aScale, aDepth, aColor, aAlign, aVAlign) {
-		mHeadline = aHeadline;
-		mFlag = aFlag;
-		mMaterial = aMaterial;
 	}
 
 	//-----------------------------------------------------------------

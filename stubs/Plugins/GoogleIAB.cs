@@ -29,7 +29,6 @@ public static class GoogleIAB
 	public static event Action<string> purchaseFailedEvent;
 	public static event Action<string> purchaseCancelledEvent;
 
-	public static readonly List<string> Calls = new List<string>();
 	static readonly List<Action> sPending = new List<Action>();
 	static readonly Dictionary<string, GoogleSkuInfo> sInventory = new Dictionary<string, GoogleSkuInfo>();
 	static GameObject sPump;
@@ -104,14 +103,6 @@ public static class GoogleIAB
 
 	public static void TestCancelNextPurchase() { sNextPurchase = -1; }
 
-	public static void TestReset()
-	{
-		billingSupportedEvent = null; queryInventorySucceededEvent = null; queryInventoryFailedEvent = null;
-		purchaseSucceededEvent = null; purchaseFailedEvent = null; purchaseCancelledEvent = null;
-		Calls.Clear(); sPending.Clear(); sInventory.Clear();
-		sPump = null; sInitialized = false; sNextPurchase = 0;
-	}
-
 	internal static void Pump()
 	{
 		if (sPending.Count == 0) return;
@@ -133,7 +124,6 @@ public static class GoogleIAB
 
 	static void Keep(string aCall)
 	{
-		Calls.Add(aCall);
 		Debug.Log("GoogleIAB (stand-in): " + aCall);
 	}
 }

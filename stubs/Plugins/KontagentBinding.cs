@@ -1,22 +1,17 @@
-// Stand-in for prime31's KontagentBinding (Kontagent analytics): nothing is sent; each call is logged and kept in Calls.
+// Stand-in for prime31's KontagentBinding (Kontagent analytics): nothing is sent; each call is logged.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
 public static class KontagentBinding
 {
-	public static readonly List<string> Calls = new List<string>();
-	public static bool SessionStarted { get; private set; }
-
 	public static void startSession(string aApiKey, bool aDebugBuild)
 	{
-		SessionStarted = true;
 		Keep("startSession(" + aApiKey + ", " + aDebugBuild + ")");
 	}
 
 	public static void stopSession()
 	{
-		SessionStarted = false;
 		Keep("stopSession()");
 	}
 
@@ -28,12 +23,6 @@ public static class KontagentBinding
 
 	public static void revenueTracking(int aValue, Dictionary<string, string> aParams) { Keep("revenueTracking(" + aValue + ", " + Describe(aParams) + ")"); }
 
-	public static void TestReset()
-	{
-		Calls.Clear();
-		SessionStarted = false;
-	}
-
 	static string Describe(Dictionary<string, string> aParams)
 	{
 		if (aParams == null) return "null";
@@ -42,7 +31,6 @@ public static class KontagentBinding
 
 	static void Keep(string aCall)
 	{
-		Calls.Add(aCall);
 		Debug.Log("Kontagent (stand-in, not sent): " + aCall);
 	}
 }

@@ -74,20 +74,8 @@ public static class TapjoyPlugin
 		Keep("TestSetTapPoints(" + aPoints + ")");
 	}
 
-	public static void TestViewOpened(TapjoyViewType aView) { if (viewOpened != null) viewOpened(aView); }
-	public static void TestViewClosed(TapjoyViewType aView) { if (viewClosed != null) viewClosed(aView); }
 	public static void TestVideoAdStarted() { if (videoAdStarted != null) videoAdStarted(); }
-	public static void TestVideoAdFailed() { if (videoAdFailed != null) videoAdFailed(); }
 	public static void TestVideoAdCompleted() { if (videoAdCompleted != null) videoAdCompleted(); }
-
-	public static void TestReset()
-	{
-		connectCallSucceeded = null; connectCallFailed = null; getTapPointsSucceeded = null; tapPointsEarned = null;
-		spendTapPointsSucceeded = null; spendTapPointsFailed = null; viewOpened = null; viewClosed = null;
-		videoAdStarted = null; videoAdFailed = null; videoAdCompleted = null;
-		Calls.Clear();
-		sPoints = 0; sReportedPoints = 0;
-	}
 
 	static void Keep(string aCall)
 	{

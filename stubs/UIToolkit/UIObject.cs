@@ -10,8 +10,6 @@ public class UIObject
 	internal UISpriteManager _kit;
 	internal UIObject _hostOwner;
 
-	public UIObject() : this( null ) {}
-
 	internal UIObject( UISpriteManager kit )
 	{
 		_client = new GameObject( GetType().Name );

@@ -4,13 +4,11 @@ using UnityEngine;
 
 public class UISpriteAnimation
 {
-	public float frameTime;
 	public string[] files;
 	public int currentFrame;
 
 	public UISpriteAnimation( float frameTime, string[] files )
 	{
-		this.frameTime = frameTime;
 		this.files = files;
 	}
 }

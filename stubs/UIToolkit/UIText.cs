@@ -32,14 +32,10 @@ public enum UITextVerticalAlignMode
 public class UIText
 {
 	private UIToolkit _manager;
-	public string fontName;
-	public string textureName;
 
 	public UIText( UIToolkit manager, string fontFilename, string textureFilename )
 	{
 		_manager = manager;
-		fontName = fontFilename;
-		textureName = textureFilename;
 	}
 
 	public UIToolkit manager { get { return _manager; } }
@@ -57,13 +53,11 @@ public class UIText
 
 public class UITextInstance : TextBase
 {
-	public UIText parentText;
 	public Color[] colors;
 
 	internal UITextInstance( UIText parentText, string text, float xPos, float yPos, float scale, int depth, Color color, UITextAlignMode alignMode, UITextVerticalAlignMode verticalAlignMode )
 		: base( parentText.manager, text, xPos, yPos, scale, depth, color, alignMode, verticalAlignMode )
 	{
-		this.parentText = parentText;
 		colors = new Color[] { color };
 	}
 

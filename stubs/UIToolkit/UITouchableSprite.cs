@@ -51,11 +51,9 @@ public class UIButton : UITouchableSprite
 {
 	public event Action<UIButton> onTouchDown;
 	public event Action<UIButton> onTouchUpInside;
-	public string highlightedFile;
 
 	internal UIButton( UISpriteManager kit, string file, string highlightedFile, float xPos, float yPos, int depth ) : base( kit, file, xPos, yPos, depth )
 	{
-		this.highlightedFile = highlightedFile;
 	}
 
 	public static UIButton create( UIToolkit manager, string filename, string highlightedFilename, int xPos, int yPos )

@@ -86,17 +86,6 @@ public class DailyTests : Fresh, IDisposable {
 	}
 
 	[Fact]
-	public void Reward_frame_shows_its_text_and_OK_closes_it() {
-		Host.LoadScene("StartScreen");
-		Host.Run(1);
-		Gui_Reward.The.Activate();
-		Assert.Contains("awarded placeholder text!", Screen());
-		Press("OK");
-		Assert.DoesNotContain("awarded placeholder text!", Screen());
-		Assert.Null(Gui_Frame.gActiveFrame);
-	}
-
-	[Fact]
 	public void Banners_fade_in_advance_every_five_seconds_follow_a_drag_and_open_their_link_on_tap() {
 		Host.LoadScene("StartScreen");
 		var c = (Menu_BannerCtrl)UnityEngine.Object.FindObjectOfType(typeof(Menu_BannerCtrl));

@@ -30,7 +30,7 @@ public class EnemyTests : Fresh {
 	static EnemyBase Issued(string aName) => Live().First(e => e.name.StartsWith(aName));
 
 	[Fact]
-	public void SpawnIssuesOneByOneWhenTheRingEntersCountsTheDeadAndDropsTheEnergyWall() {
+	public void Spawn_issues_one_by_one_when_the_ring_enters_counts_the_dead_and_drops_the_energy_wall() {
 		Level("TileDungeonLearningStart");
 		EnemySpawn sp = All<EnemySpawn>().First(s => s.name == "EnemySpawn_SkeletonWarriorPrefab");
 		Assert.Empty(Live());
@@ -59,7 +59,7 @@ public class EnemyTests : Fresh {
 	}
 
 	[Fact]
-	public void ATriggeredSpawnsSkeletonCarriesTheRuneOfItsAreaDropsItWhenKilledAndTheSpawnRestarts() {
+	public void A_triggered_spawns_skeleton_carries_the_rune_of_its_area_drops_it_when_killed_and_the_spawn_restarts() {
 		Level("TileDungeon0");
 		GameObject area = GameObject.Find("RuneArea4");
 		EnemySpawn sp = area.transform.Find("EnemySpawn_SkeletonWarriorPrefab").GetComponent<EnemySpawn>();
@@ -88,7 +88,7 @@ public class EnemyTests : Fresh {
 	}
 
 	[Fact]
-	public void SkeletonTakesTheSwungBallsDamageIsKnockedBackAndDiesIntoThePoolWithCoins() {
+	public void Skeleton_takes_the_swung_balls_damage_is_knocked_back_and_dies_into_the_pool_with_coins() {
 		Level("TileDungeonLearningStart");
 		Host.Run(1.5f);
 		EnemyBase e = Issued("SkeletonWarrior");
@@ -116,7 +116,7 @@ public class EnemyTests : Fresh {
 	}
 
 	[Fact]
-	public void SkeletonFamilyThrowsAxesLosesShieldsAndKamikazesBlowUp() {
+	public void Skeleton_family_throws_axes_loses_shields_and_kamikazes_blow_up() {
 		Level("TileDungeon0");
 		Host.Run(2);
 		EnemySkeleton shield = (EnemySkeleton)Issued("ShieldSkeleton");
@@ -162,7 +162,7 @@ public class EnemyTests : Fresh {
 	static bool Gold() => All<Coin>().Any(c => c.mType == CoinType.GOLD);
 
 	[Fact]
-	public void SpiderLaysEggsHatchingMiniSpidersSpitsBurningAcidAndDiesWithItsBrood() {
+	public void Spider_lays_eggs_hatching_mini_spiders_spits_burning_acid_and_dies_with_its_brood() {
 		EnemySpider s = (EnemySpider)Boss("Swamp", EnemyType.SPIDER);
 		Assert.True(RunUntil(() => All<SpiderEgg>().Length > 0, 5), "egg laid");
 		Assert.True(RunUntil(() => Live().Any(e => e.mType == EnemyType.MINISPIDER), 6), "mini spider hatched");
@@ -184,7 +184,7 @@ public class EnemyTests : Fresh {
 	}
 
 	[Fact]
-	public void MastodonWalksInStompsIsStunnedOnAWallTheRingIsSafeAtTheCheckpointAndDies() {
+	public void Mastodon_walks_in_stomps_is_stunned_on_a_wall_the_ring_is_safe_at_the_checkpoint_and_dies() {
 		EnemyBase m = Boss("TileDungeon_Arena_Octogon", EnemyType.MASTODON);
 		Assert.True(RunUntil(() => m.mState != EnemyState.MOVIE, 8), "intro walk ends");
 		bool hurt = false; // the swinging ball may knock it out of reach before a stomp lands
@@ -204,7 +204,7 @@ public class EnemyTests : Fresh {
 	}
 
 	[Fact]
-	public void HellHoundLeavesItsPostToChargeTheRingGoesHomeAndDiesOfTheBall() {
+	public void Hell_hound_leaves_its_post_to_charge_the_ring_goes_home_and_dies_of_the_ball() {
 		EnemyBase h = Boss("TileDungeon_Pillars", EnemyType.HELLHOUND);
 		Vector3 home = h.mSpawn.transform.position;
 		home.y = h.transform.position.y;
@@ -224,7 +224,7 @@ public class EnemyTests : Fresh {
 	}
 
 	[Fact]
-	public void KnightAttacksFromRangeFallsRisesSummonsSkeletonsAndDiesForGood() {
+	public void Knight_attacks_from_range_falls_rises_summons_skeletons_and_dies_for_good() {
 		EnemyKnight k = (EnemyKnight)Boss("TileDungeon_Arena", EnemyType.THE_KNIGHT);
 		Assert.True(RunUntil(() => k.mState == EnemyState.FIGHTRANGE, 15), "walks in to its range attack");
 		Assert.True(RunUntil(() => Smashball.mHealth < 500, 4), "the range attack hurts the ring");
@@ -243,7 +243,7 @@ public class EnemyTests : Fresh {
 	}
 
 	[Fact]
-	public void ShamansDrumCannonBallsWarriorsWakeFromStatuesAndThrowJavelinsMinesBlow() {
+	public void Shamans_drum_cannon_balls_warriors_wake_from_statues_and_throw_javelins_mines_blow() {
 		Level("SwampX");
 		Assert.True(RunUntil(() => All<CannonBall>().Length > 0, 10), "shaman shoots");
 		EnemyBase king = Live().Single(e => e.mType == EnemyType.SHAMANKING);
@@ -267,7 +267,7 @@ public class EnemyTests : Fresh {
 	}
 
 	[Fact]
-	public void MetalGolemLasersBurnsTheGroundAndDiesInItsShowWithHealthBar() {
+	public void Metal_golem_lasers_burns_the_ground_and_dies_in_its_show_with_health_bar() {
 		EnemyBase g = Boss("NorthPoleConstruction", EnemyType.METALGOLEM);
 		MetalGolemLaser l = (MetalGolemLaser)g.GetComponentInChildren(typeof(MetalGolemLaser));
 		Assert.True(RunUntil(() => l.mLine.enabled, 4), "laser on");
@@ -284,7 +284,7 @@ public class EnemyTests : Fresh {
 	}
 
 	[Fact]
-	public void SpearsStabTheRingAndBeesFlyOffFromIt() {
+	public void Spears_stab_the_ring_and_bees_fly_off_from_it() {
 		Level("TileDungeon_StairwayToHeaven");
 		MoveRing(new Vector3(12, 3, 0));
 		Assert.True(RunUntil(() => Smashball.mHealth < 500, 3), "spears hurt the ring " + Smashball.mRingPos);
@@ -296,7 +296,7 @@ public class EnemyTests : Fresh {
 	}
 
 	[Fact]
-	public void LarvaStealsCoinsFleesWhenFullAndDropsThemWhenKilled() {
+	public void Larva_steals_coins_flees_when_full_and_drops_them_when_killed() {
 		Level("SwampX");
 		Smashball.AddCoin(20);
 		int coins = Smashball.GetCoins();
@@ -309,7 +309,7 @@ public class EnemyTests : Fresh {
 	}
 
 	[Fact]
-	public void BrokenCrateLetsOutARatTheBallKillsAndASwordRackFlingsItsSwords() {
+	public void Broken_crate_lets_out_a_rat_the_ball_kills_and_a_sword_rack_flings_its_swords() {
 		Level("TileDungeon_StairwayToHeaven");
 		((Destruct)GameObject.Find("ratcrate").GetComponent(typeof(Destruct))).Hurt(100, HurtType.BALL);
 		Assert.True(RunUntil(() => All<Rat>().Any(r => r.mVulnerable), 2), "rat runs");

@@ -4,7 +4,7 @@ using Xunit;
 
 public class HelpTests : Fresh {
 	[Fact]
-	public void PictureHintsShowOverHudAndGoAwayWhenLearnt() {
+	public void Picture_hints_show_over_hud_and_go_away_when_learnt() {
 		Level("TileDungeonLearning");
 		Assert.Contains("helper_map.png", Screen());
 		Assert.Contains("helper_leveling.png", Screen());
@@ -25,7 +25,7 @@ public class HelpTests : Fresh {
 	}
 
 	[Fact]
-	public void TextHintsLeadTheTutorialAndFollowTheHandedness() {
+	public void Text_hints_lead_the_tutorial_and_follow_the_handedness() {
 		Level("TileDungeonLearningStart");
 		Assert.Contains("Touch the ring and drag it", Screen());
 		Assert.Contains("Tap pause to see the map.", Screen());
@@ -49,7 +49,7 @@ public class HelpTests : Fresh {
 	static Gui_HintText Hint(HintType aType) => HintManager.The.mHints.First(h => h.mType == aType);
 
 	[Fact]
-	public void SkillInfoTooltipOpensAndClosesOnItsOwn() {
+	public void Skill_info_tooltip_opens_and_closes_on_its_own() {
 		Level("TileDungeonLearning");
 		Press("progress.png");
 		Host.Run(0.5f);
@@ -63,7 +63,7 @@ public class HelpTests : Fresh {
 	}
 
 	[Fact]
-	public void BountyQuestIssuesTheWantedSkeletonAndPaysOnce() {
+	public void Bounty_quest_issues_the_wanted_skeleton_and_pays_once() {
 		Level("TileDungeon0", false);
 		int coins = Smashball.GetCoins();
 		Press("Quest");
@@ -83,7 +83,7 @@ public class HelpTests : Fresh {
 	}
 
 	[Fact]
-	public void ReminderOnTheThirdLifeLeadsToTheSkills() {
+	public void Reminder_on_the_third_life_leads_to_the_skills() {
 		Level("TileDungeonLearning");
 		LevelStatistics.gLives = 2;
 		Smashball.The.Hit(100000);
@@ -99,7 +99,7 @@ public class HelpTests : Fresh {
 	}
 
 	[Fact]
-	public void ArenaInfoShowsOnceAndItsIconOpensTheLink() {
+	public void Arena_info_shows_once_and_its_icon_opens_the_link() {
 		Level("SwampArena");
 		Assert.Contains("Multiplayer Arena", Screen());
 		Press("ss_arena.png");

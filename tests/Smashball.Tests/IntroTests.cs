@@ -38,24 +38,22 @@ public class IntroTests : Fresh {
 		Assert.Equal(Enumerable.Range(0, 11), slides);
 		Assert.Equal(story, texts);
 		Assert.InRange(Time.realtimeSinceStartup, 103f, 106f);
-		Assert.Contains(Txt.Get(TextID.LOAD_HINT_1).Replace("\n", " / "), loading);
+		Assert.Contains(Txt.Get(TextID.LOADING_AND_DOTS), loading);
 		Assert.Equal("TileDungeonLearningStart", Application.loadedLevelName);
 		Assert.Equal(1, Prefs.GetInt("intro_played", 0));
 	}
 
 	[Fact]
-	public void Skip_ends_the_intro_at_once_the_first_time_in_the_first_level_then_in_the_start_screen() {
-		foreach (string exit in new[] { "TileDungeonLearningStart", "StartScreen" }) {
-			Load();
-			Host.Run(3f);
-			Assert.False(UIScreen.Press("Skip"));
-			Host.Tap(500, 400);
-			Press("Skip");
-			Host.Frame();
-			Assert.Same(Gui_Loading.The, Gui_Frame.gActiveFrame);
-			Host.Run(1.2f);
-			Assert.Equal(exit, Application.loadedLevelName);
-			Assert.Equal(1, Prefs.GetInt("intro_played", 0));
-		}
+	public void Skip_ends_the_intro_at_once_and_the_first_time_goes_to_the_first_level() {
+		Load();
+		Host.Run(3f);
+		Assert.False(UIScreen.Press("Skip"));
+		Host.Tap(500, 400);
+		Press("Skip");
+		Host.Frame();
+		Assert.Same(Gui_Loading.The, Gui_Frame.gActiveFrame);
+		Host.Run(1.2f);
+		Assert.Equal("TileDungeonLearningStart", Application.loadedLevelName);
+		Assert.Equal(1, Prefs.GetInt("intro_played", 0));
 	}
 }

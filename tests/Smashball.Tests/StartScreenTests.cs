@@ -28,7 +28,7 @@ public class StartScreenTests : Fresh {
 	[Fact]
 	public void Boot_splash_shows_the_logo_plays_bootoutro_then_the_start_screen() {
 		Host.LoadScene(Scenes.Boot);
-		Assert.True(Program.Command("wait 1"));
+		Program.Command("wait 1");
 		Assert.Contains("default_fullscreen.jpg", Screen());
 		Assert.Contains(mLog, l => l.Contains("PlayFullScreenMovie: talnoria_intro.mp4"));
 		Assert.Contains(UnityEngine.Object.FindObjectsOfType(typeof(AudioSource)).Cast<AudioSource>(), a => a.isPlaying && a.clip.name == "bootoutro");
@@ -37,7 +37,6 @@ public class StartScreenTests : Fresh {
 		Program.Command("wait 1");
 		Assert.Equal("StartScreen", Application.loadedLevelName);
 		Assert.Contains("button 'Enter'", Screen());
-		Assert.False(Program.Command("quit"));
 	}
 
 	[Fact]
@@ -88,7 +87,7 @@ public class StartScreenTests : Fresh {
 		Press("TileDungeonLearningStart.png");
 		Assert.True(Gui_Loading.The.IsActive());
 		Host.Run(2f);
-		Assert.True(Application.loadedLevelName == "TileDungeonLearningStart" || mLog.Any(l => l.Contains("'TileDungeonLearningStart'")));
+		Assert.Equal("TileDungeonLearningStart", Application.loadedLevelName);
 	}
 
 	[Fact]

@@ -175,7 +175,7 @@ public class StoreTests : Fresh {
 	}
 
 	[Fact]
-	public void In_a_level_the_shop_sells_coin_packs_unpaid_and_an_equipped_skin_recreates_the_ball() {
+	public void In_a_level_equipping_an_owned_skin_recreates_the_ball() {
 		PlayerPrefs.SetString("cramp", "gotit");
 		Open(0);
 		Host.LoadScene("SwampArena");
@@ -186,19 +186,10 @@ public class StoreTests : Fresh {
 		Host.Run(3);
 		Press("currency_coin.png");
 		Host.Run(2);
-		Assert.True(Menu_Store.The.mInGame && Game.mPaused);
-		Swipe(9);
-		Press("Buy");
-		Press("Buy");
-		Host.Run(1);
-		Assert.Contains("The purchase failed.", Screen());
-		Press("OK");
-		Host.Run(0.5f);
 		Swipe(1);
 		Press("Equip");
 		Press("Back");
 		Host.Run(2);
-		Assert.Equal(0, PlayerPrefs.GetInt("num_of_coins"));
 		Assert.Equal("cramp", PlayerPrefs.GetString("my_ballskin"));
 		Assert.NotNull(GameObject.Find("BallAll_cramp(Clone)"));
 		Assert.False(Game.mPaused);

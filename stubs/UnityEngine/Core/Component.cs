@@ -49,26 +49,18 @@ namespace UnityEngine
 
         public GameObject gameObject => mGameObject;
         public Transform transform => mGameObject?.mTransform;
-        public string tag { get => mGameObject.tag; set => mGameObject.tag = value; }
         public bool active { get => mGameObject.active; set => mGameObject.active = value; }
 
         public Component GetComponent(Type type) => mGameObject.GetComponent(type);
         public T GetComponent<T>() => mGameObject.GetComponent<T>();
-        public Component GetComponent(string type) => mGameObject.GetComponent(type);
         public Component GetComponentInChildren(Type type) => mGameObject.GetComponentInChildren(type);
         public Component[] GetComponentsInChildren(Type type) => mGameObject.GetComponentsInChildren(type);
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive) => mGameObject.GetComponentsInChildren(type, includeInactive);
-        public Component[] GetComponents(Type type) => mGameObject.GetComponents(type);
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) =>
-            mGameObject.SendMessage(methodName, value, options);
 
         public Rigidbody rigidbody => mGameObject.rigidbody;
         public Animation animation => mGameObject.animation;
         public Renderer renderer => mGameObject.renderer;
         public Collider collider => mGameObject.collider;
         public GUITexture guiTexture => mGameObject.guiTexture;
-        public ParticleEmitter particleEmitter => mGameObject.particleEmitter;
     }
 
     public class Behaviour : Component
@@ -121,12 +113,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1, m_Type2;
-        public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3)
-        {
-            m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3;
-        }
+        public RequireComponent(Type requiredComponent) { }
     }
 }

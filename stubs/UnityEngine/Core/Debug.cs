@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Debug: log lines go to Host.LogSink ("Warning: "/"Error: " prefixed); drawing is a no-op.
+// Stand-in for UnityEngine.Debug: log lines go to Host.LogSink (errors "Error: " prefixed); drawing is a no-op.
 namespace UnityEngine
 {
     public sealed class Debug
@@ -10,7 +10,6 @@ namespace UnityEngine
         public static void TestSetDebugBuild(bool aOn) => sDebugBuild = aOn;
 
         public static void Log(object message) => Host.Log(Text(message));
-        public static void LogWarning(object message) => Host.Log("Warning: " + Text(message));
         public static void LogError(object message) => Host.Log("Error: " + Text(message));
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 

@@ -12,7 +12,6 @@ namespace UnityEngine
         internal bool mActiveSelf = true, mNotifiedActive, mTemplate, mDontDestroy;
         string mTag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
 
         internal GameObject(string name, bool created)
@@ -27,18 +26,19 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public int layer { get; set; }
         public string tag { get => mTag; set => mTag = value ?? "Untagged"; }
-        public bool CompareTag(string tag) => mTag == tag;
 
         public bool activeSelf => mActiveSelf;
         public bool activeInHierarchy => !mTemplate && HostActiveChain;
         internal bool HostActiveChain => mActiveSelf && (mTransform.mParent is null || mTransform.mParent.mGameObject.HostActiveChain);
-        public bool active { get => activeInHierarchy; set => SetActive(value); }
-
-        public void SetActive(bool value)
+        public bool active
         {
-            if (mActiveSelf == value) return;
-            mActiveSelf = value;
-            HostRefresh();
+            get => activeInHierarchy;
+            set
+            {
+                if (mActiveSelf == value) return;
+                mActiveSelf = value;
+                HostRefresh();
+            }
         }
 
         public void SetActiveRecursively(bool state)
@@ -134,7 +134,6 @@ namespace UnityEngine
             return t == null ? null : GetComponent(t);
         }
 
-        public Component[] GetComponents(Type type) => Collect(type, false, false);
         public Component GetComponentInChildren(Type type)
         {
             Component[] all = Collect(type, true, false);

@@ -1,5 +1,5 @@
 // The host API of the engine stand-in (not part of Unity): play/ and the tests reset the engine, register scene and
-// prefab builders, load scenes, step frames and feed touches, keys, screen size, acceleration and keyboard text.
+// prefab builders, load scenes, step frames and feed touches, keys, acceleration and keyboard text.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -100,12 +100,6 @@ namespace UnityEngine
             Input.sKeyPending.Add(key);
             Frame();
             Frame();
-        }
-
-        public static void SetScreen(int width, int height)
-        {
-            Screen.sWidth = width;
-            Screen.sHeight = height;
         }
 
         public static void Type(string text) => TouchScreenKeyboard.HostType(text);

@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine's Input, Touch, TouchPhase and KeyCode: one finger and the keys the host feeds, turned into
 // touch phases across frames; the mouse mirrors the finger; acceleration comes from Host.Acceleration.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -9,16 +8,11 @@ namespace UnityEngine
 
     public struct Touch
     {
-        internal int mFingerId, mTapCount;
         internal Vector2 mPosition, mDeltaPosition;
-        internal float mDeltaTime;
         internal TouchPhase mPhase;
 
-        public int fingerId => mFingerId;
         public Vector2 position => mPosition;
         public Vector2 deltaPosition => mDeltaPosition;
-        public float deltaTime => mDeltaTime;
-        public int tapCount => mTapCount;
         public TouchPhase phase => mPhase;
     }
 
@@ -39,7 +33,7 @@ namespace UnityEngine
         internal static Vector2 sPos;
         static Vector2 sPrevPos, sDelta;
         internal static readonly List<KeyCode> sKeyPending = new List<KeyCode>();
-        static HashSet<KeyCode> sHeld = new HashSet<KeyCode>(), sUp = new HashSet<KeyCode>();
+        static HashSet<KeyCode> sHeld = new HashSet<KeyCode>();
 
         public static Touch[] touches => (Touch[])sTouches.Clone();
         public static int touchCount => sTouches.Length;
@@ -55,22 +49,7 @@ namespace UnityEngine
         public static float GetAxis(string axisName) =>
             axisName == "Mouse X" ? sDelta.x * 0.1f : axisName == "Mouse Y" ? sDelta.y * 0.1f : 0f;
 
-        public static bool GetKey(KeyCode key) => sHeld.Contains(key);
         public static bool GetKeyDown(KeyCode key) => sHeld.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => sUp.Contains(key);
-        public static bool GetKey(string name) => GetKey(Parse(name));
-        public static bool GetKeyDown(string name) => GetKeyDown(Parse(name));
-        public static bool GetKeyUp(string name) => GetKeyUp(Parse(name));
-
-        static KeyCode Parse(string name)
-        {
-            string n = (name ?? "").Replace(" ", "");
-            if (n.Length == 1 && char.IsDigit(n[0])) n = "Alpha" + n;
-            if (n == "up" || n == "down" || n == "left" || n == "right") n += "Arrow";
-            if (n == "enter") n = "Return";
-            if (Enum.TryParse(n, true, out KeyCode k)) return k;
-            throw new ArgumentException("Input Key named: " + name + " is unknown");
-        }
 
         internal static void HostFrame()
         {
@@ -81,7 +60,7 @@ namespace UnityEngine
                 sBeganPending = false;
                 sPrevDown = true;
                 sPrevPos = sPos;
-                list.Add(new Touch { mPosition = sPos, mPhase = TouchPhase.Began, mTapCount = 1, mDeltaTime = Host.FrameTime });
+                list.Add(new Touch { mPosition = sPos, mPhase = TouchPhase.Began });
             }
             else if (sPrevDown)
             {
@@ -89,13 +68,11 @@ namespace UnityEngine
                 sPrevPos = sPos;
                 TouchPhase phase = !sDown ? TouchPhase.Ended : sDelta != Vector2.zero ? TouchPhase.Moved : TouchPhase.Stationary;
                 if (!sDown) sPrevDown = false;
-                list.Add(new Touch { mPosition = sPos, mDeltaPosition = sDelta, mPhase = phase, mTapCount = 1, mDeltaTime = Host.FrameTime });
+                list.Add(new Touch { mPosition = sPos, mDeltaPosition = sDelta, mPhase = phase });
             }
             sTouches = list.ToArray();
             var down = new HashSet<KeyCode>(sKeyPending);
             sKeyPending.Clear();
-            sHeld.ExceptWith(down);
-            sUp = sHeld;
             sHeld = down;
         }
 
@@ -106,7 +83,6 @@ namespace UnityEngine
             sPos = sPrevPos = sDelta = Vector2.zero;
             sKeyPending.Clear();
             sHeld = new HashSet<KeyCode>();
-            sUp = new HashSet<KeyCode>();
         }
     }
 }

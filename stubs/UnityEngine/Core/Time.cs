@@ -11,7 +11,6 @@ namespace UnityEngine
         internal static bool sInFixed;
 
         public static float deltaTime => sInFixed ? sFixedDelta : sDelta;
-        public static float time => (float)sTime;
         public static float timeScale { get => sTimeScale; set => sTimeScale = Math.Max(0f, value); }
         public static float realtimeSinceStartup => (float)sRealTime;
         public static float fixedDeltaTime { get => sFixedDelta; set => sFixedDelta = value; }

@@ -18,7 +18,6 @@ namespace UnityEngine
         public Vector3 localPosition { get => mLocalPosition; set => mLocalPosition = value; }
         public Quaternion localRotation { get => mLocalRotation; set => mLocalRotation = value; }
         public Vector3 localScale { get => mLocalScale; set => mLocalScale = value; }
-        public Vector3 localEulerAngles { get => mLocalRotation.eulerAngles; set => mLocalRotation = Quaternion.Euler(value); }
 
         public Vector3 position
         {
@@ -63,7 +62,6 @@ namespace UnityEngine
         }
 
         public Transform parent { get => mParent; set => SetParent(value, true); }
-        public void SetParent(Transform parent) => SetParent(parent, true);
 
         public void SetParent(Transform parent, bool worldPositionStays)
         {

@@ -14,11 +14,9 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            this.url = url;
             mTask = Fetch(MapHost(url));
         }
 
-        public string url { get; }
         public bool isDone => mTask.IsCompleted;
         public string error => isDone ? mError : null;
         public string text => isDone ? mText ?? "" : "";

@@ -3,8 +3,6 @@ using System;
 
 namespace UnityEngine
 {
-    public enum Space { World = 0, Self = 1 }
-
     public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
 
     [Flags]

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Matrix4x4: a 4x4 float matrix (m<row><col>, column vectors) with TRS, products, inverse and projections.
+// Stand-in for UnityEngine's Matrix4x4: a 4x4 float matrix (m<row><col>, column vectors) with TRS, products and inverse.
 using System;
 using System.Globalization;
 
@@ -50,14 +50,6 @@ namespace UnityEngine
         }
 
         public Vector4 GetColumn(int i) => new Vector4(this[0, i], this[1, i], this[2, i], this[3, i]);
-        public Vector4 GetRow(int i) => new Vector4(this[i, 0], this[i, 1], this[i, 2], this[i, 3]);
-        public void SetColumn(int i, Vector4 v) { this[0, i] = v.x; this[1, i] = v.y; this[2, i] = v.z; this[3, i] = v.w; }
-        public void SetRow(int i, Vector4 v) { this[i, 0] = v.x; this[i, 1] = v.y; this[i, 2] = v.z; this[i, 3] = v.w; }
-
-        public static Matrix4x4 Scale(Vector3 s)
-        {
-            var m = new Matrix4x4(); m.m00 = s.x; m.m11 = s.y; m.m22 = s.z; m.m33 = 1f; return m;
-        }
 
         public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
         {
@@ -68,34 +60,6 @@ namespace UnityEngine
             m.m02 = c2.x; m.m12 = c2.y; m.m22 = c2.z;
             m.m03 = pos.x; m.m13 = pos.y; m.m23 = pos.z; m.m33 = 1f;
             return m;
-        }
-        public void SetTRS(Vector3 pos, Quaternion q, Vector3 s) { this = TRS(pos, q, s); }
-
-        public static Matrix4x4 Perspective(float fov, float aspect, float zNear, float zFar)
-        {
-            float cot = 1f / (float)Math.Tan(fov * Mathf.Deg2Rad * 0.5f), d = zNear - zFar;
-            var m = new Matrix4x4();
-            m.m00 = cot / aspect; m.m11 = cot;
-            m.m22 = (zFar + zNear) / d; m.m23 = 2f * zFar * zNear / d; m.m32 = -1f;
-            return m;
-        }
-
-        public static Matrix4x4 Ortho(float left, float right, float bottom, float top, float zNear, float zFar)
-        {
-            var m = identity;
-            m.m00 = 2f / (right - left); m.m11 = 2f / (top - bottom); m.m22 = -2f / (zFar - zNear);
-            m.m03 = -(right + left) / (right - left); m.m13 = -(top + bottom) / (top - bottom); m.m23 = -(zFar + zNear) / (zFar - zNear);
-            return m;
-        }
-
-        public Matrix4x4 transpose
-        {
-            get
-            {
-                var r = new Matrix4x4();
-                for (int i = 0; i < 4; i++) for (int j = 0; j < 4; j++) r[i, j] = this[j, i];
-                return r;
-            }
         }
 
         public Matrix4x4 inverse => Inverse(this);
@@ -124,8 +88,6 @@ namespace UnityEngine
             return res;
         }
 
-        public bool isIdentity => this == identity;
-
         public Vector3 MultiplyPoint(Vector3 v)
         {
             float x = m00 * v.x + m01 * v.y + m02 * v.z + m03;
@@ -135,14 +97,6 @@ namespace UnityEngine
             w = 1f / w;
             return new Vector3(x * w, y * w, z * w);
         }
-        public Vector3 MultiplyPoint3x4(Vector3 v) => new Vector3(
-            m00 * v.x + m01 * v.y + m02 * v.z + m03,
-            m10 * v.x + m11 * v.y + m12 * v.z + m13,
-            m20 * v.x + m21 * v.y + m22 * v.z + m23);
-        public Vector3 MultiplyVector(Vector3 v) => new Vector3(
-            m00 * v.x + m01 * v.y + m02 * v.z,
-            m10 * v.x + m11 * v.y + m12 * v.z,
-            m20 * v.x + m21 * v.y + m22 * v.z);
 
         public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
         {
@@ -152,11 +106,6 @@ namespace UnityEngine
                     r[i, j] = a[i, 0] * b[0, j] + a[i, 1] * b[1, j] + a[i, 2] * b[2, j] + a[i, 3] * b[3, j];
             return r;
         }
-        public static Vector4 operator *(Matrix4x4 m, Vector4 v) => new Vector4(
-            m.m00 * v.x + m.m01 * v.y + m.m02 * v.z + m.m03 * v.w,
-            m.m10 * v.x + m.m11 * v.y + m.m12 * v.z + m.m13 * v.w,
-            m.m20 * v.x + m.m21 * v.y + m.m22 * v.z + m.m23 * v.w,
-            m.m30 * v.x + m.m31 * v.y + m.m32 * v.z + m.m33 * v.w);
 
         public static bool operator ==(Matrix4x4 a, Matrix4x4 b)
         {

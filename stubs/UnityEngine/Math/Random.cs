@@ -38,19 +38,6 @@ namespace UnityEngine
             }
         }
 
-        public static Vector3 onUnitSphere
-        {
-            get
-            {
-                while (true)
-                {
-                    var v = insideUnitSphere;
-                    float m = v.magnitude;
-                    if (m > 1e-4f) return v / m;
-                }
-            }
-        }
-
         public static Vector2 insideUnitCircle
         {
             get
@@ -62,7 +49,5 @@ namespace UnityEngine
                 }
             }
         }
-
-        public static Quaternion rotation => Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f));
     }
 }

@@ -9,29 +9,17 @@ namespace UnityEngine
         float m_x, m_y, m_w, m_h;
 
         public Rect(float x, float y, float width, float height) { m_x = x; m_y = y; m_w = width; m_h = height; }
-        public Rect(Rect source) { m_x = source.m_x; m_y = source.m_y; m_w = source.m_w; m_h = source.m_h; }
-
-        public static Rect MinMaxRect(float xmin, float ymin, float xmax, float ymax) => new Rect(xmin, ymin, xmax - xmin, ymax - ymin);
 
         public float x { get => m_x; set => m_x = value; }
         public float y { get => m_y; set => m_y = value; }
         public float width { get => m_w; set => m_w = value; }
         public float height { get => m_h; set => m_h = value; }
-        public Vector2 position { get => new Vector2(m_x, m_y); set { m_x = value.x; m_y = value.y; } }
-        public Vector2 size { get => new Vector2(m_w, m_h); set { m_w = value.x; m_h = value.y; } }
-        public Vector2 center
-        {
-            get => new Vector2(m_x + m_w / 2f, m_y + m_h / 2f);
-            set { m_x = value.x - m_w / 2f; m_y = value.y - m_h / 2f; }
-        }
         public float xMin { get => m_x; set { float xm = xMax; m_x = value; m_w = xm - m_x; } }
         public float yMin { get => m_y; set { float ym = yMax; m_y = value; m_h = ym - m_y; } }
         public float xMax { get => m_x + m_w; set => m_w = value - m_x; }
         public float yMax { get => m_y + m_h; set => m_h = value - m_y; }
 
-        public bool Contains(Vector2 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
         public bool Contains(Vector3 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
-        public bool Overlaps(Rect o) => o.xMax > xMin && o.xMin < xMax && o.yMax > yMin && o.yMin < yMax;
 
         public static bool operator ==(Rect a, Rect b) => a.m_x == b.m_x && a.m_y == b.m_y && a.m_w == b.m_w && a.m_h == b.m_h;
         public static bool operator !=(Rect a, Rect b) => !(a == b);

@@ -32,12 +32,6 @@ namespace UnityEngine
 
         public void AddEvent(AnimationEvent evt) => mEvents = new List<AnimationEvent>(mEvents) { evt };
 
-        public AnimationEvent[] events
-        {
-            get => mEvents.ToArray();
-            set => mEvents = new List<AnimationEvent>(value ?? new AnimationEvent[0]);
-        }
-
         internal List<AnimationEvent> EventList => mEvents;
     }
 
@@ -68,12 +62,6 @@ namespace UnityEngine
             set => mTime = value;
         }
         float mTime;
-
-        public float normalizedTime
-        {
-            get => length > 0f ? time / length : 0f;
-            set => mTime = value * length;
-        }
 
         public bool enabled
         {
@@ -179,11 +167,6 @@ namespace UnityEngine
         public AnimationClip clip { get; set; }
         public bool playAutomatically { get; set; } = true;
         public WrapMode wrapMode { get; set; }
-
-        public bool isPlaying
-        {
-            get { Sync(); return AnyPlaying; }
-        }
 
         public AnimationState this[string name]
         {

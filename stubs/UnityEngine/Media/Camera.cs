@@ -36,7 +36,6 @@ namespace UnityEngine
         public float farClipPlane { get; set; } = 1000f;
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;
-        public float depth { get; set; }
         public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
         public Color backgroundColor { get; set; } = new Color(0.192f, 0.302f, 0.475f, 0f);
         public int cullingMask { get; set; } = -1;
@@ -93,8 +92,6 @@ namespace UnityEngine
             Rect p = pixelRect;
             return new Vector3(p.x + v.x * p.width, p.y + v.y * p.height, v.z);
         }
-
-        public Vector3 ScreenToWorldPoint(Vector3 position) => ViewportToWorldPoint(ScreenToViewport(position));
 
         Vector3 ScreenToViewport(Vector3 position)
         {

@@ -24,7 +24,6 @@ namespace UnityEngine
         public int renderQueue { get; set; } = 2000;
 
         public void SetFloat(string propertyName, float value) => SetVector(propertyName, new Vector4(value, 0f, 0f, 0f));
-        public float GetFloat(string propertyName) => GetVector(propertyName).x;
 
         public void SetVector(string propertyName, Vector4 value)
         {
@@ -32,8 +31,6 @@ namespace UnityEngine
             props[propertyName] = value;
             mProps = props;
         }
-
-        public Vector4 GetVector(string propertyName) => mProps.TryGetValue(propertyName, out var v) ? v : new Vector4(0f, 0f, 0f, 0f);
     }
 
     public class Texture : Object
@@ -59,14 +56,6 @@ namespace UnityEngine
             mPixels[y * mWidth + x] = color;
         }
 
-        public Color GetPixel(int x, int y)
-        {
-            if (mPixels == null || mWidth == 0 || mHeight == 0) return Color.clear;
-            x = Mathf.Clamp(x, 0, mWidth - 1);
-            y = Mathf.Clamp(y, 0, mHeight - 1);
-            return mPixels[y * mWidth + x];
-        }
-
         public void Apply() { }
     }
 
@@ -78,12 +67,7 @@ namespace UnityEngine
         {
             mWidth = width;
             mHeight = height;
-            this.depth = depth;
-            this.format = format;
         }
-
-        public int depth { get; set; } = 24;
-        public RenderTextureFormat format { get; set; } = RenderTextureFormat.ARGB32;
     }
 
     public sealed class RenderSettings

@@ -17,11 +17,6 @@ namespace UnityEngine
         public bool enableEmission { get; set; } = true;
         public float time { get; set; }
 
-        public bool isPlaying
-        {
-            get { Sync(); return mPlaying && gameObject.activeInHierarchy; }
-        }
-
         public void Play()
         {
             Sync();
@@ -34,8 +29,6 @@ namespace UnityEngine
             Sync();
             mPlaying = false;
         }
-
-        public void Clear() => mParticlesLeft = 0f;
 
         public bool IsAlive()
         {
@@ -89,8 +82,6 @@ namespace UnityEngine
             mHasEmitted = true;
             mParticlesLeft = maxEnergy;
         }
-
-        public void ClearParticles() => mParticlesLeft = 0f;
 
         internal override void HostFrame()
         {

@@ -22,12 +22,6 @@ namespace UnityEngine
             }
         }
 
-        public Material sharedMaterial
-        {
-            get => mShared.Length > 0 ? mShared[0] : null;
-            set { Ensure(); mShared[0] = value; mOwned[0] = false; }
-        }
-
         public Material material
         {
             get { Ensure(); Own(0); return mShared[0]; }

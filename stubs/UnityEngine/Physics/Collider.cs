@@ -96,7 +96,6 @@ namespace UnityEngine
     {
         public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
-        public Vector3 extents { get => size * 0.5f; set => size = value * 2f; }
         internal override HostShape HostGetShape() => HostBox(center, size);
     }
 
@@ -138,7 +137,6 @@ namespace UnityEngine
 
     public class MeshCollider : Collider
     {
-        public bool convex { get; set; }
         public Bounds HostBounds { get; set; } = new Bounds(Vector3.zero, Vector3.one);
         internal override HostShape HostGetShape() => HostBox(HostBounds.center, HostBounds.size);
     }

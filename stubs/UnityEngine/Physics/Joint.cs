@@ -9,9 +9,6 @@ namespace UnityEngine
     public struct SoftJointLimit
     {
         public float limit { get; set; }
-        public float spring { get; set; }
-        public float damper { get; set; }
-        public float bounciness { get; set; }
     }
 
     public class Joint : Component
@@ -26,14 +23,11 @@ namespace UnityEngine
             set { mConnectedBody = value; if (!mAnchorSet) mAnchored = false; }
         }
         public Vector3 anchor { get; set; }
-        public Vector3 axis { get; set; } = Vector3.right;
         public Vector3 connectedAnchor
         {
             get => mConnectedAnchor;
             set { mConnectedAnchor = value; mAnchored = mAnchorSet = true; }
         }
-        public float breakForce { get; set; } = float.PositiveInfinity;
-        public float breakTorque { get; set; } = float.PositiveInfinity;
 
         internal virtual void HostLimits(out ConfigurableJointMotion x, out ConfigurableJointMotion y, out ConfigurableJointMotion z, out float limit)
         {
@@ -197,7 +191,6 @@ namespace UnityEngine
         public ConfigurableJointMotion yMotion { get; set; }
         public ConfigurableJointMotion zMotion { get; set; }
         public SoftJointLimit linearLimit { get; set; }
-        public Vector3 secondaryAxis { get; set; } = Vector3.up;
 
         public ConfigurableJoint() { xMotion = yMotion = zMotion = ConfigurableJointMotion.Free; }
 

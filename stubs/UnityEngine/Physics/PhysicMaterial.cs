@@ -4,10 +4,8 @@ namespace UnityEngine
     public class PhysicMaterial : Object
     {
         public float dynamicFriction { get; set; } = 0.6f;
-        public float staticFriction { get; set; } = 0.6f;
         public float bounciness { get; set; }
 
         public PhysicMaterial() { }
-        public PhysicMaterial(string name) { this.name = name; }
     }
 }

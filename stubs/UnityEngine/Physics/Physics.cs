@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine's Physics (plain physics, not Unity's): gravity, ray casts against collider bounds (spheres exact),
-// OverlapSphere against bounds, ignore lists; as in Unity 4, ray casts hit triggers and skip colliders that contain the origin.
+// OverlapSphere against bounds, ignored layer pairs; as in Unity 4, ray casts hit triggers and skip colliders that contain the origin.
 using System;
 using System.Collections.Generic;
 
@@ -7,10 +7,6 @@ namespace UnityEngine
 {
     public static partial class Physics
     {
-        public const int kIgnoreRaycastLayer = 4;
-        public const int kDefaultRaycastLayers = -5;
-        public const int kAllLayers = -1;
-        public const int IgnoreRaycastLayer = 4;
         public const int DefaultRaycastLayers = -5;
         public const int AllLayers = -1;
 
@@ -20,10 +16,6 @@ namespace UnityEngine
 
         public static bool Raycast(Vector3 origin, Vector3 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) =>
             Raycast(origin, direction, out RaycastHit _, distance, layerMask);
-        public static bool Raycast(Ray ray, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) =>
-            Raycast(ray.origin, ray.direction, out RaycastHit _, distance, layerMask);
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) =>
-            Raycast(ray.origin, ray.direction, out hitInfo, distance, layerMask);
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
             hitInfo = new RaycastHit();
@@ -32,11 +24,6 @@ namespace UnityEngine
                 if (!found || h.distance < hitInfo.distance) { hitInfo = h; found = true; }
             return found;
         }
-
-        public static RaycastHit[] RaycastAll(Ray ray, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) =>
-            RaycastAll(ray.origin, ray.direction, distance, layerMask);
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) =>
-            HostRay(origin, direction, distance, layerMask).ToArray();
 
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)
         {
@@ -52,22 +39,12 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true)
-        {
-            if (collider1 == null || collider2 == null) return;
-            HostPair p = new HostPair(collider1, collider2);
-            if (ignore) sIgnored.Add(p); else sIgnored.Remove(p);
-        }
-
         public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
         {
             if (layer1 < 0 || layer1 > 31 || layer2 < 0 || layer2 > 31) return;
             if (ignore) { sLayerIgnore[layer1] |= 1u << layer2; sLayerIgnore[layer2] |= 1u << layer1; }
             else { sLayerIgnore[layer1] &= ~(1u << layer2); sLayerIgnore[layer2] &= ~(1u << layer1); }
         }
-
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2) =>
-            layer1 >= 0 && layer1 < 32 && layer2 >= 0 && layer2 < 32 && (sLayerIgnore[layer1] & (1u << layer2)) != 0;
 
         internal static bool HostLive(Collider c) =>
             c != null && c.enabled && c.gameObject != null && c.gameObject.activeInHierarchy;

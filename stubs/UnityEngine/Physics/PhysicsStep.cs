@@ -35,17 +35,15 @@ namespace UnityEngine
         {
             public Collider a, b;
             public Rigidbody ra, rb;
-            public Vector3 point, normal, relVel;
+            public Vector3 point, normal;
         }
 
-        static readonly HashSet<HostPair> sIgnored = new HashSet<HostPair>();
         static readonly uint[] sLayerIgnore = new uint[32];
         static Dictionary<HostPair, Contact> sCollisions = new Dictionary<HostPair, Contact>();
         static Dictionary<HostPair, Contact> sTriggers = new Dictionary<HostPair, Contact>();
 
         internal static void HostReset()
         {
-            sIgnored.Clear();
             Array.Clear(sLayerIgnore, 0, sLayerIgnore.Length);
             sCollisions = new Dictionary<HostPair, Contact>();
             sTriggers = new Dictionary<HostPair, Contact>();
@@ -179,7 +177,6 @@ namespace UnityEngine
             int la = a.gameObject.layer & 31, lb = b.gameObject.layer & 31;
             if ((sLayerIgnore[la] & (1u << lb)) != 0) return;
             HostPair key = new HostPair(a, b);
-            if (sIgnored.Count > 0 && sIgnored.Contains(key)) return;
             Rigidbody ra = ea.rb, rb = eb.rb;
             Penetration(sa, sb, out Vector3 n, out float depth, out Vector3 point);
 
@@ -199,7 +196,7 @@ namespace UnityEngine
             Vector3 va = ra != null ? ra.HostVelocity : Vector3.zero, vb = rb != null ? rb.HostVelocity : Vector3.zero;
             if (!touching.ContainsKey(key))
             {
-                touching[key] = new Contact { a = a, b = b, ra = ra, rb = rb, point = point, normal = n, relVel = va - vb };
+                touching[key] = new Contact { a = a, b = b, ra = ra, rb = rb, point = point, normal = n };
                 touchOrder.Add(key);
             }
             if (depth <= 0f) return;
@@ -332,13 +329,13 @@ namespace UnityEngine
             Rigidbody ra = c.ra != null ? c.ra : null, rb = c.rb != null ? c.rb : null;
             Collision forA = new Collision
             {
-                mCollider = c.b, mRigidbody = rb, mRelativeVelocity = -c.relVel,
-                mContacts = new[] { new ContactPoint { mPoint = c.point, mNormal = c.normal, mThis = c.a, mOther = c.b } }
+                mCollider = c.b, mRigidbody = rb,
+                mContacts = new[] { new ContactPoint { mPoint = c.point, mNormal = c.normal } }
             };
             Collision forB = new Collision
             {
-                mCollider = c.a, mRigidbody = ra, mRelativeVelocity = c.relVel,
-                mContacts = new[] { new ContactPoint { mPoint = c.point, mNormal = -c.normal, mThis = c.b, mOther = c.a } }
+                mCollider = c.a, mRigidbody = ra,
+                mContacts = new[] { new ContactPoint { mPoint = c.point, mNormal = -c.normal } }
             };
             Send(c.a, ra, message, forA);
             if (c.a != null && c.b != null) Send(c.b, rb, message, forB);

@@ -8,6 +8,7 @@ namespace UnityEngine
     {
         const float SleepSpeed = 0.14f;
         const int SleepSteps = 25;
+        const float MaxAngularVelocity = 7f;
 
         Vector3 mVelocity, mAngularVelocity;
         float mMass = 1f;
@@ -23,8 +24,6 @@ namespace UnityEngine
         public RigidbodyConstraints constraints { get; set; }
         public RigidbodyInterpolation interpolation { get; set; }
         public bool detectCollisions { get; set; } = true;
-        public Vector3 centerOfMass { get; set; }
-        public float maxAngularVelocity { get; set; } = 7f;
         public int solverIterationCount { get; set; } = 6;
 
         public Vector3 velocity
@@ -45,7 +44,6 @@ namespace UnityEngine
         }
         public Vector3 position { get => transform.position; set => transform.position = value; }
         public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
-        public Vector3 worldCenterOfMass => transform.TransformPoint(centerOfMass);
 
         public bool IsSleeping() => mSleeping;
         public void Sleep() { mSleeping = true; mStill = 0; mVelocity = Vector3.zero; mAngularVelocity = Vector3.zero; }
@@ -56,12 +54,7 @@ namespace UnityEngine
         {
             Apply(force, mode, ref mAccel, ref mDeltaV);
         }
-        public void AddForce(float x, float y, float z) => AddForce(new Vector3(x, y, z), ForceMode.Force);
-        public void AddForce(float x, float y, float z, ForceMode mode) => AddForce(new Vector3(x, y, z), mode);
-        public void AddRelativeForce(Vector3 force) => AddForce(transform.rotation * force, ForceMode.Force);
-        public void AddRelativeForce(Vector3 force, ForceMode mode) => AddForce(transform.rotation * force, mode);
 
-        public void AddTorque(Vector3 torque) => AddTorque(torque, ForceMode.Force);
         public void AddTorque(Vector3 torque, ForceMode mode)
         {
             Apply(torque, mode, ref mAngAccel, ref mDeltaW);
@@ -75,16 +68,12 @@ namespace UnityEngine
             if (mode == ForceMode.Force || mode == ForceMode.Acceleration) accel += v; else delta += v;
             WakeUp();
         }
-        public void AddRelativeTorque(Vector3 torque) => AddTorque(transform.rotation * torque, ForceMode.Force);
-        public void AddRelativeTorque(Vector3 torque, ForceMode mode) => AddTorque(transform.rotation * torque, mode);
 
-        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius) =>
-            AddExplosionForce(explosionForce, explosionPosition, explosionRadius, 0f, ForceMode.Force);
         public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier) =>
             AddExplosionForce(explosionForce, explosionPosition, explosionRadius, upwardsModifier, ForceMode.Force);
         public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier, ForceMode mode)
         {
-            Vector3 p = worldCenterOfMass;
+            Vector3 p = transform.position;
             Vector3 from = explosionPosition - Vector3.up * upwardsModifier;
             Vector3 d = p - from;
             float dist = (p - explosionPosition).magnitude;
@@ -121,8 +110,7 @@ namespace UnityEngine
             mAccel = mDeltaV = mAngAccel = mDeltaW = Vector3.zero;
             mVelocity *= Math.Max(0f, 1f - drag * dt);
             mAngularVelocity *= Math.Max(0f, 1f - angularDrag * dt);
-            float wMax = Math.Max(0f, maxAngularVelocity);
-            if (mAngularVelocity.magnitude > wMax) mAngularVelocity = mAngularVelocity.normalized * wMax;
+            if (mAngularVelocity.magnitude > MaxAngularVelocity) mAngularVelocity = mAngularVelocity.normalized * MaxAngularVelocity;
             HostApplyConstraints();
         }
 

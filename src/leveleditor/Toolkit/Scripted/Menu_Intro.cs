@@ -18,7 +18,7 @@ public class Menu_Intro : SlideShowBase {
 		
 		
 		// level which is started after the story
-		mExitLevel = Prefs.GetInt( "intro_played", 0 ) == 0 ? "TileDungeonLearningStart" : "StartScreen";
+		mExitLevel = "StartScreen";
 		
 		// allow to skip the story
 		mSkippable = true;
