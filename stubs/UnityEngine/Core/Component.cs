@@ -20,6 +20,7 @@ namespace UnityEngine
         internal virtual void HostFrame() { }
         internal virtual void HostCloned() { }
         internal virtual void HostDestroyed() { }
+        internal virtual void HostDeactivated() { }
 
         internal void HostActivate()
         {
@@ -38,7 +39,7 @@ namespace UnityEngine
 
         internal void HostDeactivate()
         {
-            (this as Renderer)?.HostHidden();
+            HostDeactivated();
             if (mEnableNotified)
             {
                 mEnableNotified = false;

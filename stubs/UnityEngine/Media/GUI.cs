@@ -29,10 +29,11 @@ namespace UnityEngine
             if (!enabled) return false;
             Vector3 m = Input.mousePosition;
             Vector3 p = matrix.inverse.MultiplyPoint(new Vector3(m.x, Screen.height - m.y, 0f));
-            if (Input.GetMouseButtonDown(0) && position.Contains(p)) sHot = id;
+            bool inside = position.Contains(p);
+            if (Input.GetMouseButtonDown(0) && inside) sHot = id;
             if (!Input.GetMouseButtonUp(0) || sHot != id) return false;
             sHot = -1;
-            return position.Contains(p);
+            return inside;
         }
 
         internal static void HostReset()

@@ -1,13 +1,8 @@
 // Stand-in for UnityEngine's Material, Texture, Texture2D, RenderTexture and RenderSettings: plain state holders (nothing is drawn).
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
     public class Material : Object
     {
-        // Replaced (never mutated) on each write, so a memberwise copy of a Material shares nothing mutable.
-        Dictionary<string, Vector4> mProps = new Dictionary<string, Vector4>();
-
         public Material() { }
 
         public Material(Material source)
@@ -16,21 +11,16 @@ namespace UnityEngine
             color = source.color;
             mainTexture = source.mainTexture;
             renderQueue = source.renderQueue;
-            mProps = source.mProps;
         }
 
         public Color color { get; set; } = Color.white;
         public Texture mainTexture { get; set; }
         public int renderQueue { get; set; } = 2000;
 
-        public void SetFloat(string propertyName, float value) => SetVector(propertyName, new Vector4(value, 0f, 0f, 0f));
+        // shader properties: nothing is drawn and nothing reads them back
+        public void SetFloat(string propertyName, float value) { }
 
-        public void SetVector(string propertyName, Vector4 value)
-        {
-            var props = new Dictionary<string, Vector4>(mProps);
-            props[propertyName] = value;
-            mProps = props;
-        }
+        public void SetVector(string propertyName, Vector4 value) { }
     }
 
     public class Texture : Object
@@ -43,18 +33,11 @@ namespace UnityEngine
 
     public sealed class Texture2D : Texture
     {
-        Color[] mPixels;
-
         public Texture2D() { }
 
         public Texture2D(int width, int height) { mWidth = width; mHeight = height; }
 
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x < 0 || y < 0 || x >= mWidth || y >= mHeight) return;
-            if (mPixels == null) mPixels = new Color[mWidth * mHeight];
-            mPixels[y * mWidth + x] = color;
-        }
+        public void SetPixel(int x, int y, Color color) { }
 
         public void Apply() { }
     }

@@ -69,7 +69,7 @@ namespace UnityEngine
         }
 
         // a visible renderer whose object is deactivated or destroyed becomes invisible, as in Unity
-        internal void HostHidden()
+        internal override void HostDeactivated()
         {
             if (!mVisible) return;
             mVisible = false;
