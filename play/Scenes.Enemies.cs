@@ -326,7 +326,7 @@ public static partial class Scenes {
 			j.mModel = Arena.Go("axe", go, typeof(MeshRenderer), typeof(Animation));
 			Clips(j.mModel.GetComponent<Animation>(), "forog~0.4 falba=0.3", null);
 			j.mTrail = Arena.C<TrailRenderer>(Arena.Go("trail", go));
-			j.enabled = false;
+			j.enabled = !aAxe;
 			return go;
 		}
 

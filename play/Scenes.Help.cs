@@ -42,7 +42,9 @@ public static partial class Scenes {
 		if (!text) {
 			GuiHint th = Hint(At(Go("Hint_THROW", aLevel, typeof(SphereCollider)), 0, 0, -12), HintType.THROW, false) as GuiHint;
 			SphereTrigger(th.gameObject, 3); // the ring learns it there; it shows once the crate of the SMASH hint is smashed
-			th.mCollider = GameObject.Find("crate").GetComponent<Collider>();
+			Destruct crate = GameObject.Find("crate").GetComponent<Destruct>();
+			crate.mKillObjects = true; // the smash destroys its "!kill" child, whose collider only the smash takes away
+			th.mCollider = SphereTrigger(Go("!kill", crate.gameObject), 0.1f);
 			return;
 		}
 		foreach (HintType t in new[] { HintType.GAMESTART, HintType.SPEEDHEAL, HintType.SPINFAIL, HintType.TAPTOBUY }) Hint(Go("Hint_" + t, aLevel), t, true);

@@ -251,7 +251,11 @@ public class EnemyTests : Fresh {
 		MoveRing(new Vector3(-5, 3, -12)); // the ring dodges it: the ball lands and a skeleton rises there
 		Assert.True(RunUntil(() => king.mCreatures.Count > 0, 10), "skeleton from the blue ball");
 		Level("NorthPole02");
-		Assert.True(RunUntil(() => All<Javelin>().Any(j => j.mState == 1), 10), "javelin thrown");
+		Javelin jav = null;
+		Assert.True(RunUntil(() => (jav = All<Javelin>().FirstOrDefault(j => j.mState == 1)) != null, 10), "javelin thrown");
+		Vector3 from = jav.transform.position;
+		Host.Run(0.1f);
+		Assert.NotEqual(from, jav.transform.position);
 		EnemyBase statue = All<EnemyBase>().Single(e => e.mType == EnemyType.STATUETCWARRIOR);
 		Vector3 at = statue.transform.position;
 		Host.Run(2);

@@ -62,6 +62,18 @@ public abstract class Fresh : IDisposable {
 		if (aPlay) { Press("Play"); Host.Run(1); }
 	}
 
+	// the player drags the ring towards a point of the ground, a screen step at a time, and keeps holding it there
+	protected static void DragRingTo(Vector3 aTo) {
+		Vector3 p = CameraMove.WorldToScreenPoint(Smashball.mRingPos);
+		if (Input.touchCount == 0) { Host.TouchDown(p.x, p.y); Host.Run(0.3f); }
+		for (int i = 1; i <= 200 && new Vector2(Smashball.mRingPos.x - aTo.x, Smashball.mRingPos.z - aTo.z).magnitude > 1.5f; i++) {
+			p = CameraMove.WorldToScreenPoint(Smashball.mRingPos);
+			p += Vector3.ClampMagnitude(CameraMove.WorldToScreenPoint(aTo) - p, 60);
+			Host.TouchMove(p.x, p.y);
+			Host.Run(0.04f);
+		}
+	}
+
 	protected static void Press(string aLabel) {
 		Xunit.Assert.True(UIScreen.Press(aLabel), "no visible button '" + aLabel + "': " + string.Join(" | ", UIScreen.Describe()));
 	}

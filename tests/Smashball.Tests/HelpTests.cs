@@ -19,6 +19,16 @@ public class HelpTests : Fresh {
 		Press("Resume");
 		Host.Run(0.5f);
 		Assert.DoesNotContain("helper_map.png", Screen());
+		Level("TileDungeonLearning");
+		Host.Drag(512, 384, 300, 450, 1); // the thrown ring flies past the throw spot; the SMASH crate, out of view and asleep, switches its collider off
+		string seen = "";
+		for (float t = 0; t < 2; t += Host.FrameTime) { Host.Frame(); seen += Screen(); }
+		Destruct crate = GameObject.Find("crate").GetComponent<Destruct>();
+		Assert.False(crate.collider.enabled);
+		Assert.DoesNotContain("helper_throw.png", seen);
+		crate.Hurt(100, HurtType.BALL);
+		DragRingTo(new Vector3(0, 1, -8));
+		Assert.Contains("helper_throw.png", Screen());
 		Level("TileDungeon_Credits", false);
 		Assert.Contains("helper_credits_kim.png", Screen());
 		Assert.DoesNotContain(mLog, l => l.StartsWith("Error"));

@@ -3,18 +3,6 @@ using UnityEngine;
 using Xunit;
 
 public class WorldTests : Fresh {
-	// the player drags the ring towards a point of the ground, a screen step at a time, and keeps holding it there
-	static void DragRingTo(Vector3 aTo) {
-		Vector3 p = CameraMove.WorldToScreenPoint(Smashball.mRingPos);
-		if (Input.touchCount == 0) { Host.TouchDown(p.x, p.y); Host.Run(0.3f); }
-		for (int i = 1; i <= 200 && new Vector2(Smashball.mRingPos.x - aTo.x, Smashball.mRingPos.z - aTo.z).magnitude > 1.5f; i++) {
-			p = CameraMove.WorldToScreenPoint(Smashball.mRingPos);
-			p += Vector3.ClampMagnitude(CameraMove.WorldToScreenPoint(aTo) - p, 60);
-			Host.TouchMove(p.x, p.y);
-			Host.Run(0.04f);
-		}
-	}
-
 	static void HoldAt(Vector3 aAt, float aSeconds) {
 		for (float t = 0; t < aSeconds; t += Host.FrameTime) {
 			Vector3 q = CameraMove.WorldToScreenPoint(aAt);
@@ -133,6 +121,14 @@ public class WorldTests : Fresh {
 		bool blown = false;
 		for (float t = 0; t < 6; t += Host.FrameTime) { HoldAt(new Vector3(60, 1, 10), Host.FrameTime); blown |= Smashball.The.mSlider; }
 		Assert.True(blown);
+		Slider wind = GameObject.Find("WindDragon").GetComponent<Slider>();
+		Rigidbody ball = Smashball.The.mBallRb;
+		Host.TouchUp(); // the ring lies in the zone and the ball comes to rest before the next gust
+		for (float t = 0; t < 12 && (wind.mActive || !ball.IsSleeping()); t += Host.FrameTime) Host.Frame();
+		Vector3 rest = ball.position;
+		for (float t = 0; t < 8 && !wind.mActive; t += Host.FrameTime) Host.Frame();
+		Host.Run(2f);
+		Assert.True((ball.position - rest).magnitude > 1, "the next gust blows the resting ball");
 		int hp = Smashball.mHealth;
 		string seen = "";
 		DragRingTo(new Vector3(60, 1, 30));

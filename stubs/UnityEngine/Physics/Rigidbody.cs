@@ -96,14 +96,16 @@ namespace UnityEngine
                 mAccel = mDeltaV = mAngAccel = mDeltaW = Vector3.zero;
                 return;
             }
-            if (mSleeping) return;
             ConstantForce cf = GetComponent<ConstantForce>();
             if (cf != null && cf.enabled)
             {
                 Quaternion q = transform.rotation;
-                mAccel += (cf.force + q * cf.relativeForce) / mMass;
-                mAngAccel += (cf.torque + q * cf.relativeTorque) / mMass;
+                Vector3 force = cf.force + q * cf.relativeForce, torque = cf.torque + q * cf.relativeTorque;
+                if (force.sqrMagnitude > 0f || torque.sqrMagnitude > 0f) WakeUp(); // a constant force pushes every step and keeps its body awake
+                mAccel += force / mMass;
+                mAngAccel += torque / mMass;
             }
+            if (mSleeping) return;
             Vector3 g = useGravity ? Physics.gravity : Vector3.zero;
             mVelocity += (mAccel + g) * dt + mDeltaV;
             mAngularVelocity += mAngAccel * dt + mDeltaW;
