@@ -232,6 +232,8 @@ public static partial class Scenes {
 			EnemyTCWar w = go.GetComponent<EnemyTCWar>();
 			w.mFakeStatue = aStatue;
 			w.mJavelinDummy = D(go, "javelin");
+			w.mJavelinDummy.transform.localPosition = new Vector3(0, 1, 0.25f); // the hand of a warrior scaled 4 (EnemyTCWar)
+			w.mJavelinDummy.transform.localRotation = Quaternion.Euler(0, 180, 0); // a javelin flies along its -forward (Javelin.Fly)
 			w.mHandJavelinPrefab = (GameObject)Resources.Load("TCWarrior/HandJavelinPrefab");
 			w.mThrowJavelinPrefab = (GameObject)Resources.Load("TCWarrior/JavelinPrefab");
 			return go;

@@ -252,10 +252,11 @@ public class EnemyTests : Fresh {
 		Assert.True(RunUntil(() => king.mCreatures.Count > 0, 10), "skeleton from the blue ball");
 		Level("NorthPole02");
 		Javelin jav = null;
-		Assert.True(RunUntil(() => (jav = All<Javelin>().FirstOrDefault(j => j.mState == 1)) != null, 10), "javelin thrown");
-		Vector3 from = jav.transform.position;
+		for (float t = 0; t < 10 && jav == null; t += Host.FrameTime) { Host.Frame(); jav = All<Javelin>().FirstOrDefault(j => j.mState == 1); }
+		Assert.True(jav != null, "javelin thrown");
+		float far = (jav.transform.position - Smashball.mRingPos).magnitude;
 		Host.Run(0.1f);
-		Assert.NotEqual(from, jav.transform.position);
+		Assert.True((jav.transform.position - Smashball.mRingPos).magnitude < far - 1, "the javelin flies at the ring");
 		EnemyBase statue = All<EnemyBase>().Single(e => e.mType == EnemyType.STATUETCWARRIOR);
 		Vector3 at = statue.transform.position;
 		Host.Run(2);
