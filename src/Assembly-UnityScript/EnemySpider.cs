@@ -146,7 +146,7 @@ public class EnemySpider : EnemyBase
 		mRingVec = Smashball.mRingPos - transform.position;
 
 
-		if (Smashball.The.IsVulnerable() && mCreatures.Count < 4 && mHealth > 0)
+		if (Smashball.The && Smashball.The.IsVulnerable() && mCreatures.Count < 4 && mHealth > 0)
 		{
 
 
@@ -181,7 +181,7 @@ public class EnemySpider : EnemyBase
 			if (!rigidbody.IsSleeping())
 				rigidbody.Sleep();
 
-			if (Smashball.The.IsVulnerable() &&
+			if (Smashball.The && Smashball.The.IsVulnerable() &&
 				Mathf.Abs (mRingVec.y) < EnemyBase.mAttackYLimit &&
 				(mRingVec.magnitude < mRange) &&
 				(mRingVec.magnitude > mMinRange))

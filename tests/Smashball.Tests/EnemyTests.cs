@@ -184,6 +184,18 @@ public class EnemyTests : Fresh {
 	}
 
 	[Fact]
+	public void Spider_idles_while_the_shop_has_taken_the_ball_away_for_a_skin_change() {
+		PlayerPrefs.SetString("cramp", "gotit");
+		EnemyBase s = Boss("Swamp", EnemyType.SPIDER);
+		Press("currency_coin.png");
+		Host.Run(2);
+		for (int i = 0; i < 8 && Menu_Store.The.mCenterIndex > 1; i++, Host.Run(1)) Host.Drag(300, 400, 800, 400, 0.3f); // to the owned skin
+		Press("Equip"); // the ball is gone until the shop closes
+		Host.Run(1);
+		Assert.Equal(EnemyState.IDLE, s.mState); // it does not hunt the ring of the ball that is gone
+	}
+
+	[Fact]
 	public void Mastodon_walks_in_stomps_is_stunned_on_a_wall_the_ring_is_safe_at_the_checkpoint_and_dies() {
 		EnemyBase m = Boss("TileDungeon_Arena_Octogon", EnemyType.MASTODON);
 		Assert.True(RunUntil(() => m.mState != EnemyState.MOVIE, 8), "intro walk ends");
