@@ -284,6 +284,21 @@ public class EnemyTests : Fresh {
 	}
 
 	[Fact]
+	public void A_terracotta_warrior_killed_as_its_spawn_issues_comes_again_with_a_javelin_in_hand() {
+		Level("NorthPole02");
+		EnemySpawn sp = All<EnemySpawn>().First(s => s.name == "EnemySpawn_TCWarriorPrefab");
+		Assert.True(RunUntil(() => sp.mIssues == 1, 10), "issued");
+		EnemyTCWar w = (EnemyTCWar)Live().First(e => e.mSpawn == sp);
+		while (Game.gOptimizer % 7 != 6) Host.Frame();
+		foreach (EnemyBase e in Live()) Hit(e, 9999); // killed at the spawn place, with the skeleton there, just before the spawn looks again
+		Host.Frame();
+		Assert.Equal(2, sp.mIssues);
+		Assert.True(w.enabled, "the pooled warrior is issued again");
+		Host.Frame();
+		Assert.True(w.mHandJavelin, "javelin in hand");
+	}
+
+	[Fact]
 	public void Metal_golem_lasers_burns_the_ground_and_dies_in_its_show_with_health_bar() {
 		EnemyBase g = Boss("NorthPoleConstruction", EnemyType.METALGOLEM);
 		MetalGolemLaser l = (MetalGolemLaser)g.GetComponentInChildren(typeof(MetalGolemLaser));

@@ -61,6 +61,7 @@ public class EnemyTCWar : EnemyBase
 		else Debug.Log("nics az enemy alatt talaj !");				
 		
 		if(mHandJavelin) Destroy(mHandJavelin);
+		mHandJavelin = null;
 		if(mSpawn && mSpawn.mSpawnMode == EnemySpawnMode.GUARD) mRange = 0;
 		else mRange = 80;
 		Wake();
