@@ -116,6 +116,19 @@ public class EnemyTests : Fresh {
 	}
 
 	[Fact]
+	public void Skeletons_hunting_the_ring_steer_a_little_round_each_other_however_long_they_hunt() {
+		Level("TileDungeon0");
+		var turns = new System.Collections.Generic.List<float>();
+		for (int i = 0; i < 900; i++, Host.Frame()) // each elude step taken while facing the ring, as it turns from the way there
+			foreach (EnemyBase e in Live()) {
+				Vector3 to = Smashball.mRingPos - e.transform.position;
+				if (e.mState == EnemyState.MOVE && e.mEludeTime == e.mEludeTimeMax && Vector3.Angle(e.transform.forward, to) < 20) turns.Add(Vector3.Angle(e.mEludeVec, to));
+			}
+		Assert.NotEmpty(turns);
+		Assert.All(turns, t => Assert.True(t < 70, "elude turn " + t));
+	}
+
+	[Fact]
 	public void Skeleton_family_throws_axes_loses_shields_and_kamikazes_blow_up() {
 		Level("TileDungeon0");
 		Host.Run(2);

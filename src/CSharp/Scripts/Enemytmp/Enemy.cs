@@ -384,8 +384,8 @@ public class EnemyBase : MonoBehaviour {
 			if (hit0) {
 				mEludeTime = mEludeTimeMax;
 				
-				if (!hit1) mEludeVec = move + (-mEludeFOVHelper) * transform.right;
-				else mEludeVec = move + (mEludeFOVHelper) * transform.right;
+				if (!hit1) mEludeVec = move + (-hf) * transform.right;
+				else mEludeVec = move + (hf) * transform.right;
 				
 				mLookAtPoint = transform.position + mEludeVec;	
 										
@@ -398,7 +398,7 @@ public class EnemyBase : MonoBehaviour {
 
 				Debug.DrawLine(transform.position,transform.position + move2 * bd,Color.blue);
 				if (Physics.Raycast(transform.position,move2,bd,mask)) {
-					mEludeVec = move + (-mEludeFOVHelper) * transform.right;
+					mEludeVec = move + (-hf) * transform.right;
 					mLookAtPoint = transform.position + mEludeVec;			
 					mEludeTime = mEludeTimeMax;
 					
@@ -407,7 +407,7 @@ public class EnemyBase : MonoBehaviour {
 					return mEludeVec;
 				}
 				else if (hit1) {
-					mEludeVec = move + (mEludeFOVHelper) * transform.right;
+					mEludeVec = move + (hf) * transform.right;
 					
 					mLookAtPoint = transform.position + mEludeVec;			
 					mEludeTime = mEludeTimeMax;
