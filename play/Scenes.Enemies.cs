@@ -52,9 +52,10 @@ public static partial class Scenes {
 			ew.mSpawns = new[] { first };
 			ew.mWallObjects.Add(Arena.Go("laser", wall, typeof(MeshRenderer)));
 		}
-		if (lv == "TileDungeon0") // every kind of skeleton but the wanted one, which only a bounty's hide-out issues
+		if (lv == "TileDungeon0") // every kind of skeleton but the wanted one, which only a bounty's hide-out issues; the mace skeletons rise where they stand
 			for (int i = 1; i < Skeletons.Length - 1; i++)
-				Foes.Spawn(aLevel, Skeletons[i].Item1, new Vector3(35 * Mathf.Cos(i), 4, -35 * Mathf.Sin(i)), 40, 2, SpawnStyle.ONE_BY_ONE);
+				Foes.Spawn(aLevel, Skeletons[i].Item1, new Vector3(35 * Mathf.Cos(i), 4, -35 * Mathf.Sin(i)), 40, 2, SpawnStyle.ONE_BY_ONE,
+					i == 2 ? EnemySpawnMode.STAND_THEN_HUNT : EnemySpawnMode.AIRBORN);
 		// the swamps: shamans, their king and coin-stealing larvas; the north: terracotta warriors; the mine maze: floating mines
 		if (lv.StartsWith("Swamp") && lv != "SwampArena") {
 			Foes.Spawn(aLevel, "Shaman/ShamanPrefab", new Vector3(-25, 4, 10), 30, 2, SpawnStyle.ONE_BY_ONE);

@@ -366,6 +366,7 @@ public class EnemySkeleton : EnemyBase
 				Debug.Log("nics az enemy alatt talaj !");
 			SmokeBorn();
 		}
+		else
 		if (mSpawn && mSpawn.mSpawnMode==EnemySpawnMode.SMOKESPAWN_THEN_HUNT)
 		{
 			mState=EnemyState.SMOKESPAWN;

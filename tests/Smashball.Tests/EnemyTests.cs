@@ -129,8 +129,11 @@ public class EnemyTests : Fresh {
 	}
 
 	[Fact]
-	public void Skeleton_family_throws_axes_loses_shields_and_kamikazes_blow_up() {
+	public void Skeleton_family_maces_rise_where_they_stand_axes_fly_shields_fall_and_kamikazes_blow_up() {
 		Level("TileDungeon0");
+		EnemyBase mace = null;
+		for (int i = 0; i < 90 && !(mace = Live().FirstOrDefault(e => e.mType == EnemyType.MACESKELETON)); i++) Host.Frame();
+		Assert.NotEqual(EnemyState.JUMP, mace.mState); // its spawn stands it up there to hunt, no leap in
 		Host.Run(2);
 		EnemySkeleton shield = (EnemySkeleton)Issued("ShieldSkeleton");
 		GameObject sh = shield.mLeftHandDummy.transform.GetChild(0).gameObject;
