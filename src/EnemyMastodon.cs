@@ -575,7 +575,8 @@ public override void  Die ( int aDamage  ){
 	
 	base.Die (aDamage);
 	
-	mHead.OwnerDie();
+	if(mHead)
+		mHead.OwnerDie();
 	rigidbody.useGravity = false;
 	rigidbody.detectCollisions = false;
 	

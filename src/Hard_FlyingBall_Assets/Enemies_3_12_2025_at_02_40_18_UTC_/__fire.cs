@@ -630,7 +630,8 @@ public class EnemyHellHound : EnemyBase
 			Audio.PlayVolumePitch( mAudioSource, "dogroar", 0.7f + UnityEngine.Random.value * 0.2f, 0.9f + UnityEngine.Random.value * 0.2f, true );
 			
 			base.Die( aDamage );									// Enemy.cs
-			mHead.OwnerDie();
+			if ( mHead )
+				mHead.OwnerDie();
 		}
 	}
 
