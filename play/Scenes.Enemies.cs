@@ -196,6 +196,7 @@ public static partial class Scenes {
 			c.height = 8; c.radius = 2; c.center = new Vector3(0, 4, 0);
 			EnemyKnight k = (EnemyKnight)Boss(go, 1500);
 			k.mSpeed = 6000; // the prefab's walk force against its drag of 3
+			k.mEludeHalfFOV = c.radius + 0.2f; // how far aside it looks and steers past a wall, as AddCapsuleCollider sets it for the others
 			k.mUndeadHealth = 1500;
 			k.mShadowObject = D(go, "shadow");
 			k.mTrail = Part<TrailRenderer>(go, "trail");

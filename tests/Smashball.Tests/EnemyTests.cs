@@ -184,7 +184,7 @@ public class EnemyTests : Fresh {
 		Assert.True(RunUntil(() => Live().Any(e => e.mType == EnemyType.MINISPIDER), 6), "mini spider hatched");
 		EnemyBase mini = Live().First(e => e.mType == EnemyType.MINISPIDER);
 		Assert.Equal(s, mini.mCreator);
-		MoveRing(s.transform.position + s.transform.forward * 10 + Vector3.up * 3);
+		MoveRing(s.transform.position + (Smashball.mRingPos - s.transform.position).normalized * 10 + Vector3.up * 3); // within its reach, on the ring's side
 		Assert.True(RunUntil(() => All<SpiderVomit>().Length > 0, 8), "acid spit");
 		Smashball.The.HealPercent(100); // a potion: the swamp's shamans and larvas have hurt the ring on the way
 		int hp = Smashball.mHealth;
