@@ -278,6 +278,7 @@ public class EnemySkeleton : EnemyBase
 			GameObject aHelmet=(GameObject)Instantiate(aPrefab);
 			(aHelmet.AddComponent(typeof(ExplodeFly)) as ExplodeFly).enabled=false;
 			Common.ObjectAttach(mHelmetDummy,aHelmet);
+			mHelmet=aHelmet;
 			float r=(float)1.0f;
 			Color c=aHelmet.renderer.material.color;
 			c.r=(float)r;
@@ -609,7 +610,7 @@ public class EnemySkeleton : EnemyBase
 			if (aPlayerVec.magnitude>mSpecFightRange)
 				aGotoEnd=true;
 			else
-			if (Smashball.mHealth<0)
+			if (Smashball.mHealth<=0)
 				aGotoEnd=true;
 			else
 			{
@@ -1033,7 +1034,7 @@ public class EnemySkeleton : EnemyBase
 					mShield.transform.parent=null;
 					(mShield.GetComponent(typeof(ExplodeFly)) as ExplodeFly).enabled=true;
 					(mShield.GetComponent(typeof(ExplodeFly)) as ExplodeFly).mBouncing=true;
-					(mShield.GetComponent(typeof(ExplodeFly)) as ExplodeFly).Explode(20.0f);
+					(mShield.GetComponent(typeof(ExplodeFly)) as ExplodeFly).Explode(aDir,20.0f);
 					(mShield.GetComponent(typeof(ExplodeFly)) as ExplodeFly).mSound=3;
 					mShield=null;
 				}
