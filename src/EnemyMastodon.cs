@@ -245,7 +245,7 @@ public override void  Update (){
 				
 				move_speed  -= 8;
 				if(move_speed < 0)
-					move_speed = 8;
+					move_speed = 0;
 				move_speed /= 25.0f;
 				animation["charge"].speed = 1+move_speed ;
 				

@@ -59,7 +59,7 @@ public class MetalGolemLaser : MonoBehaviour
 			return;
 		}
 		
-		if(mOwner.mState == EnemyState.FIGHT)
+		if(mOwner && mOwner.mState == EnemyState.FIGHT)
 		{
 			if(mLine.enabled == true) Laser(false);
 			return;

@@ -161,7 +161,7 @@ public class EnemyHellHound : EnemyBase
 		cVelMag -= 8;
 
 		if ( cVelMag < 0 )
-			cVelMag = 8;
+			cVelMag = 0;
 
 		cVelMag *= 0.05f;
 

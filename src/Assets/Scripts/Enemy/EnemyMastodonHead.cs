@@ -120,7 +120,7 @@ public class EnemyMastodonHead : MonoBehaviour
 			GameObject go = (GameObject) Resources.Load ( hitAnimation, typeof ( GameObject));
 			GameObject h = (GameObject) Instantiate ( go);
 			h.transform.position = other.gameObject.transform.position;
-			h.transform.LookAt ( other.gameObject.transform.position); 
+			h.transform.rotation = Quaternion.Euler ( 0, rot, 0);
 			h.AddComponent ( typeof(SelfPurge));
 
 			//-- sound

@@ -72,6 +72,7 @@ public class EnemySpawn : RuneKeeper
 				if (!mTrigger)
 				{
 					Debug.Log(RuntimeServices.op_Addition(gameObject.name, ": trigger not found !!!"));
+					return;
 				}
 				mTrigger.gameObject.layer = 2;
 				mTrigger.isTrigger = true;
@@ -83,6 +84,7 @@ public class EnemySpawn : RuneKeeper
 				if (!mTrigger)
 				{
 					Debug.Log(RuntimeServices.op_Addition(gameObject.name, ": trigger not found !!!"));
+					return;
 				}
 				mTrigger.enabled = true;
 			}
