@@ -91,7 +91,7 @@ public class WorldTests : Fresh {
 		DragRingTo(new Vector3(-30, 1, 36));
 		Host.Run(1);
 		Assert.Contains("SwampFall", mLog);
-		Host.Run(2);
+		Host.Run(8); // its particles live out after the ring's death
 		Assert.Null(GameObject.Find("SwampSinkEffect(Clone)"));
 		Assert.DoesNotContain(mLog, l => l.Contains("Exception"));
 	}
@@ -202,7 +202,7 @@ public class WorldTests : Fresh {
 	[Fact]
 	public void Arrows_point_at_off_screen_enemies_and_the_next_rune_which_the_rune_button_sells_for_coins() {
 		Level("TileDungeon0");
-		Host.Run(3);
+		Host.Run(1.5f); // the skeletons are still on their way in
 		Assert.Contains("indicator_enemy.png", Screen());
 		Assert.Contains("indicator_check_", Screen());
 		Assert.Equal(GameObject.Find("RuneArea0").GetComponent<Indicator>(), Indicator.gRune);
