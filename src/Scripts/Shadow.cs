@@ -43,6 +43,8 @@ public class Shadow : MonoBehaviour
 	
 	public bool mSmoothFade;
 	
+	public float mMaxScaleMul;
+	
 	public virtual void Start () 
 	{
 		if (mDefault)
@@ -203,8 +205,9 @@ public class Shadow : MonoBehaviour
 		mState = 4;
 		mTime = 0;
 		mFadeHelper = mShadowMaterial.color.a;
-		mLimitAlpha = mFadeHelper;
+		mLimitAlpha = 0;
 		mFadeTime = aFade;
+		mMaxScaleMul = aMaxScaleMul;
 	}
 	
 	public virtual void FadeIn( float aFade )
@@ -327,7 +330,7 @@ public class Shadow : MonoBehaviour
 					
 					if (mState == 4)
 					{
-						float aMaxScaleMul = 3.0f;
+						float aMaxScaleMul = mMaxScaleMul;
 						
 						float aScaleY = Mathf.Lerp( mScale, aMaxScaleMul * mScale, percent);
 						mShadowTr.localScale = new Vector3(aScaleY, aScaleY, aScaleY);
@@ -345,6 +348,10 @@ public class Shadow : MonoBehaviour
 					}
 					else
 					{
+						Color aColor = mShadowMaterial.color;
+						aColor.a = mLimitAlpha;
+						mShadowMaterial.color = aColor;
+						
 						if (mState == 2 || mState == 4)
 						{
 							GameObject.Destroy(mShadow, 0.1f);
@@ -403,6 +410,7 @@ public class Shadow : MonoBehaviour
     public virtual void OnDestroy()
 	{
 		GameObject.Destroy(mShadow, 0.1f);
+		Destroy(mShadowMaterial, 0.1f);
 	}
 	
     public virtual void OnBecameVisible ()

@@ -74,6 +74,22 @@ public class ArenaTests : Fresh {
 	}
 
 	[Fact]
+	public void A_cannon_ball_blowing_up_at_the_ring_fades_its_glow() {
+		Level("TileDungeon_Catapult");
+		DragRingTo(new Vector3(-45, 1, -10));
+		DragRingTo(new Vector3(-62, 1, -64));
+		bool faded = false;
+		for (float t = 0; t < 8 && !faded; t += Host.FrameTime) {
+			Vector3 q = CameraMove.WorldToScreenPoint(new Vector3(-62, 1, -64));
+			Host.TouchMove(q.x, q.y);
+			Host.Frame();
+			foreach (CannonBall b in Object.FindObjectsOfType(typeof(CannonBall)))
+				faded |= b.mGlow && b.mGlow.mState == 4 && b.mGlow.mShadowMaterial.color.a < b.mGlow.mFadeHelper;
+		}
+		Assert.True(faded);
+	}
+
+	[Fact]
 	public void The_spin_banner_buys_the_next_gear_with_coins_and_a_wall_hit_takes_it_back() {
 		Level("TileDungeonLearning", false);
 		Press("Play");
