@@ -6,9 +6,9 @@ using static Scenes.Arena;
 public static partial class Scenes {
 	static readonly HintType[] Credits = { HintType.CREDITS_ED, HintType.CREDITS_DALMEREX, HintType.CREDITS_OBVIVIO, HintType.CREDITS_MELNOTOR,
 		HintType.CREDITS_IXMELIX, HintType.CREDITS_ATA, HintType.CREDITS_LORRINIX };
-	// hint types placed on the world: on whatever object of that kind the level holds
-	static readonly (HintType, string)[] WorldHints = { (HintType.COLLECT, "RuneArea"), (HintType.ENTER, "RunedDimDoorPrefab"), (HintType.CHECKPOINT, "CheckPoint0"),
-		(HintType.TOUCH, "CheckPoint1"), (HintType.SMASH, "crate"), (HintType.GATE_RUNE_ALL, "GateRuneCheck"), (HintType.SPIN, "CheckPoint0") };
+	// hint types placed on the world: on whatever object of that kind the level holds (the first GuiHint to start holds the hints back 1.5 s)
+	static readonly (HintType, string)[] WorldHints = { (HintType.SMASH, "crate"), (HintType.COLLECT, "RuneArea"), (HintType.ENTER, "RunedDimDoorPrefab"), (HintType.CHECKPOINT, "CheckPoint0"),
+		(HintType.TOUCH, "CheckPoint1"), (HintType.GATE_RUNE_ALL, "GateRuneCheck"), (HintType.SPIN, "CheckPoint0") };
 	static readonly HintType[] HudHints = { HintType.GUIPAUSE, HintType.GUISKILLS, HintType.PRESS_SPIN, HintType.PRESS_AGAIN, HintType.FOLLOW };
 
 	static partial void AddHelp(GameObject aLevel) {

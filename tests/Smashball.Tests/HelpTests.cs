@@ -6,6 +6,8 @@ public class HelpTests : Fresh {
 	[Fact]
 	public void Picture_hints_show_over_hud_and_go_away_when_learnt() {
 		Level("TileDungeonLearning");
+		Host.Run(1); // the SMASH hint, whose crate is in view, shows once the hints' first 1.5 s are over
+		Assert.Contains("helper_smash.png", Screen());
 		Assert.Contains("helper_map.png", Screen());
 		Assert.Contains("helper_leveling.png", Screen());
 		Assert.DoesNotContain("helper_collect.png", Screen());

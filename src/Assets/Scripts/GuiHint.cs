@@ -266,7 +266,7 @@ public class GuiHint : MonoBehaviour
 			yield return new WaitForSeconds(1.5f);
 			mToolkit.enabled = true;
 		}
-		if(GetComponent<Renderer>() == null)
+		if(GetComponent<Renderer>() == null || GetComponent<Renderer>().isVisible)
 		{
 			yield break;
 		}
