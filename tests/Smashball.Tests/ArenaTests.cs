@@ -23,6 +23,13 @@ public class ArenaTests : Fresh {
 		Assert.False(Game.mPaused);
 		Assert.True(Game.The.IsActive());
 		Assert.Equal(Smashball.The.mMaxHealth, Smashball.mHealth);
+		int ambients = 0;
+		for (float t = 0; t < 30; t += Host.FrameTime) {
+			bool was = Audio.The.mAmbientSource.isPlaying;
+			Host.Frame();
+			if (!was && Audio.The.mAmbientSource.isPlaying) ambients++;
+		}
+		Assert.InRange(ambients, 1, 5); // an ambient clip every 7 to 17 s
 	}
 
 	[Fact]

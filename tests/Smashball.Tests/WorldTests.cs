@@ -173,6 +173,7 @@ public class WorldTests : Fresh {
 		Catcher c = GameObject.Find("Catcher").GetComponent<Catcher>();
 		DragRingTo(new Vector3(40, 1, 5));
 		DragRingTo(new Vector3(60, 1, -34));
+		HoldAt(new Vector3(60, 1, -34), 3); // the ball comes to rest before the ring is let go
 		Host.TouchUp();
 		Host.Run(1);
 		Vector3 tag = CameraMove.WorldToScreenPoint(c.transform.position + Vector3.up * 6);

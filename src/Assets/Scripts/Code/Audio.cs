@@ -234,6 +234,7 @@ public class Audio : MonoBehaviour
 
         if (Audio.mAmbientTime > this.mAmbientTimeLimit)
         {
+            Audio.mAmbientTime = 0;
             this.SetAmbientTimeLimit();
             this.RefreshAmbients();
             int vNb = Random.Range(0, this.mAmbients.Count);
