@@ -227,12 +227,10 @@ public class Audio : MonoBehaviour
     // Update is called once per frame
 	public void Update () 
     {
-        if (!this.mAmbientEnabled)
-            return;
+        if (this.mAmbientEnabled)
+            Audio.mAmbientTime += Time.deltaTime;
 
-        Audio.mAmbientTime += Time.deltaTime;
-
-        if (Audio.mAmbientTime > this.mAmbientTimeLimit)
+        if (this.mAmbientEnabled && Audio.mAmbientTime > this.mAmbientTimeLimit)
         {
             Audio.mAmbientTime = 0;
             this.SetAmbientTimeLimit();
@@ -324,7 +322,7 @@ public class Audio : MonoBehaviour
             vAS.Play();
 
             if (vGO != null)
-                Object.Destroy(vGO, vAC.length);
+                Object.Destroy(vGO, vAC.length / aPitch);
 
             return vAS;
         }
@@ -358,7 +356,7 @@ public class Audio : MonoBehaviour
             vAS.Play();
 
             if (vGO != null)
-                Object.Destroy(vGO, aClip.length);
+                Object.Destroy(vGO, aClip.length / aPitch);
 
             return vAS;
         }
