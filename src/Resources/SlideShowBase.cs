@@ -600,26 +600,26 @@ public class SlideText {
           mFadeTimeNow = 0f;
           mState = 3;
         }
-      }
-      else
-      {
-        if ((mTexture != null))
+        else
         {
-          float _a_3 = mAlpha;
-          Color _color_5 = mTexture.color;
-          float _a_4 = (_color_5.a = _a_3);
-          Color _color_6 = (mTexture.color = _color_5);
-        }
-        if ((mText != null))
-        {
-          mText.setAlpha(mAlpha);
-        }
-        if ((mBgMain != null))
-        {
-          float _g_3 = mAlpha / 2f;
-          Color _c_1 = mBgMain.color;
-          float _g_4 = (_c_1.a = _g_3);
-          Color _color_7 = (mBgMain.color = _c_1);
+          if ((mTexture != null))
+          {
+            float _a_3 = mAlpha;
+            Color _color_5 = mTexture.color;
+            float _a_4 = (_color_5.a = _a_3);
+            Color _color_6 = (mTexture.color = _color_5);
+          }
+          if ((mText != null))
+          {
+            mText.setAlpha(mAlpha);
+          }
+          if ((mBgMain != null))
+          {
+            float _g_3 = mAlpha / 2f;
+            Color _c_1 = mBgMain.color;
+            float _g_4 = (_c_1.a = _g_3);
+            Color _color_7 = (mBgMain.color = _c_1);
+          }
         }
       }
     }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -27,6 +28,8 @@ public class IntroTests : Fresh {
 		var texts = new List<string>();
 		var slides = new List<int>();
 		string loading = null;
+		var textOf = typeof(SlideText).GetField("mText", BindingFlags.NonPublic | BindingFlags.Instance);
+		var fading = new List<float>(); // a story text's alpha while it fades out
 		while (Application.loadedLevelName == "GameIntro" && Time.realtimeSinceStartup < 120f) {
 			Host.Frame();
 			if (slides.LastOrDefault(-1) != intro.mSlideShowIndex && intro.mSlideShowIndex < 11) slides.Add(intro.mSlideShowIndex);
@@ -34,9 +37,11 @@ public class IntroTests : Fresh {
 			string s = Screen();
 			if (Gui_Frame.gActiveFrame == Gui_Loading.The && loading == null) loading = s;
 			foreach (string t in story) if (s.Contains("'" + t.Split('\n')[0]) && !texts.Contains(t)) texts.Add(t);
+			foreach (SlideText t in intro.mSlideTexts) if (t.mState == 2) fading.Add(((TextBase)textOf.GetValue(t)).color.a);
 		}
 		Assert.Equal(Enumerable.Range(0, 11), slides);
 		Assert.Equal(story, texts);
+		Assert.Contains(fading, a => a > 0.2f && a < 0.8f);
 		Assert.InRange(Time.realtimeSinceStartup, 103f, 106f);
 		Assert.Contains(Txt.Get(TextID.LOADING_AND_DOTS), loading);
 		Assert.Equal("TileDungeonLearningStart", Application.loadedLevelName);
