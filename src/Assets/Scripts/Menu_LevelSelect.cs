@@ -936,7 +936,7 @@ public class Menu_LevelSelect : MonoBehaviour
 	public virtual void onStoreButton()
 	{
 		Common.Log("open store function started");
-		if(mStoreReTried == false && BuyListenerBase.The.mProductListReceived && BuyListenerBase.The.GetProductsNum() == 0)
+		if(mStoreReTried == false && BuyListenerBase.The && BuyListenerBase.The.mProductListReceived && BuyListenerBase.The.GetProductsNum() == 0)
 		{
 			//re-request the products
 			BuyListenerBase.The.RequestData();
