@@ -146,8 +146,8 @@ public class Menu_StartScreen : MonoBehaviour
 			
 			if (mTimeChecker.isDone)
 			{
-				if (mTimeChecker.error == null && !string.IsNullOrEmpty(mTimeChecker.text))
-					mDayOfYear = Convert.ToInt32(mTimeChecker.text);
+				if (mTimeChecker.error == null && !string.IsNullOrEmpty(mTimeChecker.text) && int.TryParse(mTimeChecker.text, out int day))
+					mDayOfYear = day;
 				else
 					Debug.Log("www load error time checker url");
 			}
