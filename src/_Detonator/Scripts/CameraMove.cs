@@ -650,7 +650,7 @@ public class CameraMove : MonoBehaviour
                 mShakeTime = 0;
                 mShakeNum++;
 
-                if (mShakeNum == mShakeNumLimit)
+                if (mShakeNum >= mShakeNumLimit)
                 {
                     mShakeNum = 0;
                     mShake = false;

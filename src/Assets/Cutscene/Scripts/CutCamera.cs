@@ -76,20 +76,20 @@ public class CutCamera : MonoBehaviour {
 					
 				}
 			}
-			mShakeVector = mShakeVector * fadeInOut;
+			Vector3 shake = mShakeVector * fadeInOut;
 
 
-			float xx = mSaveRot.x+mShakeVector.x;
+			float xx = mSaveRot.x+shake.x;
 			Quaternion rotquat = mRoot.transform.rotation;
 			rotquat.x = xx;
 			mRoot.transform.rotation =  rotquat;
 			
-			float y2 = mSaveRot.y+mShakeVector.y;
+			float y2 = mSaveRot.y+shake.y;
 			Quaternion rotquat2 = mRoot.transform.rotation;
 			rotquat2.y = y2;
 			mRoot.transform.rotation =  rotquat2;
 			
-			float z2 = mSaveRot.z+mShakeVector.z;
+			float z2 = mSaveRot.z+shake.z;
 			Quaternion rotquat3 = mRoot.transform.rotation;
 			rotquat3.z = z2;
 			mRoot.transform.rotation =  rotquat3;
