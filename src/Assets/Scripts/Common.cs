@@ -44,7 +44,7 @@ public class Common : MonoBehaviour {
 	public static String getTimeString(float aTime) {
 		int hours = (int)(aTime / 3600);
 		int minutes = (int)(aTime % 3600 / 60);
-		float seconds = aTime % 60;
+		int seconds = (int)(aTime % 60);
 		
 		System.String secondsText = seconds.ToString("00");
 		System.String minutesText = minutes.ToString("00");

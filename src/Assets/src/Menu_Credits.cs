@@ -270,7 +270,7 @@ public class Menu_Credits : MonoBehaviour
 			    speedOverride *= 20;
 				MoveY(-speedOverride * Time.deltaTime);
 			}
-			if (Mathf.Abs(mMessage.position.y - mMessageY) < 2)
+			if (Mathf.Abs(mMessage.position.y - mMinScrollY) < 2)
 			mScrollSpeed = 0;
 		}
 		if (speedOverride == 0)

@@ -241,6 +241,7 @@ public class Gui_Daily : Gui_Frame
             mDayIndex = 0;
         
         Prefs.SetInt("day_counter", mDayIndex);
+        Prefs.Save();
         
         if (IsDailyReward() == false)
             return false;

@@ -539,7 +539,7 @@ public class GuiHandler : MonoBehaviour
 		
 		if(mFadeMode != FadeMode.NONE)
 		{
-			mFadeTimeNow += Time.deltaTime * Time.timeScale;
+			mFadeTimeNow += Time.deltaTime;
 
 			float fAlpha = 0.0f;
 			if(mFadeMode == FadeMode.OUT)

@@ -344,6 +344,7 @@ public class Menu_Intro : SlideShowBase {
 		mSlideTexts.Add( slideText );
 		
 		slideTime += xSwampOut;
+		slideTime += xSwampFadeOut;
 
 		
 		
