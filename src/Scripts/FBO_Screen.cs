@@ -52,6 +52,11 @@ public class FBO_Screen : MonoBehaviour
 		transform.localScale = localScale;
 	}
 
+	public virtual void OnDestroy()
+	{
+		Destroy(mFBO);
+	}
+
 	public virtual void Update()
 	{
 		if (!Application.isLoadingLevel && mCamera.enabled != true)

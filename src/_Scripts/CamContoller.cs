@@ -40,7 +40,7 @@ public class CamContoller : MonoBehaviour
 	
 	public virtual void  Update ()
 	{
-		if (mState != 0) {
+		if (mState == 1) {
 			mTime += Time.deltaTime;
 			if (mTime > mLerpTime) {
 				mTime = mLerpTime;
