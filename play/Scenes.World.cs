@@ -115,7 +115,7 @@ public static partial class Scenes {
 			return e;
 		}
 
-		// swamp (in the swamps), teleport pair, wind and fire dragon heads, camera zones, torches that switch with visibility
+		// swamp (in the swamps), teleport pair, wind and fire dragon heads (the catapult level's fire head flames through its plain emitters), camera zones, torches that switch with visibility
 		static void Traps(GameObject w, string aLevel) {
 			if (aLevel.StartsWith("Swamp")) {
 				GameObject sw = Box("SwampPit", w, new Vector3(-30, -0.4f, 36), new Vector3(14, 1, 8), 20);
@@ -147,7 +147,7 @@ public static partial class Scenes {
 				foreach (string c in new[] { "opening", "opened", "closing", "closed" }) C<Animation>(sl.mHead).AddClip(new AnimationClip { length = 0.5f }, c);
 				GameObject[] fx = Emitters(d, 3);
 				sl.mEffect0 = fx[0]; sl.mEffect1 = fx[1]; sl.mEffect2 = fx[2];
-				if (sl.mFire) { sl.mEffectRoot = C<ParticleActivate>(fx[0]); sl.mPassiveEffectRoot = C<ParticleActivate>(fx[1]); }
+				if (sl.mFire && aLevel != "TileDungeon_Catapult") { sl.mEffectRoot = C<ParticleActivate>(fx[0]); sl.mPassiveEffectRoot = C<ParticleActivate>(fx[1]); }
 				d.transform.rotation = Quaternion.Euler(0, -90, 0);
 			}
 			C<CameraRotate>(Trigger("CameraRotate", w, new Vector3(0, 1, -38), new Vector3(30, 6, 6))).mRotMode = 2;

@@ -116,9 +116,9 @@ public class Slider : MonoBehaviour {
         }
         mAudio.Play();
       }
+      mHitTimeLimit = mHitTimeLimitBase;
       if ((bool)mEffectRoot)
       {
-        mHitTimeLimit = mHitTimeLimitBase;
         mEffectRoot.Activate(true);
         mPassiveEffectRoot.Activate(false);
       }

@@ -138,6 +138,23 @@ public class WorldTests : Fresh {
 	}
 
 	[Fact]
+	public void A_fire_head_without_effect_roots_burns_the_ring_a_few_times_a_second_not_every_step() {
+		Level("TileDungeon_Catapult");
+		Slider fire = GameObject.Find("FireDragon").GetComponent<Slider>();
+		int hits = 0, lives = LevelStatistics.gLives;
+		DragRingTo(new Vector3(40, 1, 5));
+		DragRingTo(new Vector3(60, 1, 30));
+		for (int i = 0; i < 100 && !fire.mActive; i++) HoldAt(new Vector3(60, 1, 30), 0.1f);
+		for (float t = 0; t < 1; t += Host.FrameTime) {
+			int hp = Smashball.mHealth;
+			HoldAt(new Vector3(60, 1, 30), Host.FrameTime);
+			if (Smashball.mHealth < hp) hits++;
+		}
+		Assert.Equal(lives, LevelStatistics.gLives);
+		Assert.InRange(hits, 1, 5);
+	}
+
+	[Fact]
 	public void The_camera_zones_turn_and_stop_the_view_and_torches_burn_only_in_sight() {
 		Level("TileDungeonLearningStart");
 		SwitcherGO4 torches = GameObject.Find("Torches").GetComponent<SwitcherGO4>();
