@@ -265,6 +265,13 @@ public class ArenaTests : Fresh {
 		TapCoins(Drop(CoinType.BRONZE));
 		Assert.Equal(0.1f, Coin.gDropRate);
 	}
+
+	[Fact]
+	public void Breaking_the_level_s_objects_now_and_then_drops_a_lucky_gold_coin() {
+		Level("TileDungeon0"); // its objects drop at most 4 coins, never a gold one: a gold coin is a lucky drop
+		foreach (Destruct d in Object.FindObjectsOfType(typeof(Destruct)).Cast<Destruct>()) { d.Hurt(999, HurtType.BALL); Host.Run(0.2f); }
+		Assert.Contains(Object.FindObjectsOfType(typeof(Coin)).Cast<Coin>(), c => c.mType == CoinType.GOLD);
+	}
 	[Fact]
 	public void The_health_potion_heals_30_percent_and_vanishes_and_the_bouncy_ball_comes_back() {
 		Level("TileDungeonLearning", false);

@@ -346,6 +346,7 @@ public class EnemyTests : Fresh {
 	[Fact]
 	public void Larva_steals_coins_flees_when_full_and_drops_them_when_killed() {
 		Level("SwampX");
+		Random.seed = 2; // a run where a larva fills up before the swinging ball kills it
 		Smashball.AddCoin(20);
 		int coins = Smashball.GetCoins();
 		Assert.True(RunUntil(() => Live().Any(e => e.mType == EnemyType.LARVA && e.mState == EnemyState.FULL), 20), "full larva flees");

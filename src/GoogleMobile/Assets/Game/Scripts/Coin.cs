@@ -22,7 +22,7 @@ public class Coin : MonoBehaviour
         //  lucky drop?
         int rand = Random.Range(0, 100);
         if (rand < GameConfig.gGoldCoinPrecent)
-            Drop(aObject, 1, CoinType.GOLD);
+            Drop(aObject, GameConfig.gGoldCoinValue, CoinType.GOLD);
     }
     // drop coins near specific object
     static public void Drop(GameObject aObject, int aNum, CoinType aType)
