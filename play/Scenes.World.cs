@@ -1,4 +1,4 @@
-// The level's world elements (destructibles, rune areas, the exit gate, traps, launchers) and the prefabs they load by path.
+// The level's world elements (destructibles, rune areas, the exit gate, a moving island, traps, launchers) and the prefabs they load by path.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -95,6 +95,10 @@ public static partial class Scenes {
 			chk.transform.position = g.transform.position;
 			SphereTrigger(chk, 8);
 			C<DimGateRuneCheck>(chk).mGate = g;
+			// a moving island: to its two waypoints, then back to where it starts
+			MovingObject isl = C<MovingObject>(Box("Island", w, new Vector3(-100, 0.5f, 60), new Vector3(6, 1, 6), 0));
+			isl.mWayPoints.Add(At(Go("IslandWay0", w), -100, 0.5f, 70));
+			isl.mWayPoints.Add(At(Go("IslandWay1", w), -70, 0.5f, 70));
 			string lv = Application.loadedLevelName ?? "";
 			Traps(w, lv);
 			Launchers(w, lv);

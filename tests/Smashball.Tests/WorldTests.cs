@@ -97,6 +97,19 @@ public class WorldTests : Fresh {
 	}
 
 	[Fact]
+	public void A_moving_island_passes_each_of_its_waypoints_in_turn() {
+		Level("TileDungeon0");
+		Transform island = GameObject.Find("Island").transform;
+		Vector3[] way = { new(-100, 0.5f, 70), new(-70, 0.5f, 70), new(-100, 0.5f, 60), new(-100, 0.5f, 70) };
+		int next = 0;
+		for (float t = 0; t < 40 && next < way.Length; t += Host.FrameTime) {
+			Host.Frame();
+			if ((island.position - way[next]).magnitude < 1) next++;
+		}
+		Assert.Equal(way.Length, next);
+	}
+
+	[Fact]
 	public void A_ring_thrown_into_the_teleport_comes_out_at_its_exit_with_the_camera() {
 		Level("TileDungeonLearningStart");
 		DragRingTo(new Vector3(-45, 1, -10));

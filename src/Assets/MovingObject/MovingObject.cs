@@ -53,7 +53,7 @@ public class MovingObject : MonoBehaviour {
     {
         if ((Game.gOptimizer % 3) == 0)
         {
-            int count = Math.Abs(mTargetIndex - 1);
+            int count = mTargetIndex - 1 + mWayPoints.Count;
             count %= mWayPoints.Count;
             float distanceToTargetSqr = (mWayPoints[count].transform.position - gameObject.transform.position).sqrMagnitude;
             if (distanceToTargetSqr > mDistanceLimitSqr)
@@ -74,9 +74,11 @@ public class MovingObject : MonoBehaviour {
             {
                 mSpeed = 0;
                 mState = 0;
+                Vector3 reached = mWayPoints[mTargetIndex].transform.position;
                 mTargetIndex++;
                 mTargetIndex %= mWayPoints.Count;
                 mDir = mWayPoints[mTargetIndex].transform.position - gameObject.transform.position;
+                mDistanceLimitSqr = (mWayPoints[mTargetIndex].transform.position - reached).sqrMagnitude;
                 mDir.Normalize();
             }
         }
