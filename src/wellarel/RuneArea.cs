@@ -113,11 +113,12 @@ public class RuneArea : UnityEngine.MonoBehaviour
             {
                 var x = UnityEngine.Random.Range(0, this.mObjects.Count);
                 this.mKeeper = ((RuneKeeper)(this.mObjects[x].GetComponent(typeof(RuneKeeper))));
-                this.mKeeper.SetRune(this.mTheRune);
                 if ((((((bool)(this.mKeeper)) == false) || (((bool)(this.mKeeper.gameObject)) == false))))
                 {
                     UnityEngine.Debug.Log(("rune keepr not found " + this.gameObject.name));
+                    return;
                 }
+                this.mKeeper.SetRune(this.mTheRune);
                 this.mIndicator.SetOwner(this.mKeeper.gameObject);
             }
             else

@@ -123,7 +123,10 @@ public class Cannon : MonoBehaviour {
 				mBall.transform.position = mAffector.transform.position;
 						
 		if (mKeepYStart)
+		{
 			dir.y = 0;
+			dir.Normalize();
+		}
 					
 				CannonBall	cb = mBall.GetComponent(typeof(CannonBall)) as CannonBall;
 		cb.Go(dir);
@@ -268,7 +271,7 @@ public class CannonBall : MonoBehaviour {
         }
 
 		//transition speed
-		mSpeed = mStartSpeed + mTime / mSpeedUpTime * mSpeedChange;
+		mSpeed = mStartSpeed + Mathf.Clamp01(mTime / mSpeedUpTime) * mSpeedChange;
 								
 		transform.position = transform.position + mDir * mSpeed * Time.deltaTime;
 	}

@@ -501,7 +501,7 @@ public class Game : MonoBehaviour {
             mRuins[mRuinHelper].mShrapnelAddScale = aAddScale;
             mRuins[mRuinHelper].mTr.position = aVec;
             mRuins[mRuinHelper].mBouncing = aBounce;
-            mRuins[mRuinHelper].Explode(aForce);
+            mRuins[mRuinHelper].Explode(aDir, aForce);
         }
         ++mRuinHelper;
         mRuinHelper %= mRuins.Count;
