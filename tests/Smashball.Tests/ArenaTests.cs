@@ -267,8 +267,9 @@ public class ArenaTests : Fresh {
 	}
 
 	[Fact]
-	public void Breaking_the_level_s_objects_now_and_then_drops_a_lucky_gold_coin() {
+	public void Breaking_the_level_s_objects_drops_a_lucky_gold_coin() {
 		Level("TileDungeon0"); // its objects drop at most 4 coins, never a gold one: a gold coin is a lucky drop
+		GameConfig.gGoldCoinPrecent = 100; // every drop is lucky
 		foreach (Destruct d in Object.FindObjectsOfType(typeof(Destruct)).Cast<Destruct>()) { d.Hurt(999, HurtType.BALL); Host.Run(0.2f); }
 		Assert.Contains(Object.FindObjectsOfType(typeof(Coin)).Cast<Coin>(), c => c.mType == CoinType.GOLD);
 	}

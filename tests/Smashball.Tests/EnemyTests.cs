@@ -184,8 +184,10 @@ public class EnemyTests : Fresh {
 		Assert.True(RunUntil(() => Live().Any(e => e.mType == EnemyType.MINISPIDER), 6), "mini spider hatched");
 		EnemyBase mini = Live().First(e => e.mType == EnemyType.MINISPIDER);
 		Assert.Equal(s, mini.mCreator);
-		MoveRing(s.transform.position + (Smashball.mRingPos - s.transform.position).normalized * 10 + Vector3.up * 3); // within its reach, on the ring's side
-		Assert.True(RunUntil(() => All<SpiderVomit>().Length > 0, 8), "acid spit");
+		Vector3 front = s.transform.position + s.transform.forward * 10 + Vector3.up * 3;
+		DragRingTo(front); // and holds it there: a flick can throw it past the spider
+		for (float t = 0; t < 8 && All<SpiderVomit>().Length == 0; t += Host.FrameTime, Host.Frame()) { Vector3 q = CameraMove.WorldToScreenPoint(front); Host.TouchMove(q.x, q.y); }
+		Assert.True(All<SpiderVomit>().Length > 0, "acid spit");
 		Smashball.The.HealPercent(100); // a potion: the swamp's shamans and larvas have hurt the ring on the way
 		int hp = Smashball.mHealth;
 		HoldRing(All<SpiderVomit>()[0].mCollider.transform.position + Vector3.up * 3); // the player holds the ring in the acid
