@@ -87,9 +87,7 @@ public class ArenaTests : Fresh {
 		DragRingTo(new Vector3(-62, 1, -64));
 		bool faded = false;
 		for (float t = 0; t < 8 && !faded; t += Host.FrameTime) {
-			Vector3 q = CameraMove.WorldToScreenPoint(new Vector3(-62, 1, -64));
-			Host.TouchMove(q.x, q.y);
-			Host.Frame();
+			HoldAt(new Vector3(-62, 1, -64), Host.FrameTime);
 			foreach (CannonBall b in Object.FindObjectsOfType(typeof(CannonBall)))
 				faded |= b.mGlow && b.mGlow.mState == 4 && b.mGlow.mShadowMaterial.color.a < b.mGlow.mFadeHelper;
 		}

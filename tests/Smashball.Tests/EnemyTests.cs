@@ -186,7 +186,7 @@ public class EnemyTests : Fresh {
 		Assert.Equal(s, mini.mCreator);
 		Vector3 front = s.transform.position + s.transform.forward * 10 + Vector3.up * 3;
 		DragRingTo(front); // and holds it there: a flick can throw it past the spider
-		for (float t = 0; t < 8 && All<SpiderVomit>().Length == 0; t += Host.FrameTime, Host.Frame()) { Vector3 q = CameraMove.WorldToScreenPoint(front); Host.TouchMove(q.x, q.y); }
+		for (float t = 0; t < 8 && All<SpiderVomit>().Length == 0; t += Host.FrameTime) HoldAt(front, Host.FrameTime);
 		Assert.True(All<SpiderVomit>().Length > 0, "acid spit");
 		Smashball.The.HealPercent(100); // a potion: the swamp's shamans and larvas have hurt the ring on the way
 		int hp = Smashball.mHealth;

@@ -74,6 +74,15 @@ public abstract class Fresh : IDisposable {
 		}
 	}
 
+	// the player keeps the ring at a point of the ground, following it on the screen as the camera moves
+	protected static void HoldAt(Vector3 aAt, float aSeconds) {
+		for (float t = 0; t < aSeconds; t += Host.FrameTime) {
+			Vector3 q = CameraMove.WorldToScreenPoint(aAt);
+			Host.TouchMove(q.x, q.y);
+			Host.Frame();
+		}
+	}
+
 	protected static void Press(string aLabel) {
 		Xunit.Assert.True(UIScreen.Press(aLabel), "no visible button '" + aLabel + "': " + string.Join(" | ", UIScreen.Describe()));
 	}

@@ -3,14 +3,6 @@ using UnityEngine;
 using Xunit;
 
 public class WorldTests : Fresh {
-	static void HoldAt(Vector3 aAt, float aSeconds) {
-		for (float t = 0; t < aSeconds; t += Host.FrameTime) {
-			Vector3 q = CameraMove.WorldToScreenPoint(aAt);
-			Host.TouchMove(q.x, q.y);
-			Host.Frame();
-		}
-	}
-
 	static Destruct D(string aName) => GameObject.Find(aName).GetComponent<Destruct>();
 
 	// breaks every keeper of each rune area and touches the dropped rune with the ring
