@@ -496,7 +496,7 @@ public class EnemyHellHound : EnemyBase
 				cDes.Hurt( 1000, HurtType.EXPLODE );
 		}
 
-		base.OnCollisionEnter( collision );							// Enemy.cs
+		base.OnCollisionEnter( collision );							// EnemyBase.cs
 
 		mFallTime = 0;
 	
@@ -530,7 +530,7 @@ public class EnemyHellHound : EnemyBase
 	//	Hurt
 	// *********************************************************
 
-	public virtual void HurtPoint( int aDamage, Vector3 aPos, int aBallLayer )			// Enemy.cs
+	public virtual void HurtPoint( int aDamage, Vector3 aPos, int aBallLayer )			// EnemyBase.cs
 	{
 		int	cDamage					= aDamage;
 
@@ -629,7 +629,7 @@ public class EnemyHellHound : EnemyBase
 		{
 			Audio.PlayVolumePitch( mAudioSource, "dogroar", 0.7f + UnityEngine.Random.value * 0.2f, 0.9f + UnityEngine.Random.value * 0.2f, true );
 			
-			base.Die( aDamage );									// Enemy.cs
+			base.Die( aDamage );									// EnemyBase.cs
 			if ( mHead )
 				mHead.OwnerDie();
 		}
