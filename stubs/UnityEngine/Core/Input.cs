@@ -33,7 +33,7 @@ namespace UnityEngine
         internal static Vector2 sPos;
         static Vector2 sPrevPos, sDelta;
         internal static readonly List<KeyCode> sKeyPending = new List<KeyCode>();
-        static HashSet<KeyCode> sHeld = new HashSet<KeyCode>();
+        static HashSet<KeyCode> sKeysDown = new HashSet<KeyCode>();
 
         public static Touch[] touches => (Touch[])sTouches.Clone();
         public static int touchCount => sTouches.Length;
@@ -49,7 +49,7 @@ namespace UnityEngine
         public static float GetAxis(string axisName) =>
             axisName == "Mouse X" ? sDelta.x * 0.1f : axisName == "Mouse Y" ? sDelta.y * 0.1f : 0f;
 
-        public static bool GetKeyDown(KeyCode key) => sHeld.Contains(key);
+        public static bool GetKeyDown(KeyCode key) => sKeysDown.Contains(key);
 
         internal static void HostFrame()
         {
@@ -73,7 +73,7 @@ namespace UnityEngine
             sTouches = list.ToArray();
             var down = new HashSet<KeyCode>(sKeyPending);
             sKeyPending.Clear();
-            sHeld = down;
+            sKeysDown = down;
         }
 
         internal static void HostReset()
@@ -82,7 +82,7 @@ namespace UnityEngine
             sDown = sBeganPending = sPrevDown = false;
             sPos = sPrevPos = sDelta = Vector2.zero;
             sKeyPending.Clear();
-            sHeld = new HashSet<KeyCode>();
+            sKeysDown = new HashSet<KeyCode>();
         }
     }
 }
