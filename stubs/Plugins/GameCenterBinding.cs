@@ -4,23 +4,23 @@ using UnityEngine;
 
 public static class GameCenterBinding
 {
-	public static void authenticateLocalPlayer() { Keep("authenticateLocalPlayer(): Game Center not available, player stays signed out"); }
+	public static void authenticateLocalPlayer() { Log("authenticateLocalPlayer(): Game Center not available, player stays signed out"); }
 
 	public static void reportAchievement(string aId, float aPercent)
 	{
-		Keep("reportAchievement(" + aId + ", " + aPercent.ToString(CultureInfo.InvariantCulture) + ")");
+		Log("reportAchievement(" + aId + ", " + aPercent.ToString(CultureInfo.InvariantCulture) + ")");
 	}
 
 	public static void resetAchievements()
 	{
-		Keep("resetAchievements()");
+		Log("resetAchievements()");
 	}
 
-	public static void showAchievements() { Keep("showAchievements()"); }
+	public static void showAchievements() { Log("showAchievements()"); }
 
-	public static void showCompletionBannerForAchievements() { Keep("showCompletionBannerForAchievements()"); }
+	public static void showCompletionBannerForAchievements() { Log("showCompletionBannerForAchievements()"); }
 
-	static void Keep(string aCall)
+	static void Log(string aCall)
 	{
 		Debug.Log("GameCenter (stand-in, not available): " + aCall);
 	}

@@ -8,12 +8,12 @@ public static class IddictionPluginRegular
 	public static void InitializeSDK(string aAppName, string aAppKey)
 	{
 		Initialized = true;
-		Keep("InitializeSDK(" + aAppName + ", " + aAppKey + ")");
+		Log("InitializeSDK(" + aAppName + ", " + aAppKey + ")");
 	}
 
-	public static void ShowPromotion() { Keep(Initialized ? "ShowPromotion()" : "ShowPromotion() before InitializeSDK"); }
+	public static void ShowPromotion() { Log(Initialized ? "ShowPromotion()" : "ShowPromotion() before InitializeSDK"); }
 
-	static void Keep(string aCall)
+	static void Log(string aCall)
 	{
 		Debug.Log("Iddiction (stand-in, nothing shown): " + aCall);
 	}

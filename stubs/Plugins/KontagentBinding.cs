@@ -7,21 +7,21 @@ public static class KontagentBinding
 {
 	public static void startSession(string aApiKey, bool aDebugBuild)
 	{
-		Keep("startSession(" + aApiKey + ", " + aDebugBuild + ")");
+		Log("startSession(" + aApiKey + ", " + aDebugBuild + ")");
 	}
 
 	public static void stopSession()
 	{
-		Keep("stopSession()");
+		Log("stopSession()");
 	}
 
-	public static void disableDebug() { Keep("disableDebug()"); }
+	public static void disableDebug() { Log("disableDebug()"); }
 
-	public static void sendDeviceInformation(Dictionary<string, string> aInfo) { Keep("sendDeviceInformation(" + Describe(aInfo) + ")"); }
+	public static void sendDeviceInformation(Dictionary<string, string> aInfo) { Log("sendDeviceInformation(" + Describe(aInfo) + ")"); }
 
-	public static void customEvent(string aName, Dictionary<string, string> aParams) { Keep("customEvent(" + aName + ", " + Describe(aParams) + ")"); }
+	public static void customEvent(string aName, Dictionary<string, string> aParams) { Log("customEvent(" + aName + ", " + Describe(aParams) + ")"); }
 
-	public static void revenueTracking(int aValue, Dictionary<string, string> aParams) { Keep("revenueTracking(" + aValue + ", " + Describe(aParams) + ")"); }
+	public static void revenueTracking(int aValue, Dictionary<string, string> aParams) { Log("revenueTracking(" + aValue + ", " + Describe(aParams) + ")"); }
 
 	static string Describe(Dictionary<string, string> aParams)
 	{
@@ -29,7 +29,7 @@ public static class KontagentBinding
 		return "{" + string.Join(", ", aParams.Select(p => p.Key + "=" + p.Value)) + "}";
 	}
 
-	static void Keep(string aCall)
+	static void Log(string aCall)
 	{
 		Debug.Log("Kontagent (stand-in, not sent): " + aCall);
 	}

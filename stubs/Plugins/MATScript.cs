@@ -4,14 +4,14 @@ using UnityEngine;
 
 public static class MATScript
 {
-	public static void Init(string aPackageName, string aKey) { Keep("Init(" + aPackageName + ", " + aKey + ")"); }
+	public static void Init(string aPackageName, string aKey) { Log("Init(" + aPackageName + ", " + aKey + ")"); }
 
 	public static void Track(string aEventId, bool aFlag, double aRevenue, string aCurrencyCode)
 	{
-		Keep("Track(" + aEventId + ", " + aFlag + ", " + aRevenue.ToString(CultureInfo.InvariantCulture) + ", " + aCurrencyCode + ")");
+		Log("Track(" + aEventId + ", " + aFlag + ", " + aRevenue.ToString(CultureInfo.InvariantCulture) + ", " + aCurrencyCode + ")");
 	}
 
-	static void Keep(string aCall)
+	static void Log(string aCall)
 	{
 		Debug.Log("MAT (stand-in, not sent): " + aCall);
 	}
