@@ -5,7 +5,6 @@ public static class FlurryAndroid
 {
 	public static void onStartSession(string aApiKey, bool aFlagA, bool aFlagB)
 	{
-		string call = "onStartSession(" + aApiKey + ", " + aFlagA + ", " + aFlagB + ")";
-		Debug.Log("Flurry (stand-in, not sent): " + call);
+		Debug.Log("Flurry (stand-in, not sent): onStartSession(" + aApiKey + ", " + aFlagA + ", " + aFlagB + ")");
 	}
 }
