@@ -119,7 +119,7 @@ public class Destruct : RuneKeeper
         if (gameObject.layer == 0)
             gameObject.layer = 19;
 
-        if ((bool)mParts)
+        if (mParts)
             mParts.SetActiveRecursively(false);
 
         mHealth = mMinHealth + Random.Range(0, mDeltaHealth);
@@ -132,14 +132,14 @@ public class Destruct : RuneKeeper
         if (mStartRotationY == YRotationMode.RECTANGULAR)
         {
             int lAngle = Random.Range(0, 4);
-            if ((bool)mRootObject)
+            if (mRootObject)
                 mRootObject.transform.eulerAngles =
                     mRootObject.transform.eulerAngles = new Vector3(mRootObject.transform.eulerAngles.x, mRootObject.transform.eulerAngles.y + lAngle * 90, mRootObject.transform.eulerAngles.z);
             else
                 transform.eulerAngles = new Vector3(transform.eulerAngles.x, transform.eulerAngles.y + lAngle * 90, transform.eulerAngles.z);
         }
         if (mStartRotationY == YRotationMode.RANDOM)
-            if ((bool)mRootObject)
+            if (mRootObject)
                 mRootObject.transform.Rotate(0, Random.Range(0, 360), 0);
             else
                 transform.Rotate(0, Random.Range(0, 360), 0);
@@ -156,7 +156,7 @@ public class Destruct : RuneKeeper
         {
             mMaterial = (Material)Instantiate(mMaterial);
             GameObject lGo = null;
-            if ((bool)mRootObject)
+            if (mRootObject)
                 lGo = mRootObject;
             else
                 lGo = gameObject;
@@ -212,10 +212,10 @@ public class Destruct : RuneKeeper
             mWakeObject.collider.enabled = false;
 
         mAnimation = animation;
-        if ( (bool)mParts )
+        if ( mParts )
             mAnimation = mParts.animation;
         else
-            if ( !mAnimation && (bool)mRootObject )
+            if ( !mAnimation && mRootObject )
                 mAnimation = mRootObject.animation;
 
         mDestructed = false;
@@ -325,7 +325,7 @@ public class Destruct : RuneKeeper
         if (other.gameObject.layer == Layer.Enemy)
         {
             EnemyBase lEnemy = (EnemyBase)other.gameObject.GetComponent(typeof(EnemyBase));
-            if ((bool)lEnemy && lEnemy.mType == EnemyType.HELLHOUND)
+            if (lEnemy && lEnemy.mType == EnemyType.HELLHOUND)
                 Hurt(10, HurtType.EXPLODE);
         }
     }
@@ -354,7 +354,7 @@ public class Destruct : RuneKeeper
         {
             if (aDamage > mMinFinalDamage || Smashball.The.mGear > 0)
             {
-                if ((bool)mAttachedObject)
+                if (mAttachedObject)
                     Destroy(mAttachedObject);
                 
                 float lAngle = 0;
@@ -364,7 +364,7 @@ public class Destruct : RuneKeeper
                     lAngle = Mathf.Atan2(lDirection.x, lDirection.z) * 57.29578f;
                 }
 
-                if ((bool)mWhole)
+                if (mWhole)
                 {
                     if (mWhole.GetComponent(typeof(Destruct)) != this && !mActiveParts)
                     {
@@ -372,19 +372,19 @@ public class Destruct : RuneKeeper
                         mWhole = null;
                     }
                     else
-                        if ((bool)mWhole && (bool)mWhole.renderer)
+                        if (mWhole && mWhole.renderer)
                             mWhole.renderer.enabled = false;
                     if (mParts) mParts.SetActiveRecursively(true);
 
-                    if ((bool)mParts && mRotateParts)
+                    if (mParts && mRotateParts)
                         mParts.transform.Rotate(0, lAngle, 0);
                 }
-                if ((bool)mWakeObject && mWakeObject.tag != "waked")
+                if (mWakeObject && mWakeObject.tag != "waked")
                 {
                     Vector3 lPower = -2 * Smashball.The.mBallVelBefore;
                     lPower.y = lPower.magnitude;
 
-                    if ((bool)mWakeObject && (bool)mWakeObject.collider)
+                    if (mWakeObject && mWakeObject.collider)
                         mWakeObject.collider.enabled = true;
                     mWakeObject.rigidbody.WakeUp();
                     mWakeObject.rigidbody.AddForce(lPower, ForceMode.Impulse);
@@ -403,11 +403,11 @@ public class Destruct : RuneKeeper
                 if (mSpecialType == SpecialType.SWORDHOLDER)
                 {
                     SwordHolder lSwordHolder = (SwordHolder)gameObject.GetComponent(typeof(SwordHolder));
-                    if ((bool)lSwordHolder)
+                    if (lSwordHolder)
                         lSwordHolder.Explode();
                 }
 
-                if ((bool)mCritter)
+                if (mCritter)
                 {
                     GameObject lCritter = (GameObject)Instantiate(mCritter);
                     lCritter.transform.position = gameObject.transform.position;
@@ -416,7 +416,7 @@ public class Destruct : RuneKeeper
                 }
                 if (mHealth <= 0)
                 {
-                    if ((bool)mAnimation && mAnimation["explode" + mExplodeCnt])
+                    if (mAnimation && mAnimation["explode" + mExplodeCnt])
                     {
                         PlayHurtSound((int)aDamage);
                         mAnimation.Play("explode" + mExplodeCnt);
@@ -463,7 +463,7 @@ public class Destruct : RuneKeeper
                             }
                             else if (mDebrisType == DebrisType.BURNINGWOOD)
                             {
-                                if ((bool)FBO_Screen.The)
+                                if (FBO_Screen.The)
                                     FBO_Screen.The.Explode(transform.position);
                                 for (i = 0; i < mNumOfDebris; i++)
                                     if (i % 2 == 0)
@@ -575,7 +575,7 @@ public class Destruct : RuneKeeper
                         }
                         if (mDestructDelete)
                         {
-                            if ((bool)mRootObject)
+                            if (mRootObject)
                                 Destroy(mRootObject, 0);
                             else
                                 Destroy(gameObject, 0);
@@ -583,31 +583,31 @@ public class Destruct : RuneKeeper
                         else
                         {
                             ColliderOff();
-                            if ((bool)mAnimation)
+                            if (mAnimation)
                                 mAnimation.Play("explode");
                             else
-                                if ((bool)renderer)
+                                if (renderer)
                                     renderer.enabled = false;
 
                             if (mKillObjects)
                             {
                                 Transform lRootNode = transform;
-                                if ((bool)mParts)
+                                if (mParts)
                                 {
                                     lRootNode = mParts.transform;
-                                    if ((bool)mParts.GetComponent(typeof(SelfPurge)))
+                                    if (mParts.GetComponent(typeof(SelfPurge)))
                                         ((SelfPurge)mParts.GetComponent(typeof(SelfPurge))).enabled = true;
                                 }
-                                else if ((bool)mRootObject)
+                                else if (mRootObject)
                                 {
                                     lRootNode = mRootObject.transform;
-                                    if ((bool)mRootObject.GetComponent(typeof(SelfPurge)))
+                                    if (mRootObject.GetComponent(typeof(SelfPurge)))
                                         ((SelfPurge)mRootObject.GetComponent(typeof(SelfPurge))).enabled = true;
                                 }
 
                                 foreach (Transform lNode in lRootNode)
                                 {
-                                    if ((bool)lNode && (bool)lNode.gameObject && lNode.gameObject.name.Contains("!kill"))
+                                    if (lNode && lNode.gameObject && lNode.gameObject.name.Contains("!kill"))
                                     {
                                         float lTimeAddOn = GetExplodeAnimLength();
                                         Destroy(lNode.gameObject, lTimeAddOn);
@@ -618,7 +618,7 @@ public class Destruct : RuneKeeper
                             if (mStopEmitParticles)
                             {
                                 foreach (Transform lTr in transform)
-                                    if ((bool)lTr && (bool)lTr.gameObject && lTr.gameObject.name.Contains("!ps"))
+                                    if (lTr && lTr.gameObject && lTr.gameObject.name.Contains("!ps"))
                                     {
                                         ((TimerSelfPurge)lTr.gameObject.AddComponent(typeof(TimerSelfPurge))).mLifeTime = 0.0f;
                                     }
@@ -634,25 +634,25 @@ public class Destruct : RuneKeeper
                         if (mFinalShake > 0)
                             CameraMove.The.Shake(mFinalShake);
 
-                        if (mActiveParts && (bool)mWhole)
+                        if (mActiveParts && mWhole)
                             mWhole.AddComponent(typeof(SelfPurge));
                         else
-                            if ((bool)mWhole)
+                            if (mWhole)
                                 Destroy(mWhole);
 
                         if (!mPreventFromStatistics)
                             LevelStatistics.gDestructNum += 1;
 
-                        if ((bool)mAudioSource)
+                        if (mAudioSource)
                             mAudioSource.Stop();
 
                         if (Game.Smash(0, aDamage))
                             Coin.Drop(gameObject, 1, CoinType.BLOOD);
 
-                        if ((bool)mShadow)
+                        if (mShadow)
                             Destroy(mShadow);
 
-                        if ((bool)mAttackWave)
+                        if (mAttackWave)
                             mAttackWave.ObjectDestructed(this);
 
                         mDestructed = true;
@@ -684,13 +684,13 @@ public class Destruct : RuneKeeper
         int lDmg=0;
         float lRange=12.0f;
         CameraMove.The.Shake(0.6f, 0.06f);
-        if ((bool)FBO_Screen.The)
+        if (FBO_Screen.The)
             FBO_Screen.The.Explode(transform.position);
         int lLayer = (1 << 11) | (1 << 19);
         Collider[] lColliders = Physics.OverlapSphere(transform.position, lRange, lLayer);
         for (int i = 0; i < lColliders.Length;i++)
-            if ((bool)lColliders[i].gameObject)
-                if ((bool)lColliders[i].gameObject.rigidbody)
+            if (lColliders[i].gameObject)
+                if (lColliders[i].gameObject.rigidbody)
                 {
                     lColliders[i].gameObject.rigidbody.AddExplosionForce(150000, transform.position, lRange, 0.5f);
                     if (lColliders[i].gameObject != gameObject)
@@ -700,12 +700,12 @@ public class Destruct : RuneKeeper
 
                             lDmg =(int)(50 + Mathf.Lerp(350, 0, (lDelta).magnitude / lRange));
                             EnemyBase lEnemy = (EnemyBase)lColliders[i].gameObject.GetComponent(typeof(EnemyBase));
-                            if ((bool)lEnemy)
+                            if (lEnemy)
                                 lEnemy.Hurt(lDmg, HurtType.EXPLODE);
                             else
                             {
                                 Destruct lDestruct = (Destruct)lColliders[i].gameObject.GetComponent(typeof(Destruct));
-                                if ((bool)lDestruct)
+                                if (lDestruct)
                                     lDestruct.Hurt(lDmg, HurtType.EXPLODE);
                             }
                         }
@@ -787,7 +787,7 @@ public class Destruct : RuneKeeper
             if (!mWakingObject)
                 ColliderOn();
 
-            if ((bool)mAudioSource)
+            if (mAudioSource)
                 mAudioSource.Play();
         }
     }
@@ -805,7 +805,7 @@ public class Destruct : RuneKeeper
             else
                 ColliderOff();
 
-            if ((bool)mAudioSource)
+            if (mAudioSource)
                 mAudioSource.Stop();
         }
     }
