@@ -173,13 +173,13 @@ public class Game : MonoBehaviour {
             if (gos[i].name.Contains("!coll_") && gos[i].renderer)
             {
                 if (gos[i].name.Contains("!talaj"))
-                    gos[i].layer = 8;
+                    gos[i].layer = Layer.Ground;
                 if (gos[i].name.Contains("!wall"))
-                    gos[i].layer = 14;
+                    gos[i].layer = Layer.Wall;
 
                 gos[i].renderer.enabled = false;
                 gos[i].AddComponent(typeof(MeshCollider));
-                if (gos[i].layer == 8)
+                if (gos[i].layer == Layer.Ground)
                     mGround.Add(gos[i]);
             }
         }

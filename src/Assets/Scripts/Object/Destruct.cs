@@ -117,7 +117,7 @@ public class Destruct : RuneKeeper
         }
 
         if (gameObject.layer == 0)
-            gameObject.layer = 19;
+            gameObject.layer = Layer.Destructable;
 
         if (mParts)
             mParts.SetActiveRecursively(false);
@@ -272,9 +272,9 @@ public class Destruct : RuneKeeper
     {
         if (Smashball.The)
         {
-            if (collision.gameObject.layer == 10 || collision.gameObject.layer == 15) //=Smashball
+            if (collision.gameObject.layer == Layer.Ball || collision.gameObject.layer == Layer.FastBall) //=Smashball
             {
-                if (collision.gameObject.layer == 15)
+                if (collision.gameObject.layer == Layer.FastBall)
                     mDevastHurt = true;
                 else
                     if (mDevastHurt)
@@ -287,7 +287,7 @@ public class Destruct : RuneKeeper
                 return;
             }
         }
-        if (collision.gameObject.layer == 11 || collision.gameObject.layer == 14 || collision.gameObject.layer == 8)
+        if (collision.gameObject.layer == Layer.Enemy || collision.gameObject.layer == Layer.Wall || collision.gameObject.layer == Layer.Ground)
         {
             if (rigidbody)
             {
@@ -307,9 +307,9 @@ public class Destruct : RuneKeeper
     {
         if (Smashball.The)
         {
-            if (other.gameObject.layer == 10 || other.gameObject.layer == 15)
+            if (other.gameObject.layer == Layer.Ball || other.gameObject.layer == Layer.FastBall)
             {
-                if (other.gameObject.layer == 15)
+                if (other.gameObject.layer == Layer.FastBall)
                     mDevastHurt = true;
                 else
                     if (mDevastHurt)
@@ -361,7 +361,7 @@ public class Destruct : RuneKeeper
                 if (mDoEffect || mRotateParts)
                 {
                     Vector3 lDirection = transform.position - Smashball.The.mBallCenterTr.position;
-                    lAngle = Mathf.Atan2(lDirection.x, lDirection.z) * 57.29578f;
+                    lAngle = Mathf.Atan2(lDirection.x, lDirection.z) * Mathf.Rad2Deg;
                 }
 
                 if (mWhole)
@@ -686,7 +686,7 @@ public class Destruct : RuneKeeper
         CameraMove.The.Shake(0.6f, 0.06f);
         if (FBO_Screen.The)
             FBO_Screen.The.Explode(transform.position);
-        int lLayer = (1 << 11) | (1 << 19);
+        int lLayer = (1 << Layer.Enemy) | (1 << Layer.Destructable);
         Collider[] lColliders = Physics.OverlapSphere(transform.position, lRange, lLayer);
         for (int i = 0; i < lColliders.Length;i++)
             if (lColliders[i].gameObject)
@@ -694,7 +694,7 @@ public class Destruct : RuneKeeper
                 {
                     lColliders[i].gameObject.rigidbody.AddExplosionForce(150000, transform.position, lRange, 0.5f);
                     if (lColliders[i].gameObject != gameObject)
-                        if (lColliders[i].gameObject.layer == 11 || lColliders[i].gameObject.layer == 19)
+                        if (lColliders[i].gameObject.layer == Layer.Enemy || lColliders[i].gameObject.layer == Layer.Destructable)
                         {
                             lDelta = lColliders[i].gameObject.transform.position - transform.position;
 
@@ -768,13 +768,13 @@ public class Destruct : RuneKeeper
 
     public override void OnCollisionExit(Collision collision)
     {
-        if (mDevastHurt && Smashball.The && collision.gameObject.layer == 15)
+        if (mDevastHurt && Smashball.The && collision.gameObject.layer == Layer.FastBall)
         {
             mDevastHurt = false;
             mDevastHurtTime = 0;
         }
 
-        if (!mDevastHurt && Smashball.The && collision.gameObject.layer == 10 && Smashball.The.mGear > 0)
+        if (!mDevastHurt && Smashball.The && collision.gameObject.layer == Layer.Ball && Smashball.The.mGear > 0)
             mDevastHurt = true;
     }
 
