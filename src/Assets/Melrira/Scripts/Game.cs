@@ -260,16 +260,16 @@ public class Game : MonoBehaviour {
 		for(i = 0; i < 8; ++i)
 		{
 			go = (GameObject)Resources.Load("DeszkaPrefab", typeof(GameObject));
-			GameObject boneGO = (GameObject)Instantiate(go);
-			mWood.Add((ExplodeFly)boneGO.GetComponent(typeof(ExplodeFly)));
-			Common.ObjectAttach(mDebris, boneGO);
+			GameObject woodGO = (GameObject)Instantiate(go);
+			mWood.Add((ExplodeFly)woodGO.GetComponent(typeof(ExplodeFly)));
+			Common.ObjectAttach(mDebris, woodGO);
 		}
 		for(i = 0; i < 4; ++i)
 		{
 			go = (GameObject)Resources.Load("BurningDeszkaPrefab", typeof(GameObject));
-			GameObject boneGO = (GameObject)Instantiate(go);
-			mBurningWood.Add((ExplodeFly)boneGO.GetComponent(typeof(ExplodeFly)));
-			Common.ObjectAttach(mDebris, boneGO);
+			GameObject burningWoodGO = (GameObject)Instantiate(go);
+			mBurningWood.Add((ExplodeFly)burningWoodGO.GetComponent(typeof(ExplodeFly)));
+			Common.ObjectAttach(mDebris, burningWoodGO);
 		}
 
         RefreshCheckPoints();
