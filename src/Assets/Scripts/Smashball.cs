@@ -516,13 +516,13 @@
 			{
 				spotIntensity = 0.3f;
 			}
-			Shadow ballShadow = ((Shadow)(((Shadow)(mBallCenterTr.gameObject.AddComponent(typeof(Shadow))))));
+			Shadow ballShadow = ((Shadow)(mBallCenterTr.gameObject.AddComponent(typeof(Shadow))));
 			ballShadow.Init("spot",
 											400.0f,
 											spotIntensity);
 			ballShadow.SetFadeOutY(10);
 			mShadows.Add(ballShadow);
-			Shadow fingerShadow = ((Shadow)(((Shadow)(UnityEngine.GameObject.Find("finger_ring").AddComponent(typeof(Shadow))))));
+			Shadow fingerShadow = ((Shadow)(UnityEngine.GameObject.Find("finger_ring").AddComponent(typeof(Shadow))));
 			fingerShadow.Init("ball_ring",
 												200.0f,
 												spotIntensity);
@@ -581,11 +581,11 @@
 			{
 				if ((mSkin==BallSkinType.CRAMP))
 				{
-					mHealth = ((int)((mMaxHealth / 2)));
+					mHealth = (mMaxHealth / 2);
 				}
 				 else 
 				{
-					mHealth = ((int)((mMaxHealth / 3)));
+					mHealth = (mMaxHealth / 3);
 				}
 			}
 			GuiHandler.The.RefreshHealthBar(mHealth);
@@ -628,8 +628,8 @@
 						return;
 					}
 					Audio.PlayVolumePitch("skill_up",
-																((float)((0.60f + (UnityEngine.Random.value / 6)))),
-																((float)((0.50f + (UnityEngine.Random.value / 2)))));
+																(0.60f + (UnityEngine.Random.value / 6)),
+																(0.50f + (UnityEngine.Random.value / 2)));
 				}
 			}
 			unusedSkillPoints += aSkillPoint;
@@ -664,8 +664,8 @@
 				if (!aSilent)
 				{
 					Audio.PlayVolumePitch("collect",
-																((float)((0.40f + (UnityEngine.Random.value / 6)))),
-																((float)((0.75f + (UnityEngine.Random.value / 2)))));
+																(0.40f + (UnityEngine.Random.value / 6)),
+																(0.75f + (UnityEngine.Random.value / 2)));
 				}
 			}
 			 else 
@@ -1541,8 +1541,8 @@
 			closeObjects = UnityEngine.Physics.OverlapSphere(spherePos,
 																											 7.50f,
 																											 mask);
-			return ((int)((((closeObjects.Length > 0) 
-				? 0 : 1))))!=0;
+			return (((closeObjects.Length > 0) 
+				? 0 : 1))!=0;
 		}
 		public virtual void StopMoving ( UnityEngine.Vector3 aPos,
 																	 bool aKey ) {
@@ -2853,7 +2853,7 @@
 			}
 		}
 		public virtual void PickupAntiFire ( ) {
-			if (((bool)(mAntifireEffect)))
+			if ((mAntifireEffect))
 			{
 				return;
 			}
