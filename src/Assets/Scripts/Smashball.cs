@@ -2348,7 +2348,7 @@
 				if ((EnemyBase.gEnemies))
 				{
 					{
-						global::System.Collections.IEnumerator enemyEnumerator = global::UnityScript.Lang.UnityRuntimeServices.GetEnumerator(EnemyBase.gEnemies.transform);
+						global::System.Collections.IEnumerator enemyEnumerator = EnemyBase.gEnemies.transform.GetEnumerator();
 						while (enemyEnumerator.MoveNext()) {
 							UnityEngine.Transform enemy = ((UnityEngine.Transform)(enemyEnumerator.Current));
 							distance = UnityEngine.Vector3.Distance(mBallRb.position,
