@@ -972,22 +972,22 @@
 			}
 		}
 		public virtual void Update ( ) {
-			if (!(mBoomCooldown <= 0))
+			if (mBoomCooldown > 0)
 			{
 				mBoomCooldown -= UnityEngine.Time.deltaTime;
 			}
-			if (!(mNotPickupTime <= 0))
+			if (mNotPickupTime > 0)
 			{
 				mNotPickupTime -= UnityEngine.Time.deltaTime;
 			}
-			if (!(mStopDevastTime <= 0))
+			if (mStopDevastTime > 0)
 			{
 				mStopDevastTime -= UnityEngine.Time.deltaTime;
 			}
-			if (!(mAfterBoomTimer <= 0))
+			if (mAfterBoomTimer > 0)
 			{
 				mAfterBoomTimer -= UnityEngine.Time.deltaTime;
-				if (!(mAfterBoomTimer >= 0))
+				if (mAfterBoomTimer < 0)
 				{
 					mAfterBoomTimer = 0;
 				}
@@ -1000,7 +1000,7 @@
 			}
 			if (((mThrow) && (!(mShoot))))
 			{
-				if (!(mBallRb.velocity.y <= 10))
+				if (mBallRb.velocity.y > 10)
 				{
 					mBallRb.AddForce(UnityEngine.Vector3.down * mBallRb.velocity.y * 120000 * UnityEngine.Time.deltaTime);
 				}
@@ -1024,18 +1024,18 @@
 				EndOfUpdate();
 				return;
 			}
-			if (!(mBouncyTimer <= 0))
+			if (mBouncyTimer > 0)
 			{
 				mBouncyTimer -= UnityEngine.Time.deltaTime;
-				if (!(mBouncyTimer >= 0))
+				if (mBouncyTimer < 0)
 				{
 					SetBouncy(false);
 				}
 			}
-			if (!(mCtrlSuspend <= 0))
+			if (mCtrlSuspend > 0)
 			{
 				mCtrlSuspend -= UnityEngine.Time.deltaTime;
-				if (!(mCtrlSuspend >= 0))
+				if (mCtrlSuspend < 0)
 				{
 					mCtrlSuspend = 0;
 				}
@@ -1060,13 +1060,13 @@
 					UnityEngine.Vector2 movement = Common.GetInputDelta(0);
 					int touchSum = Common.GetTouchCount();
 					if (((((((touchSum == 1) && ((movement.sqrMagnitude < 12))))) 
-						&& (!((mStillHoldTimer < 0))) 
+						&& ((mStillHoldTimer >= 0)) 
 						&& ((mGear==0)) 
 						&& (mPickedUp) 
 						&& (!(mShoot)) 
 						&& (!(mThrow)) 
 						&& (!(CameraMove.The.mDrag))) 
-						&& (!((mBoomCooldown > 0)))))
+						&& ((mBoomCooldown <= 0))))
 					{
 						{
 							if ((mStillHoldTimer > mStillHoldTimerMin))
@@ -1122,7 +1122,7 @@
 						distMul = (4 / distMul);
 						targetFingerPos += (ray.direction * -distMul);
 						if (((hit.point.y > mFingerTr.position.y) 
-							&& (!((mHealth <= 0))))) {
+							&& ((mHealth > 0)))) {
 							UnityEngine.Vector3 hittingDir = ray.origin - mFingerTr.position;
 							UnityEngine.RaycastHit hit2 = new UnityEngine.RaycastHit();
 							if (UnityEngine.Physics.Raycast(mFingerTr.position + 2 * hittingDir,
@@ -1153,7 +1153,7 @@
 						noRaycast = true;
 					}
 					UnityEngine.Vector3 targetFingerPosToRay = targetFingerPos;
-					if (!(mCtrlSuspend >= 0))
+					if (mCtrlSuspend < 0)
 					{
 						if ((isRaycast))
 						{
@@ -1201,7 +1201,7 @@
 							float lostDist = mSqrLostDistance;
 							if (((mBallGround) 
 								&& (!(mFingerGround)) 
-								&& (!((mBallVelMagBefore >= 10)))))
+								&& ((mBallVelMagBefore < 10))))
 							{
 								lostDist *= 2;
 							}
@@ -1225,7 +1225,7 @@
 																																		100,
 																																		16384);
 											if (((!(isRaycast2)) 
-												&& (!((mHealth <= 0)))))
+												&& ((mHealth > 0))))
 											{
 												PickupRing();
 											}
@@ -1339,8 +1339,8 @@
 					&& !(mFromPause) 
 					&& (CheckPoint.gDockIndex == -1) 
 					&& (mThrow) 
-					&& !((mBallVelMagBefore == 0)) 
-					&& !((mBallVelMagBefore >= 10))))
+					&& (mBallVelMagBefore != 0) 
+					&& (mBallVelMagBefore < 10)))
 				{
 					PickupRing();
 					FallRing();
@@ -1349,7 +1349,7 @@
 			if (((noRaycast) 
 				&& (mRingHoldEffect)))
 			{
-				if (!(mRingHoldEffect.transform.localPosition == UnityEngine.Vector3.zero))
+				if (mRingHoldEffect.transform.localPosition != UnityEngine.Vector3.zero)
 				{
 					mRingHoldEffect.transform.localPosition = UnityEngine.Vector3.zero;
 				}
@@ -1376,10 +1376,10 @@
 		}
 		private void HandleTrail ( ) {
 			if (((mThrow) 
-				&& !((mGear>0))))
+				&& (mGear<=0)))
 			{
 				float rotPercent = GetRotPercent();
-				if (!(rotPercent <= 0.70f))
+				if (rotPercent > 0.70f)
 				{
 					mTrailTimeTarget = 0.30f;
 				}
@@ -1395,11 +1395,11 @@
 			if ((mTrailTime!=mTrailTimeTarget))
 			{
 				{
-					if (!(mTrailTime >= mTrailTimeTarget))
+					if (mTrailTime < mTrailTimeTarget)
 					{
 						mTrail.time += 0.050f;
 					}
-					if (!(mTrailTime <= mTrailTimeTarget))
+					if (mTrailTime > mTrailTimeTarget)
 					{
 						mTrail.time -= 0.050f;
 					}
@@ -1502,7 +1502,7 @@
 				return;
 			}
 			if (((mGearChange) 
-					 || (((!(mDevastTimer <= 0)) 
+					 || (((mDevastTimer > 0) 
 							 && ((mDevastTimer < 0.10f))))))
 			{
 				return;
@@ -1572,7 +1572,7 @@
 			UnityEngine.Vector3 forceToBall = target - mBallRb.position;
 			forceToBall *= mFingerStopHelper;
 			if (((mFingerStopHelper < 10000) 
-				&& !((target.magnitude <= 2))))
+				&& (target.magnitude > 2)))
 			{
 				mFingerStopHelper += 1500;
 			}
@@ -1580,10 +1580,10 @@
 			mStopTime = 0.10f;
 		}
 		private void HandleRoller ( ) {
-			if (!(mStopTime <= 0))
+			if (mStopTime > 0)
 			{
 				mStopTime -= UnityEngine.Time.deltaTime;
-				if (!(mStopTime >= 0))
+				if (mStopTime < 0)
 				{
 					mStopTime = 0;
 					mFingerStopCntr = 0;
@@ -1598,11 +1598,11 @@
 						UnityEngine.Touch oneFinger = UnityEngine.Input.touches[0];
 						UnityEngine.Touch first = UnityEngine.Input.touches[1];
 						bool lastFirst = false;
-						if (!(first.position.x <= oneFinger.position.x))
+						if (first.position.x > oneFinger.position.x)
 						{
 							lastFirst = true;
 						}
-						if (!(first.deltaPosition.y <= UI.getW(25)))
+						if (first.deltaPosition.y > UI.getW(25))
 						{
 							{
 								if (lastFirst)
@@ -1618,7 +1618,7 @@
 						}
 						 else 
 						{
-							if (!(first.deltaPosition.y >= UI.getW(-25)))
+							if (first.deltaPosition.y < UI.getW(-25))
 							{
 								{
 									if (lastFirst)
@@ -1655,7 +1655,7 @@
 			if ((mSkin==BallSkinType.CUBE))
 			{
 				mDevastHealTimer += UnityEngine.Time.deltaTime;
-				if (!(mDevastHealTimer <= (2.20f - (mGear * 0.10f))))
+				if (mDevastHealTimer > (2.20f - (mGear * 0.10f)))
 				{
 					mDevastHealTimer = 0;
 					if ((mHealth<mMaxHealth))
@@ -1705,7 +1705,7 @@
 			{
 				devastScalar *= GetRotPercent();
 			}
-			if (!(mGear == 0))
+			if (mGear != 0)
 			{
 				devastScalar *= 0.75f;
 			}
@@ -1825,7 +1825,7 @@
 								devastThrowDirSum += mDevastThrowDir[i];
 							}
 						}
-						if (!((devastThrowDirSum.magnitude >= 2)))
+						if ((devastThrowDirSum.magnitude < 2))
 						{
 							FallRing();
 							return;
@@ -1846,7 +1846,7 @@
 						}
 						mBallRb.velocity = UnityEngine.Vector3.zero;
 						mBallRb.angularVelocity = UnityEngine.Vector3.zero;
-						if (!((devastThrowDirSum.magnitude <= 5.50f)))
+						if ((devastThrowDirSum.magnitude > 5.50f))
 						{
 							devastThrowDirSum = devastThrowDirSum.normalized * 5.50f;
 						}
@@ -1867,7 +1867,7 @@
 			{
 				return;
 			}
-			if (!(mNotPickupTime <= 0))
+			if (mNotPickupTime > 0)
 			{
 				return;
 			}
@@ -1934,7 +1934,7 @@
 			mBallRb.drag = 0.50f;
 			mBallRb.angularDrag = 9.0f;
 			if (((aShoot) 
-						|| !((mSkin==BallSkinType.CRAMP))))
+						|| (mSkin!=BallSkinType.CRAMP)))
 			{
 				mFingerRb.drag = PhyParam.mFingerDrag;
 				mBallRb.mass = 2.50f * PhyParam.mBallMass;
@@ -2339,7 +2339,7 @@
 						distance = UnityEngine.Vector3.Distance(mBallRb.position,
 																						closestPoint);
 						if (((distance != 0) 
-							&& !((distance >= 32))))
+							&& (distance < 32)))
 						{
 							noGround = false;
 						}
@@ -2354,7 +2354,7 @@
 							distance = UnityEngine.Vector3.Distance(mBallRb.position,
 																							enemy.gameObject.transform.position);
 							if (((distance != 0) 
-								&& !((distance >= 8))))
+								&& (distance < 8)))
 							{
 								noGround = false;
 							}
@@ -2809,7 +2809,7 @@
 		}
 		public virtual void PlayRotSound ( ) {
 			float rot = GetRotPercent();
-			if (!(rot <= 1.50f))
+			if (rot > 1.50f)
 			{
 				Audio.Play(mBallAudio,
 									 "rot5",
@@ -2817,7 +2817,7 @@
 			}
 			 else 
 			{
-				if (!(rot <= 1.20f))
+				if (rot > 1.20f)
 				{
 					Audio.Play(mBallAudio,
 										 "rot4",
@@ -2825,7 +2825,7 @@
 				}
 				 else 
 				{
-					if (!(rot <= 1.0f))
+					if (rot > 1.0f)
 					{
 						Audio.Play(mBallAudio,
 											 "rot3",
@@ -2833,7 +2833,7 @@
 					}
 					 else 
 					{
-						if (!(rot <= 0.80f))
+						if (rot > 0.80f)
 						{
 							Audio.Play(mBallAudio,
 												 "rot2",
@@ -2841,7 +2841,7 @@
 						}
 						 else 
 						{
-							if (!(rot <= 0.50f))
+							if (rot > 0.50f)
 							{
 								Audio.Play(mBallAudio,
 													 "rot1",
@@ -2883,7 +2883,7 @@
 				return 1;
 			}
 			if ((!(mPickedUp) 
-				&& !((CheckPoint.gDockIndex >= 0))))
+				&& (CheckPoint.gDockIndex < 0)))
 			{
 				return 1;
 			}
