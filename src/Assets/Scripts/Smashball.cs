@@ -531,7 +531,7 @@
 			mSmokeFieldEmitter = mSmokeField.particleEmitter;
 			mCirclesEmitter = mCircles.particleEmitter;
 			mDevastator.SetActiveRecursively(false);
-			mPhyType = 0;
+			mPhyType = (int)PhyType.None;
 			Load();
 			GuiHandler.The.RefreshRuneState();
 			GuiHandler.The.RefreshCoinNum();
@@ -1071,7 +1071,7 @@
 						{
 							if ((mStillHoldTimer > mStillHoldTimerMin))
 							{
-								if ((mPhyType!=13))
+								if ((mPhyType!=(int)PhyType.FloatUp))
 								{
 									FloatUpPhy();
 								}
@@ -1091,7 +1091,7 @@
 					}
 					 else 
 					{
-						if ((mPhyType==13))
+						if ((mPhyType==(int)PhyType.FloatUp))
 						{
 							mChainLinks[0].rigidbody.constraints |= UnityEngine.RigidbodyConstraints.FreezeRotationX;
 							mChainLinks[0].rigidbody.constraints |= UnityEngine.RigidbodyConstraints.FreezeRotationZ;
@@ -1905,7 +1905,7 @@
 			mFingerRb.mass = 20;
 			mFingerRb.drag = 0.010f;
 			mFingerRb.angularDrag = 0.010f;
-			mPhyType = 6;
+			mPhyType = (int)PhyType.Catched;
 		}
 		public virtual void BallMagnetPhy ( ) {
 			if ((gGateExit))
@@ -1921,7 +1921,7 @@
 					mChainLinks[i].rigidbody.angularDrag = 4.0f;
 				}
 			}
-			mPhyType = 5;
+			mPhyType = (int)PhyType.Replication;
 		}
 		public virtual void ThrowPhy ( bool aShoot ) {
 			if ((gGateExit))
@@ -1962,14 +1962,14 @@
 				dummy.y = minYSpeed;
 				mBallRb.velocity = dummy;
 			}
-			mPhyType = 4;
+			mPhyType = (int)PhyType.Throw;
 		}
 		public virtual void FloatUpPhy ( ) {
 			if ((gGateExit))
 			{
 				return;
 			}
-			mPhyType = 13;
+			mPhyType = (int)PhyType.FloatUp;
 			{
 				int i = 0;
 				for ( ; i<mChainLinks.Count; i++ )
@@ -2016,7 +2016,7 @@
 			mChainLinks[0].rigidbody.constraints |= UnityEngine.RigidbodyConstraints.FreezeRotationZ;
 			mFingerRb.detectCollisions = false;
 			mFingerRb.isKinematic = true;
-			mPhyType = 7;
+			mPhyType = (int)PhyType.FingerMagnet;
 		}
 		public virtual void BreakPhy ( ) {
 			if ((gGateExit))
@@ -2043,7 +2043,7 @@
 			mBallRb.drag = 1.0f;
 			mBallRb.angularDrag = 0.50f;
 			mBallRb.isKinematic = false;
-			mPhyType = 9;
+			mPhyType = (int)PhyType.Break;
 		}
 		public virtual void PickedupPhy ( ) {
 			if ((gGateExit))
@@ -2086,7 +2086,7 @@
 			mFingerRb.mass = PhyParam.mFingerMass;
 			mFingerRb.drag = PhyParam.mFingerDrag;
 			mFingerRb.angularDrag = PhyParam.mFingerAngDrag;
-			mPhyType = 2;
+			mPhyType = (int)PhyType.Pickedup;
 		}
 		public virtual void BlowPhy ( ) {
 			if ((gGateExit))
@@ -2129,7 +2129,7 @@
 			mFingerRb.mass = PhyParam.mFingerMass;
 			mFingerRb.drag = PhyParam.mFingerDrag;
 			mFingerRb.angularDrag = PhyParam.mFingerAngDrag;
-			mPhyType = 12;
+			mPhyType = (int)PhyType.Blow;
 		}
 		public virtual void RestPhy ( ) {
 			if ((gGateExit))
@@ -2139,8 +2139,8 @@
 			if (!(mVeryFirstStart))
 			{
 				{
-					if ((((mPhyType==0) 
-							 || (mPhyType==3))))
+					if ((((mPhyType==(int)PhyType.None) 
+							 || (mPhyType==(int)PhyType.Rest))))
 					{
 						return;
 					}
@@ -2178,7 +2178,7 @@
 			mBallRb.angularDrag = 5.0f;
 			mBallRb.velocity = UnityEngine.Vector3.zero;
 			mBallRb.angularVelocity = UnityEngine.Vector3.zero;
-			mPhyType = 3;
+			mPhyType = (int)PhyType.Rest;
 		}
 		public virtual void SwampPhy ( ) {
 			if (((mThrow) 
@@ -2211,10 +2211,10 @@
 			mBallRb.angularVelocity = UnityEngine.Vector3.zero;
 			mFingerRb.velocity = UnityEngine.Vector3.zero;
 			mFingerRb.angularVelocity = UnityEngine.Vector3.zero;
-			mPhyType = 8;
+			mPhyType = (int)PhyType.Swamp;
 		}
 		public virtual void AbyssFall ( ) {
-			if ((mPhyType == 10))
+			if ((mPhyType == (int)PhyType.AbyssFall))
 			{
 				return;
 			}
@@ -2239,7 +2239,7 @@
 			{
 				mChainLinks[0].rigidbody.constraints = UnityEngine.RigidbodyConstraints.None;
 			}
-			mPhyType = 10;
+			mPhyType = (int)PhyType.AbyssFall;
 			int i = 0;
 			float slowDown;
 			slowDown = 0;
@@ -2595,7 +2595,7 @@
 			}
 			mDevastTimer = 0;
 			if (((!(mThrow)) 
-				&& ((mPhyType==2))))
+				&& ((mPhyType==(int)PhyType.Pickedup))))
 			{
 				mFingerRb.isKinematic = true;
 				UnityEngine.Vector3 pushDir = new UnityEngine.Vector3(0,
@@ -2623,7 +2623,7 @@
 			{
 				return;
 			}
-			if ((mPhyType==0))
+			if ((mPhyType==(int)PhyType.None))
 			{
 				ReleaseRing();
 			}
