@@ -500,7 +500,7 @@
 				i = 0;
 				for ( ; i<mMeshRenderers.Count; i++ )
 				{
-					mMeshRenderers[i].gameObject.layer = 10;
+					mMeshRenderers[i].gameObject.layer = Layer.Ball;
 				}
 			}
 			mBallRb.solverIterationCount = 12;
@@ -916,7 +916,7 @@
 			{
 				UnityEngine.Vector3 ballToFingerMove = mBallRb.transform.InverseTransformPoint(mRingPos);
 				float dif = UnityEngine.Mathf.Atan2(ballToFingerMove.x,
-																						ballToFingerMove.z) * 57.29578f;//RadToDeg
+																						ballToFingerMove.z) * UnityEngine.Mathf.Rad2Deg;//RadToDeg
 				mBallRb.transform.Rotate(0,
 																 90 + dif,
 																 0);
@@ -1112,7 +1112,7 @@
 																											 ray.direction,
 																											 out hit,
 																											 100,
-																											 256);
+																											 Layer.GroundMask);
 					UnityEngine.Vector3 targetFingerPos = hit.point;
 					noRaycast = false;
 					if ((isRaycast))
@@ -1129,7 +1129,7 @@
 																						 -1 * hittingDir,
 																						 out hit2,
 																						 100,
-																						 256))
+																						 Layer.GroundMask))
 							{
 								UnityEngine.Vector3 length = hit.point - hit2.point;
 								targetFingerPos = mFingerTr.position + length;
@@ -1164,7 +1164,7 @@
 																												ray.direction,
 																												out rayHit,
 																												100,
-																												16384);
+																												Layer.WallMask);
 								if (!(rayGround))
 								{
 									mCtrlSuspend = 0;
@@ -1223,7 +1223,7 @@
 																																		ray.direction,
 																																		out hit2,
 																																		100,
-																																		16384);
+																																		Layer.WallMask);
 											if (((!(isRaycast2)) 
 												&& ((mHealth > 0))))
 											{
@@ -1259,7 +1259,7 @@
 																											 UnityEngine.Vector3.down,
 																											 out ballGroundHit,
 																											 8.0f,
-																											 256))
+																											 Layer.GroundMask))
 												{
 													if ((ballGroundHit.normal.y < 0.98f))
 													{
@@ -1536,7 +1536,7 @@
 		public virtual bool IsThereEnoughSpace ( ) {
 			UnityEngine.Vector3 spherePos = mRingPos;
 			spherePos.y += 6;
-			int mask = (4096 | 16384);
+			int mask = (1 << Layer.WallObject | 1 << Layer.Wall);
 			UnityEngine.Collider[] closeObjects = null;
 			closeObjects = UnityEngine.Physics.OverlapSphere(spherePos,
 																											 7.50f,
@@ -2696,7 +2696,7 @@
 			float damageRange = 20;
 			UnityEngine.Collider[] hit = UnityEngine.Physics.OverlapSphere(aContactPoint,
 																																		 damageRange,
-																																		 (2048 | 16384 | 524288));
+																																		 (1 << Layer.Enemy | 1 << Layer.Wall | 1 << Layer.Destructable));
 			{
 				int i = 0;
 				for ( ; i<hit.Length; i++ )
@@ -2712,7 +2712,7 @@
 						))
 					{
 						float upperLimit = GetDamage();
-						if (((hit[i].gameObject.layer==19) 
+						if (((hit[i].gameObject.layer==Layer.Destructable) 
 							&& (hit[i].gameObject.rigidbody)))
 						{
 							upperLimit /= 2;
