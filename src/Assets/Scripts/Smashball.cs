@@ -2740,10 +2740,10 @@
 			}
 			if ((UnityEngine.Random.value < GameConfig.gBoomCoinChance))
 			{
-				int num = UnityEngine.Random.Range(1,
+				int coinNum = UnityEngine.Random.Range(1,
 																					 4);
 				Coin.Drop(mBallCenterTr.gameObject,
-									num,
+									coinNum,
 									CoinType.BRONZE);
 			}
 			float camShakeMul = 0.030f + (mSkillDamage * 0.010f);
