@@ -500,7 +500,7 @@
 				i = 0;
 				for ( ; i<mMeshRenderers.Count; i++ )
 				{
-					mMeshRenderers[i].gameObject.layer = 10;
+					mMeshRenderers[i].gameObject.layer = Layer.Ball;
 				}
 			}
 			mBallRb.solverIterationCount = 12;
@@ -516,13 +516,13 @@
 			{
 				spotIntensity = 0.3f;
 			}
-			Shadow ballShadow = ((Shadow)(((Shadow)(mBallCenterTr.gameObject.AddComponent(typeof(Shadow))))));
+			Shadow ballShadow = ((Shadow)(mBallCenterTr.gameObject.AddComponent(typeof(Shadow))));
 			ballShadow.Init("spot",
 											400.0f,
 											spotIntensity);
 			ballShadow.SetFadeOutY(10);
 			mShadows.Add(ballShadow);
-			Shadow fingerShadow = ((Shadow)(((Shadow)(UnityEngine.GameObject.Find("finger_ring").AddComponent(typeof(Shadow))))));
+			Shadow fingerShadow = ((Shadow)(UnityEngine.GameObject.Find("finger_ring").AddComponent(typeof(Shadow))));
 			fingerShadow.Init("ball_ring",
 												200.0f,
 												spotIntensity);
@@ -531,7 +531,7 @@
 			mSmokeFieldEmitter = mSmokeField.particleEmitter;
 			mCirclesEmitter = mCircles.particleEmitter;
 			mDevastator.SetActiveRecursively(false);
-			mPhyType = 0;
+			mPhyType = (int)PhyType.None;
 			Load();
 			GuiHandler.The.RefreshRuneState();
 			GuiHandler.The.RefreshCoinNum();
@@ -581,11 +581,11 @@
 			{
 				if ((mSkin==BallSkinType.CRAMP))
 				{
-					mHealth = ((int)((mMaxHealth / 2)));
+					mHealth = (mMaxHealth / 2);
 				}
 				 else 
 				{
-					mHealth = ((int)((mMaxHealth / 3)));
+					mHealth = (mMaxHealth / 3);
 				}
 			}
 			GuiHandler.The.RefreshHealthBar(mHealth);
@@ -628,8 +628,8 @@
 						return;
 					}
 					Audio.PlayVolumePitch("skill_up",
-																((float)((0.60f + (UnityEngine.Random.value / 6)))),
-																((float)((0.50f + (UnityEngine.Random.value / 2)))));
+																(0.60f + (UnityEngine.Random.value / 6)),
+																(0.50f + (UnityEngine.Random.value / 2)));
 				}
 			}
 			unusedSkillPoints += aSkillPoint;
@@ -664,8 +664,8 @@
 				if (!aSilent)
 				{
 					Audio.PlayVolumePitch("collect",
-																((float)((0.40f + (UnityEngine.Random.value / 6)))),
-																((float)((0.75f + (UnityEngine.Random.value / 2)))));
+																(0.40f + (UnityEngine.Random.value / 6)),
+																(0.75f + (UnityEngine.Random.value / 2)));
 				}
 			}
 			 else 
@@ -916,7 +916,7 @@
 			{
 				UnityEngine.Vector3 ballToFingerMove = mBallRb.transform.InverseTransformPoint(mRingPos);
 				float dif = UnityEngine.Mathf.Atan2(ballToFingerMove.x,
-																						ballToFingerMove.z) * 57.29578f;//RadToDeg
+																						ballToFingerMove.z) * UnityEngine.Mathf.Rad2Deg;//RadToDeg
 				mBallRb.transform.Rotate(0,
 																 90 + dif,
 																 0);
@@ -972,22 +972,22 @@
 			}
 		}
 		public virtual void Update ( ) {
-			if (!(mBoomCooldown <= 0))
+			if (mBoomCooldown > 0)
 			{
 				mBoomCooldown -= UnityEngine.Time.deltaTime;
 			}
-			if (!(mNotPickupTime <= 0))
+			if (mNotPickupTime > 0)
 			{
 				mNotPickupTime -= UnityEngine.Time.deltaTime;
 			}
-			if (!(mStopDevastTime <= 0))
+			if (mStopDevastTime > 0)
 			{
 				mStopDevastTime -= UnityEngine.Time.deltaTime;
 			}
-			if (!(mAfterBoomTimer <= 0))
+			if (mAfterBoomTimer > 0)
 			{
 				mAfterBoomTimer -= UnityEngine.Time.deltaTime;
-				if (!(mAfterBoomTimer >= 0))
+				if (mAfterBoomTimer < 0)
 				{
 					mAfterBoomTimer = 0;
 				}
@@ -1000,7 +1000,7 @@
 			}
 			if (((mThrow) && (!(mShoot))))
 			{
-				if (!(mBallRb.velocity.y <= 10))
+				if (mBallRb.velocity.y > 10)
 				{
 					mBallRb.AddForce(UnityEngine.Vector3.down * mBallRb.velocity.y * 120000 * UnityEngine.Time.deltaTime);
 				}
@@ -1024,18 +1024,18 @@
 				EndOfUpdate();
 				return;
 			}
-			if (!(mBouncyTimer <= 0))
+			if (mBouncyTimer > 0)
 			{
 				mBouncyTimer -= UnityEngine.Time.deltaTime;
-				if (!(mBouncyTimer >= 0))
+				if (mBouncyTimer < 0)
 				{
 					SetBouncy(false);
 				}
 			}
-			if (!(mCtrlSuspend <= 0))
+			if (mCtrlSuspend > 0)
 			{
 				mCtrlSuspend -= UnityEngine.Time.deltaTime;
-				if (!(mCtrlSuspend >= 0))
+				if (mCtrlSuspend < 0)
 				{
 					mCtrlSuspend = 0;
 				}
@@ -1060,18 +1060,18 @@
 					UnityEngine.Vector2 movement = Common.GetInputDelta(0);
 					int touchSum = Common.GetTouchCount();
 					if (((((((touchSum == 1) && ((movement.sqrMagnitude < 12))))) 
-						&& (!((mStillHoldTimer < 0))) 
+						&& ((mStillHoldTimer >= 0)) 
 						&& ((mGear==0)) 
 						&& (mPickedUp) 
 						&& (!(mShoot)) 
 						&& (!(mThrow)) 
 						&& (!(CameraMove.The.mDrag))) 
-						&& (!((mBoomCooldown > 0)))))
+						&& ((mBoomCooldown <= 0))))
 					{
 						{
 							if ((mStillHoldTimer > mStillHoldTimerMin))
 							{
-								if ((mPhyType!=13))
+								if ((mPhyType!=(int)PhyType.FloatUp))
 								{
 									FloatUpPhy();
 								}
@@ -1091,7 +1091,7 @@
 					}
 					 else 
 					{
-						if ((mPhyType==13))
+						if ((mPhyType==(int)PhyType.FloatUp))
 						{
 							mChainLinks[0].rigidbody.constraints |= UnityEngine.RigidbodyConstraints.FreezeRotationX;
 							mChainLinks[0].rigidbody.constraints |= UnityEngine.RigidbodyConstraints.FreezeRotationZ;
@@ -1112,7 +1112,7 @@
 																											 ray.direction,
 																											 out hit,
 																											 100,
-																											 256);
+																											 Layer.GroundMask);
 					UnityEngine.Vector3 targetFingerPos = hit.point;
 					noRaycast = false;
 					if ((isRaycast))
@@ -1122,14 +1122,14 @@
 						distMul = (4 / distMul);
 						targetFingerPos += (ray.direction * -distMul);
 						if (((hit.point.y > mFingerTr.position.y) 
-							&& (!((mHealth <= 0))))) {
+							&& ((mHealth > 0)))) {
 							UnityEngine.Vector3 hittingDir = ray.origin - mFingerTr.position;
 							UnityEngine.RaycastHit hit2 = new UnityEngine.RaycastHit();
 							if (UnityEngine.Physics.Raycast(mFingerTr.position + 2 * hittingDir,
 																						 -1 * hittingDir,
 																						 out hit2,
 																						 100,
-																						 256))
+																						 Layer.GroundMask))
 							{
 								UnityEngine.Vector3 length = hit.point - hit2.point;
 								targetFingerPos = mFingerTr.position + length;
@@ -1153,7 +1153,7 @@
 						noRaycast = true;
 					}
 					UnityEngine.Vector3 targetFingerPosToRay = targetFingerPos;
-					if (!(mCtrlSuspend >= 0))
+					if (mCtrlSuspend < 0)
 					{
 						if ((isRaycast))
 						{
@@ -1164,7 +1164,7 @@
 																												ray.direction,
 																												out rayHit,
 																												100,
-																												16384);
+																												Layer.WallMask);
 								if (!(rayGround))
 								{
 									mCtrlSuspend = 0;
@@ -1201,7 +1201,7 @@
 							float lostDist = mSqrLostDistance;
 							if (((mBallGround) 
 								&& (!(mFingerGround)) 
-								&& (!((mBallVelMagBefore >= 10)))))
+								&& ((mBallVelMagBefore < 10))))
 							{
 								lostDist *= 2;
 							}
@@ -1223,9 +1223,9 @@
 																																		ray.direction,
 																																		out hit2,
 																																		100,
-																																		16384);
+																																		Layer.WallMask);
 											if (((!(isRaycast2)) 
-												&& (!((mHealth <= 0)))))
+												&& ((mHealth > 0))))
 											{
 												PickupRing();
 											}
@@ -1259,7 +1259,7 @@
 																											 UnityEngine.Vector3.down,
 																											 out ballGroundHit,
 																											 8.0f,
-																											 256))
+																											 Layer.GroundMask))
 												{
 													if ((ballGroundHit.normal.y < 0.98f))
 													{
@@ -1339,8 +1339,8 @@
 					&& !(mFromPause) 
 					&& (CheckPoint.gDockIndex == -1) 
 					&& (mThrow) 
-					&& !((mBallVelMagBefore == 0)) 
-					&& !((mBallVelMagBefore >= 10))))
+					&& (mBallVelMagBefore != 0) 
+					&& (mBallVelMagBefore < 10)))
 				{
 					PickupRing();
 					FallRing();
@@ -1349,7 +1349,7 @@
 			if (((noRaycast) 
 				&& (mRingHoldEffect)))
 			{
-				if (!(mRingHoldEffect.transform.localPosition == UnityEngine.Vector3.zero))
+				if (mRingHoldEffect.transform.localPosition != UnityEngine.Vector3.zero)
 				{
 					mRingHoldEffect.transform.localPosition = UnityEngine.Vector3.zero;
 				}
@@ -1376,10 +1376,10 @@
 		}
 		private void HandleTrail ( ) {
 			if (((mThrow) 
-				&& !((mGear>0))))
+				&& (mGear<=0)))
 			{
 				float rotPercent = GetRotPercent();
-				if (!(rotPercent <= 0.70f))
+				if (rotPercent > 0.70f)
 				{
 					mTrailTimeTarget = 0.30f;
 				}
@@ -1395,11 +1395,11 @@
 			if ((mTrailTime!=mTrailTimeTarget))
 			{
 				{
-					if (!(mTrailTime >= mTrailTimeTarget))
+					if (mTrailTime < mTrailTimeTarget)
 					{
 						mTrail.time += 0.050f;
 					}
-					if (!(mTrailTime <= mTrailTimeTarget))
+					if (mTrailTime > mTrailTimeTarget)
 					{
 						mTrail.time -= 0.050f;
 					}
@@ -1502,7 +1502,7 @@
 				return;
 			}
 			if (((mGearChange) 
-					 || (((!(mDevastTimer <= 0)) 
+					 || (((mDevastTimer > 0) 
 							 && ((mDevastTimer < 0.10f))))))
 			{
 				return;
@@ -1536,13 +1536,13 @@
 		public virtual bool IsThereEnoughSpace ( ) {
 			UnityEngine.Vector3 spherePos = mRingPos;
 			spherePos.y += 6;
-			int mask = (4096 | 16384);
+			int mask = (1 << Layer.WallObject | 1 << Layer.Wall);
 			UnityEngine.Collider[] closeObjects = null;
 			closeObjects = UnityEngine.Physics.OverlapSphere(spherePos,
 																											 7.50f,
 																											 mask);
-			return ((int)((((closeObjects.Length > 0) 
-				? 0 : 1))))!=0;
+			return (((closeObjects.Length > 0) 
+				? 0 : 1))!=0;
 		}
 		public virtual void StopMoving ( UnityEngine.Vector3 aPos,
 																	 bool aKey ) {
@@ -1572,7 +1572,7 @@
 			UnityEngine.Vector3 forceToBall = target - mBallRb.position;
 			forceToBall *= mFingerStopHelper;
 			if (((mFingerStopHelper < 10000) 
-				&& !((target.magnitude <= 2))))
+				&& (target.magnitude > 2)))
 			{
 				mFingerStopHelper += 1500;
 			}
@@ -1580,10 +1580,10 @@
 			mStopTime = 0.10f;
 		}
 		private void HandleRoller ( ) {
-			if (!(mStopTime <= 0))
+			if (mStopTime > 0)
 			{
 				mStopTime -= UnityEngine.Time.deltaTime;
-				if (!(mStopTime >= 0))
+				if (mStopTime < 0)
 				{
 					mStopTime = 0;
 					mFingerStopCntr = 0;
@@ -1598,11 +1598,11 @@
 						UnityEngine.Touch oneFinger = UnityEngine.Input.touches[0];
 						UnityEngine.Touch first = UnityEngine.Input.touches[1];
 						bool lastFirst = false;
-						if (!(first.position.x <= oneFinger.position.x))
+						if (first.position.x > oneFinger.position.x)
 						{
 							lastFirst = true;
 						}
-						if (!(first.deltaPosition.y <= UI.getW(25)))
+						if (first.deltaPosition.y > UI.getW(25))
 						{
 							{
 								if (lastFirst)
@@ -1618,7 +1618,7 @@
 						}
 						 else 
 						{
-							if (!(first.deltaPosition.y >= UI.getW(-25)))
+							if (first.deltaPosition.y < UI.getW(-25))
 							{
 								{
 									if (lastFirst)
@@ -1655,7 +1655,7 @@
 			if ((mSkin==BallSkinType.CUBE))
 			{
 				mDevastHealTimer += UnityEngine.Time.deltaTime;
-				if (!(mDevastHealTimer <= (2.20f - (mGear * 0.10f))))
+				if (mDevastHealTimer > (2.20f - (mGear * 0.10f)))
 				{
 					mDevastHealTimer = 0;
 					if ((mHealth<mMaxHealth))
@@ -1705,7 +1705,7 @@
 			{
 				devastScalar *= GetRotPercent();
 			}
-			if (!(mGear == 0))
+			if (mGear != 0)
 			{
 				devastScalar *= 0.75f;
 			}
@@ -1825,7 +1825,7 @@
 								devastThrowDirSum += mDevastThrowDir[i];
 							}
 						}
-						if (!((devastThrowDirSum.magnitude >= 2)))
+						if ((devastThrowDirSum.magnitude < 2))
 						{
 							FallRing();
 							return;
@@ -1846,7 +1846,7 @@
 						}
 						mBallRb.velocity = UnityEngine.Vector3.zero;
 						mBallRb.angularVelocity = UnityEngine.Vector3.zero;
-						if (!((devastThrowDirSum.magnitude <= 5.50f)))
+						if ((devastThrowDirSum.magnitude > 5.50f))
 						{
 							devastThrowDirSum = devastThrowDirSum.normalized * 5.50f;
 						}
@@ -1867,7 +1867,7 @@
 			{
 				return;
 			}
-			if (!(mNotPickupTime <= 0))
+			if (mNotPickupTime > 0)
 			{
 				return;
 			}
@@ -1905,7 +1905,7 @@
 			mFingerRb.mass = 20;
 			mFingerRb.drag = 0.010f;
 			mFingerRb.angularDrag = 0.010f;
-			mPhyType = 6;
+			mPhyType = (int)PhyType.Catched;
 		}
 		public virtual void BallMagnetPhy ( ) {
 			if ((gGateExit))
@@ -1921,7 +1921,7 @@
 					mChainLinks[i].rigidbody.angularDrag = 4.0f;
 				}
 			}
-			mPhyType = 5;
+			mPhyType = (int)PhyType.Replication;
 		}
 		public virtual void ThrowPhy ( bool aShoot ) {
 			if ((gGateExit))
@@ -1934,7 +1934,7 @@
 			mBallRb.drag = 0.50f;
 			mBallRb.angularDrag = 9.0f;
 			if (((aShoot) 
-						|| !((mSkin==BallSkinType.CRAMP))))
+						|| (mSkin!=BallSkinType.CRAMP)))
 			{
 				mFingerRb.drag = PhyParam.mFingerDrag;
 				mBallRb.mass = 2.50f * PhyParam.mBallMass;
@@ -1962,14 +1962,14 @@
 				dummy.y = minYSpeed;
 				mBallRb.velocity = dummy;
 			}
-			mPhyType = 4;
+			mPhyType = (int)PhyType.Throw;
 		}
 		public virtual void FloatUpPhy ( ) {
 			if ((gGateExit))
 			{
 				return;
 			}
-			mPhyType = 13;
+			mPhyType = (int)PhyType.FloatUp;
 			{
 				int i = 0;
 				for ( ; i<mChainLinks.Count; i++ )
@@ -2016,7 +2016,7 @@
 			mChainLinks[0].rigidbody.constraints |= UnityEngine.RigidbodyConstraints.FreezeRotationZ;
 			mFingerRb.detectCollisions = false;
 			mFingerRb.isKinematic = true;
-			mPhyType = 7;
+			mPhyType = (int)PhyType.FingerMagnet;
 		}
 		public virtual void BreakPhy ( ) {
 			if ((gGateExit))
@@ -2043,7 +2043,7 @@
 			mBallRb.drag = 1.0f;
 			mBallRb.angularDrag = 0.50f;
 			mBallRb.isKinematic = false;
-			mPhyType = 9;
+			mPhyType = (int)PhyType.Break;
 		}
 		public virtual void PickedupPhy ( ) {
 			if ((gGateExit))
@@ -2086,7 +2086,7 @@
 			mFingerRb.mass = PhyParam.mFingerMass;
 			mFingerRb.drag = PhyParam.mFingerDrag;
 			mFingerRb.angularDrag = PhyParam.mFingerAngDrag;
-			mPhyType = 2;
+			mPhyType = (int)PhyType.Pickedup;
 		}
 		public virtual void BlowPhy ( ) {
 			if ((gGateExit))
@@ -2129,7 +2129,7 @@
 			mFingerRb.mass = PhyParam.mFingerMass;
 			mFingerRb.drag = PhyParam.mFingerDrag;
 			mFingerRb.angularDrag = PhyParam.mFingerAngDrag;
-			mPhyType = 12;
+			mPhyType = (int)PhyType.Blow;
 		}
 		public virtual void RestPhy ( ) {
 			if ((gGateExit))
@@ -2139,8 +2139,8 @@
 			if (!(mVeryFirstStart))
 			{
 				{
-					if ((((mPhyType==0) 
-							 || (mPhyType==3))))
+					if ((((mPhyType==(int)PhyType.None) 
+							 || (mPhyType==(int)PhyType.Rest))))
 					{
 						return;
 					}
@@ -2178,7 +2178,7 @@
 			mBallRb.angularDrag = 5.0f;
 			mBallRb.velocity = UnityEngine.Vector3.zero;
 			mBallRb.angularVelocity = UnityEngine.Vector3.zero;
-			mPhyType = 3;
+			mPhyType = (int)PhyType.Rest;
 		}
 		public virtual void SwampPhy ( ) {
 			if (((mThrow) 
@@ -2211,10 +2211,10 @@
 			mBallRb.angularVelocity = UnityEngine.Vector3.zero;
 			mFingerRb.velocity = UnityEngine.Vector3.zero;
 			mFingerRb.angularVelocity = UnityEngine.Vector3.zero;
-			mPhyType = 8;
+			mPhyType = (int)PhyType.Swamp;
 		}
 		public virtual void AbyssFall ( ) {
-			if ((mPhyType == 10))
+			if ((mPhyType == (int)PhyType.AbyssFall))
 			{
 				return;
 			}
@@ -2239,7 +2239,7 @@
 			{
 				mChainLinks[0].rigidbody.constraints = UnityEngine.RigidbodyConstraints.None;
 			}
-			mPhyType = 10;
+			mPhyType = (int)PhyType.AbyssFall;
 			int i = 0;
 			float slowDown;
 			slowDown = 0;
@@ -2339,7 +2339,7 @@
 						distance = UnityEngine.Vector3.Distance(mBallRb.position,
 																						closestPoint);
 						if (((distance != 0) 
-							&& !((distance >= 32))))
+							&& (distance < 32)))
 						{
 							noGround = false;
 						}
@@ -2348,13 +2348,13 @@
 				if ((EnemyBase.gEnemies))
 				{
 					{
-						global::System.Collections.IEnumerator enemyEnumerator = global::UnityScript.Lang.UnityRuntimeServices.GetEnumerator(EnemyBase.gEnemies.transform);
+						global::System.Collections.IEnumerator enemyEnumerator = EnemyBase.gEnemies.transform.GetEnumerator();
 						while (enemyEnumerator.MoveNext()) {
 							UnityEngine.Transform enemy = ((UnityEngine.Transform)(enemyEnumerator.Current));
 							distance = UnityEngine.Vector3.Distance(mBallRb.position,
 																							enemy.gameObject.transform.position);
 							if (((distance != 0) 
-								&& !((distance >= 8))))
+								&& (distance < 8)))
 							{
 								noGround = false;
 							}
@@ -2595,7 +2595,7 @@
 			}
 			mDevastTimer = 0;
 			if (((!(mThrow)) 
-				&& ((mPhyType==2))))
+				&& ((mPhyType==(int)PhyType.Pickedup))))
 			{
 				mFingerRb.isKinematic = true;
 				UnityEngine.Vector3 pushDir = new UnityEngine.Vector3(0,
@@ -2623,7 +2623,7 @@
 			{
 				return;
 			}
-			if ((mPhyType==0))
+			if ((mPhyType==(int)PhyType.None))
 			{
 				ReleaseRing();
 			}
@@ -2696,7 +2696,7 @@
 			float damageRange = 20;
 			UnityEngine.Collider[] hit = UnityEngine.Physics.OverlapSphere(aContactPoint,
 																																		 damageRange,
-																																		 (2048 | 16384 | 524288));
+																																		 (1 << Layer.Enemy | 1 << Layer.Wall | 1 << Layer.Destructable));
 			{
 				int i = 0;
 				for ( ; i<hit.Length; i++ )
@@ -2712,7 +2712,7 @@
 						))
 					{
 						float upperLimit = GetDamage();
-						if (((hit[i].gameObject.layer==19) 
+						if (((hit[i].gameObject.layer==Layer.Destructable) 
 							&& (hit[i].gameObject.rigidbody)))
 						{
 							upperLimit /= 2;
@@ -2740,10 +2740,10 @@
 			}
 			if ((UnityEngine.Random.value < GameConfig.gBoomCoinChance))
 			{
-				int num = UnityEngine.Random.Range(1,
+				int coinNum = UnityEngine.Random.Range(1,
 																					 4);
 				Coin.Drop(mBallCenterTr.gameObject,
-									num,
+									coinNum,
 									CoinType.BRONZE);
 			}
 			float camShakeMul = 0.030f + (mSkillDamage * 0.010f);
@@ -2809,7 +2809,7 @@
 		}
 		public virtual void PlayRotSound ( ) {
 			float rot = GetRotPercent();
-			if (!(rot <= 1.50f))
+			if (rot > 1.50f)
 			{
 				Audio.Play(mBallAudio,
 									 "rot5",
@@ -2817,7 +2817,7 @@
 			}
 			 else 
 			{
-				if (!(rot <= 1.20f))
+				if (rot > 1.20f)
 				{
 					Audio.Play(mBallAudio,
 										 "rot4",
@@ -2825,7 +2825,7 @@
 				}
 				 else 
 				{
-					if (!(rot <= 1.0f))
+					if (rot > 1.0f)
 					{
 						Audio.Play(mBallAudio,
 											 "rot3",
@@ -2833,7 +2833,7 @@
 					}
 					 else 
 					{
-						if (!(rot <= 0.80f))
+						if (rot > 0.80f)
 						{
 							Audio.Play(mBallAudio,
 												 "rot2",
@@ -2841,7 +2841,7 @@
 						}
 						 else 
 						{
-							if (!(rot <= 0.50f))
+							if (rot > 0.50f)
 							{
 								Audio.Play(mBallAudio,
 													 "rot1",
@@ -2853,7 +2853,7 @@
 			}
 		}
 		public virtual void PickupAntiFire ( ) {
-			if (((bool)(mAntifireEffect)))
+			if ((mAntifireEffect))
 			{
 				return;
 			}
@@ -2883,7 +2883,7 @@
 				return 1;
 			}
 			if ((!(mPickedUp) 
-				&& !((CheckPoint.gDockIndex >= 0))))
+				&& (CheckPoint.gDockIndex < 0)))
 			{
 				return 1;
 			}

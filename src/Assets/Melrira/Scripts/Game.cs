@@ -173,13 +173,13 @@ public class Game : MonoBehaviour {
             if (gos[i].name.Contains("!coll_") && gos[i].renderer)
             {
                 if (gos[i].name.Contains("!talaj"))
-                    gos[i].layer = 8;
+                    gos[i].layer = Layer.Ground;
                 if (gos[i].name.Contains("!wall"))
-                    gos[i].layer = 14;
+                    gos[i].layer = Layer.Wall;
 
                 gos[i].renderer.enabled = false;
                 gos[i].AddComponent(typeof(MeshCollider));
-                if (gos[i].layer == 8)
+                if (gos[i].layer == Layer.Ground)
                     mGround.Add(gos[i]);
             }
         }
@@ -260,16 +260,16 @@ public class Game : MonoBehaviour {
 		for(i = 0; i < 8; ++i)
 		{
 			go = (GameObject)Resources.Load("DeszkaPrefab", typeof(GameObject));
-			GameObject boneGO = (GameObject)Instantiate(go);
-			mWood.Add((ExplodeFly)boneGO.GetComponent(typeof(ExplodeFly)));
-			Common.ObjectAttach(mDebris, boneGO);
+			GameObject woodGO = (GameObject)Instantiate(go);
+			mWood.Add((ExplodeFly)woodGO.GetComponent(typeof(ExplodeFly)));
+			Common.ObjectAttach(mDebris, woodGO);
 		}
 		for(i = 0; i < 4; ++i)
 		{
 			go = (GameObject)Resources.Load("BurningDeszkaPrefab", typeof(GameObject));
-			GameObject boneGO = (GameObject)Instantiate(go);
-			mBurningWood.Add((ExplodeFly)boneGO.GetComponent(typeof(ExplodeFly)));
-			Common.ObjectAttach(mDebris, boneGO);
+			GameObject burningWoodGO = (GameObject)Instantiate(go);
+			mBurningWood.Add((ExplodeFly)burningWoodGO.GetComponent(typeof(ExplodeFly)));
+			Common.ObjectAttach(mDebris, burningWoodGO);
 		}
 
         RefreshCheckPoints();
