@@ -295,9 +295,9 @@ public class CannonBall : MonoBehaviour {
             }
 		}
 
-		if ((aObject.gameObject.layer == 8)
-		|| (aObject.gameObject.layer == 14)
-		|| (aObject.gameObject.layer == 20))
+		if ((aObject.gameObject.layer == Layer.Ground)
+		|| (aObject.gameObject.layer == Layer.Wall)
+		|| (aObject.gameObject.layer == Layer.Swamp))
 		{
 			mState = 1;
 			BlowEffect();
@@ -306,7 +306,7 @@ public class CannonBall : MonoBehaviour {
 
 			if (mCreator)
 			{
-				if ((mCreator.mCreatures.Count < 4) && (aObject.gameObject.layer == 8))
+				if ((mCreator.mCreatures.Count < 4) && (aObject.gameObject.layer == Layer.Ground))
 				{
 					const	int	layerMask = 56320;
 							Collider[]	co = Physics.OverlapSphere(gameObject.transform.position, 2.0f, layerMask);

@@ -93,7 +93,7 @@ public class Catapult : AttackWaveBond {
 	
 	public override void	OnTriggerExit(Collider collision)
 	{
-		if ((collision.gameObject.layer == 17) && (mCollider.radius == 16))
+		if ((collision.gameObject.layer == Layer.Soul) && (mCollider.radius == 16))
 			{
 			mIsNear = false;
 		}

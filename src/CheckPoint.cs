@@ -306,7 +306,7 @@ public class CheckPoint : MonoBehaviour
     }
     public void OnTriggerExit(Collider collision)
     {
-        if (collision.gameObject.layer == 17)
+        if (collision.gameObject.layer == Layer.Soul)
             if (gNearCheckPoint == this )
             {
                 gNearCheckPoint = null;
@@ -314,7 +314,7 @@ public class CheckPoint : MonoBehaviour
             }
             
      
-        if (collision.gameObject.layer == 17)
+        if (collision.gameObject.layer == Layer.Soul)
         {
             mArrive = false;
             mAriveAfter = 0.0f;

@@ -79,7 +79,7 @@ public class Rune : UnityEngine.MonoBehaviour
             UnityEngine.RaycastHit y = default(UnityEngine.RaycastHit);
             UnityEngine.Vector3 l = this.transform.position;
             l.y = (l.y + 6);
-            if ((UnityEngine.Physics.Raycast(l, UnityEngine.Vector3.down, out y, 20, 256)))
+            if ((UnityEngine.Physics.Raycast(l, UnityEngine.Vector3.down, out y, 20, Layer.GroundMask)))
             {
                 var t = (y.point.y + 3);
                 UnityEngine.Vector3 i = this.transform.position;
@@ -154,7 +154,7 @@ public class Rune : UnityEngine.MonoBehaviour
         public virtual void OnTriggerStay(UnityEngine.Collider aObject)
         {
             if (((this.mBanner.hidden == false) 
-                        && ((aObject.gameObject.layer == 17) 
+                        && ((aObject.gameObject.layer == Layer.Soul) 
                         && (this.IsPickable() && ((bool)(this.mRuneModel))))))
             {
                 this.onBannerButton();

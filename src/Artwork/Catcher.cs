@@ -207,7 +207,7 @@ public class Catcher : MonoBehaviour {
 	//signal ball near
 	public virtual void	OnTriggerStay(Collider collision)
 	{
-		if ((collision.gameObject.layer == 17)
+		if ((collision.gameObject.layer == Layer.Soul)
 		&& (Smashball.The.mGear == 0)
 		&& (mPrice.mPaid))
 		{
@@ -217,7 +217,7 @@ public class Catcher : MonoBehaviour {
 
 	public virtual void	OnTriggerExit(Collider collision)
 	{
-		if (collision.gameObject.layer == 17)
+		if (collision.gameObject.layer == Layer.Soul)
 		{
 			mIsNear = false;
 		

@@ -124,7 +124,7 @@ public class ExplodeFly : MonoBehaviour
 		if (mBouncing)
 		{
 			RaycastHit raycastHit = default(RaycastHit);
-			if (Physics.Raycast(mTr.position, Vector3.down, out raycastHit, 10f, 256))
+			if (Physics.Raycast(mTr.position, Vector3.down, out raycastHit, 10f, Layer.GroundMask))
 			{
 				mGroundY = raycastHit.point.y + 1f;
 			}
@@ -198,7 +198,7 @@ public class ExplodeFly : MonoBehaviour
 		if (mBouncing)
 		{
 			RaycastHit raycastHit = default(RaycastHit);
-			if (Physics.Raycast(mTr.position, Vector3.down, out raycastHit, 10f, 256))
+			if (Physics.Raycast(mTr.position, Vector3.down, out raycastHit, 10f, Layer.GroundMask))
 			{
 				mGroundY = raycastHit.point.y + 1f;
 			}
@@ -226,7 +226,7 @@ public class ExplodeFly : MonoBehaviour
 				{
 					Vector3 position = mTr.position;
 					position.y += 2f;
-					if (Physics.Raycast(position, Vector3.down, 6f, 256))
+					if (Physics.Raycast(position, Vector3.down, 6f, Layer.GroundMask))
 					{
 						float aVolume = default(float);
 						if (mSound == 1 && mBounceNum < 2 && gameObject.renderer.isVisible)

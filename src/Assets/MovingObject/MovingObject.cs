@@ -46,7 +46,7 @@ public class MovingObject : MonoBehaviour {
         mDir = mWayPoints[mTargetIndex].transform.position - gameObject.transform.position;
         mDistanceLimitSqr = mDir.magnitude * mDir.magnitude;
         mDir.Normalize();
-        gameObject.layer = 21;
+        gameObject.layer = Layer.JustPlayer;
     }
 
     public virtual void Update()
@@ -87,7 +87,7 @@ public class MovingObject : MonoBehaviour {
 
     public virtual void OnTriggerEnter(Collider aObject)
     {
-        if (aObject.gameObject.layer == 17)
+        if (aObject.gameObject.layer == Layer.Soul)
         {
             Debug.Log("ball attached to island!");
             Smashball.The.mMyPrefab.transform.parent = gameObject.transform;
@@ -97,7 +97,7 @@ public class MovingObject : MonoBehaviour {
 
     public virtual void OnTriggerExit(Collider aObject)
     {
-        if (aObject.gameObject.layer == 17 && Smashball.The.mMovingGround == this)
+        if (aObject.gameObject.layer == Layer.Soul && Smashball.The.mMovingGround == this)
         {
             Debug.Log("ball detached");
             Smashball.The.mMyPrefab.transform.parent = null;

@@ -81,7 +81,7 @@ public class PU_Base : MonoBehaviour {
 
     public virtual void OnTriggerEnter(Collider aObject)
     {
-        if (aObject.gameObject.layer == 17)
+        if (aObject.gameObject.layer == Layer.Soul)
             onBannerButton();
     }
 

@@ -5,10 +5,10 @@ public class AvatarCollison : MonoBehaviour {
 	
 	public void OnCollisionEnter(Collision collision)
     {
-        if (Smashball.The && collision.gameObject.layer == 8)
+        if (Smashball.The && collision.gameObject.layer == Layer.Ground)
             Smashball.The.FingerGroundColl();
 
-        if (collision.gameObject.layer == 14 && Smashball.The.mCtrlSuspend == 0)
+        if (collision.gameObject.layer == Layer.Wall && Smashball.The.mCtrlSuspend == 0)
         {
             if (Smashball.The.mThrow || Smashball.The.mShoot)
                 return;
@@ -32,13 +32,13 @@ public class AvatarCollison : MonoBehaviour {
         if (!Smashball.The)
             return;
 
-        if (collision.gameObject.layer == 8)
+        if (collision.gameObject.layer == Layer.Ground)
             Smashball.The.FingerGroundLeave();
     }
 
     public void OnTriggerEnter(Collider collision)
     {
-        if (Smashball.The && Smashball.The.mGear > 0 && collision.gameObject.layer == 11)
+        if (Smashball.The && Smashball.The.mGear > 0 && collision.gameObject.layer == Layer.Enemy)
             Smashball.The.ChangeGearBack();
     }
 

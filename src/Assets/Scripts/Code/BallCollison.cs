@@ -16,12 +16,12 @@ public class BallCollison : MonoBehaviour {
         if (!Smashball.The)
             return;
 
-        if (collision.gameObject.layer == 20) 
+        if (collision.gameObject.layer == Layer.Swamp) 
             Smashball.The.SwampFall(collision.contacts[0]);
 
         if (Smashball.The.mGear > 0)
         {            
-            if (collision.gameObject.layer == 14 && collision.gameObject.tag != "destructable")
+            if (collision.gameObject.layer == Layer.Wall && collision.gameObject.tag != "destructable")
             {
                 if (HintManager.The && Smashball.The.mGear > 0 && HintManager.The.gSpinFailHint && !HintManager.The.gSpinFailHint.IsVisible())
                 {
@@ -34,7 +34,7 @@ public class BallCollison : MonoBehaviour {
         }
         else
         {
-            if (collision.gameObject.layer == 14)
+            if (collision.gameObject.layer == Layer.Wall)
             {
                 Audio.PlayVolumePitch(Audio.gWallSlam, 0.4f + Random.value * 0.4f, 0.85f + Random.value * 0.25f);
 
@@ -77,7 +77,7 @@ public class BallCollison : MonoBehaviour {
                 
             }
 
-            if (collision.gameObject.layer == 8)
+            if (collision.gameObject.layer == Layer.Ground)
                 Smashball.The.BallGroundColl(collision.contacts[0]);
             else
                 Smashball.The.FlashEffect(collision.contacts[0]);
@@ -89,7 +89,7 @@ public class BallCollison : MonoBehaviour {
         if (!Smashball.The)
             return;
 
-        if (collision.gameObject.layer == 8)
+        if (collision.gameObject.layer == Layer.Ground)
             Smashball.The.BallGroundLeave();
     }
 

@@ -220,7 +220,7 @@ public class DimGate : MonoBehaviour
 
 	public virtual void OnTriggerEnter(Collider collision)
 	{
-		if (collision.gameObject.layer == 17) // Player
+		if (collision.gameObject.layer == Layer.Soul) // Player
 			if (mState == 0)
 				mState = 1;
 	}

@@ -17,7 +17,7 @@ public class DimGateRuneCheck : MonoBehaviour
 		if (Game.gOptimizer%10 != 0)
 			return;
 		
-		if (collision.gameObject.layer == 17) // Player
+		if (collision.gameObject.layer == Layer.Soul) // Player
 		if (Smashball.The)
 		if (Game.The.GetCollectedRunesNum() >= mDimGate.mRunesNum)
 		{

@@ -6,7 +6,7 @@ public class SmashballSound : MonoBehaviour
 {
 	public virtual void OnTriggerEnter(Collider aObject)
 	{
-		if (aObject.gameObject.layer == 10)
+		if (aObject.gameObject.layer == Layer.Ball)
 		{
 			Smashball smashball = Smashball.The;
 			if ((bool)(UnityEngine.Object)smashball)

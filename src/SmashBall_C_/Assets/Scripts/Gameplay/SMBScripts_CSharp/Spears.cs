@@ -102,7 +102,7 @@ public class Spears : MonoBehaviour
 
 	public virtual void OnTriggerStay(Collider collision)
 	{
-		if (collision.gameObject.layer == 17 && !mIsNear)
+		if (collision.gameObject.layer == Layer.Soul && !mIsNear)
 		{
 			mIsNear = true;
 			HurtAvatar();
@@ -111,7 +111,7 @@ public class Spears : MonoBehaviour
 
 	public virtual void OnTriggerEnter(Collider collision)
 	{
-		if (collision.gameObject.layer == 17 && !mIsNear)
+		if (collision.gameObject.layer == Layer.Soul && !mIsNear)
 		{
 			mIsNear = true;
 			HurtAvatar();
@@ -120,7 +120,7 @@ public class Spears : MonoBehaviour
 
 	public virtual void OnTriggerExit(Collider collision)
 	{
-		if (collision.gameObject.layer == 17 && mIsNear)
+		if (collision.gameObject.layer == Layer.Soul && mIsNear)
 		{
 			mIsNear = false;
 		}

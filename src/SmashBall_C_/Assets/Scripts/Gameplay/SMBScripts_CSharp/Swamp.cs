@@ -30,7 +30,7 @@ public class Swamp : MonoBehaviour
 				StartCoroutine(enemyMiniSpider.Suicide());
 			}
 		}
-		if (collision.gameObject.layer != 19)
+		if (collision.gameObject.layer != Layer.Destructable)
 		{
 			return;
 		}

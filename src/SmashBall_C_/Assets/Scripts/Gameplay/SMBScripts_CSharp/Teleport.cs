@@ -19,7 +19,7 @@ public class Teleport : MonoBehaviour
 
 	public virtual IEnumerator OnTriggerStay(Collider aObject)
 	{
-		if (!mActive && (bool)(UnityEngine.Object)Smashball.The && aObject.gameObject.layer == 17 && Smashball.The.mThrow)
+		if (!mActive && (bool)(UnityEngine.Object)Smashball.The && aObject.gameObject.layer == Layer.Soul && Smashball.The.mThrow)
 		{
 			CameraMove.The.mController = (CamContoller)gameObject.GetComponent(typeof(CamContoller));
 			Smashball.The.FingerMagnetPhy();
@@ -48,7 +48,7 @@ public class Teleport : MonoBehaviour
 				Smashball.The.Teleport(gameObject, mPair);
 				GuiHandler.The.FadeIn(0.5f);
 				Smashball.The.mBallRb.detectCollisions = true;
-				Smashball.The.mRingHelper.layer = 17;
+				Smashball.The.mRingHelper.layer = Layer.Soul;
 			}
 		}
 	}
