@@ -39,10 +39,10 @@ public class Rune : UnityEngine.MonoBehaviour
             this.mReady = true;
             this.mTimeSinceDrop = -1;
             this.mYOffset = UI.getH(this.mYOffset);
-            if (((bool)(Game.The)))
+            if (Game.The)
             {
                 var v = Game.The.GetActualCheckPoint();
-                if (((bool)(v)))
+                if (v)
                 {
                     var s = v.gameObject.transform.position;
                     s.y = (s.y - 8);
@@ -67,11 +67,11 @@ public class Rune : UnityEngine.MonoBehaviour
         
         public virtual void Drop(UnityEngine.GameObject aGO)
         {
-            if ((((bool)(this.mMyArea)) && this.mMyArea.mRuneBuy))
+            if ((this.mMyArea && this.mMyArea.mRuneBuy))
             {
                 return;
             }
-            if (((bool)((MovingObject)aGO.transform.root.gameObject.GetComponent(typeof(MovingObject)))))
+            if (aGO.transform.root.gameObject.GetComponent(typeof(MovingObject)))
             {
                 this.transform.parent = aGO.transform.root.gameObject.transform;
             }
@@ -155,7 +155,7 @@ public class Rune : UnityEngine.MonoBehaviour
         {
             if (((this.mBanner.hidden == false) 
                         && ((aObject.gameObject.layer == Layer.Soul) 
-                        && (this.IsPickable() && ((bool)(this.mRuneModel))))))
+                        && (this.IsPickable() && this.mRuneModel))))
             {
                 this.onBannerButton();
             }

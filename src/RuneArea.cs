@@ -54,12 +54,12 @@ public class RuneArea : UnityEngine.MonoBehaviour
         
         public virtual bool IsKeeperBounded()
         {
-            if ((((bool)(this.mKeeper)) && ((bool)(this.mKeeper.gameObject))))
+            if ((this.mKeeper && this.mKeeper.gameObject))
             {
-                if ((((bool)(Game.The)) && Game.The.mArenaGame))
+                if ((Game.The && Game.The.mArenaGame))
                 {
                     EnemySpawn ee = ((EnemySpawn)(this.mKeeper.gameObject.GetComponent(typeof(EnemySpawn))));
-                    if (((bool)(ee)))
+                    if (ee)
                     {
                         if ((ee.mAttackwaves.Count > 0))
                         {
@@ -74,7 +74,7 @@ public class RuneArea : UnityEngine.MonoBehaviour
                     }
                 }
                 AttackWaveBond en = ((AttackWaveBond)(this.mKeeper.gameObject.GetComponent(typeof(AttackWaveBond))));
-                if ((((bool)(en)) && en.mBound))
+                if ((en && en.mBound))
                 {
                     return true;
                 }
@@ -97,7 +97,7 @@ public class RuneArea : UnityEngine.MonoBehaviour
             {
                 RuneKeeper eo = ((RuneKeeper)(eh[er].gameObject.GetComponent(typeof(RuneKeeper))));
                 if ((((eh[er] != this.collider) 
-                            && ((bool)(eo)) 
+                            && eo 
                             && (eo.IsRealRuneKeeper() == false)) 
                             && (eo.mPreventFromAreaAutoselect == false)))
                 {
@@ -113,7 +113,7 @@ public class RuneArea : UnityEngine.MonoBehaviour
             {
                 var x = UnityEngine.Random.Range(0, this.mObjects.Count);
                 this.mKeeper = ((RuneKeeper)(this.mObjects[x].GetComponent(typeof(RuneKeeper))));
-                if ((((((bool)(this.mKeeper)) == false) || (((bool)(this.mKeeper.gameObject)) == false))))
+                if ((!this.mKeeper || !this.mKeeper.gameObject))
                 {
                     UnityEngine.Debug.Log(("rune keepr not found " + this.gameObject.name));
                     return;
@@ -142,7 +142,7 @@ public class RuneArea : UnityEngine.MonoBehaviour
             {
                 return;
             }
-            if (((((bool)(this.mIndicator)) && ((bool)(this.mTheRune)))))
+            if ((this.mIndicator && this.mTheRune))
             {
                 this.mIndicator.SetOwner(this.mTheRune.gameObject);
             }
@@ -155,14 +155,14 @@ public class RuneArea : UnityEngine.MonoBehaviour
             Game.The.mActiveRuneAreas.Remove(this);
             this.mSecureEnemySpawn.enabled = false;
             this.mIndicator.enabled = false;
-            if (((bool)((GuiHint)this.gameObject.GetComponent(typeof(GuiHint))))) UnityEngine.Object.Destroy(((GuiHint)(this.gameObject.GetComponent(typeof(GuiHint)))));
+            if (this.gameObject.GetComponent(typeof(GuiHint))) UnityEngine.Object.Destroy(((GuiHint)(this.gameObject.GetComponent(typeof(GuiHint)))));
             this.gameObject.SetActiveRecursively(false);
             Game.The.PickupRune(this.mRuneIndex);
         }
         
         public virtual bool IsRuneDropped()
         {
-            return ((((bool)(this.mTheRune)) && (this.mTheRune.mTimeSinceDrop > 0)));
+            return ((this.mTheRune && (this.mTheRune.mTimeSinceDrop > 0)));
         }
         
         public virtual void BuyRune()

@@ -8,7 +8,7 @@ public class RuneKeeper : UnityEngine.MonoBehaviour
         
         public virtual bool IsRealRuneKeeper()
         {
-            return ((((this.mRune == null) == false) && (this.mRune.mTimeSinceDrop < 0)));
+            return (((this.mRune != null) && (this.mRune.mTimeSinceDrop < 0)));
         }
         
         public virtual void SetRune(Rune aRune)

@@ -31,7 +31,7 @@ public class TimerSelfPurge : MonoBehaviour
 					continue;
 				}
 				ParticleSystem particleSystem = (ParticleSystem)childObject.GetComponent(typeof(ParticleSystem));
-				if ((bool)particleSystem)
+				if (particleSystem)
 				{
 					particleSystem.enableEmission = false;
 					particleSystem.loop = false;

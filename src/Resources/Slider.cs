@@ -43,7 +43,7 @@ public class Slider : MonoBehaviour {
   {
     if (!mFire)
     {
-      if (mActive && (aObject.gameObject.layer == Layer.Soul) && ((bool)Smashball.The) && Smashball.The.IsVulnerable())
+      if (mActive && (aObject.gameObject.layer == Layer.Soul) && Smashball.The && Smashball.The.IsVulnerable())
       {
         Smashball.The.AddConstantForce(this);
       }
@@ -70,7 +70,7 @@ public class Slider : MonoBehaviour {
       {
         mActive = false;
         mTime = 0f;
-        if (mFire && ((bool)mAudio))
+        if (mFire && mAudio)
         {
           if (mHeadRenderer.isVisible)
           {
@@ -78,7 +78,7 @@ public class Slider : MonoBehaviour {
           }
           mAudio.Stop();
         }
-        if ((bool)mEffectRoot)
+        if (mEffectRoot)
         {
           mEffectRoot.Activate(false);
           mPassiveEffectRoot.Activate(true);
@@ -98,7 +98,7 @@ public class Slider : MonoBehaviour {
         {
           mHeadAnim.Play("opened");
         }
-        if (mFire && ((bool)mAudio) && !mAudio.isPlaying)
+        if (mFire && mAudio && !mAudio.isPlaying)
         {
           mAudio.Play();
         }
@@ -108,7 +108,7 @@ public class Slider : MonoBehaviour {
     {
       mActive = true;
       mTime = 0f;
-      if (mFire && ((bool)mAudio))
+      if (mFire && mAudio)
       {
         if (mHeadRenderer.isVisible)
         {
@@ -117,7 +117,7 @@ public class Slider : MonoBehaviour {
         mAudio.Play();
       }
       mHitTimeLimit = mHitTimeLimitBase;
-      if ((bool)mEffectRoot)
+      if (mEffectRoot)
       {
         mEffectRoot.Activate(true);
         mPassiveEffectRoot.Activate(false);
@@ -137,7 +137,7 @@ public class Slider : MonoBehaviour {
       {
         mHeadAnim.Play("closed");
       }
-      if (mFire && ((bool)mAudio) && mAudio.isPlaying)
+      if (mFire && mAudio && mAudio.isPlaying)
       {
         mAudio.Stop();
       }

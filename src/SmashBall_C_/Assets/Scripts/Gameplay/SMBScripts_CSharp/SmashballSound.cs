@@ -9,7 +9,7 @@ public class SmashballSound : MonoBehaviour
 		if (aObject.gameObject.layer == Layer.Ball)
 		{
 			Smashball smashball = Smashball.The;
-			if ((bool)(UnityEngine.Object)smashball)
+			if (smashball)
 			{
 				smashball.PlayRotSound();
 			}

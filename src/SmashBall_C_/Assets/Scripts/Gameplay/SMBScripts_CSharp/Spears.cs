@@ -62,7 +62,7 @@ public class Spears : MonoBehaviour
 					mMainObject.animation.CrossFade("roll");
 					mState = 2;
 				}
-				if (mVisible && (bool)(UnityEngine.Object)mAudioSource && !mAudioSource.isPlaying)
+				if (mVisible && mAudioSource && !mAudioSource.isPlaying)
 				{
 					mAudioSource.Play();
 				}
@@ -75,7 +75,7 @@ public class Spears : MonoBehaviour
 					mState = 0;
 					mTimer = 0;
 					mMainObject.animation.CrossFade("back");
-					if ((bool)(UnityEngine.Object)mAudioSource && mAudioSource.isPlaying)
+					if (mAudioSource && mAudioSource.isPlaying)
 					{
 						mAudioSource.Stop();
 					}
@@ -128,7 +128,7 @@ public class Spears : MonoBehaviour
 
 	public virtual void HurtAvatar()
 	{
-		if ((bool)(UnityEngine.Object)Smashball.The && Smashball.The.IsVulnerable())
+		if (Smashball.The && Smashball.The.IsVulnerable())
 		{
 			Smashball.The.Hit(mDamage);
 			mHitTimer = 0;

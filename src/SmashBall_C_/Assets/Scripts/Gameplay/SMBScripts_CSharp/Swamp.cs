@@ -10,11 +10,11 @@ public class Swamp : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		if ((bool)(UnityEngine.Object)mRoot && (bool)(UnityEngine.Object)mRoot.renderer && (bool)(UnityEngine.Object)mRoot.renderer.materials[0])
+		if (mRoot && mRoot.renderer && mRoot.renderer.materials[0])
 		{
 			mRoot.renderer.materials[0].renderQueue = 2500;
 		}
-		if ((bool)(UnityEngine.Object)mAdditive && (bool)(UnityEngine.Object)mAdditive.renderer && (bool)(UnityEngine.Object)mAdditive.renderer.materials[0])
+		if (mAdditive && mAdditive.renderer && mAdditive.renderer.materials[0])
 		{
 			mAdditive.renderer.materials[0].renderQueue = 3000;
 		}
@@ -25,7 +25,7 @@ public class Swamp : MonoBehaviour
 		if (collision.gameObject.layer == Layer.LittleEnemy)
 		{
 			EnemyMiniSpider enemyMiniSpider = (EnemyMiniSpider)collision.gameObject.GetComponent(typeof(EnemyMiniSpider));
-			if ((bool)(UnityEngine.Object)enemyMiniSpider)
+			if (enemyMiniSpider)
 			{
 				StartCoroutine(enemyMiniSpider.Suicide());
 			}
@@ -34,16 +34,16 @@ public class Swamp : MonoBehaviour
 		{
 			return;
 		}
-		if ((bool)(UnityEngine.Object)collision.gameObject && (bool)(UnityEngine.Object)(RuneKeeper)collision.gameObject.GetComponent(typeof(RuneKeeper)) && !(bool)(UnityEngine.Object)(EnemyBase)collision.gameObject.GetComponent(typeof(EnemyBase)))
+		if (collision.gameObject && collision.gameObject.GetComponent(typeof(RuneKeeper)) && !collision.gameObject.GetComponent(typeof(EnemyBase)))
 		{
 			RuneKeeper runeKeeper = (RuneKeeper)collision.gameObject.GetComponent(typeof(RuneKeeper));
-			if ((bool)(UnityEngine.Object)runeKeeper && runeKeeper.IsRealRuneKeeper())
+			if (runeKeeper && runeKeeper.IsRealRuneKeeper())
 			{
 				runeKeeper.LostRune();
 			}
 		}
 		collision.collider.enabled = false;
-		if ((bool)(UnityEngine.Object)collision.rigidbody)
+		if (collision.rigidbody)
 		{
 			collision.rigidbody.drag = 10f;
 			collision.rigidbody.angularDrag = 10f;
@@ -53,7 +53,7 @@ public class Swamp : MonoBehaviour
 			return;
 		}
 		Destruct destruct = (Destruct)collision.gameObject.GetComponent(typeof(Destruct));
-		if ((bool)(UnityEngine.Object)destruct)
+		if (destruct)
 		{
 			if (UnityEngine.Random.value < 0.5f)
 			{
@@ -63,7 +63,7 @@ public class Swamp : MonoBehaviour
 			{
 				Audio.PlayVolumePitch("placs-1", 0.6f, 1f + UnityEngine.Random.value * 0.3f);
 			}
-			if ((bool)(UnityEngine.Object)destruct.mAttackWave)
+			if (destruct.mAttackWave)
 			{
 				destruct.mAttackWave.ObjectDestructed(destruct);
 			}

@@ -23,38 +23,38 @@ public class SwitcherGO4 : MonoBehaviour
 	{
 		if (mRecursively)
 		{
-			if ((bool)(UnityEngine.Object)mEffect0)
+			if (mEffect0)
 			{
 				mEffect0.SetActiveRecursively(aOn);
 			}
-			if ((bool)(UnityEngine.Object)mEffect1)
+			if (mEffect1)
 			{
 				mEffect1.SetActiveRecursively(aOn);
 			}
-			if ((bool)(UnityEngine.Object)mEffect2)
+			if (mEffect2)
 			{
 				mEffect2.SetActiveRecursively(aOn);
 			}
-			if ((bool)(UnityEngine.Object)mEffect3)
+			if (mEffect3)
 			{
 				mEffect3.SetActiveRecursively(aOn);
 			}
 		}
 		else
 		{
-			if ((bool)(UnityEngine.Object)mEffect0)
+			if (mEffect0)
 			{
 				mEffect0.active = aOn;
 			}
-			if ((bool)(UnityEngine.Object)mEffect1)
+			if (mEffect1)
 			{
 				mEffect1.active = aOn;
 			}
-			if ((bool)(UnityEngine.Object)mEffect2)
+			if (mEffect2)
 			{
 				mEffect2.active = aOn;
 			}
-			if ((bool)(UnityEngine.Object)mEffect3)
+			if (mEffect3)
 			{
 				mEffect3.active = aOn;
 			}

@@ -19,7 +19,7 @@ public class Teleport : MonoBehaviour
 
 	public virtual IEnumerator OnTriggerStay(Collider aObject)
 	{
-		if (!mActive && (bool)(UnityEngine.Object)Smashball.The && aObject.gameObject.layer == Layer.Soul && Smashball.The.mThrow)
+		if (!mActive && Smashball.The && aObject.gameObject.layer == Layer.Soul && Smashball.The.mThrow)
 		{
 			CameraMove.The.mController = (CamContoller)gameObject.GetComponent(typeof(CamContoller));
 			Smashball.The.FingerMagnetPhy();
