@@ -18,14 +18,14 @@ public class TimerSelfFadeDestroy : MonoBehaviour
 	public virtual void Update()
 	{
 		mTime += Time.deltaTime;
-		if (mState == 0 && !(mTime <= mLifeTime))
+		if (mState == 0 && mTime > mLifeTime)
 		{
 			mState = 1;
 			mTime = 0;
 		}
 		if (mState == 1)
 		{
-			if (!(mTime < 1f))
+			if (mTime >= 1f)
 			{
 				UnityEngine.Object.Destroy(gameObject);
 				return;

@@ -19,7 +19,7 @@ public class TimerSelfPurge : MonoBehaviour
 	public virtual void Update()
 	{
 		mTime += Time.deltaTime;
-		if (mActive && !(mTime <= mLifeTime))
+		if (mActive && mTime > mLifeTime)
 		{
 			foreach (Transform child in gameObject.transform)
 			{

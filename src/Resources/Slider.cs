@@ -48,7 +48,7 @@ public class Slider : MonoBehaviour {
         Smashball.The.AddConstantForce(this);
       }
     }
-    else if (mActive && !(mHitTime > 0f) && (aObject.gameObject.layer == Layer.Soul))
+    else if (mActive && mHitTime <= 0f && (aObject.gameObject.layer == Layer.Soul))
     {
       mHitTimeLimit -= 0.02f;
       mHitTime = mHitTimeLimit;
@@ -60,13 +60,13 @@ public class Slider : MonoBehaviour {
   public virtual void Update()
   {
     mTime += Time.deltaTime;
-    if (!(mHitTime <= 0f))
+    if (mHitTime > 0f)
     {
       mHitTime -= Time.deltaTime;
     }
     if (mActive)
     {
-      if (!(mTime <= mBlowTime))
+      if (mTime > mBlowTime)
       {
         mActive = false;
         mTime = 0f;
@@ -104,7 +104,7 @@ public class Slider : MonoBehaviour {
         }
       }
     }
-    else if (!(mTime <= mWaitTime))
+    else if (mTime > mWaitTime)
     {
       mActive = true;
       mTime = 0f;

@@ -34,7 +34,7 @@ public class SmashballHitTrigger : MonoBehaviour
 
 	public virtual void OnTriggerEnter(Collider other)
 	{
-		if (!(mTimer > 0) && other.gameObject.layer == Layer.Soul)
+		if (mTimer <= 0 && other.gameObject.layer == Layer.Soul)
 		{
 			mTimer = mHitAvatarTime;
 			Smashball.The.Hit((int)mDamage);
