@@ -16,16 +16,16 @@ public class RotationMeter : UnityEngine.MonoBehaviour
             if ((((this.rigidbody.IsSleeping() == false) 
                         && ((Game.gOptimizer % 5) == 0))))
             {
-                var r = this.gameObject.transform.forward;
-                var e = UnityEngine.Vector3.Angle(this.mRotBefore, r);
-                this.mRotBefore = r;
+                var forward = this.gameObject.transform.forward;
+                var angle = UnityEngine.Vector3.Angle(this.mRotBefore, forward);
+                this.mRotBefore = forward;
                 if ((this.rigidbody.angularVelocity.y > 0))
                 {
-                    this.mRotDelta = (this.mRotDelta + e);
+                    this.mRotDelta = (this.mRotDelta + angle);
                 }
                 else
                 {
-                    this.mRotDelta = (this.mRotDelta - e);
+                    this.mRotDelta = (this.mRotDelta - angle);
                 }
             }
         }

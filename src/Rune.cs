@@ -41,12 +41,12 @@ public class Rune : UnityEngine.MonoBehaviour
             this.mYOffset = UI.getH(this.mYOffset);
             if (Game.The)
             {
-                var v = Game.The.GetActualCheckPoint();
-                if (v)
+                var checkPoint = Game.The.GetActualCheckPoint();
+                if (checkPoint)
                 {
-                    var s = v.gameObject.transform.position;
-                    s.y = (s.y - 8);
-                    this.gameObject.transform.position = s;
+                    var pos = checkPoint.gameObject.transform.position;
+                    pos.y = (pos.y - 8);
+                    this.gameObject.transform.position = pos;
                 }
             }
             yield return new UnityEngine.WaitForSeconds(0.2f);
@@ -76,22 +76,20 @@ public class Rune : UnityEngine.MonoBehaviour
                 this.transform.parent = aGO.transform.root.gameObject.transform;
             }
             this.transform.position = aGO.transform.position;
-            UnityEngine.RaycastHit y = default(UnityEngine.RaycastHit);
-            UnityEngine.Vector3 l = this.transform.position;
-            l.y = (l.y + 6);
-            if ((UnityEngine.Physics.Raycast(l, UnityEngine.Vector3.down, out y, 20, Layer.GroundMask)))
+            UnityEngine.RaycastHit hit = default(UnityEngine.RaycastHit);
+            UnityEngine.Vector3 rayStart = this.transform.position;
+            rayStart.y = (rayStart.y + 6);
+            if ((UnityEngine.Physics.Raycast(rayStart, UnityEngine.Vector3.down, out hit, 20, Layer.GroundMask)))
             {
-                var t = (y.point.y + 3);
-                UnityEngine.Vector3 i = this.transform.position;
-                i.y = t;
-                this.transform.position = i;
+                UnityEngine.Vector3 pos = this.transform.position;
+                pos.y = (hit.point.y + 3);
+                this.transform.position = pos;
             }
             else
             {
-                var g = (aGO.transform.position.y + 2);
-                UnityEngine.Vector3 c = this.transform.position;
-                c.y = g;
-                this.transform.position = c;
+                UnityEngine.Vector3 pos = this.transform.position;
+                pos.y = (aGO.transform.position.y + 2);
+                this.transform.position = pos;
             }
             this.mBanner.hidden = false;
             this.gameObject.SetActiveRecursively(true);
@@ -113,11 +111,11 @@ public class Rune : UnityEngine.MonoBehaviour
             }
             if ((this.mReady && (this.mBanner.hidden == false)))
             {
-                UnityEngine.Vector3 y = CameraMove.WorldToScreenPoint(this.transform.position);
-                y.y = (y.y - UnityEngine.Screen.height);
-                y.y = (y.y + this.mYOffset);
-                y.z = this.mBanner.position.z;
-                this.mBanner.position = y;
+                UnityEngine.Vector3 screenPos = CameraMove.WorldToScreenPoint(this.transform.position);
+                screenPos.y = (screenPos.y - UnityEngine.Screen.height);
+                screenPos.y = (screenPos.y + this.mYOffset);
+                screenPos.z = this.mBanner.position.z;
+                this.mBanner.position = screenPos;
             }
         }
         
@@ -130,10 +128,10 @@ public class Rune : UnityEngine.MonoBehaviour
         {
             if ((this.gameObject.active))
             {
-                var z = ((UnityEngine.GameObject)(UnityEngine.Resources.Load("RuneEffectPickup")));
-                var e = ((UnityEngine.GameObject)(UnityEngine.Object.Instantiate(z)));
-                e.AddComponent(typeof(SelfPurge));
-                Common.ObjectAttach(this.gameObject, e);
+                var prefab = ((UnityEngine.GameObject)(UnityEngine.Resources.Load("RuneEffectPickup")));
+                var effect = ((UnityEngine.GameObject)(UnityEngine.Object.Instantiate(prefab)));
+                effect.AddComponent(typeof(SelfPurge));
+                Common.ObjectAttach(this.gameObject, effect);
             }
             this.gameObject.SetActiveRecursively(true);
             Audio.Play(Audio.gRuneGot);
@@ -142,12 +140,12 @@ public class Rune : UnityEngine.MonoBehaviour
             UnityEngine.Object.Destroy(this.mRuneModel);
             ((TimerSelfPurge)(this.mEffectRoot.GetComponent(typeof(TimerSelfPurge)))).enabled = true;
             ((SelfPurge)(this.GetComponent(typeof(SelfPurge)))).enabled = true;
-            var r = Prefs.GetInt("masterofrunes", 0);
-            r++;
-            Prefs.SetInt("masterofrunes", r);
-            if ((r <= 1000))
+            var runeCount = Prefs.GetInt("masterofrunes", 0);
+            runeCount++;
+            Prefs.SetInt("masterofrunes", runeCount);
+            if ((runeCount <= 1000))
             {
-                GameCenterBinding.reportAchievement("masterofrunes", (r / 10));
+                GameCenterBinding.reportAchievement("masterofrunes", (runeCount / 10));
             }
         }
         

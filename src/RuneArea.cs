@@ -39,9 +39,9 @@ public class RuneArea : UnityEngine.MonoBehaviour
                 this.gameObject.SetActiveRecursively(false);
                 return;
             }
-            UnityEngine.GameObject ej = ((UnityEngine.GameObject)(UnityEngine.Resources.Load("RunePrefab", typeof(UnityEngine.GameObject))));
-            UnityEngine.GameObject el = ((UnityEngine.GameObject)(UnityEngine.Object.Instantiate(ej)));
-            this.mTheRune = ((Rune)(el.GetComponent(typeof(Rune))));
+            UnityEngine.GameObject prefab = ((UnityEngine.GameObject)(UnityEngine.Resources.Load("RunePrefab", typeof(UnityEngine.GameObject))));
+            UnityEngine.GameObject runeObject = ((UnityEngine.GameObject)(UnityEngine.Object.Instantiate(prefab)));
+            this.mTheRune = ((Rune)(runeObject.GetComponent(typeof(Rune))));
             this.StartCoroutine(this.mTheRune.Setup(this));
             if ((this.mObjects.Count == 0))
             {
@@ -58,14 +58,14 @@ public class RuneArea : UnityEngine.MonoBehaviour
             {
                 if ((Game.The && Game.The.mArenaGame))
                 {
-                    EnemySpawn ee = ((EnemySpawn)(this.mKeeper.gameObject.GetComponent(typeof(EnemySpawn))));
-                    if (ee)
+                    EnemySpawn spawn = ((EnemySpawn)(this.mKeeper.gameObject.GetComponent(typeof(EnemySpawn))));
+                    if (spawn)
                     {
-                        if ((ee.mAttackwaves.Count > 0))
+                        if ((spawn.mAttackwaves.Count > 0))
                         {
-                            for (int v = 0; (v < ee.mAttackwaves.Count); v++)
+                            for (int i = 0; (i < spawn.mAttackwaves.Count); i++)
                             {
-                                if ((ee.mAttackwaves[v].mArenaLock && ee.mAttackwaves[v].mBound))
+                                if ((spawn.mAttackwaves[i].mArenaLock && spawn.mAttackwaves[i].mBound))
                                 {
                                     return true;
                                 }
@@ -73,8 +73,8 @@ public class RuneArea : UnityEngine.MonoBehaviour
                         }
                     }
                 }
-                AttackWaveBond en = ((AttackWaveBond)(this.mKeeper.gameObject.GetComponent(typeof(AttackWaveBond))));
-                if ((en && en.mBound))
+                AttackWaveBond bond = ((AttackWaveBond)(this.mKeeper.gameObject.GetComponent(typeof(AttackWaveBond))));
+                if ((bond && bond.mBound))
                 {
                     return true;
                 }
@@ -92,16 +92,16 @@ public class RuneArea : UnityEngine.MonoBehaviour
         public virtual void GatherObjects()
         {
             this.mCollider.enabled = true;
-            UnityEngine.Collider[] eh = UnityEngine.Physics.OverlapSphere(this.transform.position, this.mCollider.radius);
-            for (int er = 0; (er < eh.Length); (er)++)
+            UnityEngine.Collider[] colliders = UnityEngine.Physics.OverlapSphere(this.transform.position, this.mCollider.radius);
+            for (int i = 0; (i < colliders.Length); (i)++)
             {
-                RuneKeeper eo = ((RuneKeeper)(eh[er].gameObject.GetComponent(typeof(RuneKeeper))));
-                if ((((eh[er] != this.collider) 
-                            && eo 
-                            && (eo.IsRealRuneKeeper() == false)) 
-                            && (eo.mPreventFromAreaAutoselect == false)))
+                RuneKeeper keeper = ((RuneKeeper)(colliders[i].gameObject.GetComponent(typeof(RuneKeeper))));
+                if ((((colliders[i] != this.collider) 
+                            && keeper 
+                            && (keeper.IsRealRuneKeeper() == false)) 
+                            && (keeper.mPreventFromAreaAutoselect == false)))
                 {
-                    this.mObjects.Add(eh[er].gameObject);
+                    this.mObjects.Add(colliders[i].gameObject);
                 }
             }
             this.mCollider.enabled = false;
@@ -111,8 +111,8 @@ public class RuneArea : UnityEngine.MonoBehaviour
         {
             if ((this.mObjects.Count > 0))
             {
-                var x = UnityEngine.Random.Range(0, this.mObjects.Count);
-                this.mKeeper = ((RuneKeeper)(this.mObjects[x].GetComponent(typeof(RuneKeeper))));
+                var index = UnityEngine.Random.Range(0, this.mObjects.Count);
+                this.mKeeper = ((RuneKeeper)(this.mObjects[index].GetComponent(typeof(RuneKeeper))));
                 if ((!this.mKeeper || !this.mKeeper.gameObject))
                 {
                     UnityEngine.Debug.Log(("rune keepr not found " + this.gameObject.name));
