@@ -200,12 +200,12 @@ public class Coin : MonoBehaviour
                     break;
                 }
 
-                Vector3 vector = Smashball.The.GetBallPosition() - mPrefab.transform.position;
+                Vector3 toTarget = Smashball.The.GetBallPosition() - mPrefab.transform.position;
                 mSpeed += 0.04f;
-                mPrefab.transform.position += (vector.normalized * mSpeed);
+                mPrefab.transform.position += (toTarget.normalized * mSpeed);
 
                 //  inserted?
-                if (vector.magnitude < mSpeed)
+                if (toTarget.magnitude < mSpeed)
                 {
                     //  add coin
                     int coinValue = 0;
@@ -245,10 +245,10 @@ public class Coin : MonoBehaviour
                     mState = 2;
                     break;
                 }
-                vector = mThief.transform.position - mPrefab.transform.position;
+                toTarget = mThief.transform.position - mPrefab.transform.position;
                 mSpeed += 0.03f;
-                mPrefab.transform.position += (vector.normalized * mSpeed);
-                if (vector.magnitude < mSpeed)
+                mPrefab.transform.position += (toTarget.normalized * mSpeed);
+                if (toTarget.magnitude < mSpeed)
                 {
                 	mPrefab.transform.position = mThief.transform.position;
                     ((EnemyLarva)mThief.GetComponent(typeof(EnemyLarva))).mCoinDrop += 1;

@@ -30,9 +30,8 @@ public class TimerSelfFadeDestroy : MonoBehaviour
 				UnityEngine.Object.Destroy(gameObject);
 				return;
 			}
-			float a = 1f - mTime;
 			Color color = renderer.material.color;
-			color.a = a;
+			color.a = 1f - mTime;
 			renderer.material.color = color;
 		}
 	}

@@ -58,27 +58,27 @@ public class ExplodeFly : MonoBehaviour
 
 	public virtual void Explode(float aMagnitude, float aToCameraRandom)
 	{
-		Vector2 vector = default(Vector2);
-		Vector3 vector2 = default(Vector3);
+		Vector2 circle = default(Vector2);
+		Vector3 jumpDir = default(Vector3);
 		
 		if (aToCameraRandom >= 0.8f)
 		{
 			
-			vector2 = CameraMove.gMain.transform.position - gameObject.transform.position;
+			jumpDir = CameraMove.gMain.transform.position - gameObject.transform.position;
 			
-			vector2 = CameraMove.The.mCameraTr.position - gameObject.transform.position;
+			jumpDir = CameraMove.The.mCameraTr.position - gameObject.transform.position;
 			
-			vector2 = vector2.normalized * 2.5f;
-			vector2.y += 0.8f;
+			jumpDir = jumpDir.normalized * 2.5f;
+			jumpDir.y += 0.8f;
 		}
 		else
 		{
-			vector = UnityEngine.Random.insideUnitCircle;
-			vector2.x = vector.x;
-			vector2.y = 1.2f;
-			vector2.z = vector.y;
+			circle = UnityEngine.Random.insideUnitCircle;
+			jumpDir.x = circle.x;
+			jumpDir.y = 1.2f;
+			jumpDir.z = circle.y;
 		}
-		mJumpVec = vector2 * aMagnitude;
+		mJumpVec = jumpDir * aMagnitude;
 		mTimer = 0;
 		mState = 1;
 		mRot.x = 8f + UnityEngine.Random.value * 10f;
@@ -87,32 +87,26 @@ public class ExplodeFly : MonoBehaviour
 		mRot *= 60f;
 		if (mShrapnel && mShrapnelScaleChange)
 		{
-			float num = UnityEngine.Random.value + 0.5f;
 			Vector3 scale = mTr.localScale;
-			scale.x = num;
+			scale.x = UnityEngine.Random.value + 0.5f;
 			mTr.localScale = scale;
-			float num2 = UnityEngine.Random.value + 0.5f;
 			Vector3 scale2 = mTr.localScale;
-			scale2.y = num2;
+			scale2.y = UnityEngine.Random.value + 0.5f;
 			mTr.localScale = scale2;
-			float num3 = UnityEngine.Random.value + 0.5f;
 			Vector3 scale3 = mTr.localScale;
-			scale3.z = num3;
+			scale3.z = UnityEngine.Random.value + 0.5f;
 			mTr.localScale = scale3;
 		}
 		if (mShrapnelAddScale != 0)
 		{
-			float num4 = mTr.localScale.x + mShrapnelAddScale;
 			Vector3 scale4 = mTr.localScale;
-			scale4.x = num4;
+			scale4.x = mTr.localScale.x + mShrapnelAddScale;
 			mTr.localScale = scale4;
-			float num5 = mTr.localScale.y + mShrapnelAddScale;
 			Vector3 scale5 = mTr.localScale;
-			scale5.y = num5;
+			scale5.y = mTr.localScale.y + mShrapnelAddScale;
 			mTr.localScale = scale5;
-			float num6 = mTr.localScale.z + mShrapnelAddScale;
 			Vector3 scale6 = mTr.localScale;
-			scale6.z = num6;
+			scale6.z = mTr.localScale.z + mShrapnelAddScale;
 			mTr.localScale = scale6;
 		}
 		mBounceNum = 0;
@@ -137,22 +131,22 @@ public class ExplodeFly : MonoBehaviour
 
 	public virtual void Explode(Vector3 aDir, float aMagnitude)
 	{
-		Vector3 vector = aDir;
+		Vector3 jumpDir = aDir;
 		if (UnityEngine.Random.value > 0.8f)
 		{
-			vector = CameraMove.gMain.transform.position - gameObject.transform.position;
+			jumpDir = CameraMove.gMain.transform.position - gameObject.transform.position;
 			
-			vector = CameraMove.The.mCameraTr.position - gameObject.transform.position;
+			jumpDir = CameraMove.The.mCameraTr.position - gameObject.transform.position;
 			
-			vector = vector.normalized * 2.5f;
-			vector.y += 0.8f;
+			jumpDir = jumpDir.normalized * 2.5f;
+			jumpDir.y += 0.8f;
 		}
 		else
 		{
-			vector.y = 0.8f;
-			vector.Normalize();
+			jumpDir.y = 0.8f;
+			jumpDir.Normalize();
 		}
-		mJumpVec = vector * aMagnitude;
+		mJumpVec = jumpDir * aMagnitude;
 		mTimer = 0;
 		mState = 1;
 		mRot.x = 0;
@@ -161,32 +155,26 @@ public class ExplodeFly : MonoBehaviour
 		mRot *= 60f;
 		if (mShrapnel && mShrapnelScaleChange)
 		{
-			float num = UnityEngine.Random.value + 0.5f;
 			Vector3 scale = mTr.localScale;
-			scale.x = num;
+			scale.x = UnityEngine.Random.value + 0.5f;
 			mTr.localScale = scale;
-			float num2 = UnityEngine.Random.value + 0.5f;
 			Vector3 scale2 = mTr.localScale;
-			scale2.y = num2;
+			scale2.y = UnityEngine.Random.value + 0.5f;
 			mTr.localScale = scale2;
-			float num3 = UnityEngine.Random.value + 0.5f;
 			Vector3 scale3 = mTr.localScale;
-			scale3.z = num3;
+			scale3.z = UnityEngine.Random.value + 0.5f;
 			mTr.localScale = scale3;
 		}
 		if (mShrapnelAddScale != 0)
 		{
-			float num4 = mTr.localScale.x + mShrapnelAddScale;
 			Vector3 scale4 = mTr.localScale;
-			scale4.x = num4;
+			scale4.x = mTr.localScale.x + mShrapnelAddScale;
 			mTr.localScale = scale4;
-			float num5 = mTr.localScale.y + mShrapnelAddScale;
 			Vector3 scale5 = mTr.localScale;
-			scale5.y = num5;
+			scale5.y = mTr.localScale.y + mShrapnelAddScale;
 			mTr.localScale = scale5;
-			float num6 = mTr.localScale.z + mShrapnelAddScale;
 			Vector3 scale6 = mTr.localScale;
-			scale6.z = num6;
+			scale6.z = mTr.localScale.z + mShrapnelAddScale;
 			mTr.localScale = scale6;
 		}
 		mBounceNum = 0;
@@ -228,33 +216,33 @@ public class ExplodeFly : MonoBehaviour
 					position.y += 2f;
 					if (Physics.Raycast(position, Vector3.down, 6f, Layer.GroundMask))
 					{
-						float aVolume = default(float);
+						float volume = default(float);
 						if (mSound == 1 && mBounceNum < 2 && gameObject.renderer.isVisible)
 						{
-							aVolume = 0.5f;
+							volume = 0.5f;
 							if (mBounceNum == 1)
 							{
-								aVolume *= 0.5f;
+								volume *= 0.5f;
 							}
-							Audio.PlayVolumePitch("sword_fall_" + UnityEngine.Random.Range(0, 2), aVolume, 0.8f + UnityEngine.Random.value * 0.25f);
+							Audio.PlayVolumePitch("sword_fall_" + UnityEngine.Random.Range(0, 2), volume, 0.8f + UnityEngine.Random.value * 0.25f);
 						}
 						if (mSound == 2 && mBounceNum < 2 && gameObject.renderer.isVisible)
 						{
-							aVolume = 0.4f;
+							volume = 0.4f;
 							if (mBounceNum == 1)
 							{
-								aVolume *= 0.5f;
+								volume *= 0.5f;
 							}
-							Audio.PlayVolumePitch("helmet_fall", aVolume, 1.2f + UnityEngine.Random.value * 0.25f);
+							Audio.PlayVolumePitch("helmet_fall", volume, 1.2f + UnityEngine.Random.value * 0.25f);
 						}
 						if (mSound == 3 && mBounceNum < 2 && gameObject.renderer.isVisible)
 						{
-							aVolume = 0.45f;
+							volume = 0.45f;
 							if (mBounceNum == 1)
 							{
-								aVolume *= 0.5f;
+								volume *= 0.5f;
 							}
-							Audio.PlayVolumePitch("helmet_fall", aVolume, 0.8f + UnityEngine.Random.value * 0.25f);
+							Audio.PlayVolumePitch("helmet_fall", volume, 0.8f + UnityEngine.Random.value * 0.25f);
 						}
 						mRot *= 0.8f;
 						mJumpVec *= 0.8f;

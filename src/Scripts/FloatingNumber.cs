@@ -34,8 +34,8 @@ public class FloatingNumber : MonoBehaviour
 
 	public static void Drop(int aNumber, bool aUp, float aX, float aY, FloatingNumberType aType, bool aFadeReverse)
 	{
-		GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate((GameObject)Resources.Load("FlyingNumberPrefab", typeof(GameObject)));
-		FloatingNumber floatingNumber = (FloatingNumber)gameObject.GetComponent(typeof(FloatingNumber));
+		GameObject numberObject = (GameObject)UnityEngine.Object.Instantiate((GameObject)Resources.Load("FlyingNumberPrefab", typeof(GameObject)));
+		FloatingNumber floatingNumber = (FloatingNumber)numberObject.GetComponent(typeof(FloatingNumber));
 		floatingNumber.Setup(aNumber, aUp, aX, aY, aType, aFadeReverse);
 	}
 
@@ -54,26 +54,26 @@ public class FloatingNumber : MonoBehaviour
 		mStartPos.x = x;
 		mStartPos.y = aY;
 		mStartPos.z = GuiHandler.gGUIZ - 3;
-		Color white = Color.white;
+		Color color = Color.white;
 		if (mFadeReverse)
 		{
-			white.a = 0;
+			color.a = 0;
 		}
 		if (aType == FloatingNumberType.COIN)
 		{
-			mNumber = GuiHandler.The.mCoinNumberFont.addTextInstance(aNumber.ToString(), mStartPos.x, mStartPos.y, 1f, (int)mStartPos.z, white, UITextAlignMode.Center, UITextVerticalAlignMode.Coord2D);
+			mNumber = GuiHandler.The.mCoinNumberFont.addTextInstance(aNumber.ToString(), mStartPos.x, mStartPos.y, 1f, (int)mStartPos.z, color, UITextAlignMode.Center, UITextVerticalAlignMode.Coord2D);
 		}
 		if (aType == FloatingNumberType.DAMAGE)
 		{
-			mNumber = GuiHandler.The.mDamageNumberFont.addTextInstance(aNumber.ToString(), mStartPos.x, mStartPos.y, 1f, (int)mStartPos.z, white, UITextAlignMode.Center, UITextVerticalAlignMode.Coord2D);
+			mNumber = GuiHandler.The.mDamageNumberFont.addTextInstance(aNumber.ToString(), mStartPos.x, mStartPos.y, 1f, (int)mStartPos.z, color, UITextAlignMode.Center, UITextVerticalAlignMode.Coord2D);
 		}
 		if (aType == FloatingNumberType.HEALTH)
 		{
-			mNumber = GuiHandler.The.mHealthNumberFont.addTextInstance(aNumber.ToString(), mStartPos.x, mStartPos.y, 1f, (int)mStartPos.z, white, UITextAlignMode.Center, UITextVerticalAlignMode.Coord2D);
+			mNumber = GuiHandler.The.mHealthNumberFont.addTextInstance(aNumber.ToString(), mStartPos.x, mStartPos.y, 1f, (int)mStartPos.z, color, UITextAlignMode.Center, UITextVerticalAlignMode.Coord2D);
 		}
 		if (aType == FloatingNumberType.PRICE)
 		{
-			mNumber = GuiHandler.The.mPriceNumberFont.addTextInstance(aNumber.ToString(), mStartPos.x, mStartPos.y, 1f, (int)mStartPos.z, white, UITextAlignMode.Center, UITextVerticalAlignMode.Coord2D);
+			mNumber = GuiHandler.The.mPriceNumberFont.addTextInstance(aNumber.ToString(), mStartPos.x, mStartPos.y, 1f, (int)mStartPos.z, color, UITextAlignMode.Center, UITextVerticalAlignMode.Coord2D);
 		}
 		mFloatMaxSpeed = 180f;
 		mFloatDeltaSpeed = 20f;
@@ -85,45 +85,43 @@ public class FloatingNumber : MonoBehaviour
 
 	public virtual void Update()
 	{
-		float num = Time.realtimeSinceStartup - mLastTime;
+		float frameTime = Time.realtimeSinceStartup - mLastTime;
 		mLastTime = Time.realtimeSinceStartup;
 		if (mFloatingTime > 0)
 		{
-			mFloatingTime -= num;
+			mFloatingTime -= frameTime;
 			if (mFloatSpeed < mFloatMaxSpeed)
 			{
 				mFloatSpeed += mFloatDeltaSpeed;
 			}
 			if (!mUp)
 			{
-				float y = mNumber.position.y - mFloatSpeed * num;
 				Vector3 position = mNumber.position;
-				position.y = y;
+				position.y = mNumber.position.y - mFloatSpeed * frameTime;
 				mNumber.position = position;
 			}
 			else
 			{
-				float y2 = mNumber.position.y + mFloatSpeed * num;
 				Vector3 position2 = mNumber.position;
-				position2.y = y2;
+				position2.y = mNumber.position.y + mFloatSpeed * frameTime;
 				mNumber.position = position2;
 			}
-			Color white = Color.white;
+			Color color = Color.white;
 			if (!mFadeReverse)
 			{
 				if (mFloatingTime < 0.2f)
 				{
-					white.a = mFloatingTime * 5f;
-					mNumber.setColorForAllLetters(white);
+					color.a = mFloatingTime * 5f;
+					mNumber.setColorForAllLetters(color);
 				}
 			}
 			else
 			{
-				float num2 = 0.65f - mFloatingTime;
-				if (num2 < 0.2f)
+				float timeSinceStart = 0.65f - mFloatingTime;
+				if (timeSinceStart < 0.2f)
 				{
-					white.a = num2 * 5f;
-					mNumber.setColorForAllLetters(white);
+					color.a = timeSinceStart * 5f;
+					mNumber.setColorForAllLetters(color);
 				}
 			}
 			if (mFloatingTime <= 0)

@@ -287,18 +287,18 @@ public class LevelStatistics : MonoBehaviour
 	public static float CalculateDestruction()
 	{
 		float ret = 0;
-		float num = 0;
-		float num2 = 1f;
+		float maxNum = 0;
+		float ratio = 1f;
 		
-		num = gMaxDestructNum + gMaxEnemyNum;
+		maxNum = gMaxDestructNum + gMaxEnemyNum;
 		
-		if(num!=0)
+		if(maxNum!=0)
 		{
-			num2 = gDestructNum + gEnemyNum;
-			num2/=num;
+			ratio = gDestructNum + gEnemyNum;
+			ratio/=maxNum;
 		}
 		
-		ret = num2*100;
+		ret = ratio*100;
 		return ret;
 	}
 	

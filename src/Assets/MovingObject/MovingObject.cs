@@ -53,9 +53,9 @@ public class MovingObject : MonoBehaviour {
     {
         if ((Game.gOptimizer % 3) == 0)
         {
-            int count = mTargetIndex - 1 + mWayPoints.Count;
-            count %= mWayPoints.Count;
-            float distanceToTargetSqr = (mWayPoints[count].transform.position - gameObject.transform.position).sqrMagnitude;
+            int prevIndex = mTargetIndex - 1 + mWayPoints.Count;
+            prevIndex %= mWayPoints.Count;
+            float distanceToTargetSqr = (mWayPoints[prevIndex].transform.position - gameObject.transform.position).sqrMagnitude;
             if (distanceToTargetSqr > mDistanceLimitSqr)
                 mState = 1;
         }

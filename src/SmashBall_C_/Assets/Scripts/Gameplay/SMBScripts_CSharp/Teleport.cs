@@ -37,10 +37,8 @@ public class Teleport : MonoBehaviour
 	{
 		if (mActive)
 		{
-			Vector3 position = mInsidePoint.transform.position;
-			Vector3 vector2 = Smashball.mRingPos;
-			Vector3 vector3 = position - vector2;
-			Smashball.The.mFingerTr.position = Smashball.The.mFingerTr.position + vector3.normalized * 0.25f;
+			Vector3 toInside = mInsidePoint.transform.position - Smashball.mRingPos;
+			Smashball.The.mFingerTr.position = Smashball.The.mFingerTr.position + toInside.normalized * 0.25f;
 			if (!CameraMove.The.mController)
 			{
 				mActive = false;
