@@ -6,7 +6,7 @@ public class PU_Base : MonoBehaviour {
     public GameObject mEffectRoot;
     public GameObject mRootObject;
     public Transform mRootObjectTr;
-    protected UIButton gr;
+    protected UIButton mPickUpBanner;
     protected bool mVisible;
     protected bool mHeigthOK;
     protected bool mActive;
@@ -28,8 +28,8 @@ public class PU_Base : MonoBehaviour {
 
     public virtual void Setup(string aPicture)
     {
-        gr = GuiHandler.The.GetPickUpBanner(aPicture);
-        gr.onTouchUpInside += sender => onBannerButton();
+        mPickUpBanner = GuiHandler.The.GetPickUpBanner(aPicture);
+        mPickUpBanner.onTouchUpInside += sender => onBannerButton();
         mRootObjectTr = mRootObject.transform;
         this.OnBecameInvisible();
     }
@@ -53,8 +53,8 @@ public class PU_Base : MonoBehaviour {
     {
         if (!Smashball.The || (Smashball.mHealth < 0))
         {
-            if (!gr.hidden)
-                gr.hidden = true;
+            if (!mPickUpBanner.hidden)
+                mPickUpBanner.hidden = true;
             return;
         }
         if (mVisible)
@@ -70,13 +70,13 @@ public class PU_Base : MonoBehaviour {
         {
             Vector3 pos = CameraMove.WorldToScreenPoint(mRootObjectTr.position);
             pos.y = pos.y - Screen.height + mYOffset;
-            pos.z = gr.position.z;
-            gr.position = pos;
-            if (gr.hidden)
-                gr.hidden = false;
+            pos.z = mPickUpBanner.position.z;
+            mPickUpBanner.position = pos;
+            if (mPickUpBanner.hidden)
+                mPickUpBanner.hidden = false;
         }
-        else if (!gr.hidden)
-            gr.hidden = true;
+        else if (!mPickUpBanner.hidden)
+            mPickUpBanner.hidden = true;
     }
 
     public virtual void OnTriggerEnter(Collider aObject)
@@ -98,7 +98,7 @@ public class PU_Base : MonoBehaviour {
     {
         enabled = false;
         collider.enabled = false;
-        gr.hidden = true;
+        mPickUpBanner.hidden = true;
         mVisible = false;
         if (mEffectRoot)
             mEffectRoot.SetActiveRecursively(false);
