@@ -1,4 +1,4 @@
-// FenneRiaRotator (missing from src): spins its object about Y (the devastator effect; Smashball flips the sign).
+// FenneRiaRotator: spins its object about Y (the devastator effect; Smashball flips the sign).
 using System;
 using UnityEngine;
 

@@ -1,4 +1,4 @@
-// Giant spin (missing from src): only its spin-state enum is used (GuiHint); NONE = 0 is Smashball.GetSpinState()'s "can spin".
+// Giant spin: only its spin-state enum is used (GuiHint); NONE = 0 is Smashball.GetSpinState()'s "can spin".
 using System;
 using UnityEngine;
 

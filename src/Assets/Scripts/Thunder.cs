@@ -1,4 +1,4 @@
-// Thunder (missing from src): the electric skill at the top gear ("thunder" prefab); follows the ball and zaps enemies and objects nearby.
+// Thunder: the electric skill at the top gear ("thunder" prefab); follows the ball and zaps enemies and objects nearby.
 using System;
 using UnityEngine;
 

@@ -1,4 +1,4 @@
-// justPlaySfx (missing from src): added by name in Common.soundTrigger; plays the object of its playSound/playEffect animation events.
+// justPlaySfx: added by name in Common.soundTrigger; plays the object of its playSound/playEffect animation events.
 using System;
 using UnityEngine;
 
