@@ -151,7 +151,7 @@ public class Slider : MonoBehaviour {
     {
       if ((Smashball.The.mSlider == this))
       {
-        Smashball.The.AddConstantForce((Slider)null);
+        Smashball.The.AddConstantForce(null);
       }
     }
     return;
