@@ -19,7 +19,7 @@ public class TimerSelfPurge : MonoBehaviour
 	public virtual void Update()
 	{
 		mTime += Time.deltaTime;
-		if (mActive && !(mTime <= mLifeTime))
+		if (mActive && mTime > mLifeTime)
 		{
 			foreach (Transform child in gameObject.transform)
 			{
@@ -31,7 +31,7 @@ public class TimerSelfPurge : MonoBehaviour
 					continue;
 				}
 				ParticleSystem particleSystem = (ParticleSystem)childObject.GetComponent(typeof(ParticleSystem));
-				if ((bool)particleSystem)
+				if (particleSystem)
 				{
 					particleSystem.enableEmission = false;
 					particleSystem.loop = false;

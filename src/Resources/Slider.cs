@@ -43,12 +43,12 @@ public class Slider : MonoBehaviour {
   {
     if (!mFire)
     {
-      if (mActive && (aObject.gameObject.layer == Layer.Soul) && ((bool)Smashball.The) && Smashball.The.IsVulnerable())
+      if (mActive && (aObject.gameObject.layer == Layer.Soul) && Smashball.The && Smashball.The.IsVulnerable())
       {
         Smashball.The.AddConstantForce(this);
       }
     }
-    else if (mActive && !(mHitTime > 0f) && (aObject.gameObject.layer == Layer.Soul))
+    else if (mActive && mHitTime <= 0f && (aObject.gameObject.layer == Layer.Soul))
     {
       mHitTimeLimit -= 0.02f;
       mHitTime = mHitTimeLimit;
@@ -60,17 +60,17 @@ public class Slider : MonoBehaviour {
   public virtual void Update()
   {
     mTime += Time.deltaTime;
-    if (!(mHitTime <= 0f))
+    if (mHitTime > 0f)
     {
       mHitTime -= Time.deltaTime;
     }
     if (mActive)
     {
-      if (!(mTime <= mBlowTime))
+      if (mTime > mBlowTime)
       {
         mActive = false;
         mTime = 0f;
-        if (mFire && ((bool)mAudio))
+        if (mFire && mAudio)
         {
           if (mHeadRenderer.isVisible)
           {
@@ -78,7 +78,7 @@ public class Slider : MonoBehaviour {
           }
           mAudio.Stop();
         }
-        if ((bool)mEffectRoot)
+        if (mEffectRoot)
         {
           mEffectRoot.Activate(false);
           mPassiveEffectRoot.Activate(true);
@@ -98,17 +98,17 @@ public class Slider : MonoBehaviour {
         {
           mHeadAnim.Play("opened");
         }
-        if (mFire && ((bool)mAudio) && !mAudio.isPlaying)
+        if (mFire && mAudio && !mAudio.isPlaying)
         {
           mAudio.Play();
         }
       }
     }
-    else if (!(mTime <= mWaitTime))
+    else if (mTime > mWaitTime)
     {
       mActive = true;
       mTime = 0f;
-      if (mFire && ((bool)mAudio))
+      if (mFire && mAudio)
       {
         if (mHeadRenderer.isVisible)
         {
@@ -117,7 +117,7 @@ public class Slider : MonoBehaviour {
         mAudio.Play();
       }
       mHitTimeLimit = mHitTimeLimitBase;
-      if ((bool)mEffectRoot)
+      if (mEffectRoot)
       {
         mEffectRoot.Activate(true);
         mPassiveEffectRoot.Activate(false);
@@ -137,7 +137,7 @@ public class Slider : MonoBehaviour {
       {
         mHeadAnim.Play("closed");
       }
-      if (mFire && ((bool)mAudio) && mAudio.isPlaying)
+      if (mFire && mAudio && mAudio.isPlaying)
       {
         mAudio.Stop();
       }
@@ -151,7 +151,7 @@ public class Slider : MonoBehaviour {
     {
       if ((Smashball.The.mSlider == this))
       {
-        Smashball.The.AddConstantForce((Slider)null);
+        Smashball.The.AddConstantForce(null);
       }
     }
     return;

@@ -46,16 +46,16 @@ public class MovingObject : MonoBehaviour {
         mDir = mWayPoints[mTargetIndex].transform.position - gameObject.transform.position;
         mDistanceLimitSqr = mDir.magnitude * mDir.magnitude;
         mDir.Normalize();
-        gameObject.layer = 21;
+        gameObject.layer = Layer.JustPlayer;
     }
 
     public virtual void Update()
     {
         if ((Game.gOptimizer % 3) == 0)
         {
-            int count = mTargetIndex - 1 + mWayPoints.Count;
-            count %= mWayPoints.Count;
-            float distanceToTargetSqr = (mWayPoints[count].transform.position - gameObject.transform.position).sqrMagnitude;
+            int prevIndex = mTargetIndex - 1 + mWayPoints.Count;
+            prevIndex %= mWayPoints.Count;
+            float distanceToTargetSqr = (mWayPoints[prevIndex].transform.position - gameObject.transform.position).sqrMagnitude;
             if (distanceToTargetSqr > mDistanceLimitSqr)
                 mState = 1;
         }
@@ -87,7 +87,7 @@ public class MovingObject : MonoBehaviour {
 
     public virtual void OnTriggerEnter(Collider aObject)
     {
-        if (aObject.gameObject.layer == 17)
+        if (aObject.gameObject.layer == Layer.Soul)
         {
             Debug.Log("ball attached to island!");
             Smashball.The.mMyPrefab.transform.parent = gameObject.transform;
@@ -97,7 +97,7 @@ public class MovingObject : MonoBehaviour {
 
     public virtual void OnTriggerExit(Collider aObject)
     {
-        if (aObject.gameObject.layer == 17 && Smashball.The.mMovingGround == this)
+        if (aObject.gameObject.layer == Layer.Soul && Smashball.The.mMovingGround == this)
         {
             Debug.Log("ball detached");
             Smashball.The.mMyPrefab.transform.parent = null;

@@ -19,7 +19,7 @@ public class Teleport : MonoBehaviour
 
 	public virtual IEnumerator OnTriggerStay(Collider aObject)
 	{
-		if (!mActive && (bool)(UnityEngine.Object)Smashball.The && aObject.gameObject.layer == 17 && Smashball.The.mThrow)
+		if (!mActive && Smashball.The && aObject.gameObject.layer == Layer.Soul && Smashball.The.mThrow)
 		{
 			CameraMove.The.mController = (CamContoller)gameObject.GetComponent(typeof(CamContoller));
 			Smashball.The.FingerMagnetPhy();
@@ -37,10 +37,8 @@ public class Teleport : MonoBehaviour
 	{
 		if (mActive)
 		{
-			Vector3 position = mInsidePoint.transform.position;
-			Vector3 vector2 = Smashball.mRingPos;
-			Vector3 vector3 = position - vector2;
-			Smashball.The.mFingerTr.position = Smashball.The.mFingerTr.position + vector3.normalized * 0.25f;
+			Vector3 toInside = mInsidePoint.transform.position - Smashball.mRingPos;
+			Smashball.The.mFingerTr.position = Smashball.The.mFingerTr.position + toInside.normalized * 0.25f;
 			if (!CameraMove.The.mController)
 			{
 				mActive = false;
@@ -48,7 +46,7 @@ public class Teleport : MonoBehaviour
 				Smashball.The.Teleport(gameObject, mPair);
 				GuiHandler.The.FadeIn(0.5f);
 				Smashball.The.mBallRb.detectCollisions = true;
-				Smashball.The.mRingHelper.layer = 17;
+				Smashball.The.mRingHelper.layer = Layer.Soul;
 			}
 		}
 	}
