@@ -1,4 +1,4 @@
-// The game's own per-skin table (missing from src): gear count, skill maxima and the points each skill level needs.
+// The game's own per-skin table: gear count, skill maxima and the points each skill level needs.
 using UnityEngine;
 using System.Collections.Generic;
 
@@ -43,7 +43,7 @@ public class BallSkinConfig {
 		return config;
 	}
 
-	// the skill meter also asks the limit of the level above the maximum (Gui_Skills.Refresh): repeat the last one
+	// the skill meter also asks the limit of the level above the maximum (SkillMeter.Refresh): repeat the last one
 	static int[] Pad(int[] aLimits) {
 		int[] padded = new int[aLimits.Length + 1];
 		for (int i = 0; i < aLimits.Length; i++)

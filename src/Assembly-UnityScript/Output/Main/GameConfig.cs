@@ -1,4 +1,4 @@
-// The game's own tuning table (missing from src): StartLoad reads Resources "gameConfig" (key=value lines, one "skin=" line per ball skin).
+// The game's own tuning table: StartLoad reads Resources "gameConfig" (key=value lines, one "skin=" line per ball skin).
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// The game's own price table (missing from src): StartLoad reads Resources "gamePriceConfig" (key=value lines, one "level=" line per level).
+// The game's own price table: StartLoad reads Resources "gamePriceConfig" (key=value lines, one "level=" line per level).
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
