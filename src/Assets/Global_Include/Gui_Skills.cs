@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 
 [Serializable]
 public class Gui_Skills : Gui_Frame
@@ -89,10 +88,10 @@ public class Gui_Skills : Gui_Frame
 		float priceOffset = 55;
 		mSkillPointPrice = UI.CreateText(mFont, UI.gFontColor, "0", mAllX - UI.getRelative(340), UI.getH(buyY - priceOffset), 0.8f, mMainZ - 1, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
 		mSkillPointPrice.clear();
-		mSkillPointPrice.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("1 ", Txt.Get(TextID.XP)), " - "), (object) GamePriceConfig.gSkillPointPrice), Txt.GetCoinCharacter(false));
+		mSkillPointPrice.text = "1 " + Txt.Get(TextID.XP) + " - " + GamePriceConfig.gSkillPointPrice + Txt.GetCoinCharacter(false);
 		m10SkillPointPrice = UI.CreateText(mFont, UI.gFontColor, "0", mAllX - UI.getRelative(340), UI.getH(buyY - priceOffset) + UI.getRelative(100), 0.8f, mMainZ - 1, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
 		m10SkillPointPrice.clear();
-		m10SkillPointPrice.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("10 ", Txt.Get(TextID.XP)), " - "), (object) (GamePriceConfig.gSkillPointPrice * this.mTenDiscountRatio)), Txt.GetCoinCharacter(false));
+		m10SkillPointPrice.text = "10 " + Txt.Get(TextID.XP) + " - " + GamePriceConfig.gSkillPointPrice * this.mTenDiscountRatio + Txt.GetCoinCharacter(false);
 		mBranch = ((UISpriteManager) mToolkit).addSprite("progress_branch.png", 0, 0);
 		mBranch.centerize();
 		position = mBranch.position;
@@ -143,7 +142,7 @@ public class Gui_Skills : Gui_Frame
 			mToolkit.removeElement(mProfile);
 			mProfile = null;
 		}
-		string str = RuntimeServices.op_Addition(RuntimeServices.op_Addition("progress_ball_", Smashball.GetSkinName()), ".png");
+		string str = "progress_ball_" + Smashball.GetSkinName() + ".png";
 		mProfile = UISimpleButton.create(mToolkit, str, 0, 0);
 		((UITouchableSprite) mProfile).centerize();
 		UnityEngine.Vector3 position = ((UITouchableSprite) mProfile).position;

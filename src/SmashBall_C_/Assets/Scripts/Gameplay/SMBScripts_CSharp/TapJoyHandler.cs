@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -75,25 +74,25 @@ public class TapJoyHandler : MonoBehaviour
 
 	public virtual void HandleGetTapPointsSucceeded(int aPoints)
 	{
-		Common.Log(RuntimeServices.op_Addition("----->HandleGetTapPointsSucceeded: ", aPoints));
+		Common.Log("----->HandleGetTapPointsSucceeded: " + aPoints);
 	}
 
 	public virtual void HandleTapPointsEarned(int aPoints)
 	{
-		Common.Log(RuntimeServices.op_Addition("----->CurrencyEarned: ", aPoints));
+		Common.Log("----->CurrencyEarned: " + aPoints);
 		ConvetTapPoints(aPoints);
 	}
 
 	public virtual void HandleViewOpened(TapjoyViewType aViewType)
 	{
 		int num = TapjoyPlugin.QueryTapPoints();
-		Common.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("----->HandleViewOpened of view type ", aViewType.ToString()), "Total TapPoints : "), num));
+		Common.Log("----->HandleViewOpened of view type " + aViewType.ToString() + "Total TapPoints : " + num);
 	}
 
 	public virtual void HandleViewClosed(TapjoyViewType aViewType)
 	{
 		int num = TapjoyPlugin.QueryTapPoints();
-		Common.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("----->HandleViewClosed of view type ", aViewType.ToString()), "Total TapPoints : "), num));
+		Common.Log("----->HandleViewClosed of view type " + aViewType.ToString() + "Total TapPoints : " + num);
 		TapjoyPlugin.GetTapPoints();
 	}
 
@@ -116,11 +115,11 @@ public class TapJoyHandler : MonoBehaviour
 			TapjoyPlugin.ShowDefaultEarnedCurrencyAlert();
 			Smashball.AddCoin(aPoints, true);
 			TapjoyPlugin.SpendTapPoints(aPoints);
-			Common.Log(RuntimeServices.op_Addition("----->Convert TapPoints : ", aPoints));
+			Common.Log("----->Convert TapPoints : " + aPoints);
 		}
 		int num = TapjoyPlugin.QueryTapPoints();
 		num = TapjoyPlugin.QueryTapPoints();
-		Common.Log(RuntimeServices.op_Addition("----->Total TapPoints : ", num));
+		Common.Log("----->Total TapPoints : " + num);
 	}
 
 	public virtual void HandleVideoAdStarted()
