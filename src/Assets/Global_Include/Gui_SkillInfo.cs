@@ -24,7 +24,7 @@ public class Gui_SkillInfo : Gui_Frame
 		buttonPos.x = mBgRect.x + mBgRect.width / 2;
 		buttonPos.y = -mBgRect.y - UI.getRelative(240);
 		mOKButton = UITextButton.create(mButtonFont, mToolkit, Txt.Get(TextID.BUTTON_OK), 0, 0);
-		((UITouchableSprite) mOKButton).centerize();
+		mOKButton.centerize();
 		UnityEngine.Vector3 position = mOKButton.position;
 		position.x = buttonPos.x;
 		mOKButton.position = position;
@@ -34,9 +34,9 @@ public class Gui_SkillInfo : Gui_Frame
 		position = mOKButton.position;
 		position.z = mMainZ - 1;
 		mOKButton.position = position;
-		((UIObject) mOKButton).client.transform.parent = ((UnityEngine.Component) this).gameObject.transform;
+		mOKButton.client.transform.parent = this.gameObject.transform;
 		mOKButton.onTouchUpInside += sender => onOKButton();
-		mResource = ((UISpriteManager) mToolkit).addSprite("progress_resource.png", 0, 0);
+		mResource = mToolkit.addSprite("progress_resource.png", 0, 0);
 		mResource.centerize();
 		position = mResource.position;
 		position.x = UnityEngine.Screen.width / 2 - UI.getRelative(260);
@@ -47,7 +47,7 @@ public class Gui_SkillInfo : Gui_Frame
 		position = mResource.position;
 		position.z = mMainZ - 1;
 		mResource.position = position;
-		mFluidH = ((UISpriteManager) mToolkit).addSprite("progress_bulb_health_pushed.png", 0, 0);
+		mFluidH = mToolkit.addSprite("progress_bulb_health_pushed.png", 0, 0);
 		mFluidH.centerize();
 		position = mFluidH.position;
 		position.x = UnityEngine.Screen.width / 2 - UI.getRelative(260);
@@ -58,7 +58,7 @@ public class Gui_SkillInfo : Gui_Frame
 		position = mFluidH.position;
 		position.z = mMainZ - 1;
 		mFluidH.position = position;
-		mFluidT = ((UISpriteManager) mToolkit).addSprite("progress_bulb_spin_pushed.png", 0, 0);
+		mFluidT = mToolkit.addSprite("progress_bulb_spin_pushed.png", 0, 0);
 		mFluidT.centerize();
 		position = mFluidT.position;
 		position.x = UnityEngine.Screen.width / 2 - UI.getRelative(260);
@@ -69,7 +69,7 @@ public class Gui_SkillInfo : Gui_Frame
 		position = mFluidT.position;
 		position.z = mMainZ - 1;
 		mFluidT.position = position;
-		mFluidD = ((UISpriteManager) mToolkit).addSprite("progress_bulb_damage_pushed.png", 0, 0);
+		mFluidD = mToolkit.addSprite("progress_bulb_damage_pushed.png", 0, 0);
 		mFluidD.centerize();
 		position = mFluidD.position;
 		position.x = UnityEngine.Screen.width / 2 - UI.getRelative(260);
@@ -80,7 +80,7 @@ public class Gui_SkillInfo : Gui_Frame
 		position = mFluidD.position;
 		position.z = mMainZ - 1;
 		mFluidD.position = position;
-		mHighLight = ((UISpriteManager) mToolkit).addSprite("progress_bulb_gloss.png", 0, 0);
+		mHighLight = mToolkit.addSprite("progress_bulb_gloss.png", 0, 0);
 		mHighLight.centerize();
 		position = mHighLight.position;
 		position.x = UnityEngine.Screen.width / 2 - UI.getRelative(260);
@@ -321,7 +321,7 @@ public class Gui_SkillInfo : Gui_Frame
 	public override void Activate()
 	{
 		base.Activate();
-		if ((bool) Game.The)
+		if (Game.The)
 		{
 			Game.The.Pause(true);
 		}

@@ -43,7 +43,7 @@ public class Gui_Skills : Gui_Frame
 		mSpinMeter = new SkillMeter(this, SkillType.THUNDER);
 		int playButtonOffset = 90;
 		mPlayButton = UITextButton.create(mButtonFont, mToolkit, Txt.Get(TextID.BUTTON_RESUME), 0, 0);
-		((UITouchableSprite) mPlayButton).centerize();
+		mPlayButton.centerize();
 		float playX = UnityEngine.Screen.width / 2 + 240 * mHDw;
 		UnityEngine.Vector3 position = mPlayButton.position;
 		position.x = playX;
@@ -62,7 +62,7 @@ public class Gui_Skills : Gui_Frame
 			buyY = 525;
 		}
 		mBuyButton = UITextButton.create(mButtonFont, mToolkit, Txt.Get(TextID.BUTTON_BUY), 0, 0);
-		((UITouchableSprite) mBuyButton).centerize();
+		mBuyButton.centerize();
 		position = mBuyButton.position;
 		position.x = mAllX - UI.getRelative(340);
 		mBuyButton.position = position;
@@ -74,7 +74,7 @@ public class Gui_Skills : Gui_Frame
 		mBuyButton.position = position;
 		mBuyButton.onTouchUpInside += sender => onBuySkillPointButton();
 		m10BuyButton = UITextButton.create(mButtonFont, mToolkit, Txt.Get(TextID.BUTTON_BUY), 0, 0);
-		((UITouchableSprite) m10BuyButton).centerize();
+		m10BuyButton.centerize();
 		position = m10BuyButton.position;
 		position.x = mAllX - UI.getRelative(340);
 		m10BuyButton.position = position;
@@ -92,7 +92,7 @@ public class Gui_Skills : Gui_Frame
 		m10SkillPointPrice = UI.CreateText(mFont, UI.gFontColor, "0", mAllX - UI.getRelative(340), UI.getH(buyY - priceOffset) + UI.getRelative(100), 0.8f, mMainZ - 1, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
 		m10SkillPointPrice.clear();
 		m10SkillPointPrice.text = "10 " + Txt.Get(TextID.XP) + " - " + GamePriceConfig.gSkillPointPrice * this.mTenDiscountRatio + Txt.GetCoinCharacter(false);
-		mBranch = ((UISpriteManager) mToolkit).addSprite("progress_branch.png", 0, 0);
+		mBranch = mToolkit.addSprite("progress_branch.png", 0, 0);
 		mBranch.centerize();
 		position = mBranch.position;
 		position.x = mAllX - UI.getRelative(200);
@@ -106,7 +106,7 @@ public class Gui_Skills : Gui_Frame
 		UnityEngine.Color branchColor = mBranch.color;
 		branchColor.a = 0.65f;
 		mBranch.color = branchColor;
-		mResource = ((UISpriteManager) mToolkit).addSprite("progress_resource.png", 0, 0);
+		mResource = mToolkit.addSprite("progress_resource.png", 0, 0);
 		mResource.centerize();
 		position = mResource.position;
 		position.x = mAllX - UI.getRelative(340);
@@ -137,23 +137,23 @@ public class Gui_Skills : Gui_Frame
 		{
 			return;
 		}
-		if ((object) mProfile != null)
+		if (mProfile != null)
 		{
 			mToolkit.removeElement(mProfile);
 			mProfile = null;
 		}
 		string str = "progress_ball_" + Smashball.GetSkinName() + ".png";
 		mProfile = UISimpleButton.create(mToolkit, str, 0, 0);
-		((UITouchableSprite) mProfile).centerize();
-		UnityEngine.Vector3 position = ((UITouchableSprite) mProfile).position;
+		mProfile.centerize();
+		UnityEngine.Vector3 position = mProfile.position;
 		position.x = mAllX - UI.getRelative(340);
-		((UITouchableSprite) mProfile).position = position;
-		position = ((UITouchableSprite) mProfile).position;
+		mProfile.position = position;
+		position = mProfile.position;
 		position.y = - UI.getH(375) + UI.getRelative(114);
-		((UITouchableSprite) mProfile).position = position;
-		position = ((UITouchableSprite) mProfile).position;
+		mProfile.position = position;
+		position = mProfile.position;
 		position.z = mMainZ - 2;
-		((UITouchableSprite) mProfile).position = position;
+		mProfile.position = position;
 		mProfile.onTouchUpInside += sender => onBallsButton();
 		mHealthMeter.Refresh();
 		mDamageMeter.Refresh();
@@ -190,7 +190,7 @@ public class Gui_Skills : Gui_Frame
 		mSpinMeter.Show(aShow);
 		mResource.hidden = !aShow;
 		mBranch.hidden = !aShow;
-		((UITouchableSprite) mProfile).hidden = !aShow;
+		mProfile.hidden = !aShow;
 		return;
 	}
 
@@ -266,7 +266,7 @@ public class Gui_Skills : Gui_Frame
 		mLastTime = UnityEngine.Time.realtimeSinceStartup;
 		RefreshSkillPoints();
 		ShowItems(true);
-		if ((bool) Game.The)
+		if (Game.The)
 		{
 			Game.The.UpdateRuneIndicator();
 			Game.The.Pause(true);
@@ -278,7 +278,7 @@ public class Gui_Skills : Gui_Frame
 	public override void Deactivate()
 	{
 		ShowItems(false);
-		if ((bool) Game.The)
+		if (Game.The)
 		{
 			if (Game.The.mGameTime != 0)
 			{
@@ -303,7 +303,7 @@ public class Gui_Skills : Gui_Frame
 			return;
 		}
 		Deactivate();
-		if ((bool) Menu_Store.The)
+		if (Menu_Store.The)
 		{
 			Deactivate();
 			Menu_Store.The.mFromSkills = true;
@@ -320,29 +320,29 @@ public class Gui_Skills : Gui_Frame
 	public virtual void RefreshSkillPoints()
 	{
 		mSkillPoints = Smashball.GetUnusedSkillPoints();
-		if ((object) mSkillPointsText != null)
+		if (mSkillPointsText != null)
 		{
 			mSkillPointsText.clear();
 			mSkillPointsText.text = mSkillPoints.ToString();
 		}
 		if (mHealthMeter != null && mDamageMeter != null && mSpinMeter != null)
 		{
-			((UITouchableSprite) mHealthMeter.mFluidR).inactive = true;
-			((UITouchableSprite) mDamageMeter.mFluidR).inactive = true;
-			((UITouchableSprite) mSpinMeter.mFluidR).inactive = true;
+			mHealthMeter.mFluidR.inactive = true;
+			mDamageMeter.mFluidR.inactive = true;
+			mSpinMeter.mFluidR.inactive = true;
 			if (1 <= mSkillPoints)
 			{
-				if ((bool) mHealthMeter.IsPlusActive())
+				if (mHealthMeter.IsPlusActive())
 				{
-					((UITouchableSprite) mHealthMeter.mFluidR).inactive = false;
+					mHealthMeter.mFluidR.inactive = false;
 				}
-				if ((bool) mDamageMeter.IsPlusActive())
+				if (mDamageMeter.IsPlusActive())
 				{
-					((UITouchableSprite) mDamageMeter.mFluidR).inactive = false;
+					mDamageMeter.mFluidR.inactive = false;
 				}
-				if ((bool) mSpinMeter.IsPlusActive())
+				if (mSpinMeter.IsPlusActive())
 				{
-					((UITouchableSprite) mSpinMeter.mFluidR).inactive = false;
+					mSpinMeter.mFluidR.inactive = false;
 				}
 			}
 			mHealthMeter.RefreshPlusSign();
