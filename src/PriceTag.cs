@@ -45,7 +45,7 @@ public class PriceTag : UnityEngine.MonoBehaviour
         {
             this.mPaid = false;
             UnityEngine.GameObject x = null;
-            if (((bool)(this.mHolder)))
+            if (this.mHolder)
             {
                 x = this.mHolder.transform.root.gameObject;
             }
@@ -53,9 +53,9 @@ public class PriceTag : UnityEngine.MonoBehaviour
             {
                 x = this.transform.root.gameObject;
             }
-            if (((bool)((MovingObject)x.GetComponent(typeof(MovingObject)))))
+            if ((MovingObject)x.GetComponent(typeof(MovingObject)))
             {
-                if (((bool)(this.mHolder)))
+                if (this.mHolder)
                 {
                     this.mMovingTr = this.mHolder.transform;
                 }
@@ -66,7 +66,7 @@ public class PriceTag : UnityEngine.MonoBehaviour
             }
             else
             {
-                if (((bool)(this.mHolder)))
+                if (this.mHolder)
                 {
                     this.mPriceTagFixPos = this.mHolder.transform.position;
                 }
@@ -97,7 +97,7 @@ public class PriceTag : UnityEngine.MonoBehaviour
                 t.x = 0;
                 t.y = 0;
                 t.z = 0;
-                if (((bool)(this.mMovingTr)))
+                if (this.mMovingTr)
                 {
                     t = this.mMovingTr.position;
                 }
@@ -132,7 +132,7 @@ public class PriceTag : UnityEngine.MonoBehaviour
                 l.x = 0;
                 l.y = 0;
                 l.z = 0;
-                if (((bool)(this.mMovingTr)))
+                if (this.mMovingTr)
                 {
                     UnityEngine.Vector3 d;
                     d.x = 0;

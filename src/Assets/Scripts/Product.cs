@@ -276,16 +276,16 @@ public partial class Product {
         mTexture.hidden = !aShow;
 		mProductNameText.hidden	= !aShow;
 		mSeparator.hidden = !aShow;
-        if ((object)mEquip != null) mEquip.hidden = !aShow;
-        if ((object)mEquippedText != null) mEquippedText.hidden = !aShow;
+        if (mEquip != null) mEquip.hidden = !aShow;
+        if (mEquippedText != null) mEquippedText.hidden = !aShow;
         mBuyOrUnlock.hidden = !aShow;
 		mShot.hidden = !aShow;
 		mDesc.hidden = !aShow;
 		mPriceText.hidden = !aShow;
-        if ((object)mInfoPopButton != null) mInfoPopButton.hidden = !aShow;
-        if ((object)mGears != null) mGears.hidden = !aShow;
-        if ((object)mSeal != null) mSeal.hidden = !aShow;
-        if ((object)mFrame != null) mFrame.hidden = !aShow;
+        if (mInfoPopButton != null) mInfoPopButton.hidden = !aShow;
+        if (mGears != null) mGears.hidden = !aShow;
+        if (mSeal != null) mSeal.hidden = !aShow;
+        if (mFrame != null) mFrame.hidden = !aShow;
 
 	}
     public virtual void Actualize() {

@@ -40,14 +40,14 @@ public class Gui_SpecialOffer : Gui_Frame
 		
 		//compose question
 		mLimitedSale = UI.CreateText(mFont, UI.gFontColor, string.Empty, 
-					(int)Screen.width/2, Screen.height/2 - UI.getRelative(65), 1f, mMainZ - 1);
+					Screen.width/2, Screen.height/2 - UI.getRelative(65), 1f, mMainZ - 1);
 		mLimitedSale.setAlignMode(UITextAlignMode.CENTERED, UITextVerticalAlignMode.CENTER);
 		mLimitedSale.client.transform.parent = gameObject.transform;
 		mLimitedSale.clear();
 		mLimitedSale.text = Txt.Get(TextID.LIMITED_SALE);
 		
 		mQuestion = UI.CreateText(mFont, UI.gFontColor, string.Empty, 
-					(int)Screen.width/2, Screen.height/2 + UI.getRelative(15), 0.9f, mMainZ - 1);
+					Screen.width/2, Screen.height/2 + UI.getRelative(15), 0.9f, mMainZ - 1);
 		mQuestion.setAlignMode(UITextAlignMode.CENTERED, UITextVerticalAlignMode.CENTER);
 		mQuestion.client.transform.parent = gameObject.transform;
 		
