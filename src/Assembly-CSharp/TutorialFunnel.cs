@@ -32,7 +32,7 @@ public class TutorialFunnel : MonoBehaviour
 
 	public virtual void OnTriggerEnter(Collider aObject)
 	{
-		if (aObject.gameObject.layer == 17)
+		if (aObject.gameObject.layer == Layer.Soul)
 		{
 			if (mReportText != string.Empty)
 			{
