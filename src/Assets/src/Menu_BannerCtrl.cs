@@ -44,33 +44,27 @@ public class Menu_BannerCtrl : MonoBehaviour
 			    go.transform.localScale = Vector3.zero;
 				
 				mBanners.Add((GUITexture)go.GetComponent(typeof(GUITexture)));
-				float a = 0;
 				Color c = mBanners[mBanners.Count - 1].guiTexture.color;
-				c.a = a;
+				c.a = 0;
 				mBanners[mBanners.Count - 1].guiTexture.color = c;
-				int h = mBannerX;
 				Rect r = mBanners[mBanners.Count - 1].guiTexture.pixelInset;
-				r.width = h;
+				r.width = mBannerX;
 				mBanners[mBanners.Count - 1].guiTexture.pixelInset = r;
-				int w = mBannerY;
 				r = mBanners[mBanners.Count - 1].guiTexture.pixelInset;
-				r.height = w;
+				r.height = mBannerY;
 				mBanners[mBanners.Count - 1].guiTexture.pixelInset = r;
-				int z = 2000;
 				r = mBanners[mBanners.Count - 1].guiTexture.pixelInset;
-				r.y = z;
+				r.y = 2000;
 				mBanners[mBanners.Count - 1].guiTexture.pixelInset = r;
-				int x = mCenterX;
 				r = mBanners[mBanners.Count - 1].guiTexture.pixelInset;
-				r.x = x;
+				r.x = mCenterX;
 				mBanners[mBanners.Count - 1].guiTexture.pixelInset = r;
 			}
 		}
 		mCenterIndex = 0;
 		mBanner = mBanners[mCenterIndex];
-		int y = 200;
 		Rect v = mBanner.guiTexture.pixelInset;
-		v.y = y;
+		v.y = 200;
 		mBanner.guiTexture.pixelInset = v;
 		mStartSpeed = 50;
 		mMaxSpeed = 1200;
@@ -94,9 +88,8 @@ public class Menu_BannerCtrl : MonoBehaviour
 			float dir = mSpeed;
 			if (mState == 4)
 				dir = dir * -1;
-		    float w = mBanner.guiTexture.pixelInset.x + dir * Time.deltaTime;
 		    Rect r = mBanner.guiTexture.pixelInset;
-			r.x = w;
+			r.x = mBanner.guiTexture.pixelInset.x + dir * Time.deltaTime;
 			mBanner.guiTexture.pixelInset = r;
 		    GUITexture t = null;
 			if (mState == 2)
@@ -109,9 +102,8 @@ public class Menu_BannerCtrl : MonoBehaviour
 			    t = mBanner;
 			    mBanner = mBanners[(mBanners.Count + mCenterIndex) % mBanners.Count];
 				mBanner.guiTexture.pixelInset = t.guiTexture.pixelInset;
-			    float x = mBanner.guiTexture.pixelInset.x - 2 * Screen.width;
 			    r = mBanner.guiTexture.pixelInset;
-				r.x = x;
+				r.x = mBanner.guiTexture.pixelInset.x - 2 * Screen.width;
 				mBanner.guiTexture.pixelInset = r;
 				mActualized = true;
 			    }
@@ -126,9 +118,8 @@ public class Menu_BannerCtrl : MonoBehaviour
 			    t = mBanner;
 			    mBanner = mBanners[(mBanners.Count + mCenterIndex) % mBanners.Count];
 				mBanner.guiTexture.pixelInset = t.guiTexture.pixelInset;
-			    float y = mBanner.guiTexture.pixelInset.x + 2 * Screen.width;
 			    r = mBanner.guiTexture.pixelInset;
-				r.x = y;
+				r.x = mBanner.guiTexture.pixelInset.x + 2 * Screen.width;
 				mBanner.guiTexture.pixelInset = r;
 				mActualized = true;
 			    }
@@ -162,9 +153,8 @@ public class Menu_BannerCtrl : MonoBehaviour
 			if (Mathf.Abs(delta.x) > 2)
 			{
 				mTimer = 0;
-			    float y = mBanner.guiTexture.pixelInset.x + delta.x * 0.2f;
 			    Rect r = mBanner.guiTexture.pixelInset;
-				r.x = y;
+				r.x = mBanner.guiTexture.pixelInset.x + delta.x * 0.2f;
 				mBanner.guiTexture.pixelInset = r;
 			    if (mBanner.guiTexture.pixelInset.x > mCenterX + mAutoScrollLimit)
 			    {
@@ -208,29 +198,25 @@ public class Menu_BannerCtrl : MonoBehaviour
 			    return;
 			    if (mBanner.guiTexture.pixelInset.x > mCenterX)
 			    {
-			    float y = mBanner.guiTexture.pixelInset.x - 600 * Time.deltaTime;
 			    Rect r = mBanner.guiTexture.pixelInset;
-				r.x = y;
+				r.x = mBanner.guiTexture.pixelInset.x - 600 * Time.deltaTime;
 				mBanner.guiTexture.pixelInset = r;
 			    if (Mathf.Abs(mBanner.guiTexture.pixelInset.x - mCenterX) < 10)
 			    {
-			        int v = mCenterX;
 			        Rect p = mBanner.guiTexture.pixelInset;
-					p.x = v;
+					p.x = mCenterX;
 					mBanner.guiTexture.pixelInset = p;
 			    }
 			    }
 			    else
 			    {
-			    float h = mBanner.guiTexture.pixelInset.x + 600 * Time.deltaTime;
 			    Rect r = mBanner.guiTexture.pixelInset;
-				r.x = h;
+				r.x = mBanner.guiTexture.pixelInset.x + 600 * Time.deltaTime;
 				mBanner.guiTexture.pixelInset = r;
 			    if (Mathf.Abs(mBanner.guiTexture.pixelInset.x - mCenterX) < 10)
 			    {
-			        int i = mCenterX;
 			        Rect p = mBanner.guiTexture.pixelInset;
-					p.x = i;
+					p.x = mCenterX;
 					mBanner.guiTexture.pixelInset = p;
 			    }
 			    }
@@ -241,9 +227,8 @@ public class Menu_BannerCtrl : MonoBehaviour
 
 	public virtual void ScrollOver()
 	{
-		int x = mCenterX;
 		Rect r = mBanner.guiTexture.pixelInset;
-		r.x = x;
+		r.x = mCenterX;
 		mBanner.guiTexture.pixelInset = r;
 		mActualized = false;
 		mSpeed = 0;
@@ -273,9 +258,8 @@ public class Menu_BannerCtrl : MonoBehaviour
 			mTimer = 0;
 		      for (i = 0; i < mBanners.Count; ++i)
 		      {
-			       float alpha = 1;
 			       Color c = mBanners[i].guiTexture.color;
-				   c.a = alpha;
+				   c.a = 1;
 				   mBanners[i].guiTexture.color = c;
 		      }
 		    mState = 0;
@@ -283,9 +267,8 @@ public class Menu_BannerCtrl : MonoBehaviour
 		    }
 		      for (i = 0; i < mBanners.Count; ++i)
 		      {
-			      float alpha = mTimer;
 			      Color c = mBanners[i].guiTexture.color;
-				  c.a = alpha;
+				  c.a = mTimer;
 				  mBanners[i].guiTexture.color = c;
 		      }
 		} 
@@ -294,9 +277,8 @@ public class Menu_BannerCtrl : MonoBehaviour
 			mTimer += Time.deltaTime;
 			if (mTimer > 5f)
 			{
-			    int x = mCenterX;
 			    Rect r = mBanner.guiTexture.pixelInset;
-				r.x = x;
+				r.x = mCenterX;
 				mBanner.guiTexture.pixelInset = r;
 				mStartSpeed = 50;
 				mCenterIndex++;
