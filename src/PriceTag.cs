@@ -44,16 +44,16 @@ public class PriceTag : UnityEngine.MonoBehaviour
         public virtual void Start()
         {
             this.mPaid = false;
-            UnityEngine.GameObject x = null;
+            UnityEngine.GameObject root = null;
             if (this.mHolder)
             {
-                x = this.mHolder.transform.root.gameObject;
+                root = this.mHolder.transform.root.gameObject;
             }
             else
             {
-                x = this.transform.root.gameObject;
+                root = this.transform.root.gameObject;
             }
-            if ((MovingObject)x.GetComponent(typeof(MovingObject)))
+            if ((MovingObject)root.GetComponent(typeof(MovingObject)))
             {
                 if (this.mHolder)
                 {
@@ -92,23 +92,21 @@ public class PriceTag : UnityEngine.MonoBehaviour
                         && (this.mLocked == false)) 
                         && (this.mVisible == true))))
             {
-                UnityEngine.Vector3 x = Smashball.mRingPos;
-                UnityEngine.Vector3 t;
-                t.x = 0;
-                t.y = 0;
-                t.z = 0;
+                UnityEngine.Vector3 ringPos = Smashball.mRingPos;
+                UnityEngine.Vector3 tagPos;
+                tagPos.x = 0;
+                tagPos.y = 0;
+                tagPos.z = 0;
                 if (this.mMovingTr)
                 {
-                    t = this.mMovingTr.position;
+                    tagPos = this.mMovingTr.position;
                 }
                 else
                 {
-                    t = this.mPriceTagFixPos;
-                    t.y = (t.y - this.mPriceTagY);
+                    tagPos = this.mPriceTagFixPos;
+                    tagPos.y = (tagPos.y - this.mPriceTagY);
                 }
-                var i = x.y;
-                var v = t.y;
-                if (((UnityEngine.Mathf.Abs((i - v)) <= 10)))
+                if (((UnityEngine.Mathf.Abs((ringPos.y - tagPos.y)) <= 10)))
                 {
                     this.mHeigthOK = true;
                 }
@@ -128,33 +126,33 @@ public class PriceTag : UnityEngine.MonoBehaviour
                     this.mBanner.hidden = false;
                     this.mPriceText.hidden = false;
                 }
-                UnityEngine.Vector3 l;
-                l.x = 0;
-                l.y = 0;
-                l.z = 0;
+                UnityEngine.Vector3 screenPos;
+                screenPos.x = 0;
+                screenPos.y = 0;
+                screenPos.z = 0;
                 if (this.mMovingTr)
                 {
-                    UnityEngine.Vector3 d;
-                    d.x = 0;
-                    d.y = 0;
-                    d.z = 0;
-                    d = this.mMovingTr.position;
-                    d.y = (d.y + this.mPriceTagY);
-                    l = CameraMove.WorldToScreenPoint(d);
+                    UnityEngine.Vector3 worldPos;
+                    worldPos.x = 0;
+                    worldPos.y = 0;
+                    worldPos.z = 0;
+                    worldPos = this.mMovingTr.position;
+                    worldPos.y = (worldPos.y + this.mPriceTagY);
+                    screenPos = CameraMove.WorldToScreenPoint(worldPos);
                 }
                 else
                 {
-                    l = CameraMove.WorldToScreenPoint(this.mPriceTagFixPos);
+                    screenPos = CameraMove.WorldToScreenPoint(this.mPriceTagFixPos);
                 }
-                l.y = (l.y - UnityEngine.Screen.height);
-                l.z = this.mBanner.position.z;
-                this.mBanner.position = l;
+                screenPos.y = (screenPos.y - UnityEngine.Screen.height);
+                screenPos.z = this.mBanner.position.z;
+                this.mBanner.position = screenPos;
                 if ((this.mPrice > 0))
                 {
-                    l.x = (l.x + PriceTag.gXOffset);
-                    l.y = (l.y - PriceTag.gYOffset);
-                    l.z = (this.mBanner.position.z - 1);
-                    this.mPriceText.position = l;
+                    screenPos.x = (screenPos.x + PriceTag.gXOffset);
+                    screenPos.y = (screenPos.y - PriceTag.gYOffset);
+                    screenPos.z = (this.mBanner.position.z - 1);
+                    this.mPriceText.position = screenPos;
                 }
                 else
                 {
