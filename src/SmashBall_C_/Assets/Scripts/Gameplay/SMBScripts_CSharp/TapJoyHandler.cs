@@ -85,14 +85,12 @@ public class TapJoyHandler : MonoBehaviour
 
 	public virtual void HandleViewOpened(TapjoyViewType aViewType)
 	{
-		int num = TapjoyPlugin.QueryTapPoints();
-		Common.Log("----->HandleViewOpened of view type " + aViewType.ToString() + "Total TapPoints : " + num);
+		Common.Log("----->HandleViewOpened of view type " + aViewType.ToString() + "Total TapPoints : " + TapjoyPlugin.QueryTapPoints());
 	}
 
 	public virtual void HandleViewClosed(TapjoyViewType aViewType)
 	{
-		int num = TapjoyPlugin.QueryTapPoints();
-		Common.Log("----->HandleViewClosed of view type " + aViewType.ToString() + "Total TapPoints : " + num);
+		Common.Log("----->HandleViewClosed of view type " + aViewType.ToString() + "Total TapPoints : " + TapjoyPlugin.QueryTapPoints());
 		TapjoyPlugin.GetTapPoints();
 	}
 
@@ -117,9 +115,9 @@ public class TapJoyHandler : MonoBehaviour
 			TapjoyPlugin.SpendTapPoints(aPoints);
 			Common.Log("----->Convert TapPoints : " + aPoints);
 		}
-		int num = TapjoyPlugin.QueryTapPoints();
-		num = TapjoyPlugin.QueryTapPoints();
-		Common.Log("----->Total TapPoints : " + num);
+		int tapPoints = TapjoyPlugin.QueryTapPoints();
+		tapPoints = TapjoyPlugin.QueryTapPoints();
+		Common.Log("----->Total TapPoints : " + tapPoints);
 	}
 
 	public virtual void HandleVideoAdStarted()
