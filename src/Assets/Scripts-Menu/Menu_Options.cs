@@ -135,8 +135,8 @@ public class Menu_Options : MonoBehaviour
 				
 		float incY = UI.getH(75);
 		float curY = UI.getH(170);
-		float z = 1;
-		if (Gui_Frame.IsNarrow()) z = 0.8f;
+		float textScale = 1;
+		if (Gui_Frame.IsNarrow()) textScale = 0.8f;
 		int intro_played = Prefs.GetInt("intro_played", 0);
 		
 		if (intro_played > 0)
@@ -148,7 +148,7 @@ public class Menu_Options : MonoBehaviour
 			mIntroButton.position = new Vector3(mIntroButton.position.x, mIntroButton.position.y, -3);		
 			mIntroButton.onTouchUpInside += sender => onIntroButton();
 			
-			mIntroText = UI.CreateText(mFont, UI.gFontColor, "", mCenter.x - UI.getW(400), curY, z, -2 );
+			mIntroText = UI.CreateText(mFont, UI.gFontColor, "", mCenter.x - UI.getW(400), curY, textScale, -2 );
 			mIntroText.setAlignMode ( UITextAlignMode.Left,UITextVerticalAlignMode.Middle);			
 			mIntroText.clear();
 			mIntroText.text = Txt.Get(TextID.WATCH_INTRO);
@@ -170,7 +170,7 @@ public class Menu_Options : MonoBehaviour
 		mNearButton.onTouchUpInside += sender => onCameraButton();
 		
 						
-		mCameraText = UI.CreateText(mFont, UI.gFontColor, "", mCenter.x - UI.getW(400), curY, z, -2 );
+		mCameraText = UI.CreateText(mFont, UI.gFontColor, "", mCenter.x - UI.getW(400), curY, textScale, -2 );
 		mCameraText.setAlignMode ( UITextAlignMode.Left,UITextVerticalAlignMode.Middle);	
 		
 		curY += incY;		
@@ -189,7 +189,7 @@ public class Menu_Options : MonoBehaviour
 		mMuteOffButton.position = new Vector3(mMuteOffButton.position.x, mMuteOffButton.position.y, -3);
 		mMuteOffButton.onTouchUpInside += sender => onMuteButton();			
 
-		mMuteText = UI.CreateText(mFont, UI.gFontColor, "", mCenter.x - UI.getW(400), curY, z, -2 );
+		mMuteText = UI.CreateText(mFont, UI.gFontColor, "", mCenter.x - UI.getW(400), curY, textScale, -2 );
 		mMuteText.setAlignMode ( UITextAlignMode.Left,UITextVerticalAlignMode.Middle);			
 		
 		curY += incY;
@@ -202,7 +202,7 @@ public class Menu_Options : MonoBehaviour
 			mResetButton.position = new Vector3(mResetButton.position.x, mResetButton.position.y, -3);
 			mResetButton.onTouchUpInside += sender => onResetButton();		
 			
-			mResetText = UI.CreateText(mFont, UI.gFontColor, "", mCenter.x - UI.getW(400), curY, z, -2 );
+			mResetText = UI.CreateText(mFont, UI.gFontColor, "", mCenter.x - UI.getW(400), curY, textScale, -2 );
 			mResetText.setAlignMode ( UITextAlignMode.Left,UITextVerticalAlignMode.Middle);			
 			mResetText.clear();
 			mResetText.text = Txt.Get(TextID.RESET_GAME);
@@ -223,7 +223,7 @@ public class Menu_Options : MonoBehaviour
 		mFallOffButton.position = new Vector3(mFallOffButton.position.x, mFallOffButton.position.y, -3);
 		mFallOffButton.onTouchUpInside += sender => onFalldownButton();			
 
-		mFallText = UI.CreateText(mFont, UI.gFontColor, "", mCenter.x - UI.getW(400), curY, z, -2 );
+		mFallText = UI.CreateText(mFont, UI.gFontColor, "", mCenter.x - UI.getW(400), curY, textScale, -2 );
 		mFallText.setAlignMode ( UITextAlignMode.Left,UITextVerticalAlignMode.Middle);	
 		
 		curY += incY;		
@@ -242,7 +242,7 @@ public class Menu_Options : MonoBehaviour
 		mLeftOffButton.position = new Vector3(mLeftOffButton.position.x, mLeftOffButton.position.y, -3);
 		mLeftOffButton.onTouchUpInside += sender => onLeftHanded();			
 
-		mLeftHandText = UI.CreateText(mFont, UI.gFontColor, "", mCenter.x - UI.getW(400), curY, z, -2 );
+		mLeftHandText = UI.CreateText(mFont, UI.gFontColor, "", mCenter.x - UI.getW(400), curY, textScale, -2 );
 		mLeftHandText.setAlignMode ( UITextAlignMode.Left,UITextVerticalAlignMode.Middle);	
 		
 		curY += incY;		
@@ -256,7 +256,7 @@ public class Menu_Options : MonoBehaviour
 		mCreditsButton.position = new Vector3(mCreditsButton.position.x, mCreditsButton.position.y, -3);
 		mCreditsButton.onTouchUpInside += sender => onCreditsButton();		
 		
-		mCreditsText = UI.CreateText(mFont, UI.gFontColor,"", mCenter.x - UI.getW(400), curY, z, -2 );
+		mCreditsText = UI.CreateText(mFont, UI.gFontColor,"", mCenter.x - UI.getW(400), curY, textScale, -2 );
 		mCreditsText.setAlignMode ( UITextAlignMode.Left,UITextVerticalAlignMode.Middle);			
 		mCreditsText.clear();
 		mCreditsText.text = Txt.Get(TextID.CREDITS);

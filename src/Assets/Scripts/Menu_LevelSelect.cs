@@ -348,8 +348,8 @@ public class Menu_LevelSelect : MonoBehaviour
 			notch_ypos -= 20;
 		}
 		// 22 is the width of the notch
-		float numNotches = (UI.getW(22) + notch_spacing) * mLevels.Count;
-		float notch_xpos = mCenter.x - numNotches / 2f;
+		float notchesWidth = (UI.getW(22) + notch_spacing) * mLevels.Count;
+		float notch_xpos = mCenter.x - notchesWidth / 2f;
 
 		for(int i = 0; i < mLevels.Count; i++)
 		{
@@ -1101,20 +1101,20 @@ public class Menu_LevelSelect : MonoBehaviour
 	{
 		mCenterIndex = 0;
 
-		string prevIndex = Prefs.GetString("continue", String.Empty);
+		string prevSceneName = Prefs.GetString("continue", String.Empty);
 		
-		if (prevIndex != String.Empty)
+		if (prevSceneName != String.Empty)
 		{
 			for (int i = 0; i < mLevelCntr; i++)
 			{
-				if (prevIndex == mLevels[i].mSceneName)
+				if (prevSceneName == mLevels[i].mSceneName)
 				{
 					mCenterIndex = i;
 					break;
 				}
 			}
 		}
-		if(prevIndex == String.Empty)
+		if(prevSceneName == String.Empty)
 		{
 			for (int i = 0; i < mLevelCntr; i++)
 			{

@@ -82,8 +82,8 @@ public class Menu_StartMovie : MonoBehaviour
 			{
 				if (mLoading.color.a <= 1.0f)
 				{
-					float frame = mLoading.color.a + Time.deltaTime * 5.0f;
-					mLoading.color = new Color(mLoading.color.r, mLoading.color.g, mLoading.color.b, frame);
+					float alpha = mLoading.color.a + Time.deltaTime * 5.0f;
+					mLoading.color = new Color(mLoading.color.r, mLoading.color.g, mLoading.color.b, alpha);
 				}
 			}
 			else if (mTime < 4)
@@ -101,12 +101,12 @@ public class Menu_StartMovie : MonoBehaviour
 			
 			if (mTime > 0.8f)
 			{
-				float lightSpeed = Screen.width/2 + UI.getRelative(380);
-				lightSpeed = Screen.width/2 + 350;
+				float lightEndX = Screen.width/2 + UI.getRelative(380);
+				lightEndX = Screen.width/2 + 350;
 				if (UI.isHD())
-					lightSpeed = Screen.width/2 + UI.getRelative(380.0f);
+					lightEndX = Screen.width/2 + UI.getRelative(380.0f);
 
-				if (mLight.position.x < lightSpeed)
+				if (mLight.position.x < lightEndX)
 				{
 					if (UI.isHD())
 						mLight.position = new Vector3(mLight.position.x + Time.deltaTime * 265 * 2, mLight.position.y, mLight.position.z);

@@ -84,22 +84,22 @@ public class Menu_StartScreen : MonoBehaviour
 		if (!gStarted)
 		{
 		int i = 0;
-		UISprite snow = null;
+		UISprite dot = null;
 		
 		for (i = 0; i < 3; i++)	
 		{
-			snow = mToolkit.addSprite("dot.png", i * 8, 750, -1);
-			snow.localScale = snow.localScale * 0.4f;
-			snow.color = new Color(snow.color.r, snow.color.g, snow.color.b, 0.5f);
-			mDots.Add(snow);
+			dot = mToolkit.addSprite("dot.png", i * 8, 750, -1);
+			dot.localScale = dot.localScale * 0.4f;
+			dot.color = new Color(dot.color.r, dot.color.g, dot.color.b, 0.5f);
+			mDots.Add(dot);
 		}
 		
 		for (i = 0; i < 3; i++)	
 		{
-			snow = mToolkit.addSprite("dot.png", i * 8, 760, -1);
-			snow.localScale = snow.localScale * 0.4f;
-			snow.color = new Color(snow.color.r, snow.color.g, snow.color.b, 0.5f);
-			mDots.Add(snow);
+			dot = mToolkit.addSprite("dot.png", i * 8, 760, -1);
+			dot.localScale = dot.localScale * 0.4f;
+			dot.color = new Color(dot.color.r, dot.color.g, dot.color.b, 0.5f);
+			mDots.Add(dot);
 		}
 		
 			mBackGround = mBgToolkit.addSprite("default_fullscreen.jpg");
