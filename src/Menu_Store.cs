@@ -175,8 +175,8 @@ public class Menu_Store : MonoBehaviour
 		float pos = (Screen.width - w) / 2;
 		int iXmin = (int)pos;
 		int iw = (int)w;
-		float alighX = 0;
-		float lighY = 0;
+		float scaleX = 0;
+		float scaleY = 0;
 		
 		mLeftGradient = mGradientToolkit.addSprite("map_gradient_left.png", 0, 0, -5);
 		mLeftGradient.centerize();
@@ -185,27 +185,27 @@ public class Menu_Store : MonoBehaviour
 		
 		if(!UI.isHD())
 		{
-			alighX = 1.0f;
+			scaleX = 1.0f;
 			if(Gui_Frame.IsNarrow())
-				lighY = 0.8f;
+				scaleY = 0.8f;
 			else
-				lighY = 1.1f;
+				scaleY = 1.1f;
 		}
 		else
 		{
-			alighX = 8.0f;
-			lighY = 2.5f;
+			scaleX = 8.0f;
+			scaleY = 2.5f;
 		}
 		
 		int tw = (int)mLeftGradient.width;
-		mLeftGradient.position = new Vector3(iXmin + W + tw / 2 * alighX - UI.getW(2), -1 * mCenter.y, mLeftGradient.position.z);
+		mLeftGradient.position = new Vector3(iXmin + W + tw / 2 * scaleX - UI.getW(2), -1 * mCenter.y, mLeftGradient.position.z);
 			
 		tw = (int)mRightGradient.width;
-		mRightGradient.position = new Vector3(iXmin + iw - tw / 2 * alighX - W + UI.getW(2), -1 * mCenter.y, mRightGradient.position.z);
+		mRightGradient.position = new Vector3(iXmin + iw - tw / 2 * scaleX - W + UI.getW(2), -1 * mCenter.y, mRightGradient.position.z);
 		
 		
-		mLeftGradient.localScale = new Vector3(mLeftGradient.localScale.x * alighX, mLeftGradient.localScale.y * lighY, mLeftGradient.localScale.z);
-		mRightGradient.localScale = new Vector3(mRightGradient.localScale.x * alighX, mRightGradient.localScale.y * lighY, mRightGradient.localScale.z);
+		mLeftGradient.localScale = new Vector3(mLeftGradient.localScale.x * scaleX, mLeftGradient.localScale.y * scaleY, mLeftGradient.localScale.z);
+		mRightGradient.localScale = new Vector3(mRightGradient.localScale.x * scaleX, mRightGradient.localScale.y * scaleY, mRightGradient.localScale.z);
 		
 		mExitButton = UITextButton.create(mButtonFont, mToolkit, Txt.Get(TextID.BUTTON_BACK), 0, 0);
 		mExitButton.centerize();

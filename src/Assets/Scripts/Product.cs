@@ -88,15 +88,15 @@ public partial class Product {
 			mTexture.localScale *= 0.725f;
 		}
         else if (NativeCodeConnection.IsPhone()) mTexture.localScale *= .9f;
-		Vector2 aPos = Menu_Store.The.mCenter;
-		aPos.y += 20;
-		aPos.x += Menu_Store.The.mProductCntr*(Menu_Store.The.mIconX + Menu_Store.The.mPixelsBetweenLevels);
+		Vector2 pos = Menu_Store.The.mCenter;
+		pos.y += 20;
+		pos.x += Menu_Store.The.mProductCntr*(Menu_Store.The.mIconX + Menu_Store.The.mPixelsBetweenLevels);
         mShot = toolStore.addSprite(aPictureName + ".png", 0, 0, mGUIZ - 1);
         mShot.centerize();
 		mShot.localScale *= mBgScale;
-		BallSkinConfig aBallSkinConfig = null;
+		BallSkinConfig ballSkinConfig = null;
 		if(mType == StoreProductType.BALLSKIN) { 
-			aBallSkinConfig = GameConfig.GetBallSkinConfig(aInfo);
+			ballSkinConfig = GameConfig.GetBallSkinConfig(aInfo);
             mFrame = toolStore.addSprite("store_selection.png", 0, 0, mGUIZ - 1);
             mFrame.centerize();
             mFrame.hidden = true;
@@ -104,7 +104,7 @@ public partial class Product {
             mSeal = toolStore.addSprite("store_seal.png", 0, 0, mGUIZ - 1);
             mSeal.centerize();
 			mSeal.localScale *= mBgScale;
-            mGears = toolStore.addSprite("store_gear_" + aBallSkinConfig.mMaxGear.ToString() + ".png", 0, 0, mGUIZ - 1);
+            mGears = toolStore.addSprite("store_gear_" + ballSkinConfig.mMaxGear.ToString() + ".png", 0, 0, mGUIZ - 1);
             mGears.centerize();
             mGears.hidden = true;
             if (NativeCodeConnection.IsPhone()) mFrame.localScale *= .9f;
@@ -207,9 +207,9 @@ public partial class Product {
 		}
 		else if(mType == StoreProductType.BALLSKIN){
 			mDesc.clear();
-			mDesc.text = Txt.Get(TextID.MAX_HEALTH) + " : " + aBallSkinConfig.mSkillHealthMax.ToString() + "\n" +
-				Txt.Get(TextID.MAX_DAMAGE) + " : " + aBallSkinConfig.mSkillDamageMax.ToString() + "\n" +
-					Txt.Get(TextID.MAX_ELECTRIC) + " : " + aBallSkinConfig.mSkillSpinMax.ToString();
+			mDesc.text = Txt.Get(TextID.MAX_HEALTH) + " : " + ballSkinConfig.mSkillHealthMax.ToString() + "\n" +
+				Txt.Get(TextID.MAX_DAMAGE) + " : " + ballSkinConfig.mSkillDamageMax.ToString() + "\n" +
+					Txt.Get(TextID.MAX_ELECTRIC) + " : " + ballSkinConfig.mSkillSpinMax.ToString();
 
 		}
         if (UI.isHD()) mDesc.localScale *= .45f;
@@ -263,7 +263,7 @@ public partial class Product {
 
         mVisible = true;
         Actualize();
-		SetPos(aPos);
+		SetPos(pos);
 		mIndex = Menu_Store.The.mProductCntr;
 		Menu_Store.The.mProductCntr++;
 		mValid = true;
