@@ -98,22 +98,22 @@ public class GameAnalytics : MonoBehaviour
 	{
 		float dollarValue = -1;
 
-		float valueString = (float)aCent;
+		float centValue = (float)aCent;
 		string eCurrencyCode = BuyListenerBase.The.GetCurrencyCode(aProductID);
 		
 		switch(eCurrencyCode)
 		{
-			case "USD": dollarValue = valueString;break;
-			case "CAD": dollarValue = valueString / 1.02f;break;
-			case "EUR": dollarValue = valueString / 0.763f;break;
-			case "GBP": dollarValue = valueString / 0.644f;break;
-			case "JPY": dollarValue = valueString / 98.073f;break;
-			case "CNY": dollarValue = valueString / 6.1596f;break;
+			case "USD": dollarValue = centValue;break;
+			case "CAD": dollarValue = centValue / 1.02f;break;
+			case "EUR": dollarValue = centValue / 0.763f;break;
+			case "GBP": dollarValue = centValue / 0.644f;break;
+			case "JPY": dollarValue = centValue / 98.073f;break;
+			case "CNY": dollarValue = centValue / 6.1596f;break;
 		}
 		
 		if(dollarValue > 0)
 		{
-			Common.Log(valueString + " KontagentBinding revenueTracking : " + dollarValue + " currency code : "+eCurrencyCode);
+			Common.Log(centValue + " KontagentBinding revenueTracking : " + dollarValue + " currency code : "+eCurrencyCode);
 			KontagentBinding.revenueTracking((int)dollarValue, null);
 		}
 		
