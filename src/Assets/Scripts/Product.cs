@@ -1,5 +1,4 @@
 using UnityEngine;
-using Boo.Lang.Runtime;
 
 [System.Serializable]
 public partial class Product {

@@ -5,7 +5,6 @@ using KeyCode = UnityEngine.KeyCode;
 using Input = UnityEngine.Input;
 using Time = UnityEngine.Time;
 using System;
-using Boo.Lang;
 
 [System.Serializable]
 public class Menu_BannerLink : MonoBehaviour

@@ -3,7 +3,6 @@ using Time = UnityEngine.Time;
 using Mathf = UnityEngine.Mathf;
 using Screen = UnityEngine.Screen;
 using System;
-using Boo.Lang;
 
 [System.Serializable]
 public class Menu_Credits : MonoBehaviour

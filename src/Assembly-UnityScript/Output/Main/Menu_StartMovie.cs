@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using Boo.Lang.Runtime;
-using com.ootii.Messages;
 
 [Serializable]
 public class Menu_StartMovie : MonoBehaviour

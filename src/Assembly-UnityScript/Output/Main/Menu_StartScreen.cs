@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Boo.Lang.Runtime;
-using com.ootii.Messages;
 
 [Serializable]
 public class Menu_StartScreen : MonoBehaviour

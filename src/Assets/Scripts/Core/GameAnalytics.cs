@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Boo.Lang;
 
 public class GameAnalytics : MonoBehaviour
 {
