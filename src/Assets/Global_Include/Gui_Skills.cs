@@ -142,8 +142,7 @@ public class Gui_Skills : Gui_Frame
 			mToolkit.removeElement(mProfile);
 			mProfile = null;
 		}
-		string str = "progress_ball_" + Smashball.GetSkinName() + ".png";
-		mProfile = UISimpleButton.create(mToolkit, str, 0, 0);
+		mProfile = UISimpleButton.create(mToolkit, "progress_ball_" + Smashball.GetSkinName() + ".png", 0, 0);
 		mProfile.centerize();
 		UnityEngine.Vector3 position = mProfile.position;
 		position.x = mAllX - UI.getRelative(340);
