@@ -202,12 +202,12 @@ public class Menu_StartScreen : MonoBehaviour
 	
 	public virtual void RefreshCoinNum()
 	{
-		int t = Smashball.GetCoins();
+		int coins = Smashball.GetCoins();
 		
 		if (mCoinText != null)
 		{
 			mCoinText.clear();
-			mCoinText.text = t.ToString();
+			mCoinText.text = coins.ToString();
 		}
 	}
 
