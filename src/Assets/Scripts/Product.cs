@@ -1,5 +1,4 @@
 using UnityEngine;
-using Boo.Lang.Runtime;
 
 [System.Serializable]
 public partial class Product {
@@ -88,15 +87,15 @@ public partial class Product {
 			mTexture.localScale *= 0.725f;
 		}
         else if (NativeCodeConnection.IsPhone()) mTexture.localScale *= .9f;
-		Vector2 aPos = Menu_Store.The.mCenter;
-		aPos.y += 20;
-		aPos.x += Menu_Store.The.mProductCntr*(Menu_Store.The.mIconX + Menu_Store.The.mPixelsBetweenLevels);
+		Vector2 pos = Menu_Store.The.mCenter;
+		pos.y += 20;
+		pos.x += Menu_Store.The.mProductCntr*(Menu_Store.The.mIconX + Menu_Store.The.mPixelsBetweenLevels);
         mShot = toolStore.addSprite(aPictureName + ".png", 0, 0, mGUIZ - 1);
         mShot.centerize();
 		mShot.localScale *= mBgScale;
-		BallSkinConfig aBallSkinConfig = null;
+		BallSkinConfig ballSkinConfig = null;
 		if(mType == StoreProductType.BALLSKIN) { 
-			aBallSkinConfig = GameConfig.GetBallSkinConfig(aInfo);
+			ballSkinConfig = GameConfig.GetBallSkinConfig(aInfo);
             mFrame = toolStore.addSprite("store_selection.png", 0, 0, mGUIZ - 1);
             mFrame.centerize();
             mFrame.hidden = true;
@@ -104,7 +103,7 @@ public partial class Product {
             mSeal = toolStore.addSprite("store_seal.png", 0, 0, mGUIZ - 1);
             mSeal.centerize();
 			mSeal.localScale *= mBgScale;
-            mGears = toolStore.addSprite("store_gear_" + aBallSkinConfig.mMaxGear.ToString() + ".png", 0, 0, mGUIZ - 1);
+            mGears = toolStore.addSprite("store_gear_" + ballSkinConfig.mMaxGear.ToString() + ".png", 0, 0, mGUIZ - 1);
             mGears.centerize();
             mGears.hidden = true;
             if (NativeCodeConnection.IsPhone()) mFrame.localScale *= .9f;
@@ -207,9 +206,9 @@ public partial class Product {
 		}
 		else if(mType == StoreProductType.BALLSKIN){
 			mDesc.clear();
-			mDesc.text = Txt.Get(TextID.MAX_HEALTH) + " : " + aBallSkinConfig.mSkillHealthMax.ToString() + "\n" +
-				Txt.Get(TextID.MAX_DAMAGE) + " : " + aBallSkinConfig.mSkillDamageMax.ToString() + "\n" +
-					Txt.Get(TextID.MAX_ELECTRIC) + " : " + aBallSkinConfig.mSkillSpinMax.ToString();
+			mDesc.text = Txt.Get(TextID.MAX_HEALTH) + " : " + ballSkinConfig.mSkillHealthMax.ToString() + "\n" +
+				Txt.Get(TextID.MAX_DAMAGE) + " : " + ballSkinConfig.mSkillDamageMax.ToString() + "\n" +
+					Txt.Get(TextID.MAX_ELECTRIC) + " : " + ballSkinConfig.mSkillSpinMax.ToString();
 
 		}
         if (UI.isHD()) mDesc.localScale *= .45f;
@@ -263,7 +262,7 @@ public partial class Product {
 
         mVisible = true;
         Actualize();
-		SetPos(aPos);
+		SetPos(pos);
 		mIndex = Menu_Store.The.mProductCntr;
 		Menu_Store.The.mProductCntr++;
 		mValid = true;
@@ -276,16 +275,16 @@ public partial class Product {
         mTexture.hidden = !aShow;
 		mProductNameText.hidden	= !aShow;
 		mSeparator.hidden = !aShow;
-        if ((object)mEquip != null) mEquip.hidden = !aShow;
-        if ((object)mEquippedText != null) mEquippedText.hidden = !aShow;
+        if (mEquip != null) mEquip.hidden = !aShow;
+        if (mEquippedText != null) mEquippedText.hidden = !aShow;
         mBuyOrUnlock.hidden = !aShow;
 		mShot.hidden = !aShow;
 		mDesc.hidden = !aShow;
 		mPriceText.hidden = !aShow;
-        if ((object)mInfoPopButton != null) mInfoPopButton.hidden = !aShow;
-        if ((object)mGears != null) mGears.hidden = !aShow;
-        if ((object)mSeal != null) mSeal.hidden = !aShow;
-        if ((object)mFrame != null) mFrame.hidden = !aShow;
+        if (mInfoPopButton != null) mInfoPopButton.hidden = !aShow;
+        if (mGears != null) mGears.hidden = !aShow;
+        if (mSeal != null) mSeal.hidden = !aShow;
+        if (mFrame != null) mFrame.hidden = !aShow;
 
 	}
     public virtual void Actualize() {
