@@ -1,4 +1,4 @@
-// Attack wave bond (missing from src): keeps its object bound (locked) until its spawns and destructibles are all done.
+// Attack wave bond: keeps its object bound (locked) until its spawns and destructibles are all done.
 using System;
 using System.Collections;
 using System.Collections.Generic;

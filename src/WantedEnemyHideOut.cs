@@ -1,4 +1,4 @@
-// Wanted enemy hide-out (missing from src): on quest accept, picks one of its candidate spawns to issue the wanted enemy.
+// Wanted enemy hide-out: on quest accept, picks one of its candidate spawns to issue the wanted enemy.
 using System;
 using UnityEngine;
 

@@ -1,4 +1,4 @@
-// Worm (missing from src): the swamp worm; Smashball enables it and calls Devour when the ball sinks far from ground and enemies.
+// Worm: the swamp worm; Smashball enables it and calls Devour when the ball sinks far from ground and enemies.
 using System;
 using UnityEngine;
 

@@ -1,4 +1,4 @@
-// Arena rest place (missing from src): a trigger volume; an enemy inside it has mArenaRestArea set and walks along its forward.
+// Arena rest place: a trigger volume; an enemy inside it has mArenaRestArea set and walks along its forward.
 using UnityEngine;
 
 [System.Serializable]
