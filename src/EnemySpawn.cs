@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.CompilerServices;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -71,7 +70,7 @@ public class EnemySpawn : RuneKeeper
 				mTrigger = (Collider)mOutsideTrigger.gameObject.GetComponent(typeof(Collider));
 				if (!mTrigger)
 				{
-					Debug.Log(RuntimeServices.op_Addition(gameObject.name, ": trigger not found !!!"));
+					Debug.Log(gameObject.name + ": trigger not found !!!");
 					return;
 				}
 				mTrigger.gameObject.layer = 2;
@@ -83,7 +82,7 @@ public class EnemySpawn : RuneKeeper
 				mTrigger = (Collider)GetComponent(typeof(Collider));
 				if (!mTrigger)
 				{
-					Debug.Log(RuntimeServices.op_Addition(gameObject.name, ": trigger not found !!!"));
+					Debug.Log(gameObject.name + ": trigger not found !!!");
 					return;
 				}
 				mTrigger.enabled = true;
@@ -122,7 +121,7 @@ public class EnemySpawn : RuneKeeper
 		mDead = 0;
 		if (mIssueLimit <= 0)
 		{
-			Debug.Log(RuntimeServices.op_Addition(gameObject.name, ": set issuelimit first !!!"));
+			Debug.Log(gameObject.name + ": set issuelimit first !!!");
 			mIssueLimit = 1;
 		}
 		mState = SpawnState.INIT_WAIT;
