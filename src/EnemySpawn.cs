@@ -64,7 +64,7 @@ public class EnemySpawn : RuneKeeper
 		enabled = true;
 		if (!mTrigger)
 		{
-			if ((bool)mOutsideTrigger)
+			if (mOutsideTrigger)
 			{
 				mOutsideTrigger.mSpawn = this;
 				mTrigger = (Collider)mOutsideTrigger.gameObject.GetComponent(typeof(Collider));
@@ -89,7 +89,7 @@ public class EnemySpawn : RuneKeeper
 			}
 		}
 		AttackWaveBond attackWaveBond = (AttackWaveBond)gameObject.GetComponent(typeof(AttackWaveBond));
-		if ((bool)attackWaveBond && attackWaveBond.mBound)
+		if (attackWaveBond && attackWaveBond.mBound)
 		{
 			Sleep();
 			return;
@@ -99,10 +99,9 @@ public class EnemySpawn : RuneKeeper
 			mPrefab = (GameObject)Resources.Load("Wanted/DarkSkeletonPrefab");
 		}
 		EnemyBase enemyBase = (EnemyBase)mPrefab.GetComponent(typeof(EnemyBase));
-		if ((bool)gameObject.transform.parent && (bool)(MovingObject)gameObject.transform.parent.GetComponent(typeof(MovingObject)))
+		if (gameObject.transform.parent && (MovingObject)gameObject.transform.parent.GetComponent(typeof(MovingObject)))
 		{
-			GameObject gameObject2 = ((MovingObject)gameObject.transform.parent.GetComponent(typeof(MovingObject))).gameObject;
-			mIsland = gameObject2;
+			mIsland = ((MovingObject)gameObject.transform.parent.GetComponent(typeof(MovingObject))).gameObject;
 		}
 		if (mSpawnStyle == SpawnStyle.CONTINIOUS)
 		{
@@ -129,7 +128,7 @@ public class EnemySpawn : RuneKeeper
 		{
 			LevelStatistics.gMaxEnemyNum += mIssueLimit;
 		}
-		if ((bool)EnemyFactory.The)
+		if (EnemyFactory.The)
 		{
 			EnemyFactory.The.RegisterSpawn(this);
 		}
@@ -181,7 +180,7 @@ public class EnemySpawn : RuneKeeper
 		if (spawnState == SpawnState.INIT_WAIT)
 		{
 			mTime += Time.deltaTime;
-			if (!(mTime <= mInitWaitTime))
+			if (mTime > mInitWaitTime)
 			{
 				mTrigger.enabled = true;
 				mTime = 0f;
@@ -192,7 +191,7 @@ public class EnemySpawn : RuneKeeper
 		if (spawnState == SpawnState.ONEBYONE_COOLDOWN_SPAWN)
 		{
 			mTime += Time.deltaTime;
-			if (!(mTime <= mCoolDownTime))
+			if (mTime > mCoolDownTime)
 			{
 				mTime = 0f;
 				if (Spawn())
@@ -209,7 +208,7 @@ public class EnemySpawn : RuneKeeper
 		if (spawnState == SpawnState.RUNELOST_SPAWN)
 		{
 			mTime += Time.deltaTime;
-			if (!(mTime <= mCoolDownTime))
+			if (mTime > mCoolDownTime)
 			{
 				mTime = 0f;
 				if (mIssues >= mIssueLimit)
@@ -224,14 +223,14 @@ public class EnemySpawn : RuneKeeper
 				{
 					mState = SpawnState.ACTIVE;
 				}
-				int num = mIssues;
+				int savedIssues = mIssues;
 				mIssues = mRuneIssue;
 				GameObject enemy = EnemyBase.GetEnemy(this);
-				if ((bool)(Rune)mRune && (bool)mRune.mMyArea)
+				if (mRune && mRune.mMyArea)
 				{
 					mRune.mMyArea.mIndicator.SetOwner(enemy);
 				}
-				mIssues = num;
+				mIssues = savedIssues;
 			}
 			return;
 		}
@@ -241,7 +240,7 @@ public class EnemySpawn : RuneKeeper
 		}
 		if (mIssues < mIssueLimit && Game.gOptimizer % 7 == 0)
 		{
-			if ((bool)mIsland)
+			if (mIsland)
 			{
 				mGroundPosition = transform.position;
 				RaycastHit rh = default(RaycastHit);
@@ -251,28 +250,28 @@ public class EnemySpawn : RuneKeeper
 					mGroundPosition.y += mCheckPlaceDistance;
 				}
 			}
-			Collider[] array = null;
-			bool flag = true;
-			if ((bool)Game.The && Game.The.mArenaGame)
+			Collider[] colliders = null;
+			bool placeFree = true;
+			if (Game.The && Game.The.mArenaGame)
 			{
-				array = Physics.OverlapSphere(mGroundPosition, mCheckPlaceDistance, Layer.EnemyMask | Layer.GroundMask);
-				for (int i = 0; i < array.Length; i++)
+				colliders = Physics.OverlapSphere(mGroundPosition, mCheckPlaceDistance, Layer.EnemyMask | Layer.GroundMask);
+				for (int i = 0; i < colliders.Length; i++)
 				{
-					if ((bool)(EnemyBase)array[i].gameObject.GetComponent(typeof(EnemyBase)))
+					if ((EnemyBase)colliders[i].gameObject.GetComponent(typeof(EnemyBase)))
 					{
-						flag = false;
+						placeFree = false;
 					}
 				}
 			}
 			else
 			{
-				array = Physics.OverlapSphere(mGroundPosition, mCheckPlaceDistance, 2048);
-				if (array.Length != 0)
+				colliders = Physics.OverlapSphere(mGroundPosition, mCheckPlaceDistance, Layer.EnemyMask);
+				if (colliders.Length != 0)
 				{
-					flag = false;
+					placeFree = false;
 				}
 			}
-			if (flag)
+			if (placeFree)
 			{
 				if (Spawn())
 				{
@@ -322,7 +321,7 @@ public class EnemySpawn : RuneKeeper
 				mAttackwaves.Clear();
 			}
 			Sleep();
-			if (!(mRestartTime < 0f) && (mRestartLimit == -1 || mStarted - 1 < mRestartLimit))
+			if (mRestartTime >= 0f && (mRestartLimit == -1 || mStarted - 1 < mRestartLimit))
 			{
 				yield return new WaitForSeconds(mRestartTime);
 				Start();
@@ -342,7 +341,7 @@ public class EnemySpawn : RuneKeeper
 
 	public override void OnTriggerStay(Collider aObject)
 	{
-		if (mState != SpawnState.WAIT_FOR_TRIGGERSTART || aObject.gameObject.layer != 17)
+		if (mState != SpawnState.WAIT_FOR_TRIGGERSTART || aObject.gameObject.layer != Layer.Soul)
 		{
 			return;
 		}
