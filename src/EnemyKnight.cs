@@ -153,7 +153,7 @@ public class EnemyKnight : EnemyBase
 			animation.CrossFade("attackStart", 0.15f);
 			animation.CrossFadeQueued("attackStuck", 0.15f);
 			mState = EnemyState.FIGHTRANGE;
-			if (!(UnityEngine.Random.value <= 0.4f))
+			if (UnityEngine.Random.value > 0.4f)
 			{
 				Audio.PlayVolumePitch(mAudioSource, new StringBuilder().Append("sword").Append(UnityEngine.Random.Range(0, 2)).ToString(), 0.5f, 1f + UnityEngine.Random.value / 2f, true);
 			}
@@ -161,7 +161,7 @@ public class EnemyKnight : EnemyBase
 			{
 				Audio.PlayVolumePitch(new StringBuilder().Append("sword").Append(UnityEngine.Random.Range(0, 2)).ToString(), 0.5f, 1f + UnityEngine.Random.value / 2f);
 			}
-			if ((bool)mTrail)
+			if (mTrail)
 			{
 				mTrail.time = 2f;
 			}
@@ -179,7 +179,7 @@ public class EnemyKnight : EnemyBase
 	public override void Update()
 	{
 		base.Update();
-		if (!mArenaRestArea && !(mChargeTimer < 0f))
+		if (!mArenaRestArea && mChargeTimer >= 0f)
 		{
 			mChargeTimer -= Time.deltaTime;
 		}
@@ -187,7 +187,7 @@ public class EnemyKnight : EnemyBase
 		{
 			return;
 		}
-		if ((UnityEngine.Object)Smashball.The == (UnityEngine.Object)null || (Smashball.mHealth <= 0 && (mState == EnemyState.MOVE || mState == EnemyState.FIGHT)))
+		if (Smashball.The == null || (Smashball.mHealth <= 0 && (mState == EnemyState.MOVE || mState == EnemyState.FIGHT)))
 		{
 			mState = EnemyState.IDLE;
 			mLookAtPoint = Vector3.zero;
@@ -198,12 +198,12 @@ public class EnemyKnight : EnemyBase
 		{
 			rigidbody.WakeUp();
 		}
-		Vector3 vector = Smashball.mRingPos - transform.position;
+		Vector3 toRing = Smashball.mRingPos - transform.position;
 		EnemyState enemyState = mState;
 		if (enemyState == EnemyState.MOVIE)
 		{
 			mMovieTime += Time.deltaTime;
-			if (!(mMovieTime <= animation["die_first"].length) && mMovieState == 0)
+			if (mMovieTime > animation["die_first"].length && mMovieState == 0)
 			{
 				mRenderer.material = mBloodyMaterial;
 				animation.CrossFade("rise", 0.15f);
@@ -238,7 +238,7 @@ public class EnemyKnight : EnemyBase
 			else if (animation.IsPlaying("attackStuck"))
 			{
 				mStuckTime -= Time.deltaTime;
-				if (!(mStuckTime >= 0f))
+				if (mStuckTime < 0f)
 				{
 					mStuckTime = 0f;
 					animation.CrossFade("attackEnd", 0.15f);
@@ -257,7 +257,7 @@ public class EnemyKnight : EnemyBase
 					mState = EnemyState.MOVE;
 				}
 			}
-			else if (!(vector.magnitude <= mFightRange))
+			else if (toRing.magnitude > mFightRange)
 			{
 				mFightAnim = -1;
 				mState = EnemyState.MOVE;
@@ -279,7 +279,7 @@ public class EnemyKnight : EnemyBase
 					animation.CrossFade("walk");
 				}
 			}
-			if ((bool)(UnityEngine.Object)Smashball.The && Smashball.The.IsVulnerable() && !(Mathf.Abs(vector.y) >= mAttackYLimit) && !(vector.magnitude >= mRange))
+			if (Smashball.The && Smashball.The.IsVulnerable() && Mathf.Abs(toRing.y) < mAttackYLimit && toRing.magnitude < mRange)
 			{
 				mLookAtPoint = Smashball.mRingPos;
 				mState = EnemyState.MOVE;
@@ -294,7 +294,7 @@ public class EnemyKnight : EnemyBase
 			if (SpawnAnimTimer != 0f)
 			{
 				SpawnAnimTimer -= Time.deltaTime;
-				if (!(SpawnAnimTimer >= 0f))
+				if (SpawnAnimTimer < 0f)
 				{
 					SpawnAnimTimer = 0f;
 					mState = EnemyState.MOVE;
@@ -314,30 +314,30 @@ public class EnemyKnight : EnemyBase
 		}
 		else if (enemyState == EnemyState.MOVE)
 		{
-			float magnitude = vector.magnitude;
-			if (!(mChargeTimer >= 0f) && !(magnitude >= 15f) && Smashball.The.IsVulnerable())
+			float dist = toRing.magnitude;
+			if (mChargeTimer < 0f && dist < 15f && Smashball.The.IsVulnerable())
 			{
 				SetFightRange();
 			}
 			else
 			{
-				float num = Vector3.Dot(transform.forward, vector);
-				bool flag = false;
-				if (!(num <= 0f))
+				float facing = Vector3.Dot(transform.forward, toRing);
+				bool attackWalk = false;
+				if (facing > 0f)
 				{
 					if (mDieNum == 0)
 					{
-						if (!(magnitude >= 15f))
+						if (dist < 15f)
 						{
-							flag = true;
+							attackWalk = true;
 						}
 					}
-					else if (!(magnitude >= 30f))
+					else if (dist < 30f)
 					{
-						flag = true;
+						attackWalk = true;
 					}
 				}
-				if (flag)
+				if (attackWalk)
 				{
 					mRunAnim = "attackWalk";
 				}
@@ -347,7 +347,7 @@ public class EnemyKnight : EnemyBase
 				}
 				if (Game.gOptimizer % 50 == 0)
 				{
-					if (!(UnityEngine.Random.value <= 0.5f))
+					if (UnityEngine.Random.value > 0.5f)
 					{
 						Audio.PlayVolumePitch("dkstep 01", 0.4f + UnityEngine.Random.value * 0.5f, 1f + UnityEngine.Random.value * 0.5f);
 					}
@@ -356,7 +356,7 @@ public class EnemyKnight : EnemyBase
 						Audio.PlayVolumePitch("dkstep 02", 0.4f + UnityEngine.Random.value * 0.5f, 1f + UnityEngine.Random.value * 0.5f);
 					}
 				}
-				if (!mArenaRestArea && mDieNum == 1 && mCreationPeriodCntr < 0 && mCreatures.Count < mMaxCreatures && mAimingAtTheBall && !(UnityEngine.Random.value >= 0.05f))
+				if (!mArenaRestArea && mDieNum == 1 && mCreationPeriodCntr < 0 && mCreatures.Count < mMaxCreatures && mAimingAtTheBall && UnityEngine.Random.value < 0.05f)
 				{
 					mCreationPeriodCntr = 99;
 					mSummonEffect.Play(true);
@@ -366,13 +366,12 @@ public class EnemyKnight : EnemyBase
 					mState = EnemyState.CREATION;
 					return;
 				}
-				float magnitude2 = vector.magnitude;
-				if (mRange != 0 && !(magnitude2 <= mRange + 5))
+				if (mRange != 0 && toRing.magnitude > mRange + 5)
 				{
 					mState = EnemyState.IDLE;
 					return;
 				}
-				if (!(Mathf.Abs(vector.y) <= mAttackYLimit))
+				if (Mathf.Abs(toRing.y) > mAttackYLimit)
 				{
 					mState = EnemyState.IDLE;
 					return;
@@ -392,25 +391,24 @@ public class EnemyKnight : EnemyBase
 				}
 				else if (!animation[mRunAnim].enabled)
 				{
-					if (mRunAnim == "attackWalk" && !(animation["walk"].time <= animation["walk"].length - 0.3f))
+					if (mRunAnim == "attackWalk" && animation["walk"].time > animation["walk"].length - 0.3f)
 					{
 						animation.CrossFade("attackWalk");
 					}
-					if (mRunAnim == "walk" && !(animation["attackWalk"].time <= animation["attackWalk"].length - 0.3f))
+					if (mRunAnim == "walk" && animation["attackWalk"].time > animation["attackWalk"].length - 0.3f)
 					{
 						animation.CrossFade("walk");
 					}
 				}
-				float num6 = mSpeed;
 				if (mLookingAtTarget)
 				{
-					rigidbody.AddForce(mMove * num6 * rigidbody.mass * Time.deltaTime);
+					rigidbody.AddForce(mMove * mSpeed * rigidbody.mass * Time.deltaTime);
 				}
 				else
 				{
 					Vector3 forward = gameObject.transform.forward;
 					forward.Normalize();
-					rigidbody.AddForce(forward * num6 * rigidbody.mass * Time.deltaTime);
+					rigidbody.AddForce(forward * mSpeed * rigidbody.mass * Time.deltaTime);
 				}
 			}
 		}
@@ -450,13 +448,13 @@ public class EnemyKnight : EnemyBase
 		if (collision.gameObject.layer == Layer.Destructable)
 		{
 			Destruct destruct = (Destruct)collision.gameObject.GetComponent(typeof(Destruct));
-			if ((bool)destruct)
+			if (destruct)
 			{
 				destruct.Hurt(1000, HurtType.BOSS);
 			}
 		}
 		mFallTime = 0f;
-		bool flag = false;
+		bool landed = false;
 		if (collision.gameObject.layer == Layer.WallObject || collision.gameObject.layer == Layer.Wall || collision.gameObject.layer == Layer.Ground || collision.gameObject.layer == Layer.Swamp)
 		{
 			if (mState == EnemyState.CHARGE)
@@ -465,30 +463,30 @@ public class EnemyKnight : EnemyBase
 			}
 			if (mJumpState == JumpState.FLYING && !mShadow0.mOwnerFalling)
 			{
-				flag = true;
+				landed = true;
 				rigidbody.isKinematic = false;
 				rigidbody.velocity = Vector3.zero;
 				rigidbody.angularVelocity = Vector3.zero;
 				mJumpState = JumpState.LAND;
 			}
 		}
-		if (collision.gameObject.layer == 10 || collision.gameObject.layer == 15)
+		if (collision.gameObject.layer == Layer.Ball || collision.gameObject.layer == Layer.FastBall)
 		{
 			mJumpState = JumpState.LAND;
 			rigidbody.isKinematic = false;
-			int aDamage = (int)Smashball.The.GetDamage();
-			int num = Hurt(aDamage, HurtType.BALL);
+			int damage = (int)Smashball.The.GetDamage();
+			Hurt(damage, HurtType.BALL);
 			if (mState == EnemyState.BLOCKHURT)
 			{
-				Impact(aDamage / 4);
+				Impact(damage / 4);
 				UnityEngine.Object original = Resources.Load("BallFlashEffect");
 				Quaternion rotation = default(Quaternion);
-				UnityEngine.Object obj = UnityEngine.Object.Instantiate((UnityEngine.Object)original, collision.contacts[0].point, rotation);
-				((GameObject)obj).AddComponent(typeof(SelfPurge));
+				UnityEngine.Object flash = UnityEngine.Object.Instantiate(original, collision.contacts[0].point, rotation);
+				((GameObject)flash).AddComponent(typeof(SelfPurge));
 			}
-			else if (!flag)
+			else if (!landed)
 			{
-				Impact(aDamage);
+				Impact(damage);
 			}
 			mFightAnim = -1;
 		}
@@ -496,58 +494,58 @@ public class EnemyKnight : EnemyBase
 
 	public override int Hurt(int aDamage, HurtType aType)
 	{
-		int num = base.Hurt(aDamage, aType);
-		if (num == 1 && !(UnityEngine.Random.value <= 0.5f))
+		int result = base.Hurt(aDamage, aType);
+		if (result == 1 && UnityEngine.Random.value > 0.5f)
 		{
 			Audio.PlayVolumePitch(new StringBuilder().Append("hitarmor").Append(UnityEngine.Random.Range(0, 2)).ToString(), 0.1f + UnityEngine.Random.value * 0.4f, 0.6f + UnityEngine.Random.value * 0.5f);
 		}
-		if (num == 2)
+		if (result == 2)
 		{
 			Audio.PlayVolumePitch(new StringBuilder().Append("hitarmor").Append(UnityEngine.Random.Range(0, 2)).ToString(), 0.1f + UnityEngine.Random.value * 0.4f, 0.6f + UnityEngine.Random.value * 0.5f);
-			if (!(UnityEngine.Random.value <= 0.5f))
+			if (UnityEngine.Random.value > 0.5f)
 			{
 				Audio.PlayVolumePitch(mAudioSource, "manhurt", 1f, 0.8f + UnityEngine.Random.value * 0.3f, true);
 			}
 		}
-		return num;
+		return result;
 	}
 
 	public override void HurtAvatarRange()
 	{
 		mChargeTimer = mChargeTimeLimit + UnityEngine.Random.value * 2f;
-		float num = 5f;
+		float forwardDist = 5f;
 		Vector3 position = transform.position;
 		position.y = Common.GetGroundY(position);
 		position.y = position.y + 1f;
-		position += transform.forward * num;
+		position += transform.forward * forwardDist;
 		GameObject original = Resources.Load("knightImpactBase") as GameObject;
-		UnityEngine.Object obj = UnityEngine.Object.Instantiate(original, position, Quaternion.identity);
+		UnityEngine.Object.Instantiate(original, position, Quaternion.identity);
 		Audio.PlayPitch(mAudioSource, "dkattack", 1f + UnityEngine.Random.value * 0.5f, true);
 		Audio.PlayPitch("blow_golemdie0", 1f + UnityEngine.Random.value * 0.25f);
-		Vector3 vector = transform.position + transform.forward * num;
-		float num2 = 15f;
-		float aMaxDamage = 500f;
-		Smashball.The.HitRange(vector, num2, aMaxDamage);
-		Collider[] array = Physics.OverlapSphere(vector, num2, 2048);
-		for (int i = 0; i < array.Length; i++)
+		Vector3 center = transform.position + transform.forward * forwardDist;
+		float range = 15f;
+		float maxDamage = 500f;
+		Smashball.The.HitRange(center, range, maxDamage);
+		Collider[] hitColliders = Physics.OverlapSphere(center, range, Layer.EnemyMask);
+		for (int i = 0; i < hitColliders.Length; i++)
 		{
-			if ((bool)array[i].gameObject && (bool)array[i].gameObject.rigidbody)
+			if (hitColliders[i].gameObject && hitColliders[i].gameObject.rigidbody)
 			{
-				array[i].gameObject.rigidbody.AddExplosionForce(150000f, vector, num2, 0.5f);
-				if (!((UnityEngine.Object)array[i].gameObject == (UnityEngine.Object)gameObject) && array[i].gameObject.layer == 11)
+				hitColliders[i].gameObject.rigidbody.AddExplosionForce(150000f, center, range, 0.5f);
+				if (hitColliders[i].gameObject != gameObject && hitColliders[i].gameObject.layer == Layer.Enemy)
 				{
-					Vector3 vector2 = array[i].gameObject.transform.position - vector;
-					float num3 = Mathf.Lerp(aMaxDamage, 0f, vector2.magnitude / num2);
-					EnemyBase enemyBase = (EnemyBase)array[i].gameObject.GetComponent(typeof(EnemyBase));
-					if ((bool)enemyBase)
+					Vector3 toObj = hitColliders[i].gameObject.transform.position - center;
+					float damage = Mathf.Lerp(maxDamage, 0f, toObj.magnitude / range);
+					EnemyBase enemyBase = (EnemyBase)hitColliders[i].gameObject.GetComponent(typeof(EnemyBase));
+					if (enemyBase)
 					{
-						enemyBase.Hurt((int)num3, HurtType.EXPLODE);
+						enemyBase.Hurt((int)damage, HurtType.EXPLODE);
 						continue;
 					}
-					Destruct destruct = (Destruct)array[i].gameObject.GetComponent(typeof(Destruct));
-					if ((bool)destruct)
+					Destruct destruct = (Destruct)hitColliders[i].gameObject.GetComponent(typeof(Destruct));
+					if (destruct)
 					{
-						destruct.Hurt(num3, HurtType.EXPLODE);
+						destruct.Hurt(damage, HurtType.EXPLODE);
 					}
 				}
 			}
@@ -567,16 +565,16 @@ public class EnemyKnight : EnemyBase
 		mDieNum++;
 		if (mDieNum == 1)
 		{
-			if ((bool)animation && (bool)animation["die_first"])
+			if (animation && animation["die_first"])
 			{
 				Audio.Play("dkdie");
 				animation.CrossFade("die_first");
 			}
-			if ((bool)mHealthBar)
+			if (mHealthBar)
 			{
 				UnityEngine.Object.Destroy(mHealthBar);
 			}
-			if ((bool)mRebornCutCamera && Smashball.mHealth > 0)
+			if (mRebornCutCamera && Smashball.mHealth > 0)
 			{
 				StartCoroutine(CameraMove.The.Cut(mRebornCutCamera, animation["rise"].length + animation["die_first"].length));
 			}
@@ -594,7 +592,7 @@ public class EnemyKnight : EnemyBase
 					StartCoroutine(mCreatures[i].Suicide());
 				}
 			}
-			if ((bool)mFinalDieCutCamera && Smashball.mHealth > 0)
+			if (mFinalDieCutCamera && Smashball.mHealth > 0)
 			{
 				StartCoroutine(CameraMove.The.Cut(mFinalDieCutCamera, animation["die0"].length + 2f));
 			}
@@ -630,28 +628,28 @@ public class EnemyKnight : EnemyBase
 			}
 			if (mCreationPeriodCntr % 20 == 0)
 			{
-				float num = 15f;
+				float radius = 15f;
 				Vector3 position = transform.position;
 				position.y = position.y + 5f;
-				Vector2 vector = UnityEngine.Random.insideUnitCircle * num;
-				position.x = position.x + (5f + vector.x);
-				position.z = position.z + (5f + vector.y);
+				Vector2 offset = UnityEngine.Random.insideUnitCircle * radius;
+				position.x = position.x + (5f + offset.x);
+				position.z = position.z + (5f + offset.y);
 				RaycastHit hitInfo = default(RaycastHit);
 				if (Physics.Raycast(position, Vector3.down, out hitInfo, 1000f, Layer.GroundMask))
 				{
 					mAllCreatures++;
-					GameObject gameObject = null;
+					GameObject creature = null;
 					if (mAllCreatures % 3 == 0)
 					{
-						gameObject = CreateEnemy(EnemyType.SKELETON, position);
+						creature = CreateEnemy(EnemyType.SKELETON, position);
 					}
 					else
 					{
-						gameObject = CreateEnemy(EnemyType.SKELETONROPI, position);
+						creature = CreateEnemy(EnemyType.SKELETONROPI, position);
 					}
-					if ((bool)gameObject && (bool)(EnemyBase)gameObject.GetComponent(typeof(EnemyBase)))
+					if (creature && (EnemyBase)creature.GetComponent(typeof(EnemyBase)))
 					{
-						((EnemyBase)gameObject.GetComponent(typeof(EnemyBase))).SmokeBorn();
+						((EnemyBase)creature.GetComponent(typeof(EnemyBase))).SmokeBorn();
 					}
 					if (mCreatures.Count >= mMaxCreatures)
 					{
