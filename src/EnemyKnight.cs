@@ -1,5 +1,4 @@
 using System;
-using System.Text;
 using UnityEngine;
 
 [Serializable]
@@ -101,7 +100,7 @@ public class EnemyKnight : EnemyBase
 		mFightAnimsNum = 0;
 		for (int i = 0; i < 10; i++)
 		{
-			if (!animation[new StringBuilder().Append("attack").Append(i).ToString()])
+			if (!animation["attack" + i])
 			{
 				break;
 			}
@@ -155,11 +154,11 @@ public class EnemyKnight : EnemyBase
 			mState = EnemyState.FIGHTRANGE;
 			if (UnityEngine.Random.value > 0.4f)
 			{
-				Audio.PlayVolumePitch(mAudioSource, new StringBuilder().Append("sword").Append(UnityEngine.Random.Range(0, 2)).ToString(), 0.5f, 1f + UnityEngine.Random.value / 2f, true);
+				Audio.PlayVolumePitch(mAudioSource, "sword" + UnityEngine.Random.Range(0, 2), 0.5f, 1f + UnityEngine.Random.value / 2f, true);
 			}
 			else
 			{
-				Audio.PlayVolumePitch(new StringBuilder().Append("sword").Append(UnityEngine.Random.Range(0, 2)).ToString(), 0.5f, 1f + UnityEngine.Random.value / 2f);
+				Audio.PlayVolumePitch("sword" + UnityEngine.Random.Range(0, 2), 0.5f, 1f + UnityEngine.Random.value / 2f);
 			}
 			if (mTrail)
 			{
@@ -251,7 +250,7 @@ public class EnemyKnight : EnemyBase
 			mLookAtPoint = Smashball.mRingPos;
 			if (mFightAnim >= 0)
 			{
-				if (!animation[new StringBuilder().Append("attack").Append(mFightAnim).ToString()].enabled)
+				if (!animation["attack" + mFightAnim].enabled)
 				{
 					mFightAnim = -1;
 					mState = EnemyState.MOVE;
@@ -497,11 +496,11 @@ public class EnemyKnight : EnemyBase
 		int result = base.Hurt(aDamage, aType);
 		if (result == 1 && UnityEngine.Random.value > 0.5f)
 		{
-			Audio.PlayVolumePitch(new StringBuilder().Append("hitarmor").Append(UnityEngine.Random.Range(0, 2)).ToString(), 0.1f + UnityEngine.Random.value * 0.4f, 0.6f + UnityEngine.Random.value * 0.5f);
+			Audio.PlayVolumePitch("hitarmor" + UnityEngine.Random.Range(0, 2), 0.1f + UnityEngine.Random.value * 0.4f, 0.6f + UnityEngine.Random.value * 0.5f);
 		}
 		if (result == 2)
 		{
-			Audio.PlayVolumePitch(new StringBuilder().Append("hitarmor").Append(UnityEngine.Random.Range(0, 2)).ToString(), 0.1f + UnityEngine.Random.value * 0.4f, 0.6f + UnityEngine.Random.value * 0.5f);
+			Audio.PlayVolumePitch("hitarmor" + UnityEngine.Random.Range(0, 2), 0.1f + UnityEngine.Random.value * 0.4f, 0.6f + UnityEngine.Random.value * 0.5f);
 			if (UnityEngine.Random.value > 0.5f)
 			{
 				Audio.PlayVolumePitch(mAudioSource, "manhurt", 1f, 0.8f + UnityEngine.Random.value * 0.3f, true);
