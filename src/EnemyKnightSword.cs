@@ -26,7 +26,7 @@ public class EnemyKnightSword : MonoBehaviour
 			base.enabled = false;
 			collider.enabled = false;
 		}
-		else if (!(mTimer <= 0f))
+		else if (mTimer > 0f)
 		{
 			mTimer -= Time.deltaTime;
 		}
@@ -34,7 +34,7 @@ public class EnemyKnightSword : MonoBehaviour
 
 	public virtual void OnTriggerEnter(Collider other)
 	{
-		if (!mOwner.animation.IsPlaying("attackStart") && !mOwner.animation.IsPlaying("attackStuck") && !mOwner.animation.IsPlaying("attackEnd") && !mOwner.animation.IsPlaying("walk") && !mOwner.animation.IsPlaying("idle") && !(mTimer > 0f) && other.gameObject.layer == Layer.Soul)
+		if (!mOwner.animation.IsPlaying("attackStart") && !mOwner.animation.IsPlaying("attackStuck") && !mOwner.animation.IsPlaying("attackEnd") && !mOwner.animation.IsPlaying("walk") && !mOwner.animation.IsPlaying("idle") && mTimer <= 0f && other.gameObject.layer == Layer.Soul)
 		{
 			mTimer = mHitAvatarTime;
 			Smashball.The.Hit((int)mDamage);

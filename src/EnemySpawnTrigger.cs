@@ -8,13 +8,13 @@ public class EnemySpawnTrigger : MonoBehaviour
 
 	public virtual void OnTriggerStay(Collider aObject)
 	{
-		if ((bool)mSpawn)
+		if (mSpawn)
 		{
 			mSpawn.OnTriggerStay(aObject);
 			return;
 		}
 		Collider collider = (Collider)gameObject.GetComponent(typeof(Collider));
-		if ((bool)collider)
+		if (collider)
 		{
 			collider.enabled = false;
 		}

@@ -63,7 +63,7 @@ public class SpiderEgg : MonoBehaviour
 			if (mTimer > mTimeLimit)
 			{
 				mModel.animation.CrossFade("explode");
-				if ((bool)(UnityEngine.Object)mRenderer && mRenderer.isVisible)
+				if (mRenderer && mRenderer.isVisible)
 				{
 					Audio.PlayVolumePitch("spiderhatch", 1f, 0.7f + UnityEngine.Random.value * 0.6f);
 				}
@@ -72,13 +72,13 @@ public class SpiderEgg : MonoBehaviour
 				{
 					EnemyBase.MakeEnemy(EnemyType.MINISPIDER, transform.position);
 				}
-				else if ((bool)(UnityEngine.Object)mCreator && mCreator.mHealth > 0)
+				else if (mCreator && mCreator.mHealth > 0)
 				{
 					mCreator.CreateEnemy(EnemyType.MINISPIDER, transform.position);
 				}
 			}
 		}
-		if (!mStill && mState != 2 && (mCreator == null || ((bool)(UnityEngine.Object)mCreator && mCreator.mState == EnemyState.DIE)))
+		if (!mStill && mState != 2 && (mCreator == null || (mCreator && mCreator.mState == EnemyState.DIE)))
 		{
 			Explode(0);
 		}
@@ -86,7 +86,7 @@ public class SpiderEgg : MonoBehaviour
 
 	public virtual void Explode(float aTime)
 	{
-		if ((bool)(UnityEngine.Object)mRenderer && mRenderer.isVisible)
+		if (mRenderer && mRenderer.isVisible)
 		{
 			Audio.PlayVolumePitch("spideregg blow", 1f, 0.7f + UnityEngine.Random.value * 0.6f);
 		}
@@ -99,7 +99,7 @@ public class SpiderEgg : MonoBehaviour
 
 	public virtual void OnTriggerEnter(Collider other)
 	{
-		if ((bool)(UnityEngine.Object)Smashball.The && (other.gameObject.layer == Layer.Ball || other.gameObject.layer == Layer.FastBall))
+		if (Smashball.The && (other.gameObject.layer == Layer.Ball || other.gameObject.layer == Layer.FastBall))
 		{
 			if (!mStill)
 			{

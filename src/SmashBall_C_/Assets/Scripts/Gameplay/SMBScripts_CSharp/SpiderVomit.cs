@@ -21,20 +21,19 @@ public class SpiderVomit : MonoBehaviour
 			return;
 		}
 		mLifeTimer += Time.deltaTime;
-		if ((bool)(UnityEngine.Object)mCollider && (bool)(UnityEngine.Object)mParticle)
+		if (mCollider && mParticle)
 		{
-			float num = mParticle.time / mParticle.duration;
-			float num2 = num * 14f;
+			float progress = mParticle.time / mParticle.duration;
 			Vector3 localPosition = mCollider.gameObject.transform.localPosition;
-			localPosition.z = num2;
+			localPosition.z = progress * 14f;
 			mCollider.gameObject.transform.localPosition = localPosition;
-			mCollider.radius = 2f + num * 5f;
+			mCollider.radius = 2f + progress * 5f;
 			if (mLifeTimer > mLifeTimeLimit)
 			{
 				mCollider.enabled = false;
 			}
 		}
-		else if ((bool)(UnityEngine.Object)mCollider)
+		else if (mCollider)
 		{
 			if (mLifeTimer < 1f)
 			{
@@ -64,7 +63,7 @@ public class SpiderVomit : MonoBehaviour
 
 	public virtual void OnTriggerStay(Collider other)
 	{
-		if ((bool)(UnityEngine.Object)CameraMove.gCutCamera)
+		if (CameraMove.gCutCamera)
 		{
 			return;
 		}
