@@ -16,15 +16,14 @@ public class Rat : UnityEngine.MonoBehaviour
         
         public virtual bool AlignPos()
         {
-            UnityEngine.RaycastHit f = default(UnityEngine.RaycastHit);
-            UnityEngine.Vector3 e = this.gameObject.transform.position;
-            e.y = (e.y + 3);
-            if ((UnityEngine.Physics.Raycast(e, UnityEngine.Vector3.down, out f, 10, 256)))
+            UnityEngine.RaycastHit hit = default(UnityEngine.RaycastHit);
+            UnityEngine.Vector3 origin = this.gameObject.transform.position;
+            origin.y = (origin.y + 3);
+            if ((UnityEngine.Physics.Raycast(origin, UnityEngine.Vector3.down, out hit, 10, Layer.GroundMask)))
             {
-                var w = f.point.y;
-                UnityEngine.Vector3 c = this.transform.position;
-                c.y = w;
-                this.transform.position = c;
+                UnityEngine.Vector3 pos = this.transform.position;
+                pos.y = hit.point.y;
+                this.transform.position = pos;
                 return true;
             }
             else
@@ -48,27 +47,27 @@ public class Rat : UnityEngine.MonoBehaviour
         public virtual void OnTriggerEnter(UnityEngine.Collider other)
         {
             if ((this.mVulnerable 
-                        && ((bool)(Smashball.The)) 
-                        && ((other.gameObject.layer == 10) || (other.gameObject.layer == 15))))
+                        && (Smashball.The) 
+                        && ((other.gameObject.layer == Layer.Ball) || (other.gameObject.layer == Layer.FastBall))))
             {
                 Audio.PlayVolumePitch("rat_splat", (0.8f + (UnityEngine.Random.value * 0.5f)), (0.9f + (UnityEngine.Random.value * 0.2f)));
                 UnityEngine.Object.Destroy(this.gameObject);
-                var a = ((UnityEngine.GameObject)(UnityEngine.Resources.Load("RatBloodEffect")));
-                var n = ((UnityEngine.GameObject)(UnityEngine.Object.Instantiate(a)));
-                UnityEngine.Vector3 v = Smashball.The.mBallVelBefore;
-                var g = (UnityEngine.Mathf.Atan2(v.x, v.z) * (float)(57.29578));
-                n.transform.position = this.transform.position;
-                n.transform.rotation = UnityEngine.Quaternion.identity;
-                n.transform.Rotate(0, (270 + g), 0);
-                n.AddComponent(typeof(SelfPurge));
-                var c = Prefs.GetInt("ratkiller", 0);
-                c++;
-                Prefs.SetInt("ratkiller", c);
-                if ((c <= 20))
+                var bloodPrefab = ((UnityEngine.GameObject)(UnityEngine.Resources.Load("RatBloodEffect")));
+                var blood = ((UnityEngine.GameObject)(UnityEngine.Object.Instantiate(bloodPrefab)));
+                UnityEngine.Vector3 ballVel = Smashball.The.mBallVelBefore;
+                var angle = (UnityEngine.Mathf.Atan2(ballVel.x, ballVel.z) * UnityEngine.Mathf.Rad2Deg);
+                blood.transform.position = this.transform.position;
+                blood.transform.rotation = UnityEngine.Quaternion.identity;
+                blood.transform.Rotate(0, (270 + angle), 0);
+                blood.AddComponent(typeof(SelfPurge));
+                var kills = Prefs.GetInt("ratkiller", 0);
+                kills++;
+                Prefs.SetInt("ratkiller", kills);
+                if ((kills <= 20))
                 {
-                    GameCenterBinding.reportAchievement("ratkiller", (c * 5));
+                    GameCenterBinding.reportAchievement("ratkiller", (kills * 5));
                 }
-                if ((c == 100))
+                if ((kills == 100))
                 {
                     GameCenterBinding.reportAchievement("ratdevastator", 100);
                 }
