@@ -88,7 +88,7 @@ public class EnemyHellHound : EnemyBase
 		mSpawnPos = mSpawn.transform.position;
 
 		RaycastHit	cInfo = new RaycastHit();
-		if ( aSpawn  &&  Physics.Raycast( aSpawn.gameObject.transform.position, Vector3.down, out cInfo, 100, 256 ) )
+		if ( aSpawn  &&  Physics.Raycast( aSpawn.gameObject.transform.position, Vector3.down, out cInfo, 100, Layer.GroundMask ) )
 		{
 			Vector3		cFelPos = transform.position;
 			cFelPos.y = cInfo.point.y + 1;
@@ -500,12 +500,12 @@ public class EnemyHellHound : EnemyBase
 
 		mFallTime = 0;
 	
-		if ( collision.gameObject.layer == 12  ||  
-			 collision.gameObject.layer == 14  ||  
-			 collision.gameObject.layer == 8  || 
-			 collision.gameObject.layer == 10  || 
-			 collision.gameObject.layer == 15  || 
-			 collision.gameObject.layer == 20 )
+		if ( collision.gameObject.layer == Layer.WallObject  ||  
+			 collision.gameObject.layer == Layer.Wall  ||  
+			 collision.gameObject.layer == Layer.Ground  || 
+			 collision.gameObject.layer == Layer.Ball  || 
+			 collision.gameObject.layer == Layer.FastBall  || 
+			 collision.gameObject.layer == Layer.Swamp )
 		{
 			rigidbody.drag = mOriginalDrag;
 			if ( rigidbody.isKinematic )
@@ -519,7 +519,7 @@ public class EnemyHellHound : EnemyBase
 			}
 		}
 
-		if ( collision.gameObject.layer != 10  &&  collision.gameObject.layer != 15 )
+		if ( collision.gameObject.layer != Layer.Ball  &&  collision.gameObject.layer != Layer.FastBall )
 			return;
 
 		int	cDamage = ( int )Smashball.The.GetDamage();

@@ -246,7 +246,7 @@ public virtual void HandleY (){
 }
  public override void  OnCollisionEnter (Collision collision){
 	base.OnCollisionEnter (collision);
-	if(collision.gameObject.layer != 10 && collision.gameObject.layer != 15)
+	if(collision.gameObject.layer != Layer.Ball && collision.gameObject.layer != Layer.FastBall)
 		return;
 	Die(mHealth );
 	}

@@ -86,7 +86,7 @@ public override void  Init (){
 public override void  Reset ( EnemySpawn aSpawn  ){
 	base.Reset (aSpawn);
 	RaycastHit hit = new RaycastHit();
-	if (Physics.Raycast (aSpawn.gameObject.transform.position, Vector3.down, out hit,100, 256 ) ) 
+	if (Physics.Raycast (aSpawn.gameObject.transform.position, Vector3.down, out hit,100, Layer.GroundMask ) ) 
 		{
 		float the_y = hit.point.y+1;
 		Vector3 tmp = transform.position;
@@ -386,12 +386,12 @@ override public void Stun(){
 			bool change_speed =  false;
 		
 		mFallTime = 0;
-		    if(collision.gameObject.layer == 12 ||
-			collision.gameObject.layer ==  14 ||
-			collision.gameObject.layer ==  8 ||
-			collision.gameObject.layer ==  10 ||
-			collision.gameObject.layer ==  15 ||
-			collision.gameObject.layer ==  20
+		    if(collision.gameObject.layer == Layer.WallObject ||
+			collision.gameObject.layer ==  Layer.Wall ||
+			collision.gameObject.layer ==  Layer.Ground ||
+			collision.gameObject.layer ==  Layer.Ball ||
+			collision.gameObject.layer ==  Layer.FastBall ||
+			collision.gameObject.layer ==  Layer.Swamp
 			)
 			if(rigidbody.isKinematic)
 			{
@@ -404,7 +404,7 @@ override public void Stun(){
 			}
 
 
-		    if(collision.gameObject.layer == 10 || collision.gameObject.layer == 15)
+		    if(collision.gameObject.layer == Layer.Ball || collision.gameObject.layer == Layer.FastBall)
 		    {
 				int hp_min_dec = (int)Smashball.The.GetDamage();
 				Hurt(hp_min_dec,HurtType.BALL);
@@ -434,7 +434,7 @@ public override void  HurtAvatarRange (){
 	Smashball.The.HitRange ( mass_center,range,dam);
 	
 	
-	int layers =  2048;
+	int layers =  Layer.EnemyMask;
 	 Collider [] hitColliders = Physics.OverlapSphere(mass_center, range,layers); 
 	 int i = 0; 
 	while (i < hitColliders.Length) { 
@@ -443,7 +443,7 @@ public override void  HurtAvatarRange (){
 			hitColliders[i].gameObject.rigidbody.AddExplosionForce(150000,mass_center,range,0.5f);
 			
 			if( hitColliders[i].gameObject!= gameObject)
-				if(hitColliders[i].gameObject.layer == 11)
+				if(hitColliders[i].gameObject.layer == Layer.Enemy)
 				{
 								
 				Vector3 to_obj_vec = hitColliders[i].gameObject.transform.position - mass_center;

@@ -356,7 +356,7 @@ public class EnemySkeleton : EnemyBase
 		if (mSpawn && mSpawn.mSpawnMode==EnemySpawnMode.STAND_THEN_HUNT)
 		{
 			mState=EnemyState.IDLE;
-			if (Physics.Raycast(aSpawn.gameObject.transform.position,Vector3.down,out aHit,100.0f,256))
+			if (Physics.Raycast(aSpawn.gameObject.transform.position,Vector3.down,out aHit,100.0f,Layer.GroundMask))
 			{
 				float y=(float)aHit.point.y+1.0f;
 				Vector3 pos=transform.position;
@@ -373,7 +373,7 @@ public class EnemySkeleton : EnemyBase
 			mState=EnemyState.SMOKESPAWN;
 			animation.Play("spawn");
 			SpawnAnimTimer=animation["spawn"].length;
-			if (Physics.Raycast(aSpawn.gameObject.transform.position,Vector3.down,out aHit,100.0f,256))
+			if (Physics.Raycast(aSpawn.gameObject.transform.position,Vector3.down,out aHit,100.0f,Layer.GroundMask))
 			{
 				float y=(float)aHit.point.y;
 				Vector3 pos=transform.position;
@@ -954,7 +954,7 @@ public class EnemySkeleton : EnemyBase
 
 		mFallTime=0;
 		bool bcollide=false;
-		if (collision.gameObject.layer==12 || collision.gameObject.layer==14 || collision.gameObject.layer==8 || collision.gameObject.layer==20)
+		if (collision.gameObject.layer==Layer.WallObject || collision.gameObject.layer==Layer.Wall || collision.gameObject.layer==Layer.Ground || collision.gameObject.layer==Layer.Swamp)
 		if (mJumpState==JumpState.FLYING && !mShadow0.mOwnerFalling)
 		{
 			bcollide=true;
@@ -964,7 +964,7 @@ public class EnemySkeleton : EnemyBase
 			mJumpState=JumpState.LAND;
 		}
 
-		if (collision.gameObject.layer!=10 && collision.gameObject.layer!=15) 
+		if (collision.gameObject.layer!=Layer.Ball && collision.gameObject.layer!=Layer.FastBall) 
 			return;
 			
 		mJumpState=JumpState.LAND;

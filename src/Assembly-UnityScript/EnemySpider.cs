@@ -338,9 +338,9 @@ public class EnemySpider : EnemyBase
 		
 		var to_gold = false;
 		mFallTime = 0;
-		if (collision.gameObject.layer == 12 || collision.gameObject.layer == 14 || 
-			collision.gameObject.layer == 8 || collision.gameObject.layer == 10 ||
-			collision.gameObject.layer == 15 || collision.gameObject.layer == 20)
+		if (collision.gameObject.layer == Layer.WallObject || collision.gameObject.layer == Layer.Wall || 
+			collision.gameObject.layer == Layer.Ground || collision.gameObject.layer == Layer.Ball ||
+			collision.gameObject.layer == Layer.FastBall || collision.gameObject.layer == Layer.Swamp)
 		{
 			if (rigidbody.isKinematic)
 			{
@@ -356,7 +356,7 @@ public class EnemySpider : EnemyBase
 		}
 		
 
-		if( collision.gameObject.layer == 10 || collision.gameObject.layer == 15)
+		if( collision.gameObject.layer == Layer.Ball || collision.gameObject.layer == Layer.FastBall)
 		{
 			int damage = (int)Smashball.The.GetDamage();
 

@@ -41,7 +41,7 @@ public class Bees : MonoBehaviour
 	public virtual void  OnTriggerStay (Collider aObject)
 	{
 		if (mState == 0 || mState == 1)
-			if (aObject.gameObject.layer == 17) {
+			if (aObject.gameObject.layer == Layer.Soul) {
 				this.enabled = true;
 				if (mState == 0)
 					mState = 2;

@@ -86,7 +86,7 @@ public class Javelin : MonoBehaviour
 	
 	public virtual void  OnCollisionEnter ( Collision collision )
 	{
-		if(collision.gameObject.layer == 17)
+		if(collision.gameObject.layer == Layer.Soul)
 		if(!(Smashball.The as Smashball).mThrow)
 		{
 			mState = 3;

@@ -51,7 +51,7 @@ public class EnemyTCWar : EnemyBase
 		rigidbody.drag = 3.0f;
 		rigidbody.detectCollisions = true;
 		RaycastHit hit = new RaycastHit();			
-		if(Physics.Raycast(aSpawn.gameObject.transform.position,Vector3.down,out hit,100.0f,256))
+		if(Physics.Raycast(aSpawn.gameObject.transform.position,Vector3.down,out hit,100.0f,Layer.GroundMask))
 		{				
 			float y = hit.point[1]+1.0f;
 			Vector3 pos = transform.position;
@@ -208,7 +208,7 @@ public class EnemyTCWar : EnemyBase
 					IsAgressive = true;
 					mLookAtPoint = Smashball.mRingPos;
 					if(Physics.Raycast
-					(transform.position,ToBall,delta,16384) == false)
+					(transform.position,ToBall,delta,Layer.WallMask) == false)
 						mState = EnemyState.MOVE;
 				} 
 			
@@ -216,7 +216,7 @@ public class EnemyTCWar : EnemyBase
 				{
 					IsAgressive = true;
 					mLookAtPoint = Smashball.mRingPos;	
-					bool Blocked = Physics.Raycast(transform.position,ToBall,delta,16384);				
+					bool Blocked = Physics.Raycast(transform.position,ToBall,delta,Layer.WallMask);				
 					if(!Blocked && mAimingAtTheBall && mLookingAtTarget)						
 						mState = EnemyState.STARTTHROW;					
 				}
@@ -331,7 +331,7 @@ public class EnemyTCWar : EnemyBase
 	public override void OnCollisionEnter(Collision collision) 
 	{
 		base.OnCollisionEnter(collision);		
-		if((collision.gameObject.layer == 8 || collision.gameObject.layer == 10 || collision.gameObject.layer == 15 || collision.gameObject.layer == 20) && mJumpState == JumpState.FALL)
+		if((collision.gameObject.layer == Layer.Ground || collision.gameObject.layer == Layer.Ball || collision.gameObject.layer == Layer.FastBall || collision.gameObject.layer == Layer.Swamp) && mJumpState == JumpState.FALL)
 		{
 			rigidbody.isKinematic = false;
 			mFallTime = 0;
@@ -339,7 +339,7 @@ public class EnemyTCWar : EnemyBase
 			mState = EnemyState.JUMP;
 			mJumpState = JumpState.LAND;
 		}
-		if(collision.gameObject.layer != 10 && collision.gameObject.layer != 15) return;
+		if(collision.gameObject.layer != Layer.Ball && collision.gameObject.layer != Layer.FastBall) return;
 		mJumpState = JumpState.LAND;
 		rigidbody.isKinematic = false;
 		mFallTime = 0;		

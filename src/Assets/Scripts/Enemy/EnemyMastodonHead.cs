@@ -13,7 +13,7 @@ public class EnemyMastodonHead : MonoBehaviour
 	private bool mObjectKill;
 
 	public virtual void Start () {
-		gameObject.layer = 31;
+		gameObject.layer = Layer.SpecialEnemy;
 		if (collider) {
 			mCollider = (SphereCollider) collider;
 		} else {

@@ -80,7 +80,7 @@ public class EnemyMine : EnemyBase {
 			pos = gameObject.transform.position;
 		
 		//-- send a raycast down
-		if ( Physics.Raycast ( pos, Vector3.down, out hit, 100, 1<<8)) {
+		if ( Physics.Raycast ( pos, Vector3.down, out hit, 100, Layer.GroundMask)) {
 			float groundY = hit.point.y + 1.0f;
 			Vector3 v = transform.position;
 			v.y = groundY;
@@ -210,18 +210,18 @@ public class EnemyMine : EnemyBase {
 	//---------
 	public override void OnCollisionEnter ( Collision collision) {
 		base.OnCollisionEnter ( collision);
-		if ( ( collision.gameObject.layer == 8) ||
-		    ( collision.gameObject.layer == 10) ||
-		    ( collision.gameObject.layer == 15) ||
-		    ( collision.gameObject.layer == 20)) {
+		if ( ( collision.gameObject.layer == Layer.Ground) ||
+		    ( collision.gameObject.layer == Layer.Ball) ||
+		    ( collision.gameObject.layer == Layer.FastBall) ||
+		    ( collision.gameObject.layer == Layer.Swamp)) {
 			if ( mState == EnemyState.DESCEND) {
 				mState = EnemyState.IDLE;
 				return;
 			}
 		}
-		if ( ( collision.gameObject.layer == 10) ||
-		    ( collision.gameObject.layer == 15) ||
-		    ( collision.gameObject.layer == 11)) {
+		if ( ( collision.gameObject.layer == Layer.Ball) ||
+		    ( collision.gameObject.layer == Layer.FastBall) ||
+		    ( collision.gameObject.layer == Layer.Enemy)) {
 			BlowUp ( true);
 		}
 		

@@ -55,7 +55,7 @@ public class EnemyShaman : EnemyBase
 		RaycastHit hit = new RaycastHit ();
 		Vector3 v = aSpawn.gameObject.transform.position;
 		v.y += 3f;
-		if ( Physics.Raycast ( v, Vector3.down, out hit, 100, 1<<8)) {
+		if ( Physics.Raycast ( v, Vector3.down, out hit, 100, Layer.GroundMask)) {
 			float groundY = hit.point.y + mHoverHeight + 2;
 			v = transform.position;
 			v.y = groundY;
@@ -223,17 +223,17 @@ public class EnemyShaman : EnemyBase
 	//---------
 	public override void OnCollisionEnter ( Collision collision) {
 		base.OnCollisionEnter ( collision);
-		if ( ( collision.gameObject.layer == 8) ||
-		    ( collision.gameObject.layer == 10) ||
-		    ( collision.gameObject.layer == 15) ||
-		    ( collision.gameObject.layer == 20)) {
+		if ( ( collision.gameObject.layer == Layer.Ground) ||
+		    ( collision.gameObject.layer == Layer.Ball) ||
+		    ( collision.gameObject.layer == Layer.FastBall) ||
+		    ( collision.gameObject.layer == Layer.Swamp)) {
 			if ( mState == EnemyState.DESCEND) {
 				mState = EnemyState.IDLE;
 				return;
 			}
 		}
-		if ( ( collision.gameObject.layer == 10) ||
-		    ( collision.gameObject.layer == 15)) {
+		if ( ( collision.gameObject.layer == Layer.Ball) ||
+		    ( collision.gameObject.layer == Layer.FastBall)) {
 			Die ( mHealth);
 		}
 	}

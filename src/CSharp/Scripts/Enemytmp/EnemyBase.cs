@@ -139,7 +139,7 @@ public class EnemyBase : MonoBehaviour {
 			pos.y += 2.0f;
 			
 			RaycastHit hit = new RaycastHit();
-			if (Physics.Raycast(pos,Vector3.down,out hit,100.0f,256)) {
+			if (Physics.Raycast(pos,Vector3.down,out hit,100.0f,Layer.GroundMask)) {
 				pos.y = hit.point.y;
 			}
 			else {
@@ -362,8 +362,8 @@ public class EnemyBase : MonoBehaviour {
 		move.Normalize();
 		
 		int mask = 542720;
-		if (mType == EnemyType.HELLHOUND) mask = 16384;
-		if (mBoss) mask = 16384;
+		if (mType == EnemyType.HELLHOUND) mask = Layer.WallMask;
+		if (mBoss) mask = Layer.WallMask;
 		bool hit0 = Physics.Raycast(transform.position,move,mEludeCheckDistance,mask);
 			Debug.DrawLine(transform.position,transform.position + move * mEludeCheckDistance,Color.red);
 			
@@ -710,12 +710,12 @@ public class EnemyBase : MonoBehaviour {
 	}
 	
 	public virtual void OnCollisionEnter(Collision collision) {
-		if (collision.gameObject.layer == 8) {
+		if (collision.gameObject.layer == Layer.Ground) {
 			mOnGround = true;
 		}
 		
 		if (Smashball.The) {
-			if ((collision.gameObject.layer == 15) && (!mDevastHurt)) {
+			if ((collision.gameObject.layer == Layer.FastBall) && (!mDevastHurt)) {
 				mDevastHurt = true;
 				mDevastHurtTime = 0;
 			}
@@ -723,12 +723,12 @@ public class EnemyBase : MonoBehaviour {
 	}
 	
 	public virtual void OnCollisionExit(Collision collision) {
-		if (collision.gameObject.layer == 8) {
+		if (collision.gameObject.layer == Layer.Ground) {
 			mOnGround = false;
 		}
 		
 		if (mDevastHurt) {
-			if ((collision.gameObject.layer == 10) || (collision.gameObject.layer == 15)){
+			if ((collision.gameObject.layer == Layer.Ball) || (collision.gameObject.layer == Layer.FastBall)){
 				mDevastHurt = false;
 				mDevastHurtTime = 0;
 			}	
@@ -747,7 +747,7 @@ public class EnemyBase : MonoBehaviour {
 				
 		if (mForceToGround && (!mOnGround)) {
 			RaycastHit hit = new RaycastHit();
-			if (Physics.Raycast(gameObject.transform.position,Vector3.down,out hit,100.0f,256)) {
+			if (Physics.Raycast(gameObject.transform.position,Vector3.down,out hit,100.0f,Layer.GroundMask)) {
  				Vector3 p = transform.position;
 				p.y = hit.point.y + 0.1f;
 				transform.position = p;
