@@ -415,7 +415,7 @@ public override void  HurtAvatarRange (){
 	 
 	 GameObject obj =  null;
 	 
-	 obj = (GameObject)Object.Instantiate(mImpactEffect) as GameObject;
+	 obj = (GameObject)Object.Instantiate(mImpactEffect);
 	 
 	 float dist_forward = 5;
 	 Vector3 vec = gameObject.transform.position;

@@ -279,9 +279,9 @@ public class EnemySkeleton : EnemyBase
 			(aHelmet.AddComponent(typeof(ExplodeFly)) as ExplodeFly).enabled=false;
 			Common.ObjectAttach(mHelmetDummy,aHelmet);
 			mHelmet=aHelmet;
-			float r=(float)1.0f;
+			float r=1.0f;
 			Color c=aHelmet.renderer.material.color;
-			c.r=(float)r;
+			c.r=r;
 			aHelmet.renderer.material.color=c;
 			mArmedSoundTime=0.2f;
 			mArmedSoundHelper=0.5f;
@@ -292,7 +292,7 @@ public class EnemySkeleton : EnemyBase
 				aInst=(GameObject)Instantiate(aPrefab);
 				Common.ObjectAttach(mSwordDummy,aInst);
 				(aInst.AddComponent(typeof(ExplodeFly)) as ExplodeFly).enabled=false;
-				aInst.transform.localScale=aInst.transform.localScale*(float)0.7f;
+				aInst.transform.localScale=aInst.transform.localScale*0.7f;
 				mBomb0=aInst;
 			}
 			if (mBomb1==null)
@@ -301,7 +301,7 @@ public class EnemySkeleton : EnemyBase
 				aInst=(GameObject)Instantiate(aPrefab);
 				Common.ObjectAttach(mLeftHandDummy,aInst);
 				(aInst.AddComponent(typeof(ExplodeFly)) as ExplodeFly).enabled=false;
-				aInst.transform.localScale=aInst.transform.localScale*(float)0.7f;
+				aInst.transform.localScale=aInst.transform.localScale*0.7f;
 				mBomb1=aInst;
 			}
 		}
@@ -358,7 +358,7 @@ public class EnemySkeleton : EnemyBase
 			mState=EnemyState.IDLE;
 			if (Physics.Raycast(aSpawn.gameObject.transform.position,Vector3.down,out aHit,100.0f,Layer.GroundMask))
 			{
-				float y=(float)aHit.point.y+1.0f;
+				float y=aHit.point.y+1.0f;
 				Vector3 pos=transform.position;
 				pos.y=y;
 				transform.position=pos;
@@ -375,7 +375,7 @@ public class EnemySkeleton : EnemyBase
 			SpawnAnimTimer=animation["spawn"].length;
 			if (Physics.Raycast(aSpawn.gameObject.transform.position,Vector3.down,out aHit,100.0f,Layer.GroundMask))
 			{
-				float y=(float)aHit.point.y;
+				float y=aHit.point.y;
 				Vector3 pos=transform.position;
 				pos.y=y;
 				transform.position=pos;
@@ -432,7 +432,7 @@ public class EnemySkeleton : EnemyBase
 				animation.CrossFade("jump");
 				rigidbody.isKinematic=true;
 				Vector3 distv=Smashball.mRingPos-transform.position;
-				float dist=(float)distv.magnitude;
+				float dist=distv.magnitude;
 				mJumpVec=distv.normalized;
 				if (dist>mJumpDistMin+20.0f)
 				{
@@ -440,7 +440,7 @@ public class EnemySkeleton : EnemyBase
 					dist=mJumpDistMin+20.0f;
 				}
 
-				mJumpVec.y=(float)1.8f;
+				mJumpVec.y=1.8f;
 				mJumpVec.Normalize();
 				float distval=dist-mJumpDistMin;
 				float distvalmax=mJumpDistMax-mJumpDistMin;
@@ -976,7 +976,7 @@ public class EnemySkeleton : EnemyBase
 			Impact((int)Damage/4);
 			Object res=Resources.Load("BallFlashEffect");
 			Quaternion aRot=new Quaternion();
-			GameObject aInst=(GameObject)GameObject.Instantiate((Object)res,collision.contacts[0].point,aRot);
+			GameObject aInst=(GameObject)GameObject.Instantiate(res,collision.contacts[0].point,aRot);
 			aInst.AddComponent(typeof(SelfPurge));
 		}
 		else

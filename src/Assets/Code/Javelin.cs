@@ -59,7 +59,7 @@ public class Javelin : MonoBehaviour
 						mState = 3;
 						transform.position = (hit.point) + adjust;
 														
-						(CameraMove.The as CameraMove).Shake(0.3f);
+						CameraMove.The.Shake(0.3f);
 						this.collider.enabled = false;
 						if(mEffect) mEffect.particleEmitter.emit = false;
 						if(mTrail) mTrail.enabled = false;
@@ -87,11 +87,11 @@ public class Javelin : MonoBehaviour
 	public virtual void  OnCollisionEnter ( Collision collision )
 	{
 		if(collision.gameObject.layer == Layer.Soul)
-		if(!(Smashball.The as Smashball).mThrow)
+		if(!Smashball.The.mThrow)
 		{
 			mState = 3;
-			if(mAxe)(Smashball.The as Smashball).Hit(40);
-			else (Smashball.The as Smashball).Hit(50);
+			if(mAxe)Smashball.The.Hit(40);
+			else Smashball.The.Hit(50);
 			Vector3 pos = this.transform.position + 4*mDir;
 			Impact(pos);
 			

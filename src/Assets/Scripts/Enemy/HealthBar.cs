@@ -112,7 +112,7 @@ public class HealthBar : MonoBehaviour
 		
 		RePos();
 		
-		float lCurRateHealth = (float)lCurHealth/(float)lMaxHealth;
+		float lCurRateHealth = lCurHealth/lMaxHealth;
 		
 		float lRate = lCurRateHealth;
 		Vector3 lBarScale = mBar.localScale;
