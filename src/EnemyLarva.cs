@@ -52,11 +52,9 @@ public override void  Reset ( EnemySpawn aSpawn  ){
 	rigidbody.useGravity = false;
 	if(RefreshY())
 		{
-		float the_y = mFlyY;
-		Vector3 tmp0 = gameObject.transform.position;
-		float  tmp1 = the_y;
-		tmp0.y = tmp1;
-		gameObject.transform.position = tmp0;
+		Vector3 pos = gameObject.transform.position;
+		pos.y = mFlyY;
+		gameObject.transform.position = pos;
 		}
 	else
 		Debug.Log("larva enemy position may not correct");
@@ -104,7 +102,7 @@ public override void  Update (){
 				animation.CrossFade("idle");
 			if(Smashball.The)
 				if(Smashball.The.IsVulnerable())
-			if((Mathf.Abs(to_ball.y) < 8) && !(to_ball.magnitude >= mWakeRange))
+			if((Mathf.Abs(to_ball.y) < 8) && to_ball.magnitude < mWakeRange)
 				{
 				mLookAtPoint =  ball_position;
 				animation.CrossFade("wake");
@@ -118,11 +116,11 @@ public override void  Update (){
 			mLookAtPoint =  ball_position;
 		break;
 		case EnemyState.FULL:
-			float tmp = 20;
+			float flee_range = 20;
 			 if( mSpawn && (mSpawn.mRuneIssue >= 0 && mSpawn.mRuneIssue == mSpawnIndex) )
-				tmp = 8;
+				flee_range = 8;
 			
-			if( to_ball.magnitude  < tmp )
+			if( to_ball.magnitude  < flee_range )
 				{		
 				HandleY();
 				mMove = to_ball;
@@ -229,18 +227,16 @@ public virtual void HandleY (){
 		if(gameObject.transform.position.y < mFlyY)
 			{
 			float new_y = gameObject.transform.position.y + 1*Time.deltaTime;
-			Vector3 tmp = gameObject.transform.position;
-			float tmp0 = new_y;
-			tmp.y = tmp0;
-			gameObject.transform.position = tmp;
+			Vector3 pos = gameObject.transform.position;
+			pos.y = new_y;
+			gameObject.transform.position = pos;
 			}
 		else
 			{
 			float new_y = gameObject.transform.position.y - 1*Time.deltaTime;
-			Vector3 tmp1 = gameObject.transform.position;
-			float tmp2 = new_y;
-			tmp1.y = tmp2;
-			gameObject.transform.position = tmp1;
+			Vector3 pos = gameObject.transform.position;
+			pos.y = new_y;
+			gameObject.transform.position = pos;
 			}
 		}
 }

@@ -89,10 +89,9 @@ public override void  Reset ( EnemySpawn aSpawn  ){
 	if (Physics.Raycast (aSpawn.gameObject.transform.position, Vector3.down, out hit,100, Layer.GroundMask ) ) 
 		{
 		float the_y = hit.point.y+1;
-		Vector3 tmp = transform.position;
-		float tmp0 = the_y;
-		tmp.y = tmp0;
-		transform.position = tmp;
+		Vector3 pos = transform.position;
+		pos.y = the_y;
+		transform.position = pos;
 		}
 	else
 		Debug.Log("nics az enemy alatt talaj !");
