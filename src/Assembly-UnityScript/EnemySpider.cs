@@ -154,14 +154,14 @@ public class EnemySpider : EnemyBase
 			if (mEggTimer > 3f)
 			{
 				mEggTimer = 0;
-				Vector3 vvv = transform.position;
-				vvv.y += 1.6f;
+				Vector3 egg_pos = transform.position;
+				egg_pos.y += 1.6f;
 				
 				if (mRenderer.isVisible)
 					Audio.PlayVolumePitch("spideregg", 1f, 0.9f + UnityEngine.Random.value * 0.2f);	
 
-				var eggg = (GameObject)Instantiate(mEggPrefab, vvv, transform.rotation);
-				((SpiderEgg)eggg.GetComponent(typeof(SpiderEgg))).mCreator = this;
+				var egg = (GameObject)Instantiate(mEggPrefab, egg_pos, transform.rotation);
+				((SpiderEgg)egg.GetComponent(typeof(SpiderEgg))).mCreator = this;
 			}
 		}
 			
@@ -420,12 +420,12 @@ public class EnemySpider : EnemyBase
 
 			base.Die(aDamage);
 
-			GameObject rrr = null;
+			GameObject die_effect = null;
 						
-			rrr = (GameObject)Resources.Load("spiderDieEffect", typeof(GameObject));
-			rrr = (GameObject)Instantiate(rrr);
-			rrr.transform.position = transform.position;
-			rrr.AddComponent(typeof(SelfPurge));
+			die_effect = (GameObject)Resources.Load("spiderDieEffect", typeof(GameObject));
+			die_effect = (GameObject)Instantiate(die_effect);
+			die_effect.transform.position = transform.position;
+			die_effect.AddComponent(typeof(SelfPurge));
 
 			Hibernate(animation["die0"].length);
 			mDieStuff.SetActiveRecursively(true);
