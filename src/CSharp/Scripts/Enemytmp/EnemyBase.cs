@@ -72,9 +72,7 @@ public class EnemyBase : MonoBehaviour {
 	public static int gBossCntr;
 
 	public static GameObject MakeEnemy(EnemyType aType,Vector3 aPos) {
-		GameObject e = GetEnemy(aType,aPos);
-
-		return e;
+		return GetEnemy(aType,aPos);
 	}
 
 	public EnemyBase mCreator;
@@ -786,9 +784,7 @@ public class EnemyBase : MonoBehaviour {
 			float dd =  0.4f;
 			if (Smashball.The != null) dd -= (float)(Smashball.The.mGear) * 0.03f;
 			if (mDevastHurtTime >= dd) {
-				float adk = Smashball.The.GetDamage();
-				
-				Hurt((int)adk,HurtType.BALL);
+				Hurt((int)Smashball.The.GetDamage(),HurtType.BALL);
 				mDevastHurtTime = 0;
 			}
 		}
