@@ -154,14 +154,14 @@ public class EnemySpider : EnemyBase
 			if (mEggTimer > 3f)
 			{
 				mEggTimer = 0;
-				Vector3 vvv = transform.position;
-				vvv.y += 1.6f;
+				Vector3 egg_pos = transform.position;
+				egg_pos.y += 1.6f;
 				
 				if (mRenderer.isVisible)
 					Audio.PlayVolumePitch("spideregg", 1f, 0.9f + UnityEngine.Random.value * 0.2f);	
 
-				var eggg = (GameObject)Instantiate(mEggPrefab, vvv, transform.rotation);
-				((SpiderEgg)eggg.GetComponent(typeof(SpiderEgg))).mCreator = this;
+				var egg = (GameObject)Instantiate(mEggPrefab, egg_pos, transform.rotation);
+				((SpiderEgg)egg.GetComponent(typeof(SpiderEgg))).mCreator = this;
 			}
 		}
 			
@@ -338,9 +338,9 @@ public class EnemySpider : EnemyBase
 		
 		var to_gold = false;
 		mFallTime = 0;
-		if (collision.gameObject.layer == 12 || collision.gameObject.layer == 14 || 
-			collision.gameObject.layer == 8 || collision.gameObject.layer == 10 ||
-			collision.gameObject.layer == 15 || collision.gameObject.layer == 20)
+		if (collision.gameObject.layer == Layer.WallObject || collision.gameObject.layer == Layer.Wall || 
+			collision.gameObject.layer == Layer.Ground || collision.gameObject.layer == Layer.Ball ||
+			collision.gameObject.layer == Layer.FastBall || collision.gameObject.layer == Layer.Swamp)
 		{
 			if (rigidbody.isKinematic)
 			{
@@ -356,7 +356,7 @@ public class EnemySpider : EnemyBase
 		}
 		
 
-		if( collision.gameObject.layer == 10 || collision.gameObject.layer == 15)
+		if( collision.gameObject.layer == Layer.Ball || collision.gameObject.layer == Layer.FastBall)
 		{
 			int damage = (int)Smashball.The.GetDamage();
 
@@ -420,12 +420,12 @@ public class EnemySpider : EnemyBase
 
 			base.Die(aDamage);
 
-			GameObject rrr = null;
+			GameObject die_effect = null;
 						
-			rrr = (GameObject)Resources.Load("spiderDieEffect", typeof(GameObject));
-			rrr = (GameObject)Instantiate(rrr);
-			rrr.transform.position = transform.position;
-			rrr.AddComponent(typeof(SelfPurge));
+			die_effect = (GameObject)Resources.Load("spiderDieEffect", typeof(GameObject));
+			die_effect = (GameObject)Instantiate(die_effect);
+			die_effect.transform.position = transform.position;
+			die_effect.AddComponent(typeof(SelfPurge));
 
 			Hibernate(animation["die0"].length);
 			mDieStuff.SetActiveRecursively(true);
