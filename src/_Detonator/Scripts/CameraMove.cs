@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Boo.Lang;
 
 [System.Serializable]
 public class CameraMove : MonoBehaviour

@@ -1,7 +1,4 @@
 using UnityEngine;
-using Boo.Lang.Runtime;
-using Runtime = Boo.Lang.Runtime;
-using RuntimeServices = Boo.Lang.Runtime.RuntimeServices;
 
 [System.Serializable]
 public class Gui_Congrat : Gui_Frame

@@ -1,5 +1,4 @@
 using UnityEngine;
-using RuntimeServices = Boo.Lang.Runtime.RuntimeServices;
 
 [System.Serializable]
 public class Gui_Daily : Gui_Frame
