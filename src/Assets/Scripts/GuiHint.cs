@@ -451,7 +451,7 @@ public class GuiHint : MonoBehaviour
 	
 	public void OnTriggerEnter(Collider aObject)
 	{
-		if(aObject.gameObject.layer == 17
+		if(aObject.gameObject.layer == Layer.Soul
 			&& mType == HintType.THROW)
 		{
 			Destroy(this);

@@ -10,7 +10,7 @@ public class CameraRotate : MonoBehaviour
         if (Game.gOptimizer % 9 != 0)
             return;
 
-        if (aObject.gameObject.layer == 17 && CameraMove.The)
+        if (aObject.gameObject.layer == Layer.Soul && CameraMove.The)
             CameraMove.The.RotCam(mRotMode);
     }
     

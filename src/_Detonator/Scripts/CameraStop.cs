@@ -5,13 +5,13 @@ public class CameraStop : MonoBehaviour
 {
     public virtual void OnTriggerEnter (Collider aObject) 
     {
-        if (aObject.gameObject.layer == 17)
+        if (aObject.gameObject.layer == Layer.Soul)
             CameraMove.The.mStopCollider = GetComponent(typeof(Collider)) as Collider;
     }
 
     public virtual void OnTriggerExit (Collider aObject)
     {
-        if (aObject.gameObject.layer == 17)
+        if (aObject.gameObject.layer == Layer.Soul)
             CameraMove.The.mStopCollider = null;
     }
 
