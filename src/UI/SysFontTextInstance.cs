@@ -1,4 +1,4 @@
-// The game's own system-font text (missing from src): used instead of the bitmap font when Txt.SysFontUse(); drawn with a toolkit's material.
+// The game's own system-font text: used instead of the bitmap font when Txt.SysFontUse(); drawn with a toolkit's material.
 using UnityEngine;
 
 public class SysFontTextInstance : TextBase {

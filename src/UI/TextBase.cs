@@ -1,4 +1,4 @@
-// The game's own text base (missing from src): what UITextInstance and SysFontTextInstance share; glyphs have a fixed width.
+// The game's own text base: what UITextInstance and SysFontTextInstance share; glyphs have a fixed width.
 using UnityEngine;
 
 public abstract class TextBase : UIObject {

@@ -1,4 +1,4 @@
-// The game's half of UI (missing from src): the 1024x768 design space, fonts' colours, text creation, the UI camera and the button click.
+// The game's half of UI: the 1024x768 design space, fonts' colours, text creation, the UI camera and the button click.
 using UnityEngine;
 
 [System.Serializable]

@@ -1,4 +1,4 @@
-// The game's own one-image button (missing from src): a UIButton drawn with the same file whether highlighted or not.
+// The game's own one-image button: a UIButton drawn with the same file whether highlighted or not.
 using UnityEngine;
 
 public class UISimpleButton : UIButton {

@@ -1,4 +1,4 @@
-// The game's own text button (missing from src): a UIButton whose caption is a text in the button font, centred on it; it clicks when pressed.
+// The game's own text button: a UIButton whose caption is a text in the button font, centred on it; it clicks when pressed.
 using System;
 using UnityEngine;
 

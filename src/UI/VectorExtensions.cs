@@ -1,4 +1,4 @@
-// The game's own Vector3 helper (missing from src): a copy with some coordinates replaced, e.g. pos.Change(null, y).
+// The game's own Vector3 helper: a copy with some coordinates replaced, e.g. pos.Change(null, y).
 using UnityEngine;
 
 public static class VectorExtensions {
