@@ -54,9 +54,9 @@ public class CameraMove : MonoBehaviour
     bool mCamRotBack;
     float mRotationDeg = 90;
     float mWaitTillNextRot;
-    bool ff;
-    float dr;
-    float csr;
+    bool mRollShakeBack;
+    float mRollShakeAngle;
+    float mRollShakeStartY;
     bool mRollDir;
     public Vector3 helperdir = Vector3.zero;
 
@@ -244,7 +244,7 @@ public class CameraMove : MonoBehaviour
 
     public virtual void  HandleCamRot ()
     {
-        if (dr != 0)
+        if (mRollShakeAngle != 0)
             return;
 			
         if (mCamDeltaRot != 0) 
@@ -283,15 +283,14 @@ public class CameraMove : MonoBehaviour
             return;
 
         mRollDir = !aDir;
-        float cur = mCamRotVec.y;
-        csr = cur;
-        dr = 0.05f;
-        ff = false;
+        mRollShakeStartY = mCamRotVec.y;
+        mRollShakeAngle = 0.05f;
+        mRollShakeBack = false;
     }
 
     public virtual void  HandleCamRollShake()
     {
-        if (dr != 0) 
+        if (mRollShakeAngle != 0) 
         {
             float max_shake = 6.0f;
             float delta = 1.0f;
@@ -299,20 +298,20 @@ public class CameraMove : MonoBehaviour
             if (!mRollDir)
                 delta *= -1;
 
-            if (ff == false)
-                dr += delta;
+            if (mRollShakeBack == false)
+                mRollShakeAngle += delta;
             else
-                dr -= delta;
+                mRollShakeAngle -= delta;
             
-            if ((mRollDir && dr > max_shake) || (!mRollDir && dr < -max_shake))
-                ff = true;
+            if ((mRollDir && mRollShakeAngle > max_shake) || (!mRollDir && mRollShakeAngle < -max_shake))
+                mRollShakeBack = true;
 
-            mCamRotVec.y = csr + dr;
+            mCamRotVec.y = mRollShakeStartY + mRollShakeAngle;
 
-            if ((mRollDir && dr <= 0) || (!mRollDir && dr >= 0))
+            if ((mRollDir && mRollShakeAngle <= 0) || (!mRollDir && mRollShakeAngle >= 0))
             {
-                mCamRotVec.y = csr;
-                dr = 0;
+                mCamRotVec.y = mRollShakeStartY;
+                mRollShakeAngle = 0;
             }
         }
     }
@@ -654,7 +653,7 @@ public class CameraMove : MonoBehaviour
                     mShakeNum = 0;
                     mShake = false;
 
-                    if (dr == 0 && mCamDeltaRot == 0)
+                    if (mRollShakeAngle == 0 && mCamDeltaRot == 0)
                     {
                         mCamRotVec.x = 55f;		
                         mCamRotVec.y = mCamToRot;
