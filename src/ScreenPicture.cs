@@ -72,54 +72,54 @@ public class ScreenPicture
         
         public virtual UnityEngine.Matrix4x4 GetMatrix()
         {
-            var e = Common.gMulw;
-            var s = Common.gMulw;
-            UnityEngine.Vector3 q;
-            q.x = 0;
-            q.y = 0;
-            q.z = 0;
-            UnityEngine.Quaternion m;
-            m.w = 0;
-            m.x = 0;
-            m.y = 0;
-            m.z = 0;
-            UnityEngine.Vector3 i;
-            i.x = 0;
-            i.y = 0;
-            i.z = 0;
-            q = new UnityEngine.Vector3((-1 * (this.mHotSpot.x * e)), (-1 * (this.mHotSpot.y * s)), 0);
-            m = UnityEngine.Quaternion.Euler(0, 0, 0);
-            i = new UnityEngine.Vector3(1, 1, 1);
-            UnityEngine.Matrix4x4 p = UnityEngine.Matrix4x4.TRS(q, m, i);
-            q = new UnityEngine.Vector3(0, 0, 0);
-            m = UnityEngine.Quaternion.Euler(0, 0, 0);
-            i = new UnityEngine.Vector3(this.mSize.x, this.mSize.y, 1);
-            UnityEngine.Matrix4x4 l = UnityEngine.Matrix4x4.TRS(q, m, i);
-            q = new UnityEngine.Vector3(0, 0, 0);
-            m = UnityEngine.Quaternion.Euler(0, 0, this.mRot);
-            i = new UnityEngine.Vector3(1, 1, 1);
-            UnityEngine.Matrix4x4 h = UnityEngine.Matrix4x4.TRS(q, m, i);
-            q = new UnityEngine.Vector3((this.mOffset.x + (this.mPos.x * e)), (this.mOffset.y + (this.mPos.y * s)), 0);
-            m = UnityEngine.Quaternion.Euler(0, 0, 0);
-            i = new UnityEngine.Vector3(1, 1, 1);
-            UnityEngine.Matrix4x4 z = UnityEngine.Matrix4x4.TRS(q, m, i);
-            return ((z * h) * l) * p;
+            var lMulX = Common.gMulw;
+            var lMulY = Common.gMulw;
+            UnityEngine.Vector3 lPos;
+            lPos.x = 0;
+            lPos.y = 0;
+            lPos.z = 0;
+            UnityEngine.Quaternion lRot;
+            lRot.w = 0;
+            lRot.x = 0;
+            lRot.y = 0;
+            lRot.z = 0;
+            UnityEngine.Vector3 lScale;
+            lScale.x = 0;
+            lScale.y = 0;
+            lScale.z = 0;
+            lPos = new UnityEngine.Vector3((-1 * (this.mHotSpot.x * lMulX)), (-1 * (this.mHotSpot.y * lMulY)), 0);
+            lRot = UnityEngine.Quaternion.Euler(0, 0, 0);
+            lScale = new UnityEngine.Vector3(1, 1, 1);
+            UnityEngine.Matrix4x4 lHotSpotMatrix = UnityEngine.Matrix4x4.TRS(lPos, lRot, lScale);
+            lPos = new UnityEngine.Vector3(0, 0, 0);
+            lRot = UnityEngine.Quaternion.Euler(0, 0, 0);
+            lScale = new UnityEngine.Vector3(this.mSize.x, this.mSize.y, 1);
+            UnityEngine.Matrix4x4 lSizeMatrix = UnityEngine.Matrix4x4.TRS(lPos, lRot, lScale);
+            lPos = new UnityEngine.Vector3(0, 0, 0);
+            lRot = UnityEngine.Quaternion.Euler(0, 0, this.mRot);
+            lScale = new UnityEngine.Vector3(1, 1, 1);
+            UnityEngine.Matrix4x4 lRotMatrix = UnityEngine.Matrix4x4.TRS(lPos, lRot, lScale);
+            lPos = new UnityEngine.Vector3((this.mOffset.x + (this.mPos.x * lMulX)), (this.mOffset.y + (this.mPos.y * lMulY)), 0);
+            lRot = UnityEngine.Quaternion.Euler(0, 0, 0);
+            lScale = new UnityEngine.Vector3(1, 1, 1);
+            UnityEngine.Matrix4x4 lPosMatrix = UnityEngine.Matrix4x4.TRS(lPos, lRot, lScale);
+            return ((lPosMatrix * lRotMatrix) * lSizeMatrix) * lHotSpotMatrix;
         }
         
         public virtual void Draw()
         {
-            UnityEngine.Matrix4x4 e = new UnityEngine.Matrix4x4();
-            if (((this.mFather == null) == false))
+            UnityEngine.Matrix4x4 lFatherMatrix = new UnityEngine.Matrix4x4();
+            if ((this.mFather != null))
             {
-                e = this.mFather.GetMatrix();
-                UnityEngine.GUI.matrix = e * this.GetMatrix();
+                lFatherMatrix = this.mFather.GetMatrix();
+                UnityEngine.GUI.matrix = lFatherMatrix * this.GetMatrix();
             }
             else
             {
                 UnityEngine.GUI.matrix = this.GetMatrix();
             }
-            UnityEngine.Rect w = new UnityEngine.Rect(0, 0, this.mTex.width * Common.gMulw, this.mTex.height * Common.gMulw);
-            UnityEngine.GUI.DrawTexture(w, this.mTex);
+            UnityEngine.Rect lRect = new UnityEngine.Rect(0, 0, this.mTex.width * Common.gMulw, this.mTex.height * Common.gMulw);
+            UnityEngine.GUI.DrawTexture(lRect, this.mTex);
             UnityEngine.GUI.color = UnityEngine.Color.white;
             UnityEngine.GUI.matrix = UnityEngine.Matrix4x4.identity;
         }
