@@ -45,9 +45,9 @@ public class FBO_Screen : MonoBehaviour
 		renderer.material.SetVector("_RippleCenter", new Vector4((float)(-2), (float)(-2), (float)0, (float)0));
 		renderer.material.SetFloat("_RippleTime", (float)0);
 		renderer.material.SetFloat("_Amp", (float)0);
-		float num = transform.localScale.z / (float)Screen.height * (float)Screen.width;
+		float lScaleX = transform.localScale.z / (float)Screen.height * (float)Screen.width;
 		Vector3 localScale = transform.localScale;
-		localScale.x = num;
+		localScale.x = lScaleX;
 		transform.localScale = localScale;
 	}
 
@@ -68,8 +68,8 @@ public class FBO_Screen : MonoBehaviour
 			mTime += Time.deltaTime;
 			renderer.material.SetFloat("_RippleTime", mTime * 8f);
 			renderer.material.SetFloat("_Amp", mAmp);
-			Vector3 vector = GetRippleCenter(Smashball.The.mObjectHelperTr.position);
-			renderer.material.SetVector("_RippleCenter", new Vector4(vector.x, vector.y, (float)0, (float)0));
+			Vector3 lCenter = GetRippleCenter(Smashball.The.mObjectHelperTr.position);
+			renderer.material.SetVector("_RippleCenter", new Vector4(lCenter.x, lCenter.y, (float)0, (float)0));
 		}
 		else
 		{
@@ -101,30 +101,30 @@ public class FBO_Screen : MonoBehaviour
 	public virtual void Explode(float aX, float aY)
 	{
 		Debug.Log(aX + " --- " + aY);
-		float num = (aX - BA.transform.position.x) / (JF.transform.position.x - BA.transform.position.x);
-		float num2 = (aY - BA.transform.position.y) / (JF.transform.position.y - BA.transform.position.y);
-		num = 2 * num - 1f;
-		num2 = 2 * num2 - 1f;
-		Debug.Log("x : " + num + "   y : " + num2);
-		renderer.material.SetVector("_RippleCenter", new Vector4(num, num2, (float)0, (float)0));
+		float lX = (aX - BA.transform.position.x) / (JF.transform.position.x - BA.transform.position.x);
+		float lY = (aY - BA.transform.position.y) / (JF.transform.position.y - BA.transform.position.y);
+		lX = 2 * lX - 1f;
+		lY = 2 * lY - 1f;
+		Debug.Log("x : " + lX + "   y : " + lY);
+		renderer.material.SetVector("_RippleCenter", new Vector4(lX, lY, (float)0, (float)0));
 		mAmp = 0.06f;
 	}
 
 
 	public virtual Vector2 GetRippleCenter(Vector3 aPos)
 	{
-		Vector3 vector = CameraMove.WorldToScreenPoint(aPos);
-		vector.x /= Screen.width;
-		vector.y /= Screen.height;
-		vector.x = -1 * (2 * vector.x - 1f);
-		vector.y = -1 * (2 * vector.y - 1f);
-		return vector;
+		Vector3 lCenter = CameraMove.WorldToScreenPoint(aPos);
+		lCenter.x /= Screen.width;
+		lCenter.y /= Screen.height;
+		lCenter.x = -1 * (2 * lCenter.x - 1f);
+		lCenter.y = -1 * (2 * lCenter.y - 1f);
+		return lCenter;
 	}
 
 	public virtual void Explode(Vector3 aPos)
 	{
-		Vector3 vector = GetRippleCenter(aPos);
-		renderer.material.SetVector("_RippleCenter", new Vector4(vector.x, vector.y, (float)0, (float)0));
+		Vector3 lCenter = GetRippleCenter(aPos);
+		renderer.material.SetVector("_RippleCenter", new Vector4(lCenter.x, lCenter.y, (float)0, (float)0));
 		mAmp = 0.05f;
 	}
 
