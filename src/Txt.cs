@@ -23,18 +23,17 @@ public partial class Txt : MonoBehaviour {
 	[System.NonSerialized]	public static List<string> gLanguageName = new List<string>();
 	[System.NonSerialized]	public static bool gFixEnglish;
 	public static int GetLanguage () {
-		int num = 0;
+		int lLanguage = 0;
 		if (!gFixEnglish) {
-			num = Prefs.GetInt("language",0);
+			lLanguage = Prefs.GetInt("language",0);
 		}
-		return num;
+		return lLanguage;
 	}
 	public static string Get (TextID aID) {
 		if (gText.Count == 0) {
-			int num = GetLanguage();
-			int num2 = 11;
-			num %= num2;
-			SetLanguage(num);
+			int lLanguage = GetLanguage();
+			lLanguage %= 11;
+			SetLanguage(lLanguage);
 		}
 		return gText[aID];
 	}
