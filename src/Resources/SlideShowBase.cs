@@ -65,7 +65,7 @@ public class SlideShowBase : MonoBehaviour {
   public virtual void Start()
   {
     GUI.enabled = false;
-    if (mStopAmbient && ((bool)Audio.The))
+    if (mStopAmbient && Audio.The)
     {
       Audio.The.StopAmbient();
     }
@@ -75,7 +75,7 @@ public class SlideShowBase : MonoBehaviour {
     float _z_ = (_position_.z = (float)_depth_);
     Vector3 _position_0 = (mFadeScreen.position = _position_);
     mFadeScreen.setSize((float)(Screen.width + 64), (float)(Screen.height + 64));
-    if ((bool)mButtonToolkit && mSkippable)
+    if (mButtonToolkit && mSkippable)
     {
       mButtonFont = new UIText(mButtonToolkit, "buttoncap", "buttoncap.png");
       mSkipButton = UITextButton.create(mButtonFont, mButtonToolkit, Txt.Get(TextID.BUTTON_SKIP), 0f, 0f);
@@ -92,7 +92,7 @@ public class SlideShowBase : MonoBehaviour {
       Vector3 _position_5 = mSkipButton.position;
       float _z_0 = (_position_5.z = (float)_depth_0);
       Vector3 _position_6 = (mSkipButton.position = _position_5);
-      ((UIObject)mSkipButton).client.transform.parent = gameObject.transform;
+      mSkipButton.client.transform.parent = gameObject.transform;
       mSkipButton.onTouchUpInside += delegate { onSkipButton(); };
       mSkipButton.setAlpha(0f);
     }
@@ -101,9 +101,9 @@ public class SlideShowBase : MonoBehaviour {
       if (!mVertexFade)
       {
         float _a_ = 0f;
-        Color _color_ = ((UISpriteManager)mFadeScreen.manager).material.color;
+        Color _color_ = mFadeScreen.manager.material.color;
         float _a_0 = (_color_.a = _a_);
-        Color _color_0 = (((UISpriteManager)mFadeScreen.manager).material.color = _color_);
+        Color _color_0 = (mFadeScreen.manager.material.color = _color_);
       }
       else
       {
@@ -116,9 +116,9 @@ public class SlideShowBase : MonoBehaviour {
     else if (!mVertexFade)
     {
       float _a_3 = 1f;
-      Color _color_3 = ((UISpriteManager)mFadeScreen.manager).material.color;
+      Color _color_3 = mFadeScreen.manager.material.color;
       float _a_4 = (_color_3.a = _a_3);
-      Color _color_4 = (((UISpriteManager)mFadeScreen.manager).material.color = _color_3);
+      Color _color_4 = (mFadeScreen.manager.material.color = _color_3);
     }
     else
     {
@@ -139,7 +139,7 @@ public class SlideShowBase : MonoBehaviour {
 
   public virtual void Play()
   {
-    if ((bool)mMusic)
+    if (mMusic)
     {
       mAudioSource = ((AudioSource)(gameObject.AddComponent(typeof(AudioSource))));
       mAudioSource.clip = mMusic;
@@ -173,12 +173,12 @@ public class SlideShowBase : MonoBehaviour {
       if ((mSkipTime != 0f) && mPlay)
       {
         mSkipTime -= Time.deltaTime;
-        if (!(mSkipTime >= 0f))
+        if (mSkipTime < 0f)
         {
           mSkipTime = 0f;
         }
         float _x_ = default(float);
-        if (!(mSkipTime <= mSkipTimeLimit - 1.0f))
+        if (mSkipTime > mSkipTimeLimit - 1.0f)
         {
           float _x_0 = (_x_ = mSkipTime - (mSkipTimeLimit - 1.0f));
           _x_0 = (1.0f - _x_0);
@@ -188,7 +188,7 @@ public class SlideShowBase : MonoBehaviour {
             mSkipButton.setAlpha(_alpha_);
           }
         }
-        else if (!(mSkipTime >= 1.0f))
+        else if (mSkipTime < 1.0f)
         {
           float _alpha_0 = mSkipTime;
           if ((mSkipButton != null))
@@ -196,14 +196,14 @@ public class SlideShowBase : MonoBehaviour {
             mSkipButton.setAlpha(_alpha_0);
           }
         }
-        else if ((mSkipButton != null) && !(mSkipButton.color.a == 1.0f))
+        else if ((mSkipButton != null) && mSkipButton.color.a != 1.0f)
         {
           mSkipButton.setAlpha(1.0f);
         }
       }
       else if (!mSkipped)
       {
-        if (!(mSkipButton.color.a == 0))
+        if (mSkipButton.color.a != 0)
         {
           mSkipButton.setAlpha(0f);
         }
@@ -227,9 +227,9 @@ public class SlideShowBase : MonoBehaviour {
     if (mPlay && !mActiveSlide.Update(mTime))
     {
       mSlideShowIndex += 1;
-      if (!(mSlideShowIndex < mSlideShow.Count))
+      if (mSlideShowIndex >= mSlideShow.Count)
       {
-        if (!(mSlideTexts.Count == 0))
+        if (mSlideTexts.Count != 0)
         {
           if ((mSlideTexts[mSlideTexts.Count - 1].mState == 4))
           {
@@ -260,9 +260,9 @@ public class SlideShowBase : MonoBehaviour {
     {
       if (!mPlay)
       {
-        if ((bool)mMusic && mMusicSync)
+        if (mMusic && mMusicSync)
         {
-          if ((bool)mAudioSource && !mAudioSource.isPlaying || !((bool)mAudioSource))
+          if (mAudioSource && !mAudioSource.isPlaying || !mAudioSource)
           {
             HandleExit();
           }
@@ -299,9 +299,9 @@ public class SlideShowBase : MonoBehaviour {
         _a_ = Mathf.Lerp(0f, 1.0f, mFadeTimeNow / mFadeTimeLimit);
         if (!mVertexFade)
         {
-          Color _color_ = ((UISpriteManager)mFadeScreen.manager).material.color;
+          Color _color_ = mFadeScreen.manager.material.color;
           float _a_0 = (_color_.a = _a_);
-          Color _color_0 = (((UISpriteManager)mFadeScreen.manager).material.color = _color_);
+          Color _color_0 = (mFadeScreen.manager.material.color = _color_);
         }
         else
         {
@@ -309,7 +309,7 @@ public class SlideShowBase : MonoBehaviour {
           float _a_1 = (_color_1.a = _a_);
           Color _color_2 = (mFadeScreen.color = _color_1);
         }
-        if (!(_a_ < 1.0f))
+        if (_a_ >= 1.0f)
         {
           mFadeMode = FadeMode.NONE;
           if (mFadeStart)
@@ -324,9 +324,9 @@ public class SlideShowBase : MonoBehaviour {
         _a_ = 1.0f - _a_;
         if (!mVertexFade)
         {
-          Color _color_3 = ((UISpriteManager)mFadeScreen.manager).material.color;
+          Color _color_3 = mFadeScreen.manager.material.color;
           float _a_2 = (_color_3.a = _a_);
-          Color _color_4 = (((UISpriteManager)mFadeScreen.manager).material.color = _color_3);
+          Color _color_4 = (mFadeScreen.manager.material.color = _color_3);
         }
         else
         {
@@ -334,7 +334,7 @@ public class SlideShowBase : MonoBehaviour {
           float _a_3 = (_color_5.a = _a_);
           Color _color_6 = (mFadeScreen.color = _color_5);
         }
-        if (!(_a_ > 0))
+        if (_a_ <= 0)
         {
           mFadeMode = FadeMode.NONE;
           mFadeScreen.hidden = true;
@@ -346,7 +346,7 @@ public class SlideShowBase : MonoBehaviour {
 
   public virtual void HandleExit()
   {
-    if (mShowLoading && ((bool)Gui_Loading.The))
+    if (mShowLoading && Gui_Loading.The)
     {
       if (Gui_Loading.The != Gui_Frame.gActiveFrame)
       {
@@ -355,7 +355,7 @@ public class SlideShowBase : MonoBehaviour {
         return;
       }
       mLoadingActiveTime += Time.deltaTime;
-      if (!(mLoadingActiveTime >= 0.1f))
+      if (mLoadingActiveTime < 0.1f)
       {
         return;
       }
@@ -440,11 +440,11 @@ public class SlideShowBase : MonoBehaviour {
 
   public virtual void onSkipButton()
   {
-    if ((bool)mAudioSource)
+    if (mAudioSource)
     {
       mAudioSource.Stop();
     }
-    if (((bool)mButtonToolkit))
+    if (mButtonToolkit)
     {
       mButtonToolkit.checkTouchInput = false;
     }
@@ -518,7 +518,7 @@ public class SlideText {
     mStartTime = aStartTime;
     mEndTime = aEndTime;
     float _sum_ = mEndTime - mStartTime;
-    if (!(mFadeInTime + mFadeOutTime + 0.01f < _sum_))
+    if (mFadeInTime + mFadeOutTime + 0.01f >= _sum_)
     {
       Debug.Log("SlideText error : SlideText time is too short...");
     }
@@ -527,7 +527,7 @@ public class SlideText {
     {
       SlideText _text_ = mSlideShow.mSlideTexts[_i_];
       float _text_sum_ = _text_.mEndTime - _text_.mStartTime;
-      if (!(aStartTime >= _text_.mStartTime + _text_sum_ + 0.01f))
+      if (aStartTime < _text_.mStartTime + _text_sum_ + 0.01f)
       {
         Debug.Log("SlideText error : bad timing");
       }
@@ -544,7 +544,7 @@ public class SlideText {
       if (mState == 0)
       {
         mAlpha = Mathf.Lerp(0f, 1.0f, mFadeTimeNow / mFadeInTime);
-        if (!(mAlpha < 1.0f))
+        if (mAlpha >= 1.0f)
         {
           mFadeTimeNow = 0f;
           mAlpha = 1.0f;
@@ -573,7 +573,7 @@ public class SlideText {
       {
         mAlpha = Mathf.Lerp(0f, 1.0f, mFadeTimeNow / mFadeOutTime);
         mAlpha = 1.0f - mAlpha;
-        if (!(mAlpha > 0))
+        if (mAlpha <= 0)
         {
           mAlpha = 0f;
           if ((mTexture != null))
@@ -654,19 +654,19 @@ public class SlideText {
 
   public virtual void Update(float aTime)
   {
-    if (!(aTime >= mStartTime))
+    if (aTime < mStartTime)
     {
       return;
     }
-    if (!(aTime <= mStartTime) && mState < 0)
+    if (aTime > mStartTime && mState < 0)
     {
       FadeIn();
     }
-    else if (mState == 1 && !(aTime < mEndTime - mFadeOutTime))
+    else if (mState == 1 && aTime >= mEndTime - mFadeOutTime)
     {
       FadeOut();
     }
-    else if (!(aTime <= mEndTime))
+    else if (aTime > mEndTime)
     {
       if ((mTexture != null))
       {
