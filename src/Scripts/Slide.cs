@@ -113,7 +113,7 @@ public class Slide
 
 	public virtual void Setup( SlideShowBase aBase )
 	{
-		if (!(mFadeInTime + mFadeOutTime < mTimeLength))
+		if (mFadeInTime + mFadeOutTime >= mTimeLength)
 			Debug.Log("Slide error : slide is too short...");
 		mSlideShow = aBase;
 		Actualize();

@@ -404,7 +404,7 @@ public class Gui_Frame : MonoBehaviour
             float w = Indicator.gRune.mPic.width;
             float h = Indicator.gRune.mPic.height;
 
-            if(!(pos.x <= w) && !(pos.x >= Screen.width-w) && !(pos.y >= -h) && !(pos.y <= -Screen.height+h))
+            if(pos.x > w && pos.x < Screen.width-w && pos.y < -h && pos.y > -Screen.height+h)
             {
                 Indicator.gRune.Hide();
             }
