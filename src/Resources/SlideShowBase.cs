@@ -72,8 +72,8 @@ public class SlideShowBase : MonoBehaviour {
     mFadeScreen = mToolkit.addSprite("black_pixel.png", -32f, -32f);
     int _depth_ = -4;
     Vector3 _position_ = mFadeScreen.position;
-    float _z_ = (_position_.z = (float)_depth_);
-    Vector3 _position_0 = (mFadeScreen.position = _position_);
+    _position_.z = (float)_depth_;
+    mFadeScreen.position = _position_;
     mFadeScreen.setSize((float)(Screen.width + 64), (float)(Screen.height + 64));
     if (mButtonToolkit && mSkippable)
     {
@@ -82,16 +82,16 @@ public class SlideShowBase : MonoBehaviour {
       mSkipButton.centerize();
       float _x_ = Screen.width - UI.getW(120f);
       Vector3 _position_1 = mSkipButton.position;
-      float _x_0 = (_position_1.x = _x_);
-      Vector3 _position_2 = (mSkipButton.position = _position_1);
+      _position_1.x = _x_;
+      mSkipButton.position = _position_1;
       float _y_ = -UI.getW(50f);
       Vector3 _position_3 = mSkipButton.position;
-      float _y_0 = (_position_3.y = _y_);
-      Vector3 _position_4 = (mSkipButton.position = _position_3);
+      _position_3.y = _y_;
+      mSkipButton.position = _position_3;
       int _depth_0 = -4;
       Vector3 _position_5 = mSkipButton.position;
-      float _z_0 = (_position_5.z = (float)_depth_0);
-      Vector3 _position_6 = (mSkipButton.position = _position_5);
+      _position_5.z = (float)_depth_0;
+      mSkipButton.position = _position_5;
       mSkipButton.client.transform.parent = gameObject.transform;
       mSkipButton.onTouchUpInside += delegate { onSkipButton(); };
       mSkipButton.setAlpha(0f);
@@ -102,30 +102,30 @@ public class SlideShowBase : MonoBehaviour {
       {
         float _a_ = 0f;
         Color _color_ = mFadeScreen.manager.material.color;
-        float _a_0 = (_color_.a = _a_);
-        Color _color_0 = (mFadeScreen.manager.material.color = _color_);
+        _color_.a = _a_;
+        mFadeScreen.manager.material.color = _color_;
       }
       else
       {
         float _a_1 = 0f;
         Color _color_1 = mFadeScreen.color;
-        float _a_2 = (_color_1.a = _a_1);
-        Color _color_2 = (mFadeScreen.color = _color_1);
+        _color_1.a = _a_1;
+        mFadeScreen.color = _color_1;
       }
     }
     else if (!mVertexFade)
     {
       float _a_3 = 1f;
       Color _color_3 = mFadeScreen.manager.material.color;
-      float _a_4 = (_color_3.a = _a_3);
-      Color _color_4 = (mFadeScreen.manager.material.color = _color_3);
+      _color_3.a = _a_3;
+      mFadeScreen.manager.material.color = _color_3;
     }
     else
     {
       float _a_5 = 1f;
       Color _color_5 = mFadeScreen.color;
-      float _a_6 = (_color_5.a = _a_5);
-      Color _color_6 = (mFadeScreen.color = _color_5);
+      _color_5.a = _a_5;
+      mFadeScreen.color = _color_5;
     }
     Screen.sleepTimeout = -1;
     mTime = 0f;
@@ -221,7 +221,7 @@ public class SlideShowBase : MonoBehaviour {
       }
       else
       {
-        float _mTime_ = (mTime += Time.deltaTime);
+        mTime += Time.deltaTime;
       }
     }
     if (mPlay && !mActiveSlide.Update(mTime))
@@ -276,7 +276,7 @@ public class SlideShowBase : MonoBehaviour {
       {
         if (mSkippable && Common.IsPossibleSelection() && mSkipTime == 0f)
         {
-          float _mSkipTime_ = (mSkipTime = mSkipTimeLimit);
+          mSkipTime = mSkipTimeLimit;
         }
         if (mSkipped)
         {
@@ -300,14 +300,14 @@ public class SlideShowBase : MonoBehaviour {
         if (!mVertexFade)
         {
           Color _color_ = mFadeScreen.manager.material.color;
-          float _a_0 = (_color_.a = _a_);
-          Color _color_0 = (mFadeScreen.manager.material.color = _color_);
+          _color_.a = _a_;
+          mFadeScreen.manager.material.color = _color_;
         }
         else
         {
           Color _color_1 = mFadeScreen.color;
-          float _a_1 = (_color_1.a = _a_);
-          Color _color_2 = (mFadeScreen.color = _color_1);
+          _color_1.a = _a_;
+          mFadeScreen.color = _color_1;
         }
         if (_a_ >= 1.0f)
         {
@@ -325,14 +325,14 @@ public class SlideShowBase : MonoBehaviour {
         if (!mVertexFade)
         {
           Color _color_3 = mFadeScreen.manager.material.color;
-          float _a_2 = (_color_3.a = _a_);
-          Color _color_4 = (mFadeScreen.manager.material.color = _color_3);
+          _color_3.a = _a_;
+          mFadeScreen.manager.material.color = _color_3;
         }
         else
         {
           Color _color_5 = mFadeScreen.color;
-          float _a_3 = (_color_5.a = _a_);
-          Color _color_6 = (mFadeScreen.color = _color_5);
+          _color_5.a = _a_;
+          mFadeScreen.color = _color_5;
         }
         if (_a_ <= 0)
         {
@@ -495,22 +495,22 @@ public class SlideText {
     if ((mBgMain != null))
     {
       Vector2 _size_0 = mText.getSize();
-      float _x_ = (_size_0.x = _size_0.x + UI.getRelative(20f));
-      float _y_0 = (_size_0.y = _size_0.y + UI.getRelative(20f));
+      _size_0.x = _size_0.x + UI.getRelative(20f);
+      _size_0.y = _size_0.y + UI.getRelative(20f);
       mBgMain.setSize(_size_0.x + UI.getRelative(20f), _size_0.y + UI.getRelative(20f));
       mBgMain.centerize();
       float _x_0 = mText.position.x;
       Vector3 _position_ = mBgMain.position;
-      float _x_1 = (_position_.x = _x_0);
-      Vector3 _position_0 = (mBgMain.position = _position_);
+      _position_.x = _x_0;
+      mBgMain.position = _position_;
       float _y_1 = mText.position.y;
       Vector3 _position_1 = mBgMain.position;
-      float _y_2 = (_position_1.y = _y_1);
-      Vector3 _position_2 = (mBgMain.position = _position_1);
+      _position_1.y = _y_1;
+      mBgMain.position = _position_1;
       float _g_ = mAlpha;
       Color _c_ = mBgMain.color;
-      float _g_0 = (_c_.a = _g_);
-      Color _color_ = (mBgMain.color = _c_);
+      _c_.a = _g_;
+      mBgMain.color = _c_;
       mBgMain.hidden = true;
     }
     mFadeInTime = 0.5f;
@@ -554,8 +554,8 @@ public class SlideText {
         {
           float _a_ = mAlpha;
           Color _color_ = mTexture.color;
-          float _a_0 = (_color_.a = _a_);
-          Color _color_0 = (mTexture.color = _color_);
+          _color_.a = _a_;
+          mTexture.color = _color_;
         }
         if ((mText != null))
         {
@@ -565,8 +565,8 @@ public class SlideText {
         {
           float _g_ = mAlpha / 2f;
           Color _c_ = mBgMain.color;
-          float _g_0 = (_c_.a = _g_);
-          Color _color_1 = (mBgMain.color = _c_);
+          _c_.a = _g_;
+          mBgMain.color = _c_;
         }
       }
       else if (mState == 2)
@@ -580,8 +580,8 @@ public class SlideText {
           {
             float _a_1 = mAlpha;
             Color _color_2 = mTexture.color;
-            float _a_2 = (_color_2.a = _a_1);
-            Color _color_3 = (mTexture.color = _color_2);
+            _color_2.a = _a_1;
+            mTexture.color = _color_2;
             mTexture.hidden = true;
           }
           if ((mText != null))
@@ -593,8 +593,8 @@ public class SlideText {
           {
             float _g_1 = mAlpha / 2f;
             Color _c_0 = mBgMain.color;
-            float _g_2 = (_c_0.a = _g_1);
-            Color _color_4 = (mBgMain.color = _c_0);
+            _c_0.a = _g_1;
+            mBgMain.color = _c_0;
             mBgMain.hidden = true;
           }
           mFadeTimeNow = 0f;
@@ -606,8 +606,8 @@ public class SlideText {
           {
             float _a_3 = mAlpha;
             Color _color_5 = mTexture.color;
-            float _a_4 = (_color_5.a = _a_3);
-            Color _color_6 = (mTexture.color = _color_5);
+            _color_5.a = _a_3;
+            mTexture.color = _color_5;
           }
           if ((mText != null))
           {
@@ -617,8 +617,8 @@ public class SlideText {
           {
             float _g_3 = mAlpha / 2f;
             Color _c_1 = mBgMain.color;
-            float _g_4 = (_c_1.a = _g_3);
-            Color _color_7 = (mBgMain.color = _c_1);
+            _c_1.a = _g_3;
+            mBgMain.color = _c_1;
           }
         }
       }
