@@ -80,8 +80,8 @@ public class Menu_Intro : SlideShowBase {
 		slide.mZoom = 2;
 		slide.mZoomChange = 0.02f;
 		
-		slide.mPos.x = (int) Screen.width * 0;
-		slide.mPos.y = (int) Screen.height * 0 + 400;
+		slide.mPos.x = Screen.width * 0;
+		slide.mPos.y = Screen.height * 0 + 400;
 		
 		slide.mMove.x = 0;
 		slide.mMove.y = -0.08f;
@@ -102,8 +102,8 @@ public class Menu_Intro : SlideShowBase {
 		slide = new Slide( 1 );
 		slide.mZoom = 1.4f;
 		
-		slide.mPos.x = (int) Screen.width * 0.5f;
-		slide.mPos.y = (int) Screen.height * 0.5f;
+		slide.mPos.x = Screen.width * 0.5f;
+		slide.mPos.y = Screen.height * 0.5f;
 		
 		slide.mFadeInTime = fade;
 		slide.mFadeOutTime = fade;
@@ -118,8 +118,8 @@ public class Menu_Intro : SlideShowBase {
 		slide = new Slide( 2 );
 		slide.mZoom = 1.4f;
 		
-		slide.mPos.x = (int) Screen.width * 0.5f;
-		slide.mPos.y = (int) Screen.height * 0.5f;
+		slide.mPos.x = Screen.width * 0.5f;
+		slide.mPos.y = Screen.height * 0.5f;
 		
 		slide.mFadeInTime = fade;
 		slide.mFadeOutTime = fade;
@@ -137,8 +137,8 @@ public class Menu_Intro : SlideShowBase {
 		
 		slide.mZoomChange = 0.02f;
 		
-		slide.mPos.x = (int) Screen.width * 0.5f;
-		slide.mPos.y = (int) Screen.height * 0.5f;
+		slide.mPos.x = Screen.width * 0.5f;
+		slide.mPos.y = Screen.height * 0.5f;
 		
 		slide.mFadeInTime = fade;
 		slide.mFadeOutTime = fade;
@@ -156,8 +156,8 @@ public class Menu_Intro : SlideShowBase {
 		slide = new Slide( 4 );
 		slide.mZoom = 1.3f;
 		
-		slide.mPos.x = (int) Screen.width * 0.5f;
-		slide.mPos.y = (int) Screen.height * 0.5f;
+		slide.mPos.x = Screen.width * 0.5f;
+		slide.mPos.y = Screen.height * 0.5f;
 		
 		slide.mFadeInTime = fade;
 		slide.mFadeOutTime = fade;
@@ -177,8 +177,8 @@ public class Menu_Intro : SlideShowBase {
 		
 		slide.mZoom = 1.2f;
 		
-		slide.mPos.x = (int) Screen.width * 0.5f;
-		slide.mPos.y = (int) Screen.height * 0.5f;
+		slide.mPos.x = Screen.width * 0.5f;
+		slide.mPos.y = Screen.height * 0.5f;
 		
 		slide.mFadeInTime = fade;
 		slide.mFadeOutTime = fade;
@@ -203,8 +203,8 @@ public class Menu_Intro : SlideShowBase {
 		
 		slide.mZoom = 1.2f;
 		
-		slide.mPos.x = (int) Screen.width * 0.5f;
-		slide.mPos.y = (int) Screen.height * 0.5f;
+		slide.mPos.x = Screen.width * 0.5f;
+		slide.mPos.y = Screen.height * 0.5f;
 
 		slide.mFadeInTime = fade;
 		slide.mFadeOutTime = fade;
@@ -221,8 +221,8 @@ public class Menu_Intro : SlideShowBase {
 		
 		slide.mZoom = 1.2f;
 		
-		slide.mPos.x = (int) Screen.width * 0.5f;
-		slide.mPos.y = (int) Screen.height * 0.5f;
+		slide.mPos.x = Screen.width * 0.5f;
+		slide.mPos.y = Screen.height * 0.5f;
 
 		slide.mFadeInTime = fade;
 		slide.mFadeOutTime = fade;
@@ -239,8 +239,8 @@ public class Menu_Intro : SlideShowBase {
 		
 		slide.mZoom = 1.2f;
 		
-		slide.mPos.x = (int) Screen.width * 0.5f;
-		slide.mPos.y = (int) Screen.height * 0.5f;
+		slide.mPos.x = Screen.width * 0.5f;
+		slide.mPos.y = Screen.height * 0.5f;
 
 		slide.mFadeInTime = fade;
 		slide.mFadeOutTime = fade;
@@ -260,8 +260,8 @@ public class Menu_Intro : SlideShowBase {
 		
 		slide.mZoom = 2;
 		
-		slide.mPos.x = (int) Screen.width * 0;
-		slide.mPos.y = (int) Screen.height * 0 + 400;
+		slide.mPos.x = Screen.width * 0;
+		slide.mPos.y = Screen.height * 0 + 400;
 		
 		slide.mFadeInTime = fade;
 		slide.mFadeOutTime = fade;
