@@ -179,11 +179,11 @@ public class Gui_Congrat : Gui_Frame
         else
             mTime.text = "--:--:--";
 
-        string destinationString = "0";
-        destinationString = destinationString + " / ";
-        destinationString = destinationString + LevelStatistics.gMaxDestructNum.ToString();
+        string destructionString = "0";
+        destructionString = destructionString + " / ";
+        destructionString = destructionString + LevelStatistics.gMaxDestructNum.ToString();
         mDestruction.clear();
-        mDestruction.text = destinationString;
+        mDestruction.text = destructionString;
         string enemyString = "0";
         enemyString = enemyString + " / ";
         enemyString = enemyString + LevelStatistics.gMaxEnemyNum.ToString();
@@ -235,10 +235,10 @@ public class Gui_Congrat : Gui_Frame
     virtual public void SetDestructionText(int aNum)
     {
         mDestruction.clear();
-        string destinationString = aNum.ToString();
-        destinationString = destinationString + " / ";
-        destinationString = destinationString + LevelStatistics.gMaxDestructNum;
-        mDestruction.text = destinationString;
+        string destructionString = aNum.ToString();
+        destructionString = destructionString + " / ";
+        destructionString = destructionString + LevelStatistics.gMaxDestructNum;
+        mDestruction.text = destructionString;
     }
 
     virtual public void SetKillsText(int aNum)
@@ -399,10 +399,9 @@ public class Gui_Congrat : Gui_Frame
 
     override public void Activate()
     {
-        int a = 0;
         base.Activate();
         ShowItems(true);
-        mCounterHelper = a;
+        mCounterHelper = 0;
         mCounterTimer = 0;
         mCounterTimerLimit = 0.6f;
         mTouchHelper = Common.IsPossibleSelection();
