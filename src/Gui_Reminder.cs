@@ -50,7 +50,7 @@ public class Gui_Reminder : Gui_Frame {
 
 
 
-        Vector2 lBtnZ = new Vector2(
+        Vector2 lButtonPos = new Vector2(
 
             mBgRect.x + mBgRect.width / 2, 
 
@@ -66,7 +66,7 @@ public class Gui_Reminder : Gui_Frame {
 
         Vector3 lPos = mOKButton.position;
 
-        lPos.x = lBtnZ.x;
+        lPos.x = lButtonPos.x;
 
         mOKButton.position = lPos;
 
@@ -74,7 +74,7 @@ public class Gui_Reminder : Gui_Frame {
 
         lPos = mOKButton.position;
 
-        lPos.y = lBtnZ.y;
+        lPos.y = lButtonPos.y;
 
         mOKButton.position = lPos;
 
