@@ -184,15 +184,15 @@ public class Gui_Loading : Gui_Frame
 
 		int _index = UnityEngine.Random.Range(0, _indexes.Count);
 
-		int _text = (-1);
+		int _textIndex = (-1);
 
 		if (aIndex < 0)
 		{
-			_text = _indexes[_index];
+			_textIndex = _indexes[_index];
 		}
 		else
 		{
-			_text = aIndex % _indexes.Count;
+			_textIndex = aIndex % _indexes.Count;
 		}
 
 		float _loadingScale = (0.900000f);
@@ -205,7 +205,7 @@ public class Gui_Loading : Gui_Frame
 		mLoading = UI.CreateText(mFont, UI.gFontColor, string.Empty, 0, 0, _loadingScale, mMainZ - 1);
 		mLoading.setAlignMode(UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
 		mLoading.clear();
-		mLoading.text = _texts[_text];
+		mLoading.text = _texts[_textIndex];
 
 		if (mLoading.text == string.Empty)
 		{
@@ -213,13 +213,13 @@ public class Gui_Loading : Gui_Frame
 		}
 
 		//	Loading frame.
-		if (!string.IsNullOrEmpty(aHeadLine) && aHeadLine != string.Empty && UI.gLanguage == (0))
+		if (!string.IsNullOrEmpty(aHeadLine) && aHeadLine != string.Empty && UI.gLanguage == Language.ENG)
 		{
-			SetupFrameForText(Txt.Get(TextID.LOADING) + " " + aHeadLine + "...", _texts[_text], _loadingScale);
+			SetupFrameForText(Txt.Get(TextID.LOADING) + " " + aHeadLine + "...", _texts[_textIndex], _loadingScale);
 		}
 		else
 		{
-			SetupFrameForText(Txt.Get(TextID.LOADING_AND_DOTS), _texts[_text], _loadingScale);
+			SetupFrameForText(Txt.Get(TextID.LOADING_AND_DOTS), _texts[_textIndex], _loadingScale);
 		}
 
 		//	Loading text.

@@ -1,5 +1,5 @@
 // The eleven languages (UI.gLanguage; the int stored in the "language" pref).
-// Language 0, the pref's default and Gui_Loading's `UI.gLanguage == 0`, is English; the scripts from RUS on need the system font.
+// Language 0, the pref's default, is English; the scripts from RUS on need the system font.
 [System.Serializable]
 public enum Language {
 	ENG,
