@@ -202,7 +202,7 @@ public class Gui_HintText : MonoBehaviour
         {
             mInfo.clear();
         }
-        if(mBgMain != null && typeof(HintManager) != null)
+        if(mBgMain != null)
         {
             mToolkit.removeElement(mBgMain);
         }
