@@ -510,8 +510,7 @@ public class GuiHandler : MonoBehaviour
 		float curPos = -(-mHealthMeterFront.position.y - UI.getRelative(28) + (1 - percentage)* UI.getRelative(56));
 		
 		Vector3 healthMeterPos  = mHealthMeter.position;
-		float hmY = curPos;
-		healthMeterPos.y = hmY;
+		healthMeterPos.y = curPos;
 		mHealthMeter.position = healthMeterPos;
 		
 		mHealthMeter.setValue(percentage);
@@ -546,8 +545,7 @@ public class GuiHandler : MonoBehaviour
 			{
 				fAlpha = Mathf.Lerp(0.0f, 1.0f, mFadeTimeNow/mFadeTimeLimit);
 				Color modulate = mFadeScreen.manager.material.color;
-				float alp = fAlpha;
-				modulate.a = alp;
+				modulate.a = fAlpha;
 				mFadeScreen.manager.material.color = modulate;
 				if(fAlpha >= 1.0f)
 					mFadeMode = FadeMode.NONE;
@@ -557,8 +555,7 @@ public class GuiHandler : MonoBehaviour
 				fAlpha = Mathf.Lerp(0.0f, 1.0f, mFadeTimeNow/mFadeTimeLimit);
 				fAlpha = 1.0f - fAlpha;
 				Color modulate = mFadeScreen.manager.material.color;
-				float alp = fAlpha;
-				modulate.a = alp;
+				modulate.a = fAlpha;
 				mFadeScreen.manager.material.color = modulate;
 				if(fAlpha <= 0.0f)
 				{
@@ -580,11 +577,9 @@ public class GuiHandler : MonoBehaviour
 			}
 			float ratio = 1.0f + fRes/25.0f;
 			Vector3 scale = mHealthMeter.localScale;
-			float sizeX0 = ratio;
-			scale.x = sizeX0;
+			scale.x = ratio;
 			mHealthMeter.localScale = scale;
-			float sizeY0 = 1.0f + fRes/25.0f;
-			scale.y = sizeY0;
+			scale.y = 1.0f + fRes/25.0f;
 			mHealthMeter.localScale = scale;
 		}
 
@@ -597,8 +592,7 @@ public class GuiHandler : MonoBehaviour
 				fAlpha = 1.0f;
 
 			Color modulate = mRedScreen.manager.material.color;
-			float alp = fAlpha;
-			modulate.a = alp;
+			modulate.a = fAlpha;
 			mRedScreen.manager.material.color = modulate;
 			mRedScreenHelper -= 1.5f*Time.deltaTime;
 			if(mRedScreenHelper < 0)
@@ -616,8 +610,7 @@ public class GuiHandler : MonoBehaviour
 	public virtual void  OnDestroy()
 	{
 		Color modulate = mRedScreen.manager.material.color;
-		float alp = 0;
-		modulate.a = alp;
+		modulate.a = 0;
 		mRedScreen.manager.material.color = modulate;
 	}
 	
@@ -925,9 +918,8 @@ public class GuiHandler : MonoBehaviour
 
 				if(mActiveSpinBanner.color.a != 1.0f)
 				{
-					float alp = 1.0f;
 					Color cModulate = mActiveSpinBanner.color;
-					cModulate.a = alp;
+					cModulate.a = 1.0f;
 					mActiveSpinBanner.color = cModulate;
 					
 					mSpinPriceText.hidden = false;
@@ -953,9 +945,8 @@ public class GuiHandler : MonoBehaviour
 				
 				if(mActiveSpinBanner.color.a != 1.0f)
 				{
-					float alp = 1.0f;
 					Color cModulate = mActiveSpinBanner.color;
-					cModulate.a = alp;
+					cModulate.a = 1.0f;
 					mActiveSpinBanner.color = cModulate;
 					
 					mSpinPriceText.hidden = false;
@@ -969,9 +960,8 @@ public class GuiHandler : MonoBehaviour
 
 				if(mActiveSpinBanner.color.a != 0.3f)
 				{
-					float alp = 0.3f;
 					Color cModulate = mActiveSpinBanner.color;
-					cModulate.a = alp;
+					cModulate.a = 0.3f;
 					mActiveSpinBanner.color = cModulate;
 					
 					mSpinPriceText.hidden = false;
