@@ -177,10 +177,9 @@ public class SlideShowBase : MonoBehaviour {
         {
           mSkipTime = 0f;
         }
-        float _x_ = default(float);
         if (mSkipTime > mSkipTimeLimit - 1.0f)
         {
-          float _x_0 = (_x_ = mSkipTime - (mSkipTimeLimit - 1.0f));
+          float _x_0 = mSkipTime - (mSkipTimeLimit - 1.0f);
           _x_0 = (1.0f - _x_0);
           float _alpha_ = _x_0;
           if ((mSkipButton != null))
