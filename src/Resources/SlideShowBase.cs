@@ -65,34 +65,34 @@ public class SlideShowBase : MonoBehaviour {
   public virtual void Start()
   {
     GUI.enabled = false;
-    if (mStopAmbient && ((bool)Audio.The))
+    if (mStopAmbient && Audio.The)
     {
       Audio.The.StopAmbient();
     }
     mFadeScreen = mToolkit.addSprite("black_pixel.png", -32f, -32f);
     int _depth_ = -4;
     Vector3 _position_ = mFadeScreen.position;
-    float _z_ = (_position_.z = (float)_depth_);
-    Vector3 _position_0 = (mFadeScreen.position = _position_);
+    _position_.z = (float)_depth_;
+    mFadeScreen.position = _position_;
     mFadeScreen.setSize((float)(Screen.width + 64), (float)(Screen.height + 64));
-    if ((bool)mButtonToolkit && mSkippable)
+    if (mButtonToolkit && mSkippable)
     {
       mButtonFont = new UIText(mButtonToolkit, "buttoncap", "buttoncap.png");
       mSkipButton = UITextButton.create(mButtonFont, mButtonToolkit, Txt.Get(TextID.BUTTON_SKIP), 0f, 0f);
       mSkipButton.centerize();
       float _x_ = Screen.width - UI.getW(120f);
       Vector3 _position_1 = mSkipButton.position;
-      float _x_0 = (_position_1.x = _x_);
-      Vector3 _position_2 = (mSkipButton.position = _position_1);
+      _position_1.x = _x_;
+      mSkipButton.position = _position_1;
       float _y_ = -UI.getW(50f);
       Vector3 _position_3 = mSkipButton.position;
-      float _y_0 = (_position_3.y = _y_);
-      Vector3 _position_4 = (mSkipButton.position = _position_3);
+      _position_3.y = _y_;
+      mSkipButton.position = _position_3;
       int _depth_0 = -4;
       Vector3 _position_5 = mSkipButton.position;
-      float _z_0 = (_position_5.z = (float)_depth_0);
-      Vector3 _position_6 = (mSkipButton.position = _position_5);
-      ((UIObject)mSkipButton).client.transform.parent = gameObject.transform;
+      _position_5.z = (float)_depth_0;
+      mSkipButton.position = _position_5;
+      mSkipButton.client.transform.parent = gameObject.transform;
       mSkipButton.onTouchUpInside += delegate { onSkipButton(); };
       mSkipButton.setAlpha(0f);
     }
@@ -101,31 +101,31 @@ public class SlideShowBase : MonoBehaviour {
       if (!mVertexFade)
       {
         float _a_ = 0f;
-        Color _color_ = ((UISpriteManager)mFadeScreen.manager).material.color;
-        float _a_0 = (_color_.a = _a_);
-        Color _color_0 = (((UISpriteManager)mFadeScreen.manager).material.color = _color_);
+        Color _color_ = mFadeScreen.manager.material.color;
+        _color_.a = _a_;
+        mFadeScreen.manager.material.color = _color_;
       }
       else
       {
         float _a_1 = 0f;
         Color _color_1 = mFadeScreen.color;
-        float _a_2 = (_color_1.a = _a_1);
-        Color _color_2 = (mFadeScreen.color = _color_1);
+        _color_1.a = _a_1;
+        mFadeScreen.color = _color_1;
       }
     }
     else if (!mVertexFade)
     {
       float _a_3 = 1f;
-      Color _color_3 = ((UISpriteManager)mFadeScreen.manager).material.color;
-      float _a_4 = (_color_3.a = _a_3);
-      Color _color_4 = (((UISpriteManager)mFadeScreen.manager).material.color = _color_3);
+      Color _color_3 = mFadeScreen.manager.material.color;
+      _color_3.a = _a_3;
+      mFadeScreen.manager.material.color = _color_3;
     }
     else
     {
       float _a_5 = 1f;
       Color _color_5 = mFadeScreen.color;
-      float _a_6 = (_color_5.a = _a_5);
-      Color _color_6 = (mFadeScreen.color = _color_5);
+      _color_5.a = _a_5;
+      mFadeScreen.color = _color_5;
     }
     Screen.sleepTimeout = -1;
     mTime = 0f;
@@ -139,7 +139,7 @@ public class SlideShowBase : MonoBehaviour {
 
   public virtual void Play()
   {
-    if ((bool)mMusic)
+    if (mMusic)
     {
       mAudioSource = ((AudioSource)(gameObject.AddComponent(typeof(AudioSource))));
       mAudioSource.clip = mMusic;
@@ -173,14 +173,13 @@ public class SlideShowBase : MonoBehaviour {
       if ((mSkipTime != 0f) && mPlay)
       {
         mSkipTime -= Time.deltaTime;
-        if (!(mSkipTime >= 0f))
+        if (mSkipTime < 0f)
         {
           mSkipTime = 0f;
         }
-        float _x_ = default(float);
-        if (!(mSkipTime <= mSkipTimeLimit - 1.0f))
+        if (mSkipTime > mSkipTimeLimit - 1.0f)
         {
-          float _x_0 = (_x_ = mSkipTime - (mSkipTimeLimit - 1.0f));
+          float _x_0 = mSkipTime - (mSkipTimeLimit - 1.0f);
           _x_0 = (1.0f - _x_0);
           float _alpha_ = _x_0;
           if ((mSkipButton != null))
@@ -188,7 +187,7 @@ public class SlideShowBase : MonoBehaviour {
             mSkipButton.setAlpha(_alpha_);
           }
         }
-        else if (!(mSkipTime >= 1.0f))
+        else if (mSkipTime < 1.0f)
         {
           float _alpha_0 = mSkipTime;
           if ((mSkipButton != null))
@@ -196,14 +195,14 @@ public class SlideShowBase : MonoBehaviour {
             mSkipButton.setAlpha(_alpha_0);
           }
         }
-        else if ((mSkipButton != null) && !(mSkipButton.color.a == 1.0f))
+        else if ((mSkipButton != null) && mSkipButton.color.a != 1.0f)
         {
           mSkipButton.setAlpha(1.0f);
         }
       }
       else if (!mSkipped)
       {
-        if (!(mSkipButton.color.a == 0))
+        if (mSkipButton.color.a != 0)
         {
           mSkipButton.setAlpha(0f);
         }
@@ -221,15 +220,15 @@ public class SlideShowBase : MonoBehaviour {
       }
       else
       {
-        float _mTime_ = (mTime += Time.deltaTime);
+        mTime += Time.deltaTime;
       }
     }
     if (mPlay && !mActiveSlide.Update(mTime))
     {
       mSlideShowIndex += 1;
-      if (!(mSlideShowIndex < mSlideShow.Count))
+      if (mSlideShowIndex >= mSlideShow.Count)
       {
-        if (!(mSlideTexts.Count == 0))
+        if (mSlideTexts.Count != 0)
         {
           if ((mSlideTexts[mSlideTexts.Count - 1].mState == 4))
           {
@@ -260,9 +259,9 @@ public class SlideShowBase : MonoBehaviour {
     {
       if (!mPlay)
       {
-        if ((bool)mMusic && mMusicSync)
+        if (mMusic && mMusicSync)
         {
-          if ((bool)mAudioSource && !mAudioSource.isPlaying || !((bool)mAudioSource))
+          if (mAudioSource && !mAudioSource.isPlaying || !mAudioSource)
           {
             HandleExit();
           }
@@ -276,7 +275,7 @@ public class SlideShowBase : MonoBehaviour {
       {
         if (mSkippable && Common.IsPossibleSelection() && mSkipTime == 0f)
         {
-          float _mSkipTime_ = (mSkipTime = mSkipTimeLimit);
+          mSkipTime = mSkipTimeLimit;
         }
         if (mSkipped)
         {
@@ -299,17 +298,17 @@ public class SlideShowBase : MonoBehaviour {
         _a_ = Mathf.Lerp(0f, 1.0f, mFadeTimeNow / mFadeTimeLimit);
         if (!mVertexFade)
         {
-          Color _color_ = ((UISpriteManager)mFadeScreen.manager).material.color;
-          float _a_0 = (_color_.a = _a_);
-          Color _color_0 = (((UISpriteManager)mFadeScreen.manager).material.color = _color_);
+          Color _color_ = mFadeScreen.manager.material.color;
+          _color_.a = _a_;
+          mFadeScreen.manager.material.color = _color_;
         }
         else
         {
           Color _color_1 = mFadeScreen.color;
-          float _a_1 = (_color_1.a = _a_);
-          Color _color_2 = (mFadeScreen.color = _color_1);
+          _color_1.a = _a_;
+          mFadeScreen.color = _color_1;
         }
-        if (!(_a_ < 1.0f))
+        if (_a_ >= 1.0f)
         {
           mFadeMode = FadeMode.NONE;
           if (mFadeStart)
@@ -324,17 +323,17 @@ public class SlideShowBase : MonoBehaviour {
         _a_ = 1.0f - _a_;
         if (!mVertexFade)
         {
-          Color _color_3 = ((UISpriteManager)mFadeScreen.manager).material.color;
-          float _a_2 = (_color_3.a = _a_);
-          Color _color_4 = (((UISpriteManager)mFadeScreen.manager).material.color = _color_3);
+          Color _color_3 = mFadeScreen.manager.material.color;
+          _color_3.a = _a_;
+          mFadeScreen.manager.material.color = _color_3;
         }
         else
         {
           Color _color_5 = mFadeScreen.color;
-          float _a_3 = (_color_5.a = _a_);
-          Color _color_6 = (mFadeScreen.color = _color_5);
+          _color_5.a = _a_;
+          mFadeScreen.color = _color_5;
         }
-        if (!(_a_ > 0))
+        if (_a_ <= 0)
         {
           mFadeMode = FadeMode.NONE;
           mFadeScreen.hidden = true;
@@ -346,7 +345,7 @@ public class SlideShowBase : MonoBehaviour {
 
   public virtual void HandleExit()
   {
-    if (mShowLoading && ((bool)Gui_Loading.The))
+    if (mShowLoading && Gui_Loading.The)
     {
       if (Gui_Loading.The != Gui_Frame.gActiveFrame)
       {
@@ -355,7 +354,7 @@ public class SlideShowBase : MonoBehaviour {
         return;
       }
       mLoadingActiveTime += Time.deltaTime;
-      if (!(mLoadingActiveTime >= 0.1f))
+      if (mLoadingActiveTime < 0.1f)
       {
         return;
       }
@@ -440,11 +439,11 @@ public class SlideShowBase : MonoBehaviour {
 
   public virtual void onSkipButton()
   {
-    if ((bool)mAudioSource)
+    if (mAudioSource)
     {
       mAudioSource.Stop();
     }
-    if (((bool)mButtonToolkit))
+    if (mButtonToolkit)
     {
       mButtonToolkit.checkTouchInput = false;
     }
@@ -495,22 +494,22 @@ public class SlideText {
     if ((mBgMain != null))
     {
       Vector2 _size_0 = mText.getSize();
-      float _x_ = (_size_0.x = _size_0.x + UI.getRelative(20f));
-      float _y_0 = (_size_0.y = _size_0.y + UI.getRelative(20f));
+      _size_0.x = _size_0.x + UI.getRelative(20f);
+      _size_0.y = _size_0.y + UI.getRelative(20f);
       mBgMain.setSize(_size_0.x + UI.getRelative(20f), _size_0.y + UI.getRelative(20f));
       mBgMain.centerize();
       float _x_0 = mText.position.x;
       Vector3 _position_ = mBgMain.position;
-      float _x_1 = (_position_.x = _x_0);
-      Vector3 _position_0 = (mBgMain.position = _position_);
+      _position_.x = _x_0;
+      mBgMain.position = _position_;
       float _y_1 = mText.position.y;
       Vector3 _position_1 = mBgMain.position;
-      float _y_2 = (_position_1.y = _y_1);
-      Vector3 _position_2 = (mBgMain.position = _position_1);
+      _position_1.y = _y_1;
+      mBgMain.position = _position_1;
       float _g_ = mAlpha;
       Color _c_ = mBgMain.color;
-      float _g_0 = (_c_.a = _g_);
-      Color _color_ = (mBgMain.color = _c_);
+      _c_.a = _g_;
+      mBgMain.color = _c_;
       mBgMain.hidden = true;
     }
     mFadeInTime = 0.5f;
@@ -518,7 +517,7 @@ public class SlideText {
     mStartTime = aStartTime;
     mEndTime = aEndTime;
     float _sum_ = mEndTime - mStartTime;
-    if (!(mFadeInTime + mFadeOutTime + 0.01f < _sum_))
+    if (mFadeInTime + mFadeOutTime + 0.01f >= _sum_)
     {
       Debug.Log("SlideText error : SlideText time is too short...");
     }
@@ -527,7 +526,7 @@ public class SlideText {
     {
       SlideText _text_ = mSlideShow.mSlideTexts[_i_];
       float _text_sum_ = _text_.mEndTime - _text_.mStartTime;
-      if (!(aStartTime >= _text_.mStartTime + _text_sum_ + 0.01f))
+      if (aStartTime < _text_.mStartTime + _text_sum_ + 0.01f)
       {
         Debug.Log("SlideText error : bad timing");
       }
@@ -544,7 +543,7 @@ public class SlideText {
       if (mState == 0)
       {
         mAlpha = Mathf.Lerp(0f, 1.0f, mFadeTimeNow / mFadeInTime);
-        if (!(mAlpha < 1.0f))
+        if (mAlpha >= 1.0f)
         {
           mFadeTimeNow = 0f;
           mAlpha = 1.0f;
@@ -554,8 +553,8 @@ public class SlideText {
         {
           float _a_ = mAlpha;
           Color _color_ = mTexture.color;
-          float _a_0 = (_color_.a = _a_);
-          Color _color_0 = (mTexture.color = _color_);
+          _color_.a = _a_;
+          mTexture.color = _color_;
         }
         if ((mText != null))
         {
@@ -565,23 +564,23 @@ public class SlideText {
         {
           float _g_ = mAlpha / 2f;
           Color _c_ = mBgMain.color;
-          float _g_0 = (_c_.a = _g_);
-          Color _color_1 = (mBgMain.color = _c_);
+          _c_.a = _g_;
+          mBgMain.color = _c_;
         }
       }
       else if (mState == 2)
       {
         mAlpha = Mathf.Lerp(0f, 1.0f, mFadeTimeNow / mFadeOutTime);
         mAlpha = 1.0f - mAlpha;
-        if (!(mAlpha > 0))
+        if (mAlpha <= 0)
         {
           mAlpha = 0f;
           if ((mTexture != null))
           {
             float _a_1 = mAlpha;
             Color _color_2 = mTexture.color;
-            float _a_2 = (_color_2.a = _a_1);
-            Color _color_3 = (mTexture.color = _color_2);
+            _color_2.a = _a_1;
+            mTexture.color = _color_2;
             mTexture.hidden = true;
           }
           if ((mText != null))
@@ -593,8 +592,8 @@ public class SlideText {
           {
             float _g_1 = mAlpha / 2f;
             Color _c_0 = mBgMain.color;
-            float _g_2 = (_c_0.a = _g_1);
-            Color _color_4 = (mBgMain.color = _c_0);
+            _c_0.a = _g_1;
+            mBgMain.color = _c_0;
             mBgMain.hidden = true;
           }
           mFadeTimeNow = 0f;
@@ -606,8 +605,8 @@ public class SlideText {
           {
             float _a_3 = mAlpha;
             Color _color_5 = mTexture.color;
-            float _a_4 = (_color_5.a = _a_3);
-            Color _color_6 = (mTexture.color = _color_5);
+            _color_5.a = _a_3;
+            mTexture.color = _color_5;
           }
           if ((mText != null))
           {
@@ -617,8 +616,8 @@ public class SlideText {
           {
             float _g_3 = mAlpha / 2f;
             Color _c_1 = mBgMain.color;
-            float _g_4 = (_c_1.a = _g_3);
-            Color _color_7 = (mBgMain.color = _c_1);
+            _c_1.a = _g_3;
+            mBgMain.color = _c_1;
           }
         }
       }
@@ -654,19 +653,19 @@ public class SlideText {
 
   public virtual void Update(float aTime)
   {
-    if (!(aTime >= mStartTime))
+    if (aTime < mStartTime)
     {
       return;
     }
-    if (!(aTime <= mStartTime) && mState < 0)
+    if (aTime > mStartTime && mState < 0)
     {
       FadeIn();
     }
-    else if (mState == 1 && !(aTime < mEndTime - mFadeOutTime))
+    else if (mState == 1 && aTime >= mEndTime - mFadeOutTime)
     {
       FadeOut();
     }
-    else if (!(aTime <= mEndTime))
+    else if (aTime > mEndTime)
     {
       if ((mTexture != null))
       {
