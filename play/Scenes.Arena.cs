@@ -29,7 +29,7 @@ public static partial class Scenes {
 			Host.RegisterPrefab(e, () => Arena.Go(e, null, typeof(ParticleActivate)));
 	}
 
-	// The level's build, with the parts later issues add (enemies, world elements, help)
+	// The level's build, with its enemies, world elements and help
 	internal static void ArenaParts(GameObject aLevel) {
 		AddEnemies(aLevel);
 		AddWorld(aLevel);

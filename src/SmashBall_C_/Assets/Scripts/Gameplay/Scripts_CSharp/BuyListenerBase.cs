@@ -1,4 +1,4 @@
-// The game's own store front (missing from src): coin packs and offers, the product list the store sent, purchase results routed to Gui_SeriousBuy.
+// The game's own store front: coin packs and offers, the product list the store sent, purchase results routed to Gui_SeriousBuy.
 using UnityEngine;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,4 +1,4 @@
-// The game's own Google Play billing listener (missing from src): starts GoogleIAB, asks for the coin products, passes the answers to BuyListenerBase.
+// The game's own Google Play billing listener: starts GoogleIAB, asks for the coin products, passes the answers to BuyListenerBase.
 using UnityEngine;
 using System.Collections.Generic;
 
