@@ -579,7 +579,7 @@ public class GuiHandler : MonoBehaviour
 			Vector3 scale = mHealthMeter.localScale;
 			scale.x = ratio;
 			mHealthMeter.localScale = scale;
-			scale.y = 1.0f + fRes/25.0f;
+			scale.y = ratio;
 			mHealthMeter.localScale = scale;
 		}
 
